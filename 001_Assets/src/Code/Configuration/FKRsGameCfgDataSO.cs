@@ -1,0 +1,12 @@
+using com.beltelor.LORVARELLib.Functional;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Assets.Code.Configuration {
+    public class FKRsGameCfgDataSO : UnityEngine.ScriptableObject {
+        [SerializeField, NotNull]
+        private FKRsGameCfgData _cfgData = DefaultGameConfigs.fkrs().data;
+
+        public FKRsGameCfgData cfgData => _cfgData;
+    }
+}

@@ -1,0 +1,13 @@
+using com.beltelor.TLPLib.Utilities;
+using UnityEngine;
+
+namespace Assets.Code.Init {
+  /// <summary>
+  /// Designers create this asset from the Create menu under Game/Loader Style.
+  /// </summary>
+  [CreateAssetMenu(menuName = "Game/Loader Style")]
+  [AdvancedInspector.AdvancedInspector(showIfNoEditor: true)]
+  public class LoaderStyle : ScriptableObject {
+    public GraphicStyle loadingBarStyle;
+  }
+}

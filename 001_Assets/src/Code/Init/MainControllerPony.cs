@@ -1,0 +1,56 @@
+using System.Collections;
+using System.Collections.Immutable;
+using Assets.Code.Configuration;
+using Assets.Code.Ext;
+using Assets.Code.GameType;
+using Assets.Code.Models;
+using Assets.Code.Screens;
+using Assets.Code.Screens.enums;
+using com.beltelor.TLPLib.Extensions;
+using com.beltelor.TLPLib.Functional;
+using com.beltelor.TLPLib.Reactive;
+
+namespace Assets.Code.Init {
+  /// <summary>
+  /// Pony variant of MainController: ads get no GreedyGame promotion and no screens where ads are
+  /// excluded, and the screens part adds the pony customization screen.
+  /// </summary>
+  public class MainControllerPony : MainController<AdsInitPart, ScreensInitPartPony, PurchasesInitPartPony> {
+    /// <summary>
+    /// Returns the coroutine from the base init, so the caller must run it (for example with
+    /// StartCoroutine).
+    /// </summary>
+    public static IEnumerator init(MainControllerInitArgs args, DataForGameTypePony gameData) {
+      return init(
+        args.commonArgs,
+        () => new AdsInitPart(new AdsInitPartArgs(
+          args.offerwall, args.ads, args.analytics, args.gameConfigCommon, args.adsDisabled, F.none<Ads.GreedyGame.GreedyGamePromotion.Init>(),
+          args.relianceApi
+        ), ImmutableHashSet<ScreensEnum>.Empty),
+        (IRxRef<WorldModel> selectedWorld, AdsInitPart adsPart) => {
+          // Cars skin ref is an empty observable cast through object to IRxRef; the cast succeeds
+          // only if that empty value implements IRxRef.
+          var a = new ScreensInitPartArgs(
+            args, gameData, selectedWorld, adsPart, 
+            NoGameSpecificConfig.instance,
+            F.none<LazyVal<global::Code.Screens.Forwarded.CarUnlocksController>>(),
+            true, args.commonArgs.modelsInitPart.allCars, args.leaderboardsAchievementsOpt,
+            args.relianceApi,
+            (IRxRef<Option<CarsSkinModel>>) (object) Observable<Option<CarsSkinModel>>.empty
+          );
+          // Clones the prefab so each init gets its own screen instance.
+          var b = new PonyCustomizeScreen.Init(
+            gameData.ponyScreenPrefab.clone(),
+            args.unlockedFeatures.unlockedAllWorlds,
+            adsPart.rewardedAds, args.iab, args.analytics, args.dialogFactory
+          );
+
+          return new ScreensInitPartPony(a, b);
+        },
+        screensPart => new PurchasesInitPartPony(
+          new PurchasesInitPartArgs(args, gameData.gameIAPs, screensPart), screensPart
+        )
+      );
+    }
+  }
+}

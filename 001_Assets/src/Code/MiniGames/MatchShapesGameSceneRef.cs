@@ -1,0 +1,38 @@
+using System;
+using Assets.modules.code_events.Events;
+using Assets.Code.Actions;
+using Assets.Code.Cars;
+using Assets.Code.Cars.Customizable;
+using Assets.Code.MiniGames.MatchShapes;
+using Assets.Code.Screens.enums;
+using Assets.Code.Screens.Events;
+using AdvancedInspector;
+using Code.MiniGameEvents;
+using Code.Screens.MiniGames;
+using DG.Tweening;
+using Code.Utils;
+using com.beltelor.ObroVia.Analytics;
+using com.beltelor.TLPLib.Collection;
+using com.beltelor.TLPLib.Components;
+using com.beltelor.TLPLib.Components.Interface;
+using com.beltelor.TLPLib.Data;
+using com.beltelor.TLPLib.Extensions;
+using com.beltelor.TLPLib.Functional;
+using com.beltelor.TLPLib.Reactive;
+using com.beltelor.TLPLib.unity_serialization;
+using JetBrains.Annotations;
+using Assets.Code.Utils;
+using com.beltelor.TLPLib.Debugging;
+using Assets.modules.screen_controller;
+using com.beltelor.TLPLib.validations;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Assets.Code.MiniGames {
+  /// <summary>
+  /// Serializable so a scene containing a MatchShapesScreenBinding can be assigned in the inspector
+  /// and loaded at runtime, the same way the memory game's scene reference is.
+  /// </summary>
+  [Serializable]
+  public class MatchShapesGameSceneRef: RuntimeSceneRefWithComponent<MatchShapesScreenBinding> { }
+}

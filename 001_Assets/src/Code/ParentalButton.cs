@@ -1,0 +1,16 @@
+using Assets.modules.code_events.Events;
+using com.beltelor.LORVARELLib.unity_serialization;
+using UnityEngine;
+using UnityEngine.Events;
+using com.beltelor.ObroVia.Sound;
+using JetBrains.Annotations;
+using UnityEngine.UI;
+
+namespace Assets.Code {
+  /// <summary>
+  /// Holds only the label text for the parental gate button.
+  /// </summary>
+  public class ParentalButton : MonoBehaviour {
+    public Text label;
+  }
+}

@@ -1,0 +1,69 @@
+using System;
+using JetBrains.Annotations;
+using Code.Ads;
+using Code.Debug.Undo;
+using Code.Game.Android;
+using Code.Game.Contents;
+using Code.GameContext;
+using Code.Platform;
+using Code.Platform.Android;
+using Code.Screens.Dialog;
+using Assets.Code.Screens.Events;
+using Code.Screens.ModalInput;
+using Code.Settings;
+using Code.Settings.Console;
+using Code.Settings.CustomSignature;
+using Code.Settings.FileDumping;
+using Code.Settings.Input;
+using com.beltelor.TLPLib.dispose;
+using com.beltelor.TLPLib.Functional;
+using com.beltelor.TLPLib.Reactive;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.UI;
+using static com.beltelor.TLPLib.Extensions.LanguageExts;
+using Code.Platform.Steam;
+using Code.Screens;
+using com.beltelor.TLPLib.Components;
+
+namespace Assets.Code.Screens {
+  public class AboutScreenWelvetec : AboutScreen {
+    [SerializeField, NotNull] UIClickForwarder privacyPolicy;
+
+    [SerializeField, NotNull] Image promoImage;
+
+    public class Init : AboutScreen.Init {
+      Option<Action> backAction = Option<Action>.None;
+      public Init(
+        AboutScreenWelvetec backing, IObserver<ScreenEvent> eventStream, Option<Sprite> maybePromoImage
+      ) : base(backing, eventStream) {
+        // The image is shown only when a sprite was given; otherwise the last assigned sprite
+        // stays but is hidden.
+        backing.promoImage.gameObject.SetActive(maybePromoImage.isSome);
+        foreach (var sprite in maybePromoImage) backing.promoImage.sprite = sprite;
+        // The subscription is tied to the screen's tracker, so clicks stop pushing URL events once
+        // it is disposed.
+        backing.privacyPolicy.onClick.subscribe(tracker, _ =>
+          eventStream.push(new ScreenEventOpenUrl("http://playservice.example/service/privacy.html", baseScreenName))
+        );
+      }
+
+      /// <summary>
+      /// A pending back action takes priority and runs once: it is cleared after running, so the
+      /// next back press falls through to the base screen.
+      /// </summary>
+      public override bool handleBack() {
+        if (backAction.valueOut(out var ba)) {
+          ba();
+          backAction = Option<Action>.None;
+          return true;
+        }
+        return base.handleBack();
+      }
+    }
+
+    AboutScreenWelvetec() { }
+
+    public override OneOf<AboutScreenFKR, AboutScreenEltanix, AboutScreenWelvetec> asSubtype => this;
+  }
+}

@@ -1,0 +1,79 @@
+using Assets.Code.Init;
+using Assets.Code.Models;
+using Assets.Code.Screens;
+using com.beltelor.ObroVia.Analytics;
+using com.beltelor.TLPLib.Concurrent;
+using com.beltelor.TLPLib.Data;
+using com.beltelor.TLPLib.Functional;
+using com.beltelor.TLPLib.Reactive;
+using Assets.Code.Screens.enums;
+using GenerationAttributes;
+using static com.beltelor.TLPLib.Functional.F;
+
+namespace Code.Screens.MiniGames {
+  /// <summary>
+  /// Screen that credits a fixed coin reward once the mini-game completes, then animates the coin
+  /// counter up to the new saved total.
+  /// </summary>
+  public abstract class MiniGameWithCoinsReward : MiniGame, IScreenWithCoinsView {
+    protected readonly Subject<Unit> _miniGameCompleted = new Subject<Unit>();
+
+    [Record(ExplicitConstructor = true)]
+    public partial struct MiniGameCoinsParams {
+      public readonly Assets.Code.Currency.VirtualCoinsModule.Init gameCoins;
+      public readonly int coinsForWinning;
+    }
+
+    readonly RxRef<bool> _coinsViewEnabled = new RxRef<bool>(false);
+
+    protected abstract Duration waitBeforeShowingCoins { get; }
+
+    protected MiniGameWithCoinsReward(
+      ScreensEnum screenType, TLPAnalytics analytics, Option<MiniGameCoinsParams> maybeCoinsParams
+    ) : base(screenType, analytics) {
+      // With no coin params, nothing subscribes, so completing the game gives no coins and the
+      // coins view stays disabled.
+      foreach (var params_ in maybeCoinsParams) {
+        miniGameCompleted.subscribe(tracker, _ => {
+          _coinsViewEnabled.value = true;
+          var gameCoins = params_.gameCoins.model;
+          // Saved value is raised and written to disk before the animation, so the reward is kept
+          // even if the screen closes mid-animation.
+          gameCoins.savedValue += params_.coinsForWinning;
+          CurrencyModel.saveOnDisk();
+
+          analytics.report(new AE_Coins(
+            true, params_.coinsForWinning, AE_Coins.Action.MiniGameReward
+          ));
+
+          // Animates the difference between saved and shown coins, e.g. shown 100, saved 150 plays
+          // a 50-coin transfer after the delay.
+          Future.delay(waitBeforeShowingCoins, unit).flatMap(
+            __ => params_.gameCoins.transferBinding.strict.animateCurrency(
+              gameCoins.savedValue - gameCoins.viewValue
+            )
+          ).onComplete(f => {
+            // Resync the view to the saved total whatever the animation's outcome, so a failed
+            // transfer never leaves the counter behind.
+            gameCoins.viewValue = gameCoins.savedValue;
+            f.onComplete(__ => _coinsViewEnabled.value = false);
+          });
+        });
+      }
+    }
+
+    public override Option<IScreenWithCoinsView> asScreenWithCoinsView =>
+      some<IScreenWithCoinsView>(this);
+
+    IObservable<Unit> miniGameCompleted => _miniGameCompleted;
+
+    /// <summary>
+    /// Back is swallowed while the coin animation runs, so the screen cannot be left mid-transfer.
+    /// </summary>
+    public override bool handleBack() => _coinsViewEnabled.value;
+
+    public IRxVal<bool> coinsViewEnabled => _coinsViewEnabled;
+    public IRxVal<bool> expViewEnabled => RxVal.cached(false);
+    public IRxVal<bool> premiumCurrencyViewEnabled => RxVal.cached(false);
+  }
+}

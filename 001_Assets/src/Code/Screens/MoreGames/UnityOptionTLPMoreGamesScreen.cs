@@ -1,0 +1,12 @@
+using System;
+using com.beltelor.TLPLib.unity_serialization;
+using UnityEngine;
+
+namespace Assets.Code.Screens.MoreGames
+{
+    /// <summary>
+    /// Closed non-generic subclass, since Unity cannot serialize open generic field types.
+    /// </summary>
+    [Serializable]
+    public class UnityOptionTLPMoreGamesScreen : UnityOption<TLPMoreGamesScreen> { }
+}

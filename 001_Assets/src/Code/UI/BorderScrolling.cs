@@ -1,0 +1,46 @@
+using System;
+using com.beltelor.ObroVia.Components.Controller;
+using com.beltelor.TLPLib.Data;
+using com.beltelor.TLPLib.dispose;
+using com.beltelor.TLPLib.Functional;
+using com.beltelor.TLPLib.Reactive;
+using UnityEngine;
+using Color = UnityEngine.Color;
+
+namespace Assets.Code.UI {
+    public class BorderScrolling : MonoBehaviour {
+        [SerializeField] private PointerHoverZoneBinding backwardsHoverZone;
+        [SerializeField] private PointerHoverZoneBinding forwardsHoverZone;
+
+        public enum Direction : byte {
+            Backward, Forward
+        }
+
+        public class Init {
+            public readonly IObservable<Direction> direction;
+            private readonly PointerHoverZoneBinding.Init backward, forward;
+
+            public Init(BorderScrolling backing, Camera canvasCamera, IRxVal<ScreenPosition> mouse) {
+                backward = new PointerHoverZoneBinding.Init(backing.backwardsHoverZone, canvasCamera, mouse);
+                forward = new PointerHoverZoneBinding.Init(backing.forwardsHoverZone, canvasCamera, mouse);
+
+                // Emits every frame the pointer is inside either zone, so hovering keeps producing
+                // scroll steps rather than one step per entry.
+                direction = map(backward.percentageInZone, Direction.Backward).join(map(forward.percentageInZone, Direction.Forward));
+            }
+
+            /// <summary>
+            /// Any non-zero hover percentage counts as inside; Approximately avoids float noise
+            /// keeping the zone active after the pointer leaves.
+            /// </summary>
+            private static IObservable<Direction> map(IRxVal<float> percentage, Direction direction) => 
+                Observable.everyFrame.filter(_ => !Mathf.Approximately(percentage.value, 0f)).map(_ => direction);
+
+            /// <summary>
+            /// Fades both edge markers; the returned subscription stops both fades together.
+            /// </summary>
+            public ISubscription changeBordersAlpha(IDisposableTracker tracker) =>
+                backward.changeImageAlpha(tracker).join(forward.changeImageAlpha(tracker));
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using com.beltelor.ObroVia.Components.Controller;
+using com.beltelor.TLPLib.Data;
+using com.beltelor.TLPLib.Functional;
+using com.beltelor.TLPLib.Reactive;
+using com.beltelor.TLPLib.unity_serialization;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Assets.Code.UI {
+    public class ControllerScrollingGameObject : ControllerScrolling {
+        public enum ScrollingDirection : byte {
+            LEFT_RIGHT, TOP_DOWN
+        }
+        
+        [SerializeField] private GameObject objectToScroll;
+        [SerializeField] private ScrollingDirection scrollingDirection = ScrollingDirection.LEFT_RIGHT;
+
+        public class Init : ControllerScrolling.Init {
+            public Init(
+                ControllerScrollingGameObject backing, 
+                Camera canvasCamera, IRxVal<ScreenPosition> mouse,
+                Option<CustomScrollRect> customScrollRect
+            ) : base(backing, canvasCamera, mouse, backing.defaultAction(customScrollRect)) {}
+        }
+
+        public OnTrigger defaultAction(Option<CustomScrollRect> customScrollRect) => (trigger, amount) => {
+            // Previous scrolls negatively: a trigger amount of 50 becomes a delta of -50.
+            var amount2 = amount * (trigger == InputController.Trigger.Previous ? -1 : 1);
+            
+            var pointerEventData = new PointerEventData(EventSystem.current) {
+                scrollDelta = scrollingDirection == ScrollingDirection.LEFT_RIGHT ? 
+                    new Vector2(0, amount2) : 
+                    new Vector2(amount2, 0)
+            };
+
+            // Used only if a CustomScrollRect is present, in which case it is overwritten before
+            // being restored.
+            var customScrollRectMovementType = CustomScrollRect.MovementType.Elastic;
+
+            foreach (var scrollRect in customScrollRect) {
+                customScrollRectMovementType = scrollRect.movementType;
+                // Clamped for the duration of the synthetic scroll event so repeated steps cannot
+                // push content past its bounds; the previous movement type is restored straight
+                // after.
+                scrollRect.movementType = CustomScrollRect.MovementType.Clamped;
+            }
+
+            ExecuteEvents.Execute(objectToScroll, pointerEventData, ExecuteEvents.scrollHandler);
+
+            foreach (var scrollRect in customScrollRect) {
+                scrollRect.movementType = customScrollRectMovementType;
+            }
+        };
+    }
+}
