@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 using System.Collections.Immutable;
 using Assets.Code.Cars.Customizable;
 using Assets.Code.Init;

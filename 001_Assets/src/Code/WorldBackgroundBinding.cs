@@ -1,5 +1,5 @@
 using AdvancedInspector;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 
 namespace Assets.Code {

@@ -1,13 +1,13 @@
 namespace Assets.MiniScripts {
     using System.Linq;
-    using com.beltelor.TLPLib.Concurrent;
-    using com.beltelor.TLPLib.Data;
+    using com.beltelor.LORVARELLib.Concurrent;
+    using com.beltelor.LORVARELLib.Data;
     using Assets.Code.Screens;
     using Assets.modules.code_events.Events;
     using JetBrains.Annotations;
     using UnityEngine.Events;
     using UnityEngine;
-    using com.beltelor.TLPLib.Functional;
+    using com.beltelor.LORVARELLib.Functional;
 
     [AddComponentMenu("")]
     public class UnityEventWithCooldownAndHp : CodeEvent {

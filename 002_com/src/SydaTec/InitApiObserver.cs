@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Android;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Android;
 using UnityEngine;
 
 namespace SydaTec

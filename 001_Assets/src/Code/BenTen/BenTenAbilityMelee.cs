@@ -5,12 +5,12 @@ using Assets.Code.Cars.Projectiles;
 using Assets.Code.Screens.PlayScreen;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Utils;
-using com.beltelor.CalroRa.dispose;
-using com.beltelor.CalroRa.Components.Interfaces;
-using com.beltelor.CalroRa.Data;
-using com.beltelor.CalroRa.Extensions;
-using com.beltelor.CalroRa.Functional;
-using com.beltelor.CalroRa.unity_serialization;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using Assets.Code.Cars;
 using Assets.Code.Cars.Projectiles;
-using com.beltelor.CalroRa.Extensions;
-using com.beltelor.CalroRa.Functional;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 
 namespace Assets.Code.BenTen {
 	public class BenTenAbilityUltimate : BasicAttack {

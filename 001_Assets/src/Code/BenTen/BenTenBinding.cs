@@ -4,9 +4,9 @@ using Assets.Code.BenTen.attacks.xlr;
 using Assets.Code.Configuration;
 using Assets.Code.Screens.PlayScreen.Init.LevelInit;
 using Assets.modules.code_events.Events;
-using com.beltelor.CalroRa.Data;
-using com.beltelor.CalroRa.Functional;
-using com.beltelor.CalroRa.Reactive;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using AdvancedInspector;
 using JetBrains.Annotations;
 using Spine;
@@ -27,7 +27,7 @@ namespace Assets.Code.BenTen {
 
 		[SerializeField, NotNull] private SkeletonAnimation _benAnimation;
 
-		[SerializeField, NotNull, SpineAnimation(dataField: "_benAnimation"), com.beltelor.CalroRa.validations.NonEmpty]
+		[SerializeField, NotNull, SpineAnimation(dataField: "_benAnimation"), com.beltelor.LORVARELLib.validations.NonEmpty]
 		private string _benWalkAnimation;
 
 		[SerializeField] private Duration

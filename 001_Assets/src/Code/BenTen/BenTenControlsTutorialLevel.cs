@@ -2,11 +2,11 @@ using System;
 using Assets.Code.Init;
 using Assets.Code.Screens.PlayScreen.Init.LevelInit;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -3,7 +3,7 @@ using Assets.Code.Configuration;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Transformers;
 using Assets.modules.code_events.Events;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

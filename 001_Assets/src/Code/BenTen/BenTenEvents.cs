@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 using JetBrains.Annotations;
 using AdvancedInspector;

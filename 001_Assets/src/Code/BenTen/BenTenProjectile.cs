@@ -1,13 +1,13 @@
 using Assets.Code.Cars.Projectiles;
 using Assets.Code.Configuration;
 using Assets.Code.Screens.PlayUI.BenTenPlayUI;
-using com.beltelor.TLPLib.Collection;
-using com.beltelor.TLPLib.Components.dispose;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.Collection;
+using com.beltelor.LORVARELLib.Components.dispose;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.validations;
 using UnityEngine;
 
 namespace Assets.Code.BenTen {

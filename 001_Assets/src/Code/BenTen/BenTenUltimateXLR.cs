@@ -2,11 +2,11 @@ using System;
 using AdvancedInspector;
 using Assets.Code.Cars;
 using Assets.Code.Screens.PlayScreen;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
-using static com.beltelor.TLPLib.Extensions.AnyExts;
+using static com.beltelor.LORVARELLib.Extensions.AnyExts;
 
 namespace Assets.Code.BenTen {
   public class BenTenUltimateXLR : BenTenAbilityUltimate {

@@ -1,7 +1,7 @@
 using System;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Utilities;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Utilities;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,6 @@
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Components.ui;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Components.ui;
+using com.beltelor.LORVARELLib.Data;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,8 +1,8 @@
-using com.beltelor.TLPLib.unity_serialization;
-using com.beltelor.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using UnityEngine;
 using GenerationAttributes;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 using unity_setting_handles;
 
 namespace Assets.Code.Cars {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using AdvancedInspector;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 

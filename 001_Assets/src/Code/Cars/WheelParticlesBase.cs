@@ -1,11 +1,11 @@
-using com.beltelor.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using JetBrains.Annotations;
 using UnityEngine;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
 using Assets.Code.Utils;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Cars {
     /// <summary>

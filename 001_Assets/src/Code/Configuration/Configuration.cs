@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
 using Assets.Code.Screens.enums;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.unity_serialization;
 using GenerationAttributes;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 
 
 namespace Assets.Code.Configuration {

@@ -5,16 +5,16 @@ using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.Configuration;
 using com.beltelor.ObroVia.Init;
 using com.beltelor.ObroVia.reliance;
-using com.beltelor.TLPLib.Configuration;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.unity_serialization;
-using static com.beltelor.TLPLib.Configuration.Config;
-using static com.beltelor.TLPLib.Configuration.ConfigExts;
-using static com.beltelor.TLPLib.Configuration.IConfigExts;
-using static com.beltelor.TLPLib.Extensions.AnyExts;
+using com.beltelor.LORVARELLib.Configuration;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.unity_serialization;
+using static com.beltelor.LORVARELLib.Configuration.Config;
+using static com.beltelor.LORVARELLib.Configuration.ConfigExts;
+using static com.beltelor.LORVARELLib.Configuration.IConfigExts;
+using static com.beltelor.LORVARELLib.Extensions.AnyExts;
 
 namespace Assets.Code.Configuration {
   /// <summary>

@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Components;
+using com.beltelor.LORVARELLib.Components;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

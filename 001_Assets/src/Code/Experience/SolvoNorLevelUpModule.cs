@@ -7,22 +7,22 @@ using Assets.Code.Models;
 using Assets.Code.SolvoNor;
 using Assets.Code.Weapons;
 using Assets.modules.module_sounds;
-using com.beltelor.TLPLib.Components.dispose;
-using com.beltelor.TLPLib.Components.DebugConsole;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
-using com.beltelor.TLPLib.Utilities;
+using com.beltelor.LORVARELLib.Components.dispose;
+using com.beltelor.LORVARELLib.Components.DebugConsole;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Utilities;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static com.beltelor.TLPLib.Data.DurationExts;
-using static com.beltelor.TLPLib.Functional.EitherBuilderExts;
-using static com.beltelor.TLPLib.Extensions.UIntExts;
+using static com.beltelor.LORVARELLib.Data.DurationExts;
+using static com.beltelor.LORVARELLib.Functional.EitherBuilderExts;
+using static com.beltelor.LORVARELLib.Extensions.UIntExts;
 
 namespace Assets.Code.Experience {
   public class SolvoNorLevelUpModule : LevelUpModule, OnObjectValidate {

@@ -4,9 +4,9 @@ using Assets.Code.GameType;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Bindings;
 using Assets.Code.Weapons;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;
 using com.beltelor.ObroVia.Purchases;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 
 namespace Assets.Code.GameType {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using com.beltelor.ObroVia.firebase.analytics;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 
 namespace Assets.Code.Init {
   public class AE_BalloonPopComplete : AE_MiniGameComplete {

@@ -3,8 +3,8 @@ using com.beltelor.ObroVia.Analytics;
 using System.Collections.Generic;
 using com.beltelor.ObroVia;
 using com.beltelor.ObroVia.firebase.analytics;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 
 namespace Assets.Code.Init {
   /// <summary>

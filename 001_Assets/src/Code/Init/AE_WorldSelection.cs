@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.firebase.analytics;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 using JetBrains.Annotations;
 
 namespace Assets.Code.Init {

@@ -5,8 +5,8 @@ using Assets.Code.Models;
 using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Init;
-using com.beltelor.TLPLib.Android.Bindings.android.video;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Android.Bindings.android.video;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace Assets.Code.Init {

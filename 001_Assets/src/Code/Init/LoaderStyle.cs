@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Utilities;
+using com.beltelor.LORVARELLib.Utilities;
 using UnityEngine;
 
 namespace Assets.Code.Init {

@@ -1,19 +1,19 @@
 using System;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Utilities;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Utilities;
 using DG.Tweening;
 using UnityEngine;
-using com.beltelor.TLPLib.Components.Renderer;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components.Renderer;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.ObroVia.Analytics;
 using Assets.Code.Cars.Customizable;
 using Assets.Code.Models;
 using com.beltelor.ObroVia.Components.MouseCursor;
 using Assets.modules.module_sounds;
 using Assets.Code.Cars.assets;
-using com.beltelor.TLPLib.time;
+using com.beltelor.LORVARELLib.time;
 using com.beltelor.ObroVia.user_consent;
 namespace Assets.Code.Init {
   /// <summary>

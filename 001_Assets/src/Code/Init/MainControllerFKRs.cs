@@ -14,11 +14,11 @@ using Assets.modules.module_sounds;
 using Code.Screens.Forwarded;
 using com.beltelor.ObroVia.LocalNotifications;
 using com.beltelor.ObroVia.u3d_gps_bridge;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.u3d_gps_bridge;
 
 namespace Assets.Code.Init {
@@ -83,7 +83,7 @@ namespace Assets.Code.Init {
         new PremiumCurrencyModel()
       ));
 
-      void submitScore(LeaderboardId leaderboardId, com.beltelor.TLPLib.Reactive.IObservable<float> score) {
+      void submitScore(LeaderboardId leaderboardId, com.beltelor.LORVARELLib.Reactive.IObservable<float> score) {
         // Nothing is submitted until sign-in reports true; the boolean itself is dropped and only
         // the score is passed on.
         args.gpsBinding.signedIn.filter(a => a).zip(score, (_, _score) => _score).subscribe(

@@ -6,9 +6,9 @@ using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Init {
   /// <summary>

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using UnityEngine;
 

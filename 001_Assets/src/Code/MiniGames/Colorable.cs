@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 
 namespace Assets.Code.MiniGames {

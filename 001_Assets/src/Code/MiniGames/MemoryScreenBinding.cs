@@ -11,14 +11,14 @@ using Assets.Code.Screens.Events;
 using AdvancedInspector;
 using DG.Tweening;
 using Code.Utils;
-using com.beltelor.TLPLib.Collection;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Collection;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.Data;
@@ -26,11 +26,11 @@ using Code.Screens.MiniGames;
 using Assets.modules.screen_controller;
 using Assets.Code.Screens;
 using Assets.Code.Utils;
-using com.beltelor.TLPLib.Debugging;
+using com.beltelor.LORVARELLib.Debugging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using com.beltelor.TLPLib.validations;
-using MaybeC = com.beltelor.TLPLib.Functional.Option<Code.Screens.MiniGames.MiniGameWithCoinsReward.MiniGameCoinsParams>;
+using com.beltelor.LORVARELLib.validations;
+using MaybeC = com.beltelor.LORVARELLib.Functional.Option<Code.Screens.MiniGames.MiniGameWithCoinsReward.MiniGameCoinsParams>;
 
 namespace Assets.Code.MiniGames {
   /// <summary>

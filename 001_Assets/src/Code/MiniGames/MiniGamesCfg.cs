@@ -1,6 +1,7 @@
 using System;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.unity_serialization;
 
 namespace Assets.Code.MiniGames {
   [System.Serializable]

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 
 namespace Assets.Code.Models {

@@ -15,16 +15,16 @@ using Code.Settings.Console;
 using Code.Settings.CustomSignature;
 using Code.Settings.FileDumping;
 using Code.Settings.Input;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
-using static com.beltelor.TLPLib.Extensions.LanguageExts;
+using static com.beltelor.LORVARELLib.Extensions.LanguageExts;
 using Code.Platform.Steam;
 using Code.Screens;
-using com.beltelor.TLPLib.Components;
+using com.beltelor.LORVARELLib.Components;
 
 namespace Assets.Code.Screens {
   public class AboutScreenWelvetec : AboutScreen {

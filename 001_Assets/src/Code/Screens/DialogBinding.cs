@@ -1,11 +1,11 @@
 using System;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Reactive;
 using Assets.Code.Screens.Dialog;
 using Code.Screens.Dialog;
 using UnityEngine;
 using UnityEngine.UI;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 using JetBrains.Annotations;
 using static Assets.Code.Screens.Dialog.ModalDialog;
 

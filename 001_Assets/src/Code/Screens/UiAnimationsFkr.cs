@@ -1,10 +1,10 @@
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using UnityEngine;
-using static com.beltelor.TLPLib.Tween.fun_tween.Eases;
-using static com.beltelor.TLPLib.Tween.fun_tween.Tweener;
-using static com.beltelor.TLPLib.Tween.fun_tween.TweenTimeline;
-using static com.beltelor.TLPLib.Tween.fun_tween.TweenTime;
-using static com.beltelor.TLPLib.Tween.fun_tween.TweenManager.Loop;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.Eases;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.Tweener;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.TweenTimeline;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.TweenTime;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.TweenManager.Loop;
 using System;
 using System.Runtime.CompilerServices;
 using TMPro;
@@ -19,15 +19,15 @@ using Code.Settings.CustomSignature;
 using Code.Settings.FileDumping;
 using Code.Settings.Input;
 using Code.Settings.News;
-using com.beltelor.TLPLib.Components;
+using com.beltelor.LORVARELLib.Components;
 using Game.Ui.HighScore;
 using Code.Scenes.Loader;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Components.dispose;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Components.dispose;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
 
 namespace Assets.Code.Screens {
   public static class UiAnimationsFkr {

@@ -4,18 +4,18 @@ using Assets.Code.Currency;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
 using com.beltelor.ObroVia.AdNetworks;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Tween.fun_tween;
-using com.beltelor.TLPLib.Tween.fun_tween.path;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Tween.fun_tween.path;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using Unit = com.beltelor.TLPLib.Functional.Unit;
+using Unit = com.beltelor.LORVARELLib.Functional.Unit;
 
 namespace Assets.Code.SolvoNor {
   public class GemForRewardedAdOfferBinding : MonoBehaviour {

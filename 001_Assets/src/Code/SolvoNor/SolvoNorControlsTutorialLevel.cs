@@ -1,9 +1,9 @@
 using System;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,8 +1,8 @@
 using Assets.Code.Cars;
 using Assets.Code.Screens;
 using Assets.modules.code_events.Events;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 
 namespace Assets.Code.SolvoNor {

@@ -2,7 +2,7 @@ using Assets.Code.Screens;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Screens.PlayUI.Hero;
 using Assets.modules.code_events.Events;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Logger;
 
 namespace Assets.Code.SolvoNor {
   /// <summary>

@@ -1,5 +1,5 @@
 using Assets.modules.module_sounds;
-using com.beltelor.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using unity_setting_handles;
 using UnityEngine;
 

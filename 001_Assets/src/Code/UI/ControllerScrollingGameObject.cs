@@ -1,8 +1,8 @@
 using com.beltelor.ObroVia.Components.Controller;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System;
 using AdvancedInspector;
 using JetBrains.Annotations;
 using UnityEngine;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.validations;
 
 namespace Assets.Code.Weapons {
   [Serializable]

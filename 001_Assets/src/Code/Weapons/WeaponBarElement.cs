@@ -1,8 +1,8 @@
 using System;
 using JetBrains.Annotations;
 using UnityEngine;
-using com.beltelor.TLPLib.Components.gradient;
-using com.beltelor.TLPLib.Components.ui;
+using com.beltelor.LORVARELLib.Components.gradient;
+using com.beltelor.LORVARELLib.Components.ui;
 
 namespace Assets.Code.Weapons {
   /// <summary>

@@ -1,14 +1,14 @@
 using System;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
-using static com.beltelor.TLPLib.Functional.F;
-using static com.beltelor.TLPLib.Extensions.AnyExts;
+using static com.beltelor.LORVARELLib.Functional.F;
+using static com.beltelor.LORVARELLib.Extensions.AnyExts;
 
 
 namespace Assets.Code.Weapons {

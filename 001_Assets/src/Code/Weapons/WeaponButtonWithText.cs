@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Debugging;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Debugging;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static com.beltelor.TLPLib.Extensions.IListExts;
+using static com.beltelor.LORVARELLib.Extensions.IListExts;
 
 namespace Assets.Code.Weapons {
   public class WeaponButtonWithText : MonoBehaviour {

@@ -1,13 +1,13 @@
 using System;
 using Assets.Code.UI;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using RSG;
 using UnityEngine;
-using static com.beltelor.TLPLib.Reactive.ObservableOps;
+using static com.beltelor.LORVARELLib.Reactive.ObservableOps;
 
 namespace Assets.Code.Weapons {
   /// <summary>

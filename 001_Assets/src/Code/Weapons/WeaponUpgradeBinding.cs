@@ -1,18 +1,18 @@
 using System;
 using Assets.modules.code_events.Events;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.validations;
 using UnityEngine;
 using AdvancedInspector;
-using com.beltelor.TLPLib.Collection;
+using com.beltelor.LORVARELLib.Collection;
 using Assets.Code.Util;
 using Assets.Code.VisualBackend;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Pool;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Rng;
-using UnityO = com.beltelor.TLPLib.Functional.O;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Pool;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Rng;
+using UnityO = com.beltelor.LORVARELLib.Functional.O;
 
 namespace Assets.Code.Weapons {
   // Prefab for weapon after it was upgraded.

@@ -1,8 +1,8 @@
 using System;
-using com.beltelor.TLPLib.Components.BlockBar;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Reactive;
-using static com.beltelor.TLPLib.Debugging.Log;
+using com.beltelor.LORVARELLib.Components.BlockBar;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Reactive;
+using static com.beltelor.LORVARELLib.Debugging.Log;
 using static UnityEngine.Debug;
 
 namespace Assets.Code.Weapons {

@@ -1,20 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 using System.Linq;
 using AdvancedInspector;
 using Assets.Code.SolvoNor;
 using Assets.Code.Util;
 using Assets.Code.VisualBackend;
-using com.beltelor.TLPLib.Collection;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Pool;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.unity_serialization;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.Collection;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Pool;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.unity_serialization;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 
 namespace Assets.Code.Weapons {

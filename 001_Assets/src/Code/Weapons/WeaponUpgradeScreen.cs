@@ -14,16 +14,16 @@ using Assets.Code.SolvoNor;
 using Assets.modules.screen_controller;
 using Assets.modules.code_events.Events;
 using com.beltelor.ObroVia.AdNetworks;
-using com.beltelor.TLPLib.Collection;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Components.dispose;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Collection;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Components.dispose;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using unity_setting_handles;
 using UnityEngine;
@@ -91,7 +91,7 @@ namespace Assets.Code.Weapons {
       [NotNull] readonly NonEmpty<ImmutableArray<WeaponModel>> weapons;
       [NotNull] readonly Subject<WeaponModel> weaponUpgraded = new Subject<WeaponModel>();
       [NotNull] readonly CarMaterialFactory carMaterialFactory;
-      [NotNull] readonly com.beltelor.TLPLib.Reactive.IObserver<ScreenEvent> eventStream;
+      [NotNull] readonly com.beltelor.LORVARELLib.Reactive.IObserver<ScreenEvent> eventStream;
       [NotNull] readonly IRxRef<WeaponToShow> selectedWeapon;
       [NotNull] readonly VirtualPremiumCurrencyModule.Init gemsModule;
       [NotNull] PremiumCurrencyModel gemsModel => gemsModule.model;
@@ -116,7 +116,7 @@ namespace Assets.Code.Weapons {
         [NotNull] VirtualPremiumCurrencyModule.Init premiumCurrencyModule,
         [NotNull] LazyVal<DialogFactory> dialogFactory,
         [NotNull] CarMaterialFactory carMaterialFactory,
-        [NotNull] com.beltelor.TLPLib.Reactive.IObserver<ScreenEvent> eventStream,
+        [NotNull] com.beltelor.LORVARELLib.Reactive.IObserver<ScreenEvent> eventStream,
         [NotNull] RewardedAds ads
       ) : base(ScreensEnum.WeaponsUpgrade, null) {
         this.backing = backing;

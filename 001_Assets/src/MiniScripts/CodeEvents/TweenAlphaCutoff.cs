@@ -1,6 +1,6 @@
 using System.Collections;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 
 namespace Assets.MiniScripts.CodeEvents

@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 using Assets.modules.code_events;
 using Assets.modules.code_events.Events;
 using JetBrains.Annotations;

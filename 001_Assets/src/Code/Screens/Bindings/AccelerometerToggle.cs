@@ -1,8 +1,8 @@
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Screens.Bindings {
-  public class AccelerometerToggle : com.beltelor.TLPLib.Binding.ToggleBinding, IMB_Start {
+  public class AccelerometerToggle : com.beltelor.LORVARELLib.Binding.ToggleBinding, IMB_Start {
     public bool enablesAccelerometer;
     public void Start() {
       base.uiClick.subscribe(

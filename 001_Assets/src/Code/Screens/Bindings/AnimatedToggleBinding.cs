@@ -1,9 +1,9 @@
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.Screens.Bindings {
-  public class AnimatedToggleBinding : com.beltelor.TLPLib.Binding.ToggleBinding {
+  public class AnimatedToggleBinding : com.beltelor.LORVARELLib.Binding.ToggleBinding {
     [SerializeField, NotNull] Transform animateOnEnable;
 
     public override void setEnabled(bool enabled) {

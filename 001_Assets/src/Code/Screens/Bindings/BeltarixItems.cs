@@ -1,19 +1,19 @@
 using JetBrains.Annotations;
 using UnityEngine;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Util;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Util;
 using System;
 using Assets.modules.util;
 using com.beltelor.ObroVia.gameservices;
 using com.beltelor.ObroVia.beltarix;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine.UI;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.unity_serialization;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Reactive.scheduler;
-using com.beltelor.TLPLib.Components.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Reactive.scheduler;
+using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.ObroVia.tlpiab;
 
 namespace Assets.Code.Screens.Bindings {

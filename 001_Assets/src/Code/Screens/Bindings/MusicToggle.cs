@@ -1,9 +1,9 @@
 using Assets.modules.module_sounds;
-using com.beltelor.TLPLib.Binding;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Binding;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Screens.Bindings {
   public class MusicToggle : ToggleBinding, IMB_Start {

@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Components.gradient;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components.gradient;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

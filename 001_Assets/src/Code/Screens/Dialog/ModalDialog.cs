@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Debugging;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Pools;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Debugging;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Pools;
+using com.beltelor.LORVARELLib.Reactive;
 using DG.Tweening;
 using UnityEngine;
 

@@ -4,11 +4,11 @@ using Assets.Code.Configuration;
 using Assets.Code.Init.LocalNotification;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.LocalNotifications;
-using com.beltelor.TLPLib.Components.DebugConsole;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components.DebugConsole;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
 
 namespace Code.Screens.Forwarded {
   public class CarUnlocksController: IDisposable {

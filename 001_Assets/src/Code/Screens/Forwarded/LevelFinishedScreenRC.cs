@@ -10,17 +10,17 @@ using Assets.modules.module_sounds;
 using Code;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ReadOnlyBaseException = com.beltelor.TLPLib.ReadOnlyBaseException;
-using Unit = com.beltelor.TLPLib.Functional.Unit;
+using ReadOnlyBaseException = com.beltelor.LORVARELLib.ReadOnlyBaseException;
+using Unit = com.beltelor.LORVARELLib.Functional.Unit;
 
 namespace Assets.Code.Screens.Forwarded
 {

@@ -1,5 +1,5 @@
-using com.beltelor.CalroRa.Concurrent;
-using com.beltelor.CalroRa.Data;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
 using DG.Tweening;
 using JetBrains.Annotations;
 using UnityEngine;

@@ -1,9 +1,9 @@
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using DG.Tweening;
 using JetBrains.Annotations;
 using UnityEngine;

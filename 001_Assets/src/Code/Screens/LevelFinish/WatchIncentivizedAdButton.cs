@@ -1,16 +1,16 @@
 using System;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Data.Animations;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Data.Animations;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static com.beltelor.TLPLib.Utilities.TimeExts;
+using static com.beltelor.LORVARELLib.Utilities.TimeExts;
 
 namespace Assets.Code.Screens.LevelFinish {
   public class WatchIncentivizedAdButton : MonoBehaviour, IMB_OnEnable {

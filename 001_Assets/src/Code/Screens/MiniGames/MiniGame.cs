@@ -1,10 +1,10 @@
 using Assets.Code.Init;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Data;
 
 namespace Code.Screens.MiniGames {
   public abstract class MiniGame : DefaultScreen, GameUsableScreen {

@@ -2,13 +2,13 @@ using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using Assets.Code.Screens.enums;
 using GenerationAttributes;
-using static com.beltelor.TLPLib.Functional.F;
+using static com.beltelor.LORVARELLib.Functional.F;
 
 namespace Code.Screens.MiniGames {
   /// <summary>

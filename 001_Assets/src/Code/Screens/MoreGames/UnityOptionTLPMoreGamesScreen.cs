@@ -1,5 +1,5 @@
 using System;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 
 namespace Assets.Code.Screens.MoreGames

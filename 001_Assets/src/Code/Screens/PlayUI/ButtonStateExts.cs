@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Screens.PlayUI
 {

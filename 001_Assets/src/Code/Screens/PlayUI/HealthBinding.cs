@@ -1,10 +1,10 @@
 using System;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 
 namespace Code.Screens.PlayUI {

@@ -6,24 +6,24 @@ using Assets.Code.SolvoNor;
 using Assets.Code.Weapons;
 using Assets.modules.module_sounds;
 using com.beltelor.ObroVia.Components.Controller;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static com.beltelor.TLPLib.Data.DurationExts;
-using static com.beltelor.TLPLib.Functional.F;
-using static com.beltelor.TLPLib.Reactive.RxValOps;
+using static com.beltelor.LORVARELLib.Data.DurationExts;
+using static com.beltelor.LORVARELLib.Functional.F;
+using static com.beltelor.LORVARELLib.Reactive.RxValOps;
 using static Assets.modules.code_events.Events.CodeEventExts;
 using static com.beltelor.ObroVia.Components.Controller.InputController;
-using static com.beltelor.TLPLib.Tween.fun_tween.Tweener;
-using static com.beltelor.TLPLib.Tween.fun_tween.Eases;
-using static com.beltelor.TLPLib.Tween.fun_tween.TweenManagerExts;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.Tweener;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.Eases;
+using static com.beltelor.LORVARELLib.Tween.fun_tween.TweenManagerExts;
 
 namespace Assets.Code.Screens.PlayUI {
   public class SolvoNorPlayUI : StandardPlayUI {

@@ -4,19 +4,19 @@ using System.Collections.Immutable;
 using System.Linq;
 using Assets.Code.Weapons;
 using Assets.modules.module_sounds;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
 using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.Screens.PlayUI {
   public
   class WeaponSelectPanel : MonoBehaviour {
-    [SerializeField, NotNull] private com.beltelor.TLPLib.Binding.ToggleBinding playButton;
+    [SerializeField, NotNull] private com.beltelor.LORVARELLib.Binding.ToggleBinding playButton;
     [SerializeField, NotNull] private WeaponButton buttonPrefab;
     [SerializeField, NotNull] private Transform buttonsParent;
     [SerializeField, NotNull] private GameObject newSelected;

@@ -1,10 +1,10 @@
 using JetBrains.Annotations;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 
 namespace Code.Screens.ScreenElements {

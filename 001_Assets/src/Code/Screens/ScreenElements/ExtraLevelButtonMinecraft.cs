@@ -1,10 +1,10 @@
 using AdvancedInspector;
 using JetBrains.Annotations;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Data;
 using Assets.Code;
 using Assets.Code.Models;
 using UnityEngine;

@@ -3,16 +3,16 @@ using System.Linq;
 using Assets.Code;
 using Assets.Code.Models;
 using Assets.Code.SolvoNor;
-using com.beltelor.TLPLib.Collection;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Collection;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using UnityEngine;
-using com.beltelor.TLPLib.Tween.fun_tween.path;
-using com.beltelor.TLPLib.Tween.fun_tween;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Tween.fun_tween.path;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Data;
 
 namespace Code.Screens.ScreenElements {
   

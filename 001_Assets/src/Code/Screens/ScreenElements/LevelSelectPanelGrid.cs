@@ -3,12 +3,12 @@ using Assets.Code.Game;
 using Assets.Code.UI;
 using Assets.modules.legacy_block_bar;
 using AdvancedInspector;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using Assets.Code.Models;
-using com.beltelor.TLPLib.Components.ui;
+using com.beltelor.LORVARELLib.Components.ui;
 using UnityEngine;
 
 namespace Assets.Code.Screens.ScreenElements {

@@ -1,13 +1,13 @@
 using System;
 using JetBrains.Annotations;
 using AdvancedInspector;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Components.ui;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Components.ui;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 using Color = UnityEngine.Color;
 

@@ -1,8 +1,8 @@
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using com.beltelor.CalroRa.unity_serialization;
+using com.beltelor.LORVARELLib.unity_serialization;
 
 namespace Assets.Code.Screens.PlayUI.Modules {
   /// <summary>

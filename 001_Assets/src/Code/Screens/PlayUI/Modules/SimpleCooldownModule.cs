@@ -1,7 +1,7 @@
 using System;
-using com.beltelor.CalroRa.Data;
-using com.beltelor.CalroRa.Functional;
-using com.beltelor.CalroRa.Reactive;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using InControl;
 using static Assets.Code.Screens.PlayUI.Modules.CooldownModule;
 

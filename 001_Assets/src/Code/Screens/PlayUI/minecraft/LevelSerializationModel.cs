@@ -15,10 +15,10 @@ namespace Assets.Code.Screens.PlayUI.minecraft {
   /// </summary>
   public struct LevelSerializationModel : IEquatable<LevelSerializationModel> {
     public readonly LevelSerialization serialization;
-    public readonly com.beltelor.TLPLib.Functional.Option<SavedLevel> level;
+    public readonly com.beltelor.LORVARELLib.Functional.Option<SavedLevel> level;
 
     public LevelSerializationModel(
-      LevelSerialization serialization, com.beltelor.TLPLib.Functional.Option<SavedLevel> level
+      LevelSerialization serialization, com.beltelor.LORVARELLib.Functional.Option<SavedLevel> level
     ) {
       this.serialization = serialization;
       this.level = level;

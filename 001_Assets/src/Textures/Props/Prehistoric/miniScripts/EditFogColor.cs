@@ -1,10 +1,10 @@
 namespace Assets.Textures.Props.Prehistoric.miniScripts {
-    using com.beltelor.TLPLib.Components.Interfaces;
-    using com.beltelor.TLPLib.Concurrent;
-    using com.beltelor.TLPLib.Data;
+    using com.beltelor.LORVARELLib.Components.Interfaces;
+    using com.beltelor.LORVARELLib.Concurrent;
+    using com.beltelor.LORVARELLib.Data;
     using System.Collections;
     using UnityEngine;
-    using Stopwatch = com.beltelor.TLPLib.Debug.Stopwatch;
+    using Stopwatch = com.beltelor.LORVARELLib.Debug.Stopwatch;
 
     /// <summary>
     /// Sets the fog colour instantly whenever any 2D collider enters the trigger; mode, density and

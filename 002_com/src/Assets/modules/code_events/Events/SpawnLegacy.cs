@@ -1,8 +1,8 @@
 using System;
 using AdvancedInspector;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,7 +1,7 @@
 using UnityEngine;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
 using Debug = UnityEngine.Debug;
 
 namespace com.beltelor.ObroVia.beltarix

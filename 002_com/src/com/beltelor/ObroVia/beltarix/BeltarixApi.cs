@@ -1,12 +1,12 @@
 using System;
 using com.beltelor.ObroVia.beltarix;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Components.DebugConsole;
-using com.beltelor.TLPLib.dispose;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Components.DebugConsole;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 
 namespace com.beltelor.ObroVia.beltarix

@@ -1,5 +1,5 @@
 using System;
-using com.beltelor.CalroRa.Data;
+using com.beltelor.LORVARELLib.Data;
 
 namespace com.beltelor.ObroVia.reliance {
   public struct PlacementShownModel : IEquatable<PlacementShownModel> {

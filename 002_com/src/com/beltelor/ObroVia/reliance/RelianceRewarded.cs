@@ -1,6 +1,6 @@
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.ObroVia.AdNetworks;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Reactive;
 
  namespace com.beltelor.ObroVia.reliance {
     public class RelianceRewarded : RewardedAds {

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
 using GenerationAttributes;
 
 namespace com.beltelor.ObroVia.reliance {

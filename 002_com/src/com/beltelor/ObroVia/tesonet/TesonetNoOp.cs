@@ -1,4 +1,4 @@
-using com.beltelor.CalroRa.Logger;
+using com.beltelor.LORVARELLib.Logger;
 
 namespace com.beltelor.ObroVia.tesonet {
   public class TesonetNoOp : ITesonet {

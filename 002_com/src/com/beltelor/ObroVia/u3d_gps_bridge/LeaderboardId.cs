@@ -1,6 +1,6 @@
 using System;
-using com.beltelor.CalroRa.Data.typeclasses;
-using com.beltelor.CalroRa.unity_serialization;
+using com.beltelor.LORVARELLib.Data.typeclasses;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 

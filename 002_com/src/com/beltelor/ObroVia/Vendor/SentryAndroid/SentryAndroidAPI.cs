@@ -1,8 +1,8 @@
 using System;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
-using com.beltelor.TLPLib.Logger.Reporting;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Logger.Reporting;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

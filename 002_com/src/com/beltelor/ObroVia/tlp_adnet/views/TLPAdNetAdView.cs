@@ -1,7 +1,7 @@
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
