@@ -104,6 +104,18 @@ namespace UnityEngine {
       a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z
     );
 
+    public static Vector3 operator *(Quaternion q, Vector3 v) {
+      float x2 = q.x * 2, y2 = q.y * 2, z2 = q.z * 2, xx = q.x * x2, yy = q.y * y2, zz = q.z * z2,
+        xy = q.x * y2, xz = q.x * z2, yz = q.y * z2, wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
+      return new Vector3(
+        (1 - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
+        (xy + wz) * v.x + (1 - (xx + zz)) * v.y + (yz - wx) * v.z,
+        (xz - wy) * v.x + (yz + wx) * v.y + (1 - (xx + yy)) * v.z
+      );
+    }
+
+    public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+
     public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
     public override bool Equals(object obj) => obj is Quaternion q && Equals(q);
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
