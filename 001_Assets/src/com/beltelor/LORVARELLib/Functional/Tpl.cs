@@ -11,6 +11,11 @@ namespace com.beltelor.LORVARELLib.Functional {
       _2 = p2;
     }
 
+    public void Deconstruct(out P1 p1, out P2 p2) {
+      p1 = _1;
+      p2 = _2;
+    }
+
     public bool Equals(Tpl<P1, P2> other) =>
       EqualityComparer<P1>.Default.Equals(_1, other._1) && EqualityComparer<P2>.Default.Equals(_2, other._2);
     public override bool Equals(object obj) => obj is Tpl<P1, P2> t && Equals(t);
@@ -27,6 +32,12 @@ namespace com.beltelor.LORVARELLib.Functional {
       _1 = p1;
       _2 = p2;
       _3 = p3;
+    }
+
+    public void Deconstruct(out P1 p1, out P2 p2, out P3 p3) {
+      p1 = _1;
+      p2 = _2;
+      p3 = _3;
     }
 
     public bool Equals(Tpl<P1, P2, P3> other) =>

@@ -1,0 +1,22 @@
+using System;
+using com.beltelor.LORVARELLib.dispose;
+using UnityEngine;
+
+namespace com.beltelor.LORVARELLib.Components.dispose {
+  /// <summary>Disposes what it tracks when its game object is destroyed.</summary>
+  public sealed class GameObjectDisposeTracker : MonoBehaviour, IDisposableTracker {
+    readonly DisposableTracker tracker = new DisposableTracker();
+
+    public int trackedCount => tracker.trackedCount;
+    public void track(IDisposable a) => tracker.track(a);
+
+    internal void OnDestroy() => tracker.Dispose();
+  }
+
+  public static class GameObjectDisposeTrackerExts {
+    public static IDisposableTracker asDisposableTracker(this GameObject o) {
+      var tracker = o.GetComponent<GameObjectDisposeTracker>();
+      return tracker ? tracker : o.AddComponent<GameObjectDisposeTracker>();
+    }
+  }
+}
