@@ -184,6 +184,9 @@ namespace UnityEngine {
     public static float Sqrt(float f) => (float) Math.Sqrt(f);
     public static float Sin(float f) => (float) Math.Sin(f);
     public static float Cos(float f) => (float) Math.Cos(f);
+    public static float Tan(float f) => (float) Math.Tan(f);
+    public static float Asin(float f) => (float) Math.Asin(f);
+    public static float Exp(float power) => (float) Math.Exp(power);
     public static float Atan(float f) => (float) Math.Atan(f);
     public static float Atan2(float y, float x) => (float) Math.Atan2(y, x);
     public static float Pow(float f, float p) => (float) Math.Pow(f, p);
@@ -208,6 +211,10 @@ namespace UnityEngine {
     public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
     public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
+    public static float DeltaAngle(float current, float target) {
+      var delta = Repeat(target - current, 360);
+      return delta > 180 ? delta - 360 : delta;
+    }
     public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
     public static bool Approximately(float a, float b) =>
       Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), float.Epsilon * 8);

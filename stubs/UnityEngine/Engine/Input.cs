@@ -1,0 +1,90 @@
+// Stand-in for Unity's Input (keys, mouse buttons, touches, axes, sensors) and the device facts in
+// SystemInfo. There is no input device here: nothing is ever pressed or touched, the pointer rests
+// at the corner and the sensors read zero. The settings the code may change are kept.
+using System;
+
+namespace UnityEngine {
+  public enum KeyCode {
+    None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+    Delete = 127,
+    Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+    KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+    UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+    F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+    RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+    Menu = 319,
+    Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
+    JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
+    JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
+    JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
+    JoystickButton18, JoystickButton19
+  }
+
+  public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+  public struct Touch {
+    public int fingerId { get; set; }
+    public Vector2 position { get; set; }
+    public Vector2 deltaPosition { get; set; }
+    public float deltaTime { get; set; }
+    public int tapCount { get; set; }
+    public TouchPhase phase { get; set; }
+  }
+
+  public static class Input {
+    public static bool multiTouchEnabled { get; set; } = true;
+    public static bool simulateMouseWithTouches { get; set; } = true;
+    public static bool touchSupported => true;
+    public static bool mousePresent => false;
+
+    public static Vector3 mousePosition => Vector3.zero;
+    public static Vector2 mouseScrollDelta => Vector2.zero;
+    public static Vector3 acceleration => Vector3.zero;
+    public static bool anyKey => false;
+    public static bool anyKeyDown => false;
+    public static string inputString => "";
+
+    public static bool GetKey(KeyCode key) => false;
+    public static bool GetKeyDown(KeyCode key) => false;
+    public static bool GetKeyUp(KeyCode key) => false;
+    public static bool GetKey(string name) => false;
+    public static bool GetKeyDown(string name) => false;
+    public static bool GetKeyUp(string name) => false;
+
+    public static bool GetMouseButton(int button) => false;
+    public static bool GetMouseButtonDown(int button) => false;
+    public static bool GetMouseButtonUp(int button) => false;
+
+    public static bool GetButton(string buttonName) => false;
+    public static bool GetButtonDown(string buttonName) => false;
+    public static bool GetButtonUp(string buttonName) => false;
+    public static float GetAxis(string axisName) => 0;
+    public static float GetAxisRaw(string axisName) => 0;
+
+    public static int touchCount => 0;
+    public static Touch[] touches => new Touch[0];
+
+    public static Touch GetTouch(int index) =>
+      throw new ArgumentOutOfRangeException(nameof(index), $"Index {index} is out of bounds: no touch is down.");
+  }
+
+  public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+
+  /// <summary>A plain Android phone. The values may be set.</summary>
+  public static class SystemInfo {
+    public static string deviceModel { get; set; } = "Generic Android Phone";
+    public static string deviceName { get; set; } = "Android";
+    public static string deviceUniqueIdentifier { get; set; } = "00000000000000000000000000000000";
+    public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
+    public static string operatingSystem { get; set; } = "Android OS 13 / API-33";
+    public static int systemMemorySize { get; set; } = 4096;
+    public static int graphicsMemorySize { get; set; } = 1024;
+    public static string graphicsDeviceName { get; set; } = "Generic GPU";
+    public static int processorCount => Environment.ProcessorCount;
+    public static bool supportsAccelerometer { get; set; }
+    public static bool supportsGyroscope { get; set; }
+    public static bool supportsVibration { get; set; } = true;
+  }
+}
