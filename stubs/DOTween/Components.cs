@@ -44,11 +44,11 @@ namespace DG.Tweening {
 
     public void CreateTween() {
       var t = makeTween();
-      t.SetId(id).SetTarget(gameObject).SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(false)
+      t.SetTarget(gameObject).SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(false)
         .SetEase(easeType).SetUpdate(isIndependentUpdate);
-      var created = t;
+      if (!string.IsNullOrEmpty(id)) t.SetId(id);
       t.OnKill(() => {
-        if (tween == created) tween = null;
+        if (tween == t) tween = null;
       });
       if (!autoPlay) t.Pause();
       tween = t;
@@ -118,7 +118,8 @@ namespace DG.Tweening {
         ? transform.DOLocalPath(wps.ToArray(), duration, pathType, pathMode)
         : transform.DOPath(wps.ToArray(), duration, pathType, pathMode);
       t.plugOptions.isClosedPath = isClosedPath;
-      t.SetId(id).SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(autoKill).SetEase(easeType);
+      t.SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(autoKill).SetEase(easeType);
+      if (!string.IsNullOrEmpty(id)) t.SetId(id);
       if (!autoPlay) t.Pause();
       tween = t;
     }

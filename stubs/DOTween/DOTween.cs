@@ -9,17 +9,35 @@ using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 namespace DG.Tweening {
+  /// <summary>Its settings go back to DOTween's defaults on PlayerLoop.reset.</summary>
   public static class DOTween {
-    public static Ease defaultEaseType = Ease.OutQuad;
-    public static float defaultEaseOvershootOrAmplitude = 1.70158f;
-    public static float defaultEasePeriod = 0;
-    public static bool defaultAutoKill = true;
-    public static AutoPlay defaultAutoPlay = AutoPlay.All;
-    public static LoopType defaultLoopType = LoopType.Restart;
-    public static UpdateType defaultUpdateType = UpdateType.Normal;
-    public static bool defaultTimeScaleIndependent = false;
+    public static Ease defaultEaseType;
+    public static float defaultEaseOvershootOrAmplitude;
+    public static float defaultEasePeriod;
+    public static bool defaultAutoKill;
+    public static AutoPlay defaultAutoPlay;
+    public static LoopType defaultLoopType;
+    public static UpdateType defaultUpdateType;
+    public static bool defaultTimeScaleIndependent;
     /// <summary>Scales the time of every tween, on top of Time.timeScale for those that follow it.</summary>
-    public static float timeScale = 1;
+    public static float timeScale;
+
+    static DOTween() {
+      setDefaults();
+      PlayerLoop.resetHooks += setDefaults;
+    }
+
+    static void setDefaults() {
+      defaultEaseType = Ease.OutQuad;
+      defaultEaseOvershootOrAmplitude = 1.70158f;
+      defaultEasePeriod = 0;
+      defaultAutoKill = true;
+      defaultAutoPlay = AutoPlay.All;
+      defaultLoopType = LoopType.Restart;
+      defaultUpdateType = UpdateType.Normal;
+      defaultTimeScaleIndependent = false;
+      timeScale = 1;
+    }
 
     public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
       TweenRunner.add(new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration, FloatPlugin.instance));

@@ -120,6 +120,11 @@ namespace UnityEngine {
   public sealed class AudioListener : AudioBehaviour {
     public static float volume { get; set; } = 1;
     public static bool pause { get; set; }
+
+    static AudioListener() => PlayerLoop.resetHooks += () => {
+      volume = 1;
+      pause = false;
+    };
   }
 }
 

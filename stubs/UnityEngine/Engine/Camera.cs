@@ -7,19 +7,35 @@ namespace UnityEngine {
     Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3
   }
 
-  /// <summary>A landscape phone screen. The values are plain and may be set.</summary>
+  /// <summary>A landscape phone screen. The values are plain and may be set; PlayerLoop.reset brings them back.</summary>
   public static class Screen {
-    public static int width { get; set; } = 1920;
-    public static int height { get; set; } = 1080;
-    public static float dpi { get; set; } = 420;
-    public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-    public static bool fullScreen { get; set; } = true;
-    public static int sleepTimeout { get; set; } = -2;
+    public static int width { get; set; }
+    public static int height { get; set; }
+    public static float dpi { get; set; }
+    public static ScreenOrientation orientation { get; set; }
+    public static bool fullScreen { get; set; }
+    public static int sleepTimeout { get; set; }
     public static bool autorotateToPortrait { get; set; }
     public static bool autorotateToPortraitUpsideDown { get; set; }
-    public static bool autorotateToLandscapeLeft { get; set; } = true;
-    public static bool autorotateToLandscapeRight { get; set; } = true;
+    public static bool autorotateToLandscapeLeft { get; set; }
+    public static bool autorotateToLandscapeRight { get; set; }
     public static Rect safeArea => new Rect(0, 0, width, height);
+
+    static Screen() {
+      setDefaults();
+      PlayerLoop.resetHooks += setDefaults;
+    }
+
+    static void setDefaults() {
+      width = 1920;
+      height = 1080;
+      dpi = 420;
+      orientation = ScreenOrientation.LandscapeLeft;
+      fullScreen = true;
+      sleepTimeout = -2;
+      autorotateToPortrait = autorotateToPortraitUpsideDown = false;
+      autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
+    }
 
     public static void SetResolution(int width, int height, bool fullscreen) {
       Screen.width = width;

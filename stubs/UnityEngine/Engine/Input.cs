@@ -34,8 +34,16 @@ namespace UnityEngine {
   }
 
   public static class Input {
-    public static bool multiTouchEnabled { get; set; } = true;
-    public static bool simulateMouseWithTouches { get; set; } = true;
+    public static bool multiTouchEnabled { get; set; }
+    public static bool simulateMouseWithTouches { get; set; }
+
+    static Input() {
+      setDefaults();
+      PlayerLoop.resetHooks += setDefaults;
+    }
+
+    static void setDefaults() => multiTouchEnabled = simulateMouseWithTouches = true;
+
     public static bool touchSupported => true;
     public static bool mousePresent => false;
 
@@ -72,19 +80,37 @@ namespace UnityEngine {
 
   public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
 
-  /// <summary>A plain Android phone. The values may be set.</summary>
+  /// <summary>A plain Android phone. The values may be set; PlayerLoop.reset brings them back.</summary>
   public static class SystemInfo {
-    public static string deviceModel { get; set; } = "Generic Android Phone";
-    public static string deviceName { get; set; } = "Android";
-    public static string deviceUniqueIdentifier { get; set; } = "00000000000000000000000000000000";
-    public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
-    public static string operatingSystem { get; set; } = "Android OS 13 / API-33";
-    public static int systemMemorySize { get; set; } = 4096;
-    public static int graphicsMemorySize { get; set; } = 1024;
-    public static string graphicsDeviceName { get; set; } = "Generic GPU";
+    public static string deviceModel { get; set; }
+    public static string deviceName { get; set; }
+    public static string deviceUniqueIdentifier { get; set; }
+    public static DeviceType deviceType { get; set; }
+    public static string operatingSystem { get; set; }
+    public static int systemMemorySize { get; set; }
+    public static int graphicsMemorySize { get; set; }
+    public static string graphicsDeviceName { get; set; }
     public static int processorCount => Environment.ProcessorCount;
     public static bool supportsAccelerometer { get; set; }
     public static bool supportsGyroscope { get; set; }
-    public static bool supportsVibration { get; set; } = true;
+    public static bool supportsVibration { get; set; }
+
+    static SystemInfo() {
+      setDefaults();
+      PlayerLoop.resetHooks += setDefaults;
+    }
+
+    static void setDefaults() {
+      deviceModel = "Generic Android Phone";
+      deviceName = "Android";
+      deviceUniqueIdentifier = "00000000000000000000000000000000";
+      deviceType = DeviceType.Handheld;
+      operatingSystem = "Android OS 13 / API-33";
+      systemMemorySize = 4096;
+      graphicsMemorySize = 1024;
+      graphicsDeviceName = "Generic GPU";
+      supportsAccelerometer = supportsGyroscope = false;
+      supportsVibration = true;
+    }
   }
 }

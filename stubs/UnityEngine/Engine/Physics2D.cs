@@ -20,14 +20,21 @@ namespace UnityEngine {
     public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
     public const int AllLayers = ~0;
 
-    public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-    public static bool queriesHitTriggers { get; set; } = true;
+    public static Vector2 gravity { get; set; }
+    public static bool queriesHitTriggers { get; set; }
 
     static readonly List<Rigidbody2D> moving = new List<Rigidbody2D>();
 
     static Physics2D() {
+      reset();
       PlayerLoop.afterLateUpdate += step;
-      PlayerLoop.resetHooks += moving.Clear;
+      PlayerLoop.resetHooks += reset;
+    }
+
+    static void reset() {
+      moving.Clear();
+      gravity = new Vector2(0, -9.81f);
+      queriesHitTriggers = true;
     }
 
     internal static void track(Rigidbody2D body) {

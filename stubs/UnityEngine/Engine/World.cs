@@ -6,15 +6,32 @@ using System.Collections.Generic;
 namespace UnityEngine {
   public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 
+  /// <summary>Unity's defaults for a new scene; PlayerLoop.reset brings them back.</summary>
   public static class RenderSettings {
     public static bool fog { get; set; }
-    public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1);
-    public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-    public static float fogDensity { get; set; } = 0.01f;
+    public static Color fogColor { get; set; }
+    public static FogMode fogMode { get; set; }
+    public static float fogDensity { get; set; }
     public static float fogStartDistance { get; set; }
-    public static float fogEndDistance { get; set; } = 300;
-    public static Color ambientLight { get; set; } = new Color(0.212f, 0.227f, 0.259f, 1);
+    public static float fogEndDistance { get; set; }
+    public static Color ambientLight { get; set; }
     public static Material skybox { get; set; }
+
+    static RenderSettings() {
+      setDefaults();
+      PlayerLoop.resetHooks += setDefaults;
+    }
+
+    static void setDefaults() {
+      fog = false;
+      fogColor = new Color(0.5f, 0.5f, 0.5f, 1);
+      fogMode = FogMode.ExponentialSquared;
+      fogDensity = 0.01f;
+      fogStartDistance = 0;
+      fogEndDistance = 300;
+      ambientLight = new Color(0.212f, 0.227f, 0.259f, 1);
+      skybox = null;
+    }
   }
 
   /// <summary>A set of layers, one bit a layer. Only Unity's built-in layers have names here.</summary>
@@ -50,6 +67,8 @@ namespace UnityEngine {
 
   public static class Gizmos {
     public static Color color { get; set; } = Color.white;
+
+    static Gizmos() => PlayerLoop.resetHooks += () => color = Color.white;
 
     public static void DrawLine(Vector3 from, Vector3 to) {}
     public static void DrawRay(Vector3 from, Vector3 direction) {}
