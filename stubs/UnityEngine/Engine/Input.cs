@@ -1,6 +1,7 @@
-// Stand-in for Unity's Input (keys, mouse buttons, touches, axes, sensors) and the device facts in
-// SystemInfo. There is no input device here: nothing is ever pressed or touched, the pointer rests
-// at the corner and the sensors read zero. The settings the code may change are kept.
+// Stand-in for Unity's Input (keys, mouse buttons, touches, axes, sensors), the device facts in
+// SystemInfo and the NetworkReachability kinds. There is no input device here: nothing is ever
+// pressed or touched, the pointer rests at the corner and the sensors read zero. The settings the
+// code may change are kept.
 using System;
 
 namespace UnityEngine {
@@ -79,6 +80,9 @@ namespace UnityEngine {
   }
 
   public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+
+  /// <summary>What Application.internetReachability tells.</summary>
+  public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
   /// <summary>A plain Android phone. The values may be set; PlayerLoop.reset brings them back.</summary>
   public static class SystemInfo {
