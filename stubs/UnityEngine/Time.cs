@@ -26,6 +26,7 @@ namespace UnityEngine {
     public static string persistentDataPath { get; set; } = System.IO.Path.GetTempPath();
     public static SystemLanguage systemLanguage => SystemLanguage.English;
     public static bool runInBackground { get; set; }
+    public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
     public static event System.Action<string, string, LogType> logMessageReceived {
       add => Debug.logMessageReceived += value;
       remove => Debug.logMessageReceived -= value;
