@@ -10,6 +10,8 @@ namespace UnityEngine {
     Transform _transform;
     bool _activeSelf = true;
     internal SceneManagement.Scene _scene;
+    /// <summary>A loaded scene's blank root: asked for a MonoBehaviour it lacks, it gets one (Placeholders.cs).</summary>
+    internal bool placeholderRoot;
 
     public GameObject() : this("New Game Object") {}
     public GameObject(string name) : this(name, new Type[0]) {}
@@ -61,16 +63,25 @@ namespace UnityEngine {
         }
         return _transform;
       }
+      var c = attachNew(type);
+      Lifecycle.added(c);
+      return c;
+    }
+
+    /// <summary>Adds a component without sending it any message yet.</summary>
+    internal Component attachNew(Type type) {
       var c = (Component) Activator.CreateInstance(type, true);
       attach(c);
-      Lifecycle.added(c);
+      if (c is Behaviour b) PlayerLoop.register(b);
       return c;
     }
 
     internal void removeComponent(Component c) => components.Remove(c);
 
     public T GetComponent<T>() => (T) (object) GetComponent(typeof(T));
-    public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
+    public Component GetComponent(Type type) => find(type) ?? placeholder(type);
+    Component find(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
+    Component placeholder(Type type) => placeholderRoot ? Placeholders.onDemand(this, type) : null;
     public bool TryGetComponent<T>(out T component) {
       component = GetComponent<T>();
       return component != null;
@@ -78,12 +89,11 @@ namespace UnityEngine {
     public T[] GetComponents<T>() => components.Where(c => c).OfType<T>().ToArray();
     public Component[] GetComponents(Type type) => components.Where(c => c && type.IsInstanceOfType(c)).ToArray();
 
-    public T GetComponentInChildren<T>(bool includeInactive = false) =>
-      GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+    public T GetComponentInChildren<T>(bool includeInactive = false) => (T) (object) GetComponentInChildren(typeof(T), includeInactive);
 
     public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
       transform.selfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
-        .Select(t => t.gameObject.GetComponent(type)).FirstOrDefault(c => c);
+        .Select(t => t.gameObject.find(type)).FirstOrDefault(c => c) ?? placeholder(type);
 
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
       transform.selfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
@@ -97,8 +107,8 @@ namespace UnityEngine {
     public T GetComponentInParent<T>() {
       for (var t = transform; t != null; t = t.parent) {
         if (!t.gameObject.activeInHierarchy) continue;
-        var c = t.gameObject.GetComponent<T>();
-        if (c != null) return c;
+        var c = t.gameObject.find(typeof(T));
+        if (c) return (T) (object) c;
       }
       return default;
     }

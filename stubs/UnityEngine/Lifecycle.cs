@@ -40,12 +40,9 @@ namespace UnityEngine {
 
     /// <summary>A component was added: awake and enable it now if its object is active.</summary>
     internal static void added(Component c) {
-      if (c is Behaviour b) {
-        PlayerLoop.register(b);
-        if (c.gameObject.activeInHierarchy) {
-          awake(b);
-          if (b.enabled && !b.destroyed) enable(b);
-        }
+      if (c is Behaviour b && c.gameObject.activeInHierarchy) {
+        awake(b);
+        if (b.enabled && !b.destroyed) enable(b);
       }
     }
 

@@ -9,7 +9,7 @@ namespace UnityEngine {
 
   public class Object {
     static int nextInstanceId = 1;
-    readonly int instanceId = nextInstanceId++;
+    int instanceId = nextInstanceId++;
     string _name = "";
     internal bool destroyed;
 
@@ -41,6 +41,12 @@ namespace UnityEngine {
     }
 
     internal virtual void destroyNow() => destroyed = true;
+
+    internal Object memberwiseCopy() {
+      var copy = (Object) MemberwiseClone();
+      copy.instanceId = nextInstanceId++;
+      return copy;
+    }
 
     public static void DontDestroyOnLoad(Object target) {
       var go = target as GameObject ?? (target as Component)?.gameObject;

@@ -1,10 +1,127 @@
-// Blank placeholders for what Unity's scenes and prefabs would have set.
+// Blank placeholders for what Unity's scenes and prefabs would have set, which are not in the tree:
+// objects made as a scene would load them, their serialized references filled with blank objects of
+// the fields' types, and the blank root of a loaded scene that gives the component asked of it.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine {
   public static class Placeholders {
+    const int maxDepth = 5;
+
+    /// <summary>A new active object with a T whose serialized fields hold placeholders, awoken and enabled
+    /// as a scene's object is on load.</summary>
+    public static T create<T>(string name = null) where T : Component => (T) create(typeof(T), name);
+
+    public static Component create(Type type, string name = null) {
+      if (!typeof(Component).IsAssignableFrom(type)) throw new ArgumentException($"{type} is not a Component");
+      var go = new GameObject(name ?? type.Name);
+      var filling = new Filling();
+      var c = filling.component(go, type, 0);
+      filling.finish(go);
+      return c;
+    }
+
     internal static void sceneRoot(SceneManagement.SceneData data) {
-      new GameObject(data.name);
+      new GameObject(data.name) { placeholderRoot = true };
+    }
+
+    /// <summary>The component that a scene root is asked for and lacks: a MonoBehaviour is added, filled.</summary>
+    internal static Component onDemand(GameObject root, Type type) {
+      if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters) return null;
+      var filling = new Filling();
+      var c = filling.component(root, type, 0);
+      filling.finish(root);
+      return c;
+    }
+
+    /// <summary>Builds placeholders with no message sent, then sends them: assets first, then the objects.</summary>
+    sealed class Filling {
+      readonly List<ScriptableObject> assets = new List<ScriptableObject>();
+      readonly HashSet<Type> chain = new HashSet<Type>();
+
+      internal void finish(GameObject root) {
+        foreach (var so in assets) {
+          Lifecycle.call(so, "Awake");
+          Lifecycle.call(so, "OnEnable");
+        }
+        Lifecycle.activated(root);
+      }
+
+      internal Component component(GameObject go, Type type, int depth) {
+        if (typeof(Transform).IsAssignableFrom(type)) return go.AddComponent(type);
+        var c = go.attachNew(type);
+        fill(c, go.transform, depth);
+        return c;
+      }
+
+      void fill(object target, Transform holder, int depth) {
+        var type = target.GetType();
+        chain.Add(type);
+        foreach (var f in Cloner.serializedFields(type))
+          f.SetValue(target, value(f.FieldType, f.GetValue(target), fieldName(f), nonEmpty(f), holder, depth + 1));
+        chain.Remove(type);
+      }
+
+      object value(Type type, object current, string name, bool nonEmpty, Transform holder, int depth) {
+        if (type == typeof(string)) return current ?? "";
+        if (type.IsPrimitive || type.IsEnum || (type.IsValueType && type.Assembly == typeof(Object).Assembly)) return current;
+        if (typeof(Object).IsAssignableFrom(type)) return ReferenceEquals(current, null) ? unityObject(type, name, holder, depth) : current;
+        if (type.IsArray) {
+          var element = type.GetElementType();
+          var array = (Array) current ?? Array.CreateInstance(element, 0);
+          if (array.Length == 0 && nonEmpty) array = Array.CreateInstance(element, 1);
+          for (var i = 0; i < array.Length; i++) array.SetValue(value(element, array.GetValue(i), $"{name}[{i}]", false, holder, depth), i);
+          return array;
+        }
+        if (Cloner.isList(type)) {
+          var element = type.GetGenericArguments()[0];
+          var list = (IList) current ?? (IList) Activator.CreateInstance(type);
+          if (list.Count == 0 && nonEmpty) list.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
+          for (var i = 0; i < list.Count; i++) list[i] = value(element, list[i], $"{name}[{i}]", false, holder, depth);
+          return list;
+        }
+        if (!Cloner.plain(type) || !fillable(type, depth)) return current;
+        var obj = current ?? Cloner.newInstance(type);
+        fill(obj, holder, depth);
+        return obj;
+      }
+
+      object unityObject(Type type, string name, Transform holder, int depth) {
+        if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||
+            type == typeof(MonoBehaviour) || type == typeof(ScriptableObject)) return null;
+        if (type == typeof(GameObject)) return child(holder, name, false);
+        if (typeof(Transform).IsAssignableFrom(type)) return child(holder, name, type == typeof(RectTransform)).transform;
+        if (typeof(Component).IsAssignableFrom(type))
+          return fillable(type, depth) ? component(child(holder, name, false), type, depth) : null;
+        if (typeof(ScriptableObject).IsAssignableFrom(type)) {
+          if (!fillable(type, depth)) return null;
+          var so = (ScriptableObject) Activator.CreateInstance(type, true);
+          so.name = name;
+          fill(so, holder, depth);
+          assets.Add(so);
+          return so;
+        }
+        if (!Cloner.hasDefaultConstructor(type)) return null;
+        var asset = (Object) Activator.CreateInstance(type, true);
+        asset.name = name;
+        return asset;
+      }
+
+      bool fillable(Type type, int depth) => depth <= maxDepth && !chain.Contains(type);
+
+      static GameObject child(Transform holder, string name, bool rect) {
+        var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(holder, false);
+        return go;
+      }
+
+      static string fieldName(FieldInfo f) =>
+        f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
+
+      static bool nonEmpty(FieldInfo f) => f.GetCustomAttributes(true).Any(a => a.GetType().Name == "NonEmptyAttribute");
     }
   }
 }

@@ -111,10 +111,14 @@ namespace UnityEngine {
         yield return d;
     }
 
-    internal virtual void copyTo(Transform other) {
+    internal virtual void copyValuesTo(Transform other) {
       other.localPosition = localPosition;
       other.localRotation = localRotation;
       other.localScale = localScale;
+    }
+
+    internal void copyTo(Transform other) {
+      copyValuesTo(other);
       other._parent = _parent;
       other.children.AddRange(children);
       foreach (var c in children) c._parent = other;
@@ -130,6 +134,18 @@ namespace UnityEngine {
     public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
     public Vector2 offsetMin { get; set; }
     public Vector2 offsetMax { get; set; }
+
+    internal override void copyValuesTo(Transform other) {
+      base.copyValuesTo(other);
+      if (!(other is RectTransform r)) return;
+      r.sizeDelta = sizeDelta;
+      r.pivot = pivot;
+      r.anchorMin = anchorMin;
+      r.anchorMax = anchorMax;
+      r.offsetMin = offsetMin;
+      r.offsetMax = offsetMax;
+    }
+
     public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
     public enum Axis { Horizontal, Vertical }
