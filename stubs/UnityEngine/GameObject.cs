@@ -70,6 +70,8 @@ namespace UnityEngine {
 
     /// <summary>Adds a component without sending it any message yet.</summary>
     internal Component attachNew(Type type) {
+      foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+        if (typeof(Transform).IsAssignableFrom(r.type)) AddComponent(r.type);
       var c = (Component) Activator.CreateInstance(type, true);
       attach(c);
       if (c is Behaviour b) PlayerLoop.register(b);

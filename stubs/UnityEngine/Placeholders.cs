@@ -1,6 +1,7 @@
 // Blank placeholders for what Unity's scenes and prefabs would have set, which are not in the tree:
 // objects made as a scene would load them, their serialized references filled with blank objects of
 // the fields' types, and the blank root of a loaded scene that gives the component asked of it.
+// Fields that Unity's own components declare are left as those components set them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,7 +62,7 @@ namespace UnityEngine {
         var type = target.GetType();
         chain.Add(type);
         foreach (var f in Cloner.serializedFields(type))
-          f.SetValue(target, value(f.FieldType, f.GetValue(target), fieldName(f), nonEmpty(f), holder, depth + 1));
+          if (f.DeclaringType.Assembly != typeof(Object).Assembly) f.SetValue(target, value(f.FieldType, f.GetValue(target), fieldName(f), nonEmpty(f), holder, depth + 1));
         chain.Remove(type);
       }
 
