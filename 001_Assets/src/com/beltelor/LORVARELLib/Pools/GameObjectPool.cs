@@ -7,17 +7,17 @@ namespace com.beltelor.LORVARELLib.Pools {
   public static class GameObjectPool {
     /// <summary>How a pool makes its objects and what it does to them when they come and go.</summary>
     public sealed class Init<A> {
-      public readonly string name;
-      public readonly Fn<A> create;
+      internal readonly string name;
+      internal readonly Fn<A> create;
       /// <summary>Run on each borrowed object before it is handed out.</summary>
-      public readonly Act<A> reset;
+      internal readonly Act<A> reset;
       /// <summary>Run on each object given back, before it is put away.</summary>
-      public readonly Act<A> onReturn;
-      public readonly bool dontDestroyOnLoad;
+      internal readonly Act<A> onReturn;
+      internal readonly bool dontDestroyOnLoad;
       /// <summary>Where the pool's root object goes; a root of the scene when null.</summary>
-      public readonly Transform parent;
+      internal readonly Transform parent;
       /// <summary>Whether objects given back move under the pool's root object.</summary>
-      public readonly bool reparentOnReturn;
+      internal readonly bool reparentOnReturn;
 
       Init(
         string name, Fn<A> create, Act<A> reset, Act<A> onReturn, bool dontDestroyOnLoad, Transform parent,

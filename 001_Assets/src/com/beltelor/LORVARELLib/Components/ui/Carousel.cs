@@ -37,10 +37,10 @@ namespace com.beltelor.LORVARELLib.Components.ui {
       SelectedPageItemsScale = 1,
       OtherPagesItemsScale = 1,
       AdjacentToSelectedPageItemsScale = 1;
-    [Tooltip("How fast pages slide: the share of the way left that they go in a second.")]
-    public float LerpSpeed = 10;
-    [Tooltip("How close to its place, in pages, the row counts as arrived.")]
-    public float MoveCompletedEventThreshold = 0.02f;
+    [SerializeField, Tooltip("How fast pages slide: the share of the way left that they go in a second.")]
+    float lerpSpeed = 10;
+    [SerializeField, Tooltip("How close to its place, in pages, the row counts as arrived.")]
+    float moveCompletedThreshold = 0.02f;
     [Tooltip("Next after the last page is the first one, and the pages go round.")]
     public bool wrapCarouselAround;
     [SerializeField] Direction direction = Direction.Horizontal;
@@ -118,8 +118,8 @@ namespace com.beltelor.LORVARELLib.Components.ui {
 
     public void Update() {
       if (isMoving) {
-        position = Mathf.Lerp(position, target, Mathf.Clamp01(Time.unscaledDeltaTime * LerpSpeed));
-        if (Mathf.Abs(position - target) <= MoveCompletedEventThreshold) {
+        position = Mathf.Lerp(position, target, Mathf.Clamp01(Time.unscaledDeltaTime * lerpSpeed));
+        if (Mathf.Abs(position - target) <= moveCompletedThreshold) {
           position = target = _page.value;
           isMoving = false;
           forceUpdate();
