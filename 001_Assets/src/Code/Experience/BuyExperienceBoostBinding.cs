@@ -3,7 +3,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
 using com.beltelor.ObroVia.tlpiab;
-using com.beltelor.LORVARELLib.Binding;
+using Assets.Code.Screens.Bindings;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.LORVARELLib.Concurrent;

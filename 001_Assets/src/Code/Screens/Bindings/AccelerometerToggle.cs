@@ -2,7 +2,7 @@ using com.beltelor.LORVARELLib.Components.Interfaces;
 using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Screens.Bindings {
-  public class AccelerometerToggle : com.beltelor.LORVARELLib.Binding.ToggleBinding, IMB_Start {
+  public class AccelerometerToggle : ToggleBinding, IMB_Start {
     public bool enablesAccelerometer;
     public void Start() {
       base.uiClick.subscribe(

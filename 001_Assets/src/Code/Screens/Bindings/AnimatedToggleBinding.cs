@@ -3,7 +3,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.Screens.Bindings {
-  public class AnimatedToggleBinding : com.beltelor.LORVARELLib.Binding.ToggleBinding {
+  public class AnimatedToggleBinding : ToggleBinding {
     [SerializeField, NotNull] Transform animateOnEnable;
 
     public override void setEnabled(bool enabled) {

@@ -11,7 +11,6 @@ using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Shop;
 using Code.Blocks;
 using Code.Blocks.MinecraftUpgradables;
-using com.beltelor.LORVARELLib.Binding;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;

@@ -1,5 +1,4 @@
 using Assets.modules.module_sounds;
-using com.beltelor.LORVARELLib.Binding;
 using com.beltelor.LORVARELLib.Components.Interfaces;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;

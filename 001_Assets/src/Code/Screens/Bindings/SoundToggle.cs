@@ -4,7 +4,7 @@ namespace Assets.Code.Screens.Bindings {
   using Assets.modules.module_sounds;
   using com.beltelor.LORVARELLib.Components.Interfaces;
 
-  public class SoundToggle : com.beltelor.LORVARELLib.Binding.ToggleBinding, IMB_Start {
+  public class SoundToggle : ToggleBinding, IMB_Start {
     [UnityEngine.SerializeField] SoundInfo clickSound;
 
     public void Start() {

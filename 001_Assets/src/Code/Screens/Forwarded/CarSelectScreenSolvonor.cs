@@ -6,7 +6,7 @@ using Assets.modules.module_sounds;
 using Code.Screens.Forwarded;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.LORVARELLib.Binding;
+using Assets.Code.Screens.Bindings;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;

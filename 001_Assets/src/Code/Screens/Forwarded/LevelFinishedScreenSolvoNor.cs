@@ -27,7 +27,7 @@ using UnityEngine.UI;
 using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.Analytics;
 using Assets.Code.Screens;
-using com.beltelor.LORVARELLib.Binding;
+using Assets.Code.Screens.Bindings;
 using com.beltelor.LORVARELLib.Extensions;
 using GenerationAttributes;
 using Object = UnityEngine.Object;

@@ -16,7 +16,7 @@ using UnityEngine;
 namespace Assets.Code.Screens.PlayUI {
   public
   class WeaponSelectPanel : MonoBehaviour {
-    [SerializeField, NotNull] private com.beltelor.LORVARELLib.Binding.ToggleBinding playButton;
+    [SerializeField, NotNull] private Assets.Code.Screens.Bindings.ToggleBinding playButton;
     [SerializeField, NotNull] private WeaponButton buttonPrefab;
     [SerializeField, NotNull] private Transform buttonsParent;
     [SerializeField, NotNull] private GameObject newSelected;

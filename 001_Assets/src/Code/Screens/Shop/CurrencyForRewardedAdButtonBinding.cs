@@ -1,5 +1,5 @@
 using JetBrains.Annotations;
-using com.beltelor.LORVARELLib.Binding;
+using Assets.Code.Screens.Bindings;
 using com.beltelor.LORVARELLib.Components;
 using UnityEngine;
 using UnityEngine.UI;
