@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using com.beltelor.LORVARELLib.Components;
 using DG.Tweening;
+using Ease = DG.Tweening.Ease;
 using UnityEngine;
 using com.beltelor.LORVARELLib.Reactive;
 using Assets.Code.Screens.enums;
