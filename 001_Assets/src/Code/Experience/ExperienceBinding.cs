@@ -11,7 +11,6 @@ using com.beltelor.LORVARELLib.Tween.fun_tween;
 using com.beltelor.LORVARELLib.Utilities;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Math;
-using com.beltelor.LORVARELLib.Tween.sprite_tween;
 using Assets.Code.Models;
 
 namespace Assets.Code.Experience {

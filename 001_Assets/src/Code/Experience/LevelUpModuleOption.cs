@@ -7,9 +7,7 @@ using com.beltelor.LORVARELLib.Tween.fun_tween;
 using com.beltelor.LORVARELLib.unity_serialization;
 using com.beltelor.LORVARELLib.Utilities;
 using com.beltelor.LORVARELLib.Extensions;
-using com.beltelor.LORVARELLib.Tween.sprite_tween;
 using Assets.Code.GameType;
-using Rackspace.Functional;
 
 namespace Assets.Code.Experience {
   /// <summary>
