@@ -1,0 +1,81 @@
+using System;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+
+namespace Assets.Code.Models {
+  /// <summary>
+  /// A world's saved state, kept under its binding's prefix. A world is unlocked when it is free
+  /// (unlocked by default), when all worlds are unlocked, when it was unlocked for good (bought or
+  /// earned), or until the end of a timed unlock.
+  /// </summary>
+  public class WorldModel {
+    public readonly WorldBinding binding;
+    public readonly WorldId id;
+    public readonly bool unlockedByDefault;
+
+    readonly IRxVal<bool> allWorldsUnlocked;
+    readonly Fn<DateTime> now;
+    readonly PrefVal<bool> _unlockedPermanently;
+    readonly PrefVal<DateTime> _unlockedUntil;
+    readonly PrefVal<int> _levelsCompleted;
+
+    public WorldModel(
+      WorldBinding binding, bool unlockedByDefault, IRxVal<bool> allWorldsUnlocked,
+      Fn<DateTime> now = null
+    ) {
+      this.binding = binding;
+      this.unlockedByDefault = unlockedByDefault;
+      this.allWorldsUnlocked = allWorldsUnlocked;
+      this.now = now ?? (() => DateTime.Now);
+      id = new WorldId(binding.prefix);
+      _unlockedPermanently = PrefVal.player.boolean(unlockedPermanentlyKey(id), false);
+      _unlockedUntil = PrefVal.player.dateTime(unlockedUntilKey(id), DateTime.MinValue);
+      _levelsCompleted = PrefVal.player.integer(levelsCompletedKey(id), 0);
+    }
+
+    public static string unlockedPermanentlyKey(WorldId id) => $"world-unlocked|{id.value}";
+    public static string unlockedUntilKey(WorldId id) => $"world-unlocked-until|{id.value}";
+    public static string levelsCompletedKey(WorldId id) => $"world-levels-completed|{id.value}";
+
+    /// <summary>The asset's name, which stays the same when the shown name is translated.</summary>
+    public string name => binding.name;
+
+    public IRxVal<bool> unlockedPermanently => _unlockedPermanently;
+    /// <summary>How many levels of the world, counted from the first, are done.</summary>
+    public IRxVal<int> levelsCompleted => _levelsCompleted;
+
+    /// <summary>The end of the timed unlock, while one lasts.</summary>
+    public Option<DateTime> unlockedUntil {
+      get {
+        var until = _unlockedUntil.value;
+        return until > now() ? until.some() : F.none<DateTime>();
+      }
+    }
+
+    public bool isUnlocked =>
+      unlockedByDefault || allWorldsUnlocked.value || _unlockedPermanently.value || unlockedUntil.isSome;
+
+    public void unlockPermanently() => _unlockedPermanently.value = true;
+
+    /// <summary>Unlocks the world until then; a timed unlock that lasts longer is kept.</summary>
+    public void unlockTimed(DateTime until) {
+      if (until > _unlockedUntil.value) _unlockedUntil.value = until;
+    }
+
+    public void unlockTimed(int seconds) => unlockTimed(now().AddSeconds(seconds));
+
+    /// <summary>
+    /// Marks the level at that index (0 for the first) done. The count never goes down, so playing
+    /// an earlier level again changes nothing.
+    /// </summary>
+    public void levelCompleted(int levelIndex) {
+      if (levelIndex + 1 > _levelsCompleted.value) _levelsCompleted.value = levelIndex + 1;
+    }
+
+    /// <summary>True once every level of the world is done.</summary>
+    public bool allLevelsCompleted => _levelsCompleted.value >= binding.numberOfLevels;
+
+    public override string ToString() => $"{nameof(WorldModel)}({id})";
+  }
+}

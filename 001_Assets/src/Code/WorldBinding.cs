@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Assets.Code.Models;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Assets.Code {
+  /// <summary>
+  /// A world's data asset: its shown name, the prefix its saved values are kept under, its levels
+  /// and extra levels, and how many of its cars are playable without unlocking.
+  /// </summary>
+  [CreateAssetMenu(menuName = "Game/World")]
+  public class WorldBinding : ScriptableObject {
+    [SerializeField, NotNull] string _worldName = "";
+    [SerializeField, NotNull] string _prefix = "";
+    [SerializeField] int _numberOfLevels;
+    [SerializeField] int _unlockedCarCount;
+    [SerializeField, NotNull] List<ExtraLevelId> _extraLevels = new List<ExtraLevelId>();
+
+    public string worldName => _worldName;
+    public string prefix => _prefix;
+    public int numberOfLevels => _numberOfLevels;
+    /// <summary>The first this many cars of the world can be played while still locked.</summary>
+    public int unlockedCarCount => _unlockedCarCount;
+    public IList<ExtraLevelId> extraLevels => _extraLevels;
+  }
+}
