@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.unity_serialization;
@@ -18,6 +19,8 @@ namespace Assets.modules.module_sounds {
     [SerializeField] AudioMixerGroup _mixerGroup;
 
     public float volume => _volume;
+    /// <summary>Seconds of its longest clip, 0 with none.</summary>
+    public float maxAudioClipLength => _clips.Where(c => c).Select(c => c.length).DefaultIfEmpty(0).Max();
 
     public Option<AudioClip> randomClip =>
       _clips.Length == 0 ? F.none<AudioClip>() : _clips[Random.Range(0, _clips.Length)].some();

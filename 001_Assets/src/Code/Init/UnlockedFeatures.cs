@@ -1,7 +1,7 @@
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 
-namespace Assets.Code.Models {
+namespace Assets.Code.Init {
   /// <summary>
   /// Which content and features this build and player have. Buying the content (or a pro build)
   /// unlocks every world and car; currency can be bought only in the free build on a platform with
