@@ -17,15 +17,11 @@ namespace Assets.Code.Init {
     /// <summary>Links out of the game (other games, web pages) are for the free build only.</summary>
     public readonly bool showExternalLinks;
     public readonly bool unlockNextWorldUponFinishingLastLevelOfCurrentWorld;
-    public readonly bool pro;
-    public readonly RuntimePlatform platform;
 
     public UnlockedFeatures(
       IRxVal<bool> contentPurchased, bool pro, bool allWorldsUnlocked, bool weeklyWorldUnlockEnabled,
       RuntimePlatform platform, bool unlockNextWorldUponFinishingLastLevelOfCurrentWorld
     ) {
-      this.pro = pro;
-      this.platform = platform;
       this.unlockNextWorldUponFinishingLastLevelOfCurrentWorld = unlockNextWorldUponFinishingLastLevelOfCurrentWorld;
       unlockedAllWorldsAndCars = pro ? RxVal.cached(true) : contentPurchased;
       unlockedAllWorlds = allWorldsUnlocked ? RxVal.cached(true) : unlockedAllWorldsAndCars;

@@ -36,8 +36,6 @@ namespace Assets.Code.Models {
       streak = PrefVal.player.uinteger(STREAK_PREF_KEY, 0);
     }
 
-    public Option<DateTime> lastClaimed => lastClaimedAt.value;
-
     /// <summary>
     /// Days claimed in a row, counting today's claim if there was one. It is 0 once a whole day
     /// has passed without a claim, so today's reward is then day 1 again.

@@ -21,8 +21,5 @@ namespace Assets.Code.Models {
     }
 
     public IRxVal<int> rxBoxes => boxes.rx;
-    public IRxVal<int> savedRxBoxes => boxes.savedRx;
-
-    public void refreshViewBoxes() => boxes.refreshViewValue();
   }
 }

@@ -41,7 +41,6 @@ namespace Assets.Code.Models {
     /// <summary>The asset's name, which stays the same when the shown name is translated.</summary>
     public string name => binding.name;
 
-    public IRxVal<bool> unlockedPermanently => _unlockedPermanently;
     /// <summary>How many levels of the world, counted from the first, are done.</summary>
     public IRxVal<int> levelsCompleted => _levelsCompleted;
 
@@ -72,9 +71,6 @@ namespace Assets.Code.Models {
     public void levelCompleted(int levelIndex) {
       if (levelIndex + 1 > _levelsCompleted.value) _levelsCompleted.value = levelIndex + 1;
     }
-
-    /// <summary>True once every level of the world is done.</summary>
-    public bool allLevelsCompleted => _levelsCompleted.value >= binding.numberOfLevels;
 
     public override string ToString() => $"{nameof(WorldModel)}({id})";
   }

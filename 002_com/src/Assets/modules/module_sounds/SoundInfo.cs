@@ -18,11 +18,10 @@ namespace Assets.modules.module_sounds {
     [SerializeField, Range(0, 1)] float _volume = 1;
     [SerializeField] AudioMixerGroup _mixerGroup;
 
-    public float volume => _volume;
     /// <summary>Seconds of its longest clip, 0 with none.</summary>
     public float maxAudioClipLength => _clips.Where(c => c).Select(c => c.length).DefaultIfEmpty(0).Max();
 
-    public Option<AudioClip> randomClip =>
+    Option<AudioClip> randomClip =>
       _clips.Length == 0 ? F.none<AudioClip>() : _clips[Random.Range(0, _clips.Length)].some();
 
     /// <summary>
@@ -35,6 +34,7 @@ namespace Assets.modules.module_sounds {
       }
       if (!AudioSettings.soundsEnabled.value) return;
       foreach (var clip in randomClip) {
+        if (!clip) return;
         var source = SoundEffects.source;
         source.outputAudioMixerGroup = _mixerGroup;
         source.PlayOneShot(clip, _volume * volumeMultiplier);
