@@ -4,6 +4,7 @@ using Assets.Code.GameType;
 using Assets.Code.MiniGames;
 using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.AdNetworks;
+using com.beltelor.ObroVia.Configuration;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
@@ -71,8 +72,8 @@ namespace Assets.Code.Configuration {
       piracy_check_alert_active: false,
       congrats_skip_active: true,
       unlockNextWorldUponFinishingLastLevelOfCurrentWorld:
-        F.none_<UnlockNextWorldUponFinishingLastLevelOfCurrentWorld>(),
-      worldsDisplayMode: F.none_<WorldsDisplayMode>()
+        F.none<UnlockNextWorldUponFinishingLastLevelOfCurrentWorld>(),
+      worldsDisplayMode: F.none<WorldsDisplayMode>()
     );
 
     /// <summary>
@@ -98,34 +99,34 @@ namespace Assets.Code.Configuration {
       ) =>
       new FKRsGameConfig(new FKRsGameCfgData(
           carSelectCfg: new CarSelectCfg(
-            carSelectorActive: true, minScrollVelocityToSnapToCenterCar: 1.05f,
-            snapThreshold: 0.7f, lerpCenterCarSnapSpeed: 0.7f,
-            carSaleWidth: 860, iconCurrencyWidth: 660, carsCountInBottomRow: 4,
-            newCarUnlockingCfg: new NewCarUnlockingModelCfg(
-              hardCashRewardInterval: 6.hours(), hardCashUnlockRange: new Range(min: 1500, max: 1500)
+            wrapCarouselAround: true, selectedPageItemsScale: 1.05f,
+            adjacentToSelectedPageItemsScale: 0.7f, otherPagesItemsScale: 0.7f,
+            spaceBetweenSelectedAndAdjacentPages: 860, spaceBetweenOtherPages: 660, itemsPerPage: 4,
+            newCarUnlockingModel: new NewCarUnlockingModelCfg(
+              carUnlockCooldown: 6.hours(), carUnlockPriceRange: new Range(min: 1500, max: 1500)
             )
           ),
-          generalGameSettings: new GeneralGameSettingsKids(horizontalCenteringZone: 90, useSolidCoffeeProxy: false),
-          coinsSettings: new CoinsSettings(
-            new CoinsSettings.Lottery(atSecondsAfterLastGameIsReady: 500, dailyMaxWins: 1000),
+          generalKids: new GeneralGameSettingsKids(worldUnlockDurationSeconds: 90, dayUnlocks: false),
+          coins: new CoinsSettings(
+            new CoinsSettings.Lottery(boxPrice: 500, additionalCarPrice: 1000),
             5000,
             new FreeCoinsForRewardedAd(100),
-            showRewardedAdBasedOnCoinsOnScrenes: new[] { ScreensEnum.CarSelect }
+            screensToShowBuyBox: new[] { ScreensEnum.CarSelect }
           ),
-          levelFinishRewards: new LevelFinishRewards(
-            basicCarWinningChance: baseCarWinningChanceOverride.getOrElse(.01f),
-            guaranteedCarWinningAfter: guaranteedCarWinningAfterOverride.getOrElse(new uint[] { 3, 10, 20, 35 }),
-            newRewardMultiplyStep: .1f,
-            randomChange: new FRange(-.15f, .10f),
-            noAdWatchingCanContinueFor: 2.minutes()
+          levelFinishSettings: new LevelFinishRewards(
+            baseCarWinChance: baseCarWinningChanceOverride.getOrElse(.01f),
+            guaranteedCarWinAfter: guaranteedCarWinningAfterOverride.getOrElse(new uint[] { 3, 10, 20, 35 }),
+            coinsPerTravelledMeter: .1f,
+            coinsEarnedRandomRange: new FRange(-.15f, .10f),
+            cooldownDuration: 2.minutes()
           ),
           miniGamesCfg: new UnityOptionMiniGamesCfg(MiniGamesCfg.defaultCfg.some()),
           carCustomizationCfg: new UnityOptionCarCustomizationCfg(new CarCustomizationCfg(
             partUnlocksForAllCarsCfg: new PartUnlocksForAllCarsCfg(unlockAll: false),
             percentOfCarPartsUnlockedFromGroupByDefault:
-              new PercentOfCarPartsUnlockedFromGroupByDefault(percent: 0F, requiredLevel: 0),
-            basePartPrice: new BaseCarPartPrice(100),
-            useCloudSave: true
+              new PercentOfCarPartsUnlockedFromGroupByDefault(percent: 0F, maximumCount: 0),
+            baseCoinPrice: new BaseCarPartPrice(100),
+            showCustomizationTutorial: true
           ).some()),
           levelCfg: new UnityOptionLevelCfg(new LevelCfg(
               new UnityOptionHeroDamageMultiplier(new HeroDamageMultiplier(1).some())

@@ -182,7 +182,7 @@ namespace Assets.Code.Configuration {
     public static readonly Parser<object, CoinsSettings> coinsSettingsParser =
       configParser.flatMapTry((path, cfg) => new CoinsSettings(
         lottery: new CoinsSettings.Lottery(
-          price: cfg.getInt("lottery-price"),
+          boxPrice: cfg.getInt("lottery-price"),
           additionalCarPrice: cfg.getInt("lottery-additional-car-price")
         ),
         worldCoinPrice: cfg.getInt("unlock-world-coin-price"),
@@ -212,11 +212,11 @@ namespace Assets.Code.Configuration {
     /// </summary>
     static readonly Parser<object, MiniGamesCfg.MiniGamesButtonType> miniGamesButtonTypeParser =
       stringParser.flatMap((path, s) =>
-      s == "small" ? MiniGamesCfg.MiniGamesButtonType.Small.some() :
-      s == "large" ? MiniGamesCfg.MiniGamesButtonType.Large.some() :
-      s == "small-and-world" ? MiniGamesCfg.MiniGamesButtonType.SmallAndWorld.some() :
-      s == "large-and-world" ? MiniGamesCfg.MiniGamesButtonType.LargeAndWorld.some() :
-      s == "world-only" ? MiniGamesCfg.MiniGamesButtonType.WorldOnly.some() :
+      s == "small" ? MiniGamesCfg.MiniGamesButtonType.StartScreenSmall.some() :
+      s == "large" ? MiniGamesCfg.MiniGamesButtonType.StartScreenLarge.some() :
+      s == "small-and-world" ? MiniGamesCfg.MiniGamesButtonType.StartScreenSmallAndWorldSelect.some() :
+      s == "large-and-world" ? MiniGamesCfg.MiniGamesButtonType.StartScreenLargeAndWorldSelect.some() :
+      s == "world-only" ? MiniGamesCfg.MiniGamesButtonType.WorldSelectOnly.some() :
       Option<MiniGamesCfg.MiniGamesButtonType>.None
     );
 
@@ -224,7 +224,7 @@ namespace Assets.Code.Configuration {
       partUnlocksForAllCarsCfg: new PartUnlocksForAllCarsCfg(cfg.getBool("part-unlocks-for-all-cars")),
       percentOfCarPartsUnlockedFromGroupByDefault: new PercentOfCarPartsUnlockedFromGroupByDefault(cfg.getFloat("percent-of-car-parts-unlocked-by-default"),
         cfg.getUInt("maximum-count-of-unlocked-car-parts-by-default")),
-      basePartPrice: new BaseCarPartPrice(cfg.getUInt("base-part-coin-price")),
+      baseCoinPrice: new BaseCarPartPrice(cfg.getUInt("base-part-coin-price")),
       showCustomizationTutorial: cfg.getBool("show-tutorial")
     ));
 

@@ -1,10 +1,13 @@
 using System;
+using com.beltelor.LORVARELLib.Configuration;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.Data {
   [Serializable]
   public struct Duration : IEquatable<Duration>, IComparable<Duration> {
     public static readonly Duration zero = new Duration(0);
+    /// <summary>A whole number of milliseconds.</summary>
+    public static readonly Config.Parser<object, Duration> configParser = Config.intParser.map(ms => new Duration(ms));
 
     [SerializeField] int _millis;
     public int millis => _millis;

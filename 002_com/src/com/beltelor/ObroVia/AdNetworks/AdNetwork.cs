@@ -1,0 +1,5 @@
+namespace com.beltelor.ObroVia.AdNetworks {
+  public enum AdNetwork : byte {
+    GreedyGame, Beltarix, BeltarixWithMopubMediation, tapjoy_offerwall
+  }
+}
