@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
+using System.Threading;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
@@ -59,6 +61,9 @@ namespace com.beltelor.LORVARELLib.Concurrent {
   /// <summary>Runs coroutines and timed actions on a game object that lives for the whole game.</summary>
   public static class ASync {
     static MonoBehaviour _behaviour;
+    // The library is first used from Unity's main thread.
+    static readonly int mainThreadId = Thread.CurrentThread.ManagedThreadId;
+    static readonly ConcurrentQueue<Act> mainThreadActions = new ConcurrentQueue<Act>();
 
     static MonoBehaviour coroutineHelper {
       get {
@@ -73,11 +78,12 @@ namespace com.beltelor.LORVARELLib.Concurrent {
 
     public static Coroutine StartCoroutine(IEnumerator coroutine) => new UnityCoroutine(coroutineHelper, coroutine);
 
-    public static Coroutine WithDelay(float seconds, Act action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
-      new UnityCoroutine(behaviour ? behaviour : coroutineHelper, withDelay(seconds, action, timeScale));
+    /// <summary>Runs the action after delay seconds.</summary>
+    public static Coroutine WithDelay(float delay, Act action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
+      new UnityCoroutine(behaviour ? behaviour : coroutineHelper, withDelay(delay, action, timeScale));
 
-    public static Coroutine WithDelay(Duration duration, Act action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
-      WithDelay(duration.seconds, action, behaviour, timeScale);
+    public static Coroutine WithDelay(Duration delay, Act action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
+      WithDelay(delay.seconds, action, behaviour, timeScale);
 
     static IEnumerator withDelay(float seconds, Act action, TimeScale timeScale) {
       var until = timeScale.now() + seconds;
@@ -116,6 +122,19 @@ namespace com.beltelor.LORVARELLib.Concurrent {
       }
     }
 
+    /// <summary>
+    /// Runs the action on Unity's main thread: now when called there (unless runNowIfOnMainThread
+    /// is false), else on the next frame.
+    /// </summary>
+    public static void OnMainThread(Act action, bool runNowIfOnMainThread = true) {
+      if (runNowIfOnMainThread && Thread.CurrentThread.ManagedThreadId == mainThreadId) action();
+      else mainThreadActions.Enqueue(action);
+    }
+
+    internal static void runMainThreadActions() {
+      while (mainThreadActions.TryDequeue(out var action)) action();
+    }
+
     public static Future<Unit> toFuture(IEnumerator enumerator) => Future<Unit>.async(p =>
       StartCoroutine(complete(enumerator, p))
     );
@@ -126,5 +145,7 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     }
   }
 
-  sealed class ASyncHelperBehaviour : MonoBehaviour {}
+  sealed class ASyncHelperBehaviour : MonoBehaviour {
+    internal void Update() => ASync.runMainThreadActions();
+  }
 }

@@ -135,6 +135,13 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static Future<Either<Duration, A>> timeout<A>(this Future<A> future, Duration timeout) =>
       firstOf(future.map(Either<Duration, A>.Right), delay(timeout, Either<Duration, A>.Left(timeout)));
 
+    public static Future<A> successfulF<A>(this A a) => Future<A>.successful(a);
+
+    /// <summary>A coroutine that ends when the future completes: <c>yield return future.coroutineWait();</c></summary>
+    public static IEnumerator coroutineWait<A>(this Future<A> future) {
+      while (!future.isCompleted) yield return null;
+    }
+
     public static Future<A> extract<A>(this Future<Option<A>> future) => Future<A>.async(p =>
       future.onComplete(opt => { foreach (var a in opt) p.complete(a); })
     );

@@ -47,6 +47,8 @@ namespace com.beltelor.LORVARELLib.Data {
     public static Duration millis(this int v) => new Duration(v);
     public static Duration seconds(this int v) => Duration.fromSeconds(v);
     public static Duration seconds(this float v) => Duration.fromSeconds(v);
+    public static Duration second(this int v) => Duration.fromSeconds(v);
+    public static Duration second(this float v) => Duration.fromSeconds(v);
     public static Duration minutes(this int v) => new Duration(v * 60 * 1000);
     public static Duration hours(this int v) => new Duration(v * 60 * 60 * 1000);
     public static Duration days(this int v) => new Duration(v * 24 * 60 * 60 * 1000);

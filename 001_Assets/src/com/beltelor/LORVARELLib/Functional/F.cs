@@ -10,11 +10,15 @@ namespace com.beltelor.LORVARELLib.Functional {
 
     public static Option<A> some<A>(A a) => new Option<A>(a);
     public static Option<A> none<A>() => Option<A>.None;
-    public static Option<A> opt<A>(A a) where A : class => a == null ? Option<A>.None : new Option<A>(a);
+    /// <summary>None for null and for a destroyed Unity object.</summary>
+    public static Option<A> opt<A>(A a) where A : class =>
+      a == null || a is UnityEngine.Object o && !o ? Option<A>.None : new Option<A>(a);
     public static Option<A> opt<A>(A? a) where A : struct => a.HasValue ? new Option<A>(a.Value) : Option<A>.None;
 
     public static Tpl<A, B> t<A, B>(A a, B b) => new Tpl<A, B>(a, b);
     public static Tpl<A, B, C> t<A, B, C>(A a, B b, C c) => new Tpl<A, B, C>(a, b, c);
+
+    public static These<A, B> these<A, B>(A a, B b) => These<A, B>.both(a, b);
 
     public static A i<A>(A a) => a;
     public static A identity<A>(A a) => a;

@@ -25,6 +25,8 @@ namespace com.beltelor.LORVARELLib.Functional {
     }
 
     public bool isNone => !isSome;
+    /// <summary>An empty option of the same type, for <c>x = x.none</c>.</summary>
+    public Option<A> none => None;
     public A __unsafeGetValue => value;
 
     public A get { get {
@@ -57,6 +59,8 @@ namespace com.beltelor.LORVARELLib.Functional {
     public bool exists(Fn<A, bool> predicate) => isSome && predicate(value);
     public bool exists(A a) => isSome && EqualityComparer<A>.Default.Equals(value, a);
     public bool contains(A a) => exists(a);
+
+    public IEnumerable<A> asEnum() => this;
 
     public Option<A> tap(Act<A> f) {
       if (isSome) f(value);
@@ -94,5 +98,10 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static A getOrNull<A>(this Option<A> opt) where A : class => opt.isSome ? opt.__unsafeGetValue : null;
     public static A? toNullable<A>(this Option<A> opt) where A : struct => opt.isSome ? opt.__unsafeGetValue : (A?) null;
     public static Option<A> flatten<A>(this Option<Option<A>> opt) => Option.flatten(opt);
+    public static Option<A> opt<A>(this A a) where A : class => F.opt(a);
+
+    /// <summary>Some(a) when b is true.</summary>
+    public static Option<A> opt<A>(this bool b, A a) => b ? a.some() : F.none<A>();
+    public static Option<A> opt<A>(this bool b, Fn<A> a) => b ? a().some() : F.none<A>();
   }
 }

@@ -16,6 +16,9 @@ namespace com.beltelor.LORVARELLib.Functional {
       p2 = _2;
     }
 
+    public R ua<R>(Fn<P1, P2, R> f) => f(_1, _2);
+    public void ua(Act<P1, P2> f) => f(_1, _2);
+
     public bool Equals(Tpl<P1, P2> other) =>
       EqualityComparer<P1>.Default.Equals(_1, other._1) && EqualityComparer<P2>.Default.Equals(_2, other._2);
     public override bool Equals(object obj) => obj is Tpl<P1, P2> t && Equals(t);

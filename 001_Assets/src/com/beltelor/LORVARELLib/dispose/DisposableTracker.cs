@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 namespace com.beltelor.LORVARELLib.dispose {
   /// <summary>Keeps disposables so that they can be disposed together.</summary>
-  public interface IDisposableTracker {
+  /// <summary>Keeps disposables; disposing the tracker disposes what it keeps now.</summary>
+  public interface IDisposableTracker : IDisposable {
     void track(IDisposable a);
     int trackedCount { get; }
   }
@@ -31,6 +32,18 @@ namespace com.beltelor.LORVARELLib.dispose {
 
     public int trackedCount => 0;
     public void track(IDisposable a) {}
+    public void Dispose() {}
+  }
+
+  /// <summary>A tracker that keeps nothing: what it is given is disposed only by hand.</summary>
+  public sealed class NoOpDisposableTracker : IDisposableTracker {
+    public static readonly IDisposableTracker instance = new NoOpDisposableTracker();
+
+    NoOpDisposableTracker() {}
+
+    public int trackedCount => 0;
+    public void track(IDisposable a) {}
+    public void Dispose() {}
   }
 
   public static class IDisposableTrackerExts {

@@ -1,4 +1,5 @@
 using System;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using com.beltelor.LORVARELLib.dispose;
 using UnityEngine;
 
@@ -9,7 +10,20 @@ namespace com.beltelor.LORVARELLib.Components.dispose {
 
     public int trackedCount => tracker.trackedCount;
     public void track(IDisposable a) => tracker.track(a);
+    public void Dispose() => tracker.Dispose();
 
+    internal void OnDestroy() => tracker.Dispose();
+  }
+
+  /// <summary>Disposes what it tracks when its game object is disabled or destroyed.</summary>
+  public sealed class GameObjectOnDisableDisposeTracker : MonoBehaviour, IDisposableTracker, IMB_OnDisable {
+    readonly DisposableTracker tracker = new DisposableTracker();
+
+    public int trackedCount => tracker.trackedCount;
+    public void track(IDisposable a) => tracker.track(a);
+    public void Dispose() => tracker.Dispose();
+
+    public void OnDisable() => tracker.Dispose();
     internal void OnDestroy() => tracker.Dispose();
   }
 
@@ -17,6 +31,11 @@ namespace com.beltelor.LORVARELLib.Components.dispose {
     public static IDisposableTracker asDisposableTracker(this GameObject o) {
       var tracker = o.GetComponent<GameObjectDisposeTracker>();
       return tracker ? tracker : o.AddComponent<GameObjectDisposeTracker>();
+    }
+
+    public static IDisposableTracker asOnDisableDisposableTracker(this GameObject o) {
+      var tracker = o.GetComponent<GameObjectOnDisableDisposeTracker>();
+      return tracker ? tracker : o.AddComponent<GameObjectOnDisableDisposeTracker>();
     }
   }
 }

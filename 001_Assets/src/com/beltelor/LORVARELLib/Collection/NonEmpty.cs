@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using System.Collections.Immutable;
+using com.beltelor.LORVARELLib.Functional;
 
-namespace com.beltelor.LORVARELLib.Functional {
+namespace com.beltelor.LORVARELLib.Collection {
   /// <summary>A collection that is known to hold at least one element.</summary>
   public struct NonEmpty<A> {
     public readonly A a;
@@ -23,5 +24,10 @@ namespace com.beltelor.LORVARELLib.Functional {
       c.Count > 0 ? NonEmpty<ImmutableList<A>>.__unsafeApply(c).some() : F.none<NonEmpty<ImmutableList<A>>>();
     public static Option<NonEmpty<List<A>>> toNonEmpty<A>(this List<A> c) =>
       c.Count > 0 ? NonEmpty<List<A>>.__unsafeApply(c).some() : F.none<NonEmpty<List<A>>>();
+
+    public static A head<A>(this NonEmpty<A[]> ne) => ne.a[0];
+    public static A head<A>(this NonEmpty<ImmutableArray<A>> ne) => ne.a[0];
+    public static A head<A>(this NonEmpty<ImmutableList<A>> ne) => ne.a[0];
+    public static A head<A>(this NonEmpty<List<A>> ne) => ne.a[0];
   }
 }
