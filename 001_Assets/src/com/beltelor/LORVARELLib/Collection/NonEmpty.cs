@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.Immutable;
+using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 
 namespace com.beltelor.LORVARELLib.Collection {
@@ -24,6 +25,14 @@ namespace com.beltelor.LORVARELLib.Collection {
       c.Count > 0 ? NonEmpty<ImmutableList<A>>.__unsafeApply(c).some() : F.none<NonEmpty<ImmutableList<A>>>();
     public static Option<NonEmpty<List<A>>> toNonEmpty<A>(this List<A> c) =>
       c.Count > 0 ? NonEmpty<List<A>>.__unsafeApply(c).some() : F.none<NonEmpty<List<A>>>();
+
+    /// <summary>A random element, drawn from rng.</summary>
+    public static A random<A>(this NonEmpty<ImmutableList<A>> ne, ref Rng rng) =>
+      ne.a[rng.nextIntInRange(new Range(0, ne.a.Count - 1), ref rng)];
+    public static A random<A>(this NonEmpty<ImmutableArray<A>> ne, ref Rng rng) =>
+      ne.a[rng.nextIntInRange(new Range(0, ne.a.Length - 1), ref rng)];
+    public static A random<A>(this NonEmpty<A[]> ne, ref Rng rng) =>
+      ne.a[rng.nextIntInRange(new Range(0, ne.a.Length - 1), ref rng)];
 
     public static A head<A>(this NonEmpty<A[]> ne) => ne.a[0];
     public static A head<A>(this NonEmpty<ImmutableArray<A>> ne) => ne.a[0];

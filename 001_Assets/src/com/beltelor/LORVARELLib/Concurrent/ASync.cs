@@ -79,13 +79,13 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static Coroutine StartCoroutine(IEnumerator coroutine) => new UnityCoroutine(coroutineHelper, coroutine);
 
     /// <summary>Runs the action after delay seconds.</summary>
-    public static Coroutine WithDelay(float delay, Act action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
+    public static Coroutine WithDelay(float delay, Action action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
       new UnityCoroutine(behaviour ? behaviour : coroutineHelper, withDelay(delay, action, timeScale));
 
-    public static Coroutine WithDelay(Duration delay, Act action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
+    public static Coroutine WithDelay(Duration delay, Action action, MonoBehaviour behaviour = null, TimeScale timeScale = TimeScale.Unity) =>
       WithDelay(delay.seconds, action, behaviour, timeScale);
 
-    static IEnumerator withDelay(float seconds, Act action, TimeScale timeScale) {
+    static IEnumerator withDelay(float seconds, Action action, TimeScale timeScale) {
       var until = timeScale.now() + seconds;
       while (timeScale.now() < until) yield return null;
       action();

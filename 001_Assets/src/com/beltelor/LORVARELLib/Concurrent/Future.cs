@@ -135,12 +135,18 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static Future<Either<Duration, A>> timeout<A>(this Future<A> future, Duration timeout) =>
       firstOf(future.map(Either<Duration, A>.Right), delay(timeout, Either<Duration, A>.Left(timeout)));
 
-    public static Future<A> successfulF<A>(this A a) => Future<A>.successful(a);
-
     /// <summary>A coroutine that ends when the future completes: <c>yield return future.coroutineWait();</c></summary>
     public static IEnumerator coroutineWait<A>(this Future<A> future) {
       while (!future.isCompleted) yield return null;
     }
+
+    /// <summary>whileNotCompleted until the future completes, then the value of the rx it gave.</summary>
+    public static IRxVal<A> toRxVal<A>(this Future<IRxVal<A>> future, A whileNotCompleted) =>
+      RxVal.a(whileNotCompleted, r => future.onComplete(rx => rx.subscribe(NeverDisposeDisposableTracker.instance, a => r.value = a)));
+
+    /// <summary>Runs onLeft or onRight with the value, once the future completes.</summary>
+    public static void onComplete<A, B>(this Future<Either<A, B>> future, Act<A> onLeft, Act<B> onRight) =>
+      future.onComplete(e => e.voidFold(onLeft, onRight));
 
     public static Future<A> extract<A>(this Future<Option<A>> future) => Future<A>.async(p =>
       future.onComplete(opt => { foreach (var a in opt) p.complete(a); })

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace com.beltelor.LORVARELLib.Functional {
   /// <summary>A value that may be missing: an empty option converts to any Option&lt;A&gt;.</summary>
-  public struct None {}
+  public struct None {
+    public static readonly None _ = new None();
+  }
 
   public static class Option {
     public static readonly None None = new None();
@@ -83,6 +85,10 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static bool operator ==(Option<A> a, Option<A> b) => a.Equals(b);
     public static bool operator !=(Option<A> a, Option<A> b) => !a.Equals(b);
     public static implicit operator Option<A>(None _) => None;
+    /// <summary><c>a || b</c> is a when it is Some, else b.</summary>
+    public static Option<A> operator |(Option<A> a, Option<A> b) => a.isSome ? a : b;
+    public static bool operator true(Option<A> o) => o.isSome;
+    public static bool operator false(Option<A> o) => o.isNone;
 
     public override string ToString() => isSome ? $"Some({value})" : "None";
 

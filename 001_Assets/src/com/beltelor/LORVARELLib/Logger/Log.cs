@@ -19,6 +19,9 @@ namespace com.beltelor.LORVARELLib.Logger {
     public static void error(this ILog log, object message) => log.log(Log.Level.ERROR, message);
     public static void error(this ILog log, string message, Exception ex) =>
       log.log(Log.Level.ERROR, $"{message}\n{ex}");
+    /// <summary>An error about the given object.</summary>
+    public static void error(this ILog log, object message, UnityEngine.Object context) =>
+      log.log(Log.Level.ERROR, $"{message} (context: {context})");
   }
 
   public static class Log {

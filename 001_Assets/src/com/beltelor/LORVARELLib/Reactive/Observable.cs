@@ -19,6 +19,9 @@ namespace com.beltelor.LORVARELLib.Reactive {
 
   /// <summary>An observable built from its subscribe function.</summary>
   public sealed class Observable<A> : IObservable<A> {
+    /// <summary>Never emits.</summary>
+    public static readonly IObservable<A> empty = new Observable<A>((tracker, _) => Subscription.empty);
+
     readonly Fn<IDisposableTracker, Act<A>, ISubscription> _subscribe;
 
     public Observable(Fn<IDisposableTracker, Act<A>, ISubscription> subscribe) { _subscribe = subscribe; }
@@ -47,7 +50,7 @@ namespace com.beltelor.LORVARELLib.Reactive {
   public static class Observable {
     public static IObservable<A> a<A>(Fn<IDisposableTracker, Act<A>, ISubscription> subscribe) => new Observable<A>(subscribe);
 
-    public static IObservable<A> empty<A>() => a<A>((tracker, _) => Subscription.empty);
+    public static IObservable<A> empty<A>() => Observable<A>.empty;
 
     static IObservable<Unit> _everyFrame;
 

@@ -63,6 +63,12 @@ namespace com.beltelor.LORVARELLib.Reactive {
   public static class RxValOps {
     static readonly IDisposableTracker never = NeverDisposeDisposableTracker.instance;
 
+    /// <summary>A value that never changes.</summary>
+    public static IRxVal<A> constRx<A>(this A a) => RxVal.cached(a);
+
+    /// <summary>Maps the value inside the option.</summary>
+    public static IRxVal<Option<B>> mapT<A, B>(this IRxVal<Option<A>> rx, Fn<A, B> mapper) => rx.map(opt => opt.map(mapper));
+
     public static IRxVal<B> map<A, B>(this IRxVal<A> rx, Fn<A, B> mapper) =>
       RxVal.a(mapper(rx.value), r => rx.subscribe(never, a => r.value = mapper(a)));
 

@@ -23,7 +23,7 @@ namespace com.beltelor.LORVARELLib.unity_serialization {
     public bool isNone => !_isSome;
     public Option<A> value => _isSome ? _value.some() : F.none<A>();
 
-    public static explicit operator Option<A>(UnityOption<A> o) => o?.value ?? F.none<A>();
+    public static implicit operator Option<A>(UnityOption<A> o) => o?.value ?? F.none<A>();
 
     public override string ToString() => $"UnityOption({value})";
 

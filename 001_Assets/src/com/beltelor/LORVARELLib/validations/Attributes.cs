@@ -14,14 +14,4 @@ namespace com.beltelor.LORVARELLib.validations {
   /// <summary>This string field holds an id that is unique among its objects.</summary>
   [AttributeUsage(AttributeTargets.Field)]
   public class UniqueGuidAttribute : Attribute {}
-
-  /// <summary>The number in this field must lie between min and max.</summary>
-  [AttributeUsage(AttributeTargets.Field)]
-  public class RangeValueAttribute : Attribute {
-    public readonly float min, max;
-    public RangeValueAttribute(float min, float max) {
-      this.min = min;
-      this.max = max;
-    }
-  }
 }
