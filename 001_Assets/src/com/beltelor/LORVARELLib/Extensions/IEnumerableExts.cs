@@ -32,6 +32,22 @@ namespace com.beltelor.LORVARELLib.Extensions {
       }
     }
 
+    /// <summary>As collect, with the index of each element.</summary>
+    public static IEnumerable<B> collect<A, B>(this IEnumerable<A> e, Fn<A, int, Option<B>> collector) {
+      var idx = 0;
+      foreach (var a in e) {
+        var b = collector(a, idx++);
+        if (b.isSome) yield return b.__unsafeGetValue;
+      }
+    }
+
+    /// <summary>Pairs of the elements at the same positions; as long as the shorter one.</summary>
+    public static IEnumerable<Tpl<A, B>> zip<A, B>(this IEnumerable<A> e, IEnumerable<B> other) =>
+      e.Zip(other, F.t);
+
+    /// <summary>The elements of e, then those of other.</summary>
+    public static IEnumerable<A> Concat3<A>(this IEnumerable<A> e, IEnumerable<A> other) => e.Concat(other);
+
     /// <summary>The first Some that the collector gives.</summary>
     public static Option<B> collectFirst<A, B>(this IEnumerable<A> e, Fn<A, Option<B>> collector) {
       foreach (var a in e) {
@@ -141,6 +157,12 @@ namespace com.beltelor.LORVARELLib.Extensions {
       index >= 0 && index < arr.Length ? arr[index].some() : F.none<A>();
     public static Option<A> get<A>(this A[] arr, uint index) => arr.get((int) index);
 
+    public static B[] map<A, B>(this A[] arr, Fn<A, B> mapper) {
+      var result = new B[arr.Length];
+      for (var i = 0; i < arr.Length; i++) result[i] = mapper(arr[i]);
+      return result;
+    }
+
     /// <summary>The indexes of the array, both ends included.</summary>
     public static Range indexRange<A>(this A[] arr) => new Range(0, arr.Length - 1);
     public static Range indexRange<A>(this ImmutableArray<A> arr) => new Range(0, arr.Length - 1);
@@ -203,5 +225,21 @@ namespace com.beltelor.LORVARELLib.Extensions {
       f(a);
       return a;
     }
+
+    /// <summary>A cast that says what failed: <c>a.cast().to&lt;B&gt;()</c>.</summary>
+    public static CastBuilder<A> cast<A>(this A a) where A : class => new CastBuilder<A>(a);
+
+    /// <summary>The value, or an exception naming the field when it is null or a destroyed Unity object.</summary>
+    public static A assertIsSet<A>(this A a, string name) where A : class =>
+      a == null || a is UnityEngine.Object o && !o ? throw new InvalidOperationException($"{name} is not set!") : a;
+  }
+
+  public struct CastBuilder<A> where A : class {
+    readonly A a;
+
+    public CastBuilder(A a) { this.a = a; }
+
+    public B to<B>() where B : class =>
+      a as B ?? throw new InvalidCastException($"Can't cast {a?.GetType().FullName ?? "null"} to {typeof(B).FullName}");
   }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using com.beltelor.LORVARELLib.Logger;
 
 namespace com.beltelor.LORVARELLib.Functional {
   public struct Either<A, B> : IEquatable<Either<A, B>> {
@@ -61,6 +62,17 @@ namespace com.beltelor.LORVARELLib.Functional {
 
     public static implicit operator Either<A, B>(A a) => Left(a);
     public static implicit operator Either<A, B>(B b) => Right(b);
+  }
+
+  public static class EitherExts {
+    /// <summary>The right value; a left one is logged as an error, with the message, and gives None.</summary>
+    public static Option<B> getOrLog<A, B>(this Either<A, B> e, string message, UnityEngine.Object context = null, ILog log = null) {
+      if (e.isRight) return e.__unsafeGetRight.some();
+      var l = log ?? Log.d;
+      if (context) l.error($"{message}: {e.__unsafeGetLeft}", context);
+      else l.error($"{message}: {e.__unsafeGetLeft}");
+      return F.none<B>();
+    }
   }
 
   public static class Either {

@@ -18,24 +18,25 @@ namespace com.beltelor.LORVARELLib.Reactive {
   }
 
   /// <summary>An observable built from its subscribe function.</summary>
-  public sealed class Observable<A> : IObservable<A> {
+  public class Observable<A> : IObservable<A> {
     /// <summary>Never emits.</summary>
     public static readonly IObservable<A> empty = new Observable<A>((tracker, _) => Subscription.empty);
 
     readonly Fn<IDisposableTracker, Act<A>, ISubscription> _subscribe;
 
+    protected Observable() {}
     public Observable(Fn<IDisposableTracker, Act<A>, ISubscription> subscribe) { _subscribe = subscribe; }
 
-    public ISubscription subscribe(IDisposableTracker tracker, Act<A> onEvent) => _subscribe(tracker, onEvent);
+    public virtual ISubscription subscribe(IDisposableTracker tracker, Act<A> onEvent) => _subscribe(tracker, onEvent);
   }
 
   /// <summary>An observable that you push events into.</summary>
-  public class Subject<A> : IObservable<A>, IObserver<A> {
+  public class Subject<A> : Observable<A>, IObserver<A> {
     readonly List<Act<A>> observers = new List<Act<A>>();
 
     public int subscribers => observers.Count;
 
-    public virtual ISubscription subscribe(IDisposableTracker tracker, Act<A> onEvent) {
+    public override ISubscription subscribe(IDisposableTracker tracker, Act<A> onEvent) {
       observers.Add(onEvent);
       var sub = new Subscription(() => observers.Remove(onEvent));
       tracker.track(sub);
