@@ -73,7 +73,7 @@ namespace com.beltelor.LORVARELLib.Data {
       );
 
     /// <summary>A flag byte (0 for None, 1 for Some), then the value when there is one.</summary>
-    public static ISerializedRW<Option<A>> opt<A>(ISerializedRW<A> rw) => new Lambda<Option<A>>(
+    public static ISerializedRW<Option<A>> opt<A>(this ISerializedRW<A> rw) => new Lambda<Option<A>>(
       o => o.isSome ? new byte[] { 1 }.Concat(rw.serialize(o.__unsafeGetValue)).ToArray() : new byte[] { 0 },
       (data, i) => byte_.deserialize(data, i).flatMap(flag =>
         flag.value == 0 ? new DeserializeInfo<Option<A>>(F.none<A>(), 1).some()

@@ -226,6 +226,9 @@ namespace com.beltelor.LORVARELLib.Extensions {
       return a;
     }
 
+    /// <summary>The value, seen as one of its base types.</summary>
+    public static B upcast<A, B>(this A a) where A : B => a;
+
     /// <summary>A cast that says what failed: <c>a.cast().to&lt;B&gt;()</c>.</summary>
     public static CastBuilder<A> cast<A>(this A a) where A : class => new CastBuilder<A>(a);
 

@@ -51,6 +51,7 @@ namespace com.beltelor.LORVARELLib.Functional {
     public Either<A, C> flatMapRight<C>(Fn<B, Either<A, C>> f) => isLeft ? Either<A, C>.Left(_left) : f(_right);
     public Either<A, C> flatMap<C>(Fn<B, Either<A, C>> f) => flatMapRight(f);
     public B rightOrThrow => isRight ? _right : throw new InvalidOperationException($"Either#rightOrThrow: {_left}");
+    public A leftOrThrow => isLeft ? _left : throw new InvalidOperationException($"Either#leftOrThrow: {_right}");
 
     public bool Equals(Either<A, B> other) =>
       isRight == other.isRight && (isRight

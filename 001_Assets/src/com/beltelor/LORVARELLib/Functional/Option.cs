@@ -77,6 +77,8 @@ namespace com.beltelor.LORVARELLib.Functional {
 
     public Either<A, B> toLeft<B>(B right) => isSome ? Either<A, B>.Left(value) : Either<A, B>.Right(right);
     public Either<B, A> toRight<B>(B left) => isSome ? Either<B, A>.Right(value) : Either<B, A>.Left(left);
+    public Either<A, B> toLeft<B>(Fn<B> right) => isSome ? Either<A, B>.Left(value) : Either<A, B>.Right(right());
+    public Either<B, A> toRight<B>(Fn<B> left) => isSome ? Either<B, A>.Right(value) : Either<B, A>.Left(left());
 
     public bool Equals(Option<A> other) =>
       isSome == other.isSome && (!isSome || EqualityComparer<A>.Default.Equals(value, other.value));
