@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using com.beltelor.LORVARELLib.Logger;
 
 namespace com.beltelor.LORVARELLib.Functional {
   public struct Either<A, B> : IEquatable<Either<A, B>> {
@@ -50,6 +51,7 @@ namespace com.beltelor.LORVARELLib.Functional {
     public Either<A, C> flatMapRight<C>(Fn<B, Either<A, C>> f) => isLeft ? Either<A, C>.Left(_left) : f(_right);
     public Either<A, C> flatMap<C>(Fn<B, Either<A, C>> f) => flatMapRight(f);
     public B rightOrThrow => isRight ? _right : throw new InvalidOperationException($"Either#rightOrThrow: {_left}");
+    public A leftOrThrow => isLeft ? _left : throw new InvalidOperationException($"Either#leftOrThrow: {_right}");
 
     public bool Equals(Either<A, B> other) =>
       isRight == other.isRight && (isRight
@@ -61,6 +63,17 @@ namespace com.beltelor.LORVARELLib.Functional {
 
     public static implicit operator Either<A, B>(A a) => Left(a);
     public static implicit operator Either<A, B>(B b) => Right(b);
+  }
+
+  public static class EitherExts {
+    /// <summary>The right value; a left one is logged as an error, with the message, and gives None.</summary>
+    public static Option<B> getOrLog<A, B>(this Either<A, B> e, string message, UnityEngine.Object context = null, ILog log = null) {
+      if (e.isRight) return e.__unsafeGetRight.some();
+      var l = log ?? Log.d;
+      if (context) l.error($"{message}: {e.__unsafeGetLeft}", context);
+      else l.error($"{message}: {e.__unsafeGetLeft}");
+      return F.none<B>();
+    }
   }
 
   public static class Either {

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace com.beltelor.LORVARELLib.Functional {
   /// <summary>A value that may be missing: an empty option converts to any Option&lt;A&gt;.</summary>
-  public struct None {}
+  public struct None {
+    public static readonly None _ = new None();
+  }
 
   public static class Option {
     public static readonly None None = new None();
@@ -25,6 +27,8 @@ namespace com.beltelor.LORVARELLib.Functional {
     }
 
     public bool isNone => !isSome;
+    /// <summary>An empty option of the same type, for <c>x = x.none</c>.</summary>
+    public Option<A> none => None;
     public A __unsafeGetValue => value;
 
     public A get { get {
@@ -58,6 +62,8 @@ namespace com.beltelor.LORVARELLib.Functional {
     public bool exists(A a) => isSome && EqualityComparer<A>.Default.Equals(value, a);
     public bool contains(A a) => exists(a);
 
+    public IEnumerable<A> asEnum() => this;
+
     public Option<A> tap(Act<A> f) {
       if (isSome) f(value);
       return this;
@@ -71,6 +77,8 @@ namespace com.beltelor.LORVARELLib.Functional {
 
     public Either<A, B> toLeft<B>(B right) => isSome ? Either<A, B>.Left(value) : Either<A, B>.Right(right);
     public Either<B, A> toRight<B>(B left) => isSome ? Either<B, A>.Right(value) : Either<B, A>.Left(left);
+    public Either<A, B> toLeft<B>(Fn<B> right) => isSome ? Either<A, B>.Left(value) : Either<A, B>.Right(right());
+    public Either<B, A> toRight<B>(Fn<B> left) => isSome ? Either<B, A>.Right(value) : Either<B, A>.Left(left());
 
     public bool Equals(Option<A> other) =>
       isSome == other.isSome && (!isSome || EqualityComparer<A>.Default.Equals(value, other.value));
@@ -79,6 +87,10 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static bool operator ==(Option<A> a, Option<A> b) => a.Equals(b);
     public static bool operator !=(Option<A> a, Option<A> b) => !a.Equals(b);
     public static implicit operator Option<A>(None _) => None;
+    /// <summary><c>a || b</c> is a when it is Some, else b.</summary>
+    public static Option<A> operator |(Option<A> a, Option<A> b) => a.isSome ? a : b;
+    public static bool operator true(Option<A> o) => o.isSome;
+    public static bool operator false(Option<A> o) => o.isNone;
 
     public override string ToString() => isSome ? $"Some({value})" : "None";
 
@@ -94,5 +106,10 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static A getOrNull<A>(this Option<A> opt) where A : class => opt.isSome ? opt.__unsafeGetValue : null;
     public static A? toNullable<A>(this Option<A> opt) where A : struct => opt.isSome ? opt.__unsafeGetValue : (A?) null;
     public static Option<A> flatten<A>(this Option<Option<A>> opt) => Option.flatten(opt);
+    public static Option<A> opt<A>(this A a) where A : class => F.opt(a);
+
+    /// <summary>Some(a) when b is true.</summary>
+    public static Option<A> opt<A>(this bool b, A a) => b ? a.some() : F.none<A>();
+    public static Option<A> opt<A>(this bool b, Fn<A> a) => b ? a().some() : F.none<A>();
   }
 }
