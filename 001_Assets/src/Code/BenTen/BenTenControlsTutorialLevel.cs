@@ -11,6 +11,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.BenTen {
+  using com.beltelor.LORVARELLib.Reactive;
 /// <summary>
 /// Tutorial level. Each step's controls are enabled only while its step is active, and every step
 /// is reported to analytics.

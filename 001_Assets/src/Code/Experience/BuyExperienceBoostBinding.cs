@@ -19,6 +19,7 @@ using Assets.Code.Screens.Events;
 using Rackspace.Functional;
 
 namespace Assets.Code.Experience {
+  using com.beltelor.LORVARELLib.Reactive;
   public class BuyExperienceBoostBinding : MonoBehaviour {
     [SerializeField, NotNull] UIClickForwarder _buyButton;
     [SerializeField, NotNull] Text _price;

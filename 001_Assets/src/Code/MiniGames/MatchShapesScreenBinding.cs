@@ -45,6 +45,7 @@ using static com.beltelor.LORVARELLib.Extensions.IEnumerableExts;
 using static com.beltelor.LORVARELLib.Extensions.ArrayExts;
 
 namespace Assets.Code.MiniGames {
+  using com.beltelor.LORVARELLib.Reactive;
   public class MatchShapesScreenBinding : ScreenBehaviour {
     [SerializeField, NotNull] new Camera _camera;
     [SerializeField, NotNull, Help(HelpType.InformationOnly, "Enabled if banner is showing.")] 

@@ -33,6 +33,7 @@ using com.beltelor.LORVARELLib.validations;
 using MaybeC = com.beltelor.LORVARELLib.Functional.Option<Code.Screens.MiniGames.MiniGameWithCoinsReward.MiniGameCoinsParams>;
 
 namespace Assets.Code.MiniGames {
+  using com.beltelor.LORVARELLib.Reactive;
   /// <summary>
   /// Screen behaviour for the memory mini-game. Each entry of _parts is one pair of cards, and each
   /// pair gets its own car from the cars passed to Init.

@@ -27,6 +27,7 @@ using Code.Screens;
 using com.beltelor.LORVARELLib.Components;
 
 namespace Assets.Code.Screens {
+  using com.beltelor.LORVARELLib.Reactive;
   public class AboutScreenWelvetec : AboutScreen {
     [SerializeField, NotNull] UIClickForwarder privacyPolicy;
 

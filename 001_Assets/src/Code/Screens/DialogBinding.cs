@@ -10,6 +10,7 @@ using JetBrains.Annotations;
 using static Assets.Code.Screens.Dialog.ModalDialog;
 
 namespace Assets.Code.Screens {
+  using com.beltelor.LORVARELLib.Reactive;
   public class DialogBinding : MonoBehaviour {
     [SerializeField, NotNull] Text _text;
     [SerializeField, NotNull] GameObject _closeButton;

@@ -8,6 +8,7 @@ using UnityEngine;
 using Color = UnityEngine.Color;
 
 namespace Assets.Code.UI {
+    using com.beltelor.LORVARELLib.Reactive;
     public class BorderScrolling : MonoBehaviour {
         [SerializeField] private PointerHoverZoneBinding backwardsHoverZone;
         [SerializeField] private PointerHoverZoneBinding forwardsHoverZone;

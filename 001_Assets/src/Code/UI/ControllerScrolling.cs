@@ -10,6 +10,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.UI {
+    using com.beltelor.LORVARELLib.Reactive;
     public class ControllerScrolling : MonoBehaviour {
         [SerializeField] private BorderScrollingOpt borderScrollingOpt;
         [SerializeField, NotNull] private GameObject container;

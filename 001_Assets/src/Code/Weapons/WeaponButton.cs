@@ -12,6 +12,7 @@ using static com.beltelor.LORVARELLib.Extensions.AnyExts;
 
 
 namespace Assets.Code.Weapons {
+  using com.beltelor.LORVARELLib.Reactive;
   /// <summary>
   /// Button view for one weapon; three child objects show the locked, unlocked and selected looks.
   /// </summary>

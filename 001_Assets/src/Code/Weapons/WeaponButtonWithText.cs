@@ -12,6 +12,7 @@ using UnityEngine.UI;
 using static com.beltelor.LORVARELLib.Extensions.IListExts;
 
 namespace Assets.Code.Weapons {
+  using com.beltelor.LORVARELLib.Reactive;
   public class WeaponButtonWithText : MonoBehaviour {
     [SerializeField] [NotNull] private WeaponButton _weaponButton;
     [SerializeField] [NotNull] private Text _lockedText;

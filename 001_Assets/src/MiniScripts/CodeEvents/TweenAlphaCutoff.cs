@@ -2,6 +2,7 @@ using System.Collections;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
+using Coroutine = UnityEngine.Coroutine;
 
 namespace Assets.MiniScripts.CodeEvents
 {

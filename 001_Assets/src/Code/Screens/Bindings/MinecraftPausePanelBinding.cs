@@ -30,6 +30,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace Assets.Code.Screens.Bindings {
+  using com.beltelor.LORVARELLib.Reactive;
   /// <summary>
   /// Wires the pause panel: animated coin counter, no-ads button, shop dialog and three tabs, of
   /// which only one is shown at a time.

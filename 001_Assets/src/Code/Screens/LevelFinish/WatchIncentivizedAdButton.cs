@@ -13,6 +13,7 @@ using UnityEngine.UI;
 using static com.beltelor.LORVARELLib.Utilities.TimeExts;
 
 namespace Assets.Code.Screens.LevelFinish {
+  using com.beltelor.LORVARELLib.Reactive;
   public class WatchIncentivizedAdButton : MonoBehaviour, IMB_OnEnable {
 
     [SerializeField, NotNull] GameObject active;

@@ -29,6 +29,7 @@ using AdvancedInspector;
 using InControl;
 
 namespace Assets.Code.Screens.PlayUI {
+  using com.beltelor.LORVARELLib.Reactive;
   public abstract class PlayUI : MonoBehaviour {
     [SerializeField, NotNull] TricksBindingOption tricksBindingOpt;
     [SerializeField, NotNull]

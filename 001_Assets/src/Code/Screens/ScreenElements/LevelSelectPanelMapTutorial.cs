@@ -12,6 +12,7 @@ using UnityEngine;
 using Color = UnityEngine.Color;
 
 namespace Assets.Code.Screens.ScreenElements {
+    using com.beltelor.LORVARELLib.Reactive;
     /**
      * This class supposed to display a hole around a given level button.
      */

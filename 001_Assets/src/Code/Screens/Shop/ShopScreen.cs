@@ -21,6 +21,7 @@ using UnityEngine;
 using Log = com.beltelor.LORVARELLib.Logger.Log;
 
 namespace Assets.Code.Screens.Shop {
+  using com.beltelor.LORVARELLib.Reactive;
   public class ShopScreen : ScreenBehaviour {
 
     /// <summary>

@@ -19,6 +19,7 @@ using UnityEngine;
 using UnityEngine.UI;
 namespace Assets.Code.Screens.PlayUI.Modules
 {
+    using com.beltelor.LORVARELLib.Reactive;
     using Assets.Code.BenTen;
     using unity_setting_handles;
 

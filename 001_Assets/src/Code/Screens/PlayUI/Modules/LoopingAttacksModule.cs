@@ -6,6 +6,7 @@ using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
+using Range = com.beltelor.LORVARELLib.Data.Range;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;

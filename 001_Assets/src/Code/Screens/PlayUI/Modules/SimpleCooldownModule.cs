@@ -6,6 +6,7 @@ using InControl;
 using static Assets.Code.Screens.PlayUI.Modules.CooldownModule;
 
 namespace Assets.Code.Screens.PlayUI.Modules {
+  using com.beltelor.LORVARELLib.Reactive;
   public class SimpleCooldownModule : CooldownModule.Init {
     public IObservable<Unit> onClick { get => _onClick; }
     private readonly Subject<Unit> _onClick = new Subject<Unit>();
