@@ -10,7 +10,6 @@ using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.Tween.fun_tween;
 using com.beltelor.LORVARELLib.Utilities;
 using com.beltelor.LORVARELLib.Extensions;
-using com.beltelor.LORVARELLib.Math;
 using Assets.Code.Models;
 
 namespace Assets.Code.Experience {

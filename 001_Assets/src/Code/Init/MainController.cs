@@ -4,7 +4,6 @@ using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Utilities;
 using DG.Tweening;
 using UnityEngine;
-using com.beltelor.LORVARELLib.Components.Renderer;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.ObroVia.Analytics;
@@ -13,7 +12,6 @@ using Assets.Code.Models;
 using com.beltelor.ObroVia.Components.MouseCursor;
 using Assets.modules.module_sounds;
 using Assets.Code.Cars.assets;
-using com.beltelor.LORVARELLib.time;
 using com.beltelor.ObroVia.user_consent;
 namespace Assets.Code.Init {
   /// <summary>

@@ -13,7 +13,6 @@ using com.beltelor.ObroVia.service.popup;
 using com.beltelor.ObroVia.util;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Language;
 using com.beltelor.ObroVia.logic.common_gamble;
 using com.beltelor.ObroVia.logic.grand_bonus;
 using com.beltelor.ObroVia.service.grand_bonus;

@@ -20,7 +20,6 @@ using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Data.typeclasses;
-using com.beltelor.LORVARELLib.DataStructure.validations;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;

@@ -26,7 +26,6 @@ using Code.Screens.MiniGames;
 using Assets.modules.screen_controller;
 using Assets.Code.Screens;
 using Assets.Code.Utils;
-using com.beltelor.LORVARELLib.Debugging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using com.beltelor.LORVARELLib.validations;

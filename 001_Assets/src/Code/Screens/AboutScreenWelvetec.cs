@@ -21,7 +21,6 @@ using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
-using static com.beltelor.LORVARELLib.Extensions.LanguageExts;
 using Code.Platform.Steam;
 using Code.Screens;
 using com.beltelor.LORVARELLib.Components;

@@ -31,11 +31,8 @@ using com.beltelor.LORVARELLib.Components.Interfaces;
 
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Formatting;
-using com.beltelor.LORVARELLib.LocalizationBundle.unity;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.unity_serialization;
-using com.beltelor.LORVARELLib.unity_serialization.advanced_inspector;
 using com.beltelor.LORVARELLib.validations;
 using Object = UnityEngine.Object;
 namespace Assets.Code.Screens {

@@ -1,14 +1,11 @@
 using System;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.tlpiab;
-using com.beltelor.LORVARELLib.Audio;
 using Assets.Code.Init;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Components.dispose;
-using com.beltelor.LORVARELLib.Components.Interface;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Debugging;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Utilities;

@@ -15,7 +15,6 @@ using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.UI;
 using DG.Tweening;
 using Code.ExtensionMethods;
 using com.beltelor.LORVARELLib.Components;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Debugging;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.validations;

@@ -7,12 +7,9 @@ using com.beltelor.LORVARELLib.Collection;
 using Assets.Code.Util;
 using Assets.Code.VisualBackend;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Pool;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.Rng;
-using UnityO = com.beltelor.LORVARELLib.Functional.O;
 
 namespace Assets.Code.Weapons {
   // Prefab for weapon after it was upgraded.

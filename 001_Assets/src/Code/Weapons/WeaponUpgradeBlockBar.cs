@@ -2,7 +2,6 @@ using System;
 using com.beltelor.LORVARELLib.Components.BlockBar;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Reactive;
-using static com.beltelor.LORVARELLib.Debugging.Log;
 using static UnityEngine.Debug;
 
 namespace Assets.Code.Weapons {

@@ -11,7 +11,6 @@ using Assets.Code.VisualBackend;
 using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
-using com.beltelor.LORVARELLib.Pool;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.unity_serialization;
 using com.beltelor.LORVARELLib.validations;

@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.Util;
 using System;
 using Assets.modules.util;
 using com.beltelor.ObroVia.gameservices;
@@ -12,7 +11,6 @@ using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.unity_serialization;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Components.Interfaces;
-using com.beltelor.LORVARELLib.Reactive.scheduler;
 using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.ObroVia.tlpiab;
 

@@ -22,7 +22,6 @@ using Assets.modules.screen_controller;
 using com.beltelor.ObroVia.Purchases;
 using com.beltelor.ObroVia.tlpiab;
 using com.beltelor.LORVARELLib.Components;
-using com.beltelor.LORVARELLib.Reactive.scheduler;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Components.sorting_layer;
 using JetBrains.Annotations;

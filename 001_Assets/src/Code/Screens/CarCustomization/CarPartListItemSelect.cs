@@ -8,7 +8,6 @@ using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.ResourceReference;
 using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using Smooth.Dispose;

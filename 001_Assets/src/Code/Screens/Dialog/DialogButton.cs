@@ -1,5 +1,4 @@
 using System;
-using com.beltelor.LORVARELLib.Attributes;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using com.beltelor.LORVARELLib.Concurrent;
-using com.beltelor.LORVARELLib.Debugging;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;

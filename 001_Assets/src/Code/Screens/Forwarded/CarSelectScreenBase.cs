@@ -10,7 +10,6 @@ using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.LORVARELLib.Components.ObjectGameWorld.engine;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;

@@ -19,7 +19,6 @@ using JetBrains.Annotations;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ReadOnlyBaseException = com.beltelor.LORVARELLib.ReadOnlyBaseException;
 using Unit = com.beltelor.LORVARELLib.Functional.Unit;
 
 namespace Assets.Code.Screens.Forwarded

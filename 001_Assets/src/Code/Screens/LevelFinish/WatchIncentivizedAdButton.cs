@@ -2,7 +2,6 @@ using System;
 using com.beltelor.LORVARELLib.Components.Interfaces;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Data.Animations;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Reactive;
@@ -10,7 +9,6 @@ using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using static com.beltelor.LORVARELLib.Utilities.TimeExts;
 
 namespace Assets.Code.Screens.LevelFinish {
   using com.beltelor.LORVARELLib.Reactive;

@@ -19,7 +19,6 @@ using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.UI;
 using com.beltelor.LORVARELLib.Utilities;
 using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;

@@ -4,7 +4,6 @@ namespace Assets.Textures.Props.Prehistoric.miniScripts {
     using com.beltelor.LORVARELLib.Data;
     using System.Collections;
     using UnityEngine;
-    using Stopwatch = com.beltelor.LORVARELLib.Debug.Stopwatch;
 
     /// <summary>
     /// Sets the fog colour instantly whenever any 2D collider enters the trigger; mode, density and
