@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Immutable;
+using System.Linq;
+using Assets.Code;
+using Assets.Code.Experience;
+using Assets.Code.Models;
+using Assets.Code.Screens.Bindings;
+using Assets.modules.module_sounds;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests {
+  public class ProgressTests {
+    public ProgressTests() => PlayerLoop.reset();
+
+    static WorldModel world(string prefix, bool unlockedByDefault = false) =>
+      new WorldModel(
+        ScriptableObject.CreateInstance<WorldBinding>().with("_prefix", prefix), unlockedByDefault, RxVal.cached(false)
+      );
+
+    [Theory]
+    [InlineData(0, 2, -1)]
+    [InlineData(0, 4, 1)]
+    [InlineData(1, 4, 2)]
+    [InlineData(3, 4, 1)]
+    public void theWeeklyWorldSkipsTheFirstWorld(int current, int count, int expected) {
+      var next = WorldUnlocker.nextWorldIdx(current, count);
+      Assert.Equal(expected, next.getOrElse(-1));
+    }
+
+    [Fact]
+    public void oneWorldIsUnlockedUntilNextFridayAndTheNextOneIsAnnounced() {
+      var worlds = new[] { world("w0", true), world("w1"), world("w2"), world("w3") }.ToImmutableArray();
+      WorldUnlocker.unlockWorldIfNeeded(worlds);
+      var unlocked = worlds.Where(w => w.isUnlocked).Skip(1).Single();
+      var until = unlocked.unlockedUntil.get;
+      Assert.Equal(DayOfWeek.Friday, until.DayOfWeek);
+      Assert.InRange((until - DateTime.Now.Date).TotalDays, 1, 7);
+
+      WorldUnlocker.unlockWorldIfNeeded(worlds);
+      Assert.Equal(2, worlds.Count(w => w.isUnlocked));
+
+      var announced = WorldUnlocker.needNotification(worlds).get;
+      Assert.Equal(until, announced._1);
+      Assert.False(announced._2.isUnlocked);
+      announced._2.unlockPermanently();
+      Assert.True(WorldUnlocker.needNotification(worlds).isNone);
+    }
+
+    [Fact]
+    public void experienceFillsLevelsByTheirThresholdsAndStopsAtTheTop() {
+      PlayerPrefs.SetInt("current-experience", 300);
+      var exp = ScriptableObject.CreateInstance<ExperienceModule>().with("_playerLevelExp", new uint[] { 500, 1000 });
+      var module = ScriptableObject.CreateInstance<LevelUpModule>()
+        .with("_experienceModule", exp)
+        .with("_experienceBinding", Placeholders.create<ExperienceBinding>());
+      var levels = new LevelUpModule.Init(module, new GameObject("ui").transform);
+
+      levels.addExperience(1000);
+      Assert.Equal(1, new CurrencyModel("player-level").value);
+      Assert.Equal(800, new CurrencyModel("current-experience").value);
+
+      levels.addExperience(5000);
+      Assert.Equal(2, new CurrencyModel("player-level").value);
+      Assert.Equal(4800, new CurrencyModel("current-experience").value);
+      PlayerLoop.runFor(10);
+      Assert.Equal(3, levels.playerLevelView.value);
+    }
+
+    [Fact]
+    public void theMusicToggleFlipsAndKeepsTheSetting() {
+      AudioSettings.musicEnabled.value = true;
+      var toggle = Placeholders.create<MusicToggle>("music");
+      toggle.whenEnabled = new GameObject("on");
+      toggle.whenDisabled = new GameObject("off");
+      PlayerLoop.runFrame();
+
+      Pointer.click(toggle.gameObject);
+      Assert.False(AudioSettings.musicEnabled.value);
+      Assert.Equal(0, PlayerPrefs.GetInt("music-enabled", 1));
+      Assert.False(toggle.whenEnabled.activeSelf);
+      Assert.True(toggle.whenDisabled.activeSelf);
+
+      Pointer.click(toggle.gameObject);
+      Assert.True(AudioSettings.musicEnabled.value);
+      Assert.True(toggle.whenEnabled.activeSelf);
+    }
+  }
+}
