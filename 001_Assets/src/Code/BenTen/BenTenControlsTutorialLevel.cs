@@ -49,7 +49,7 @@ public class BenTenControlsTutorialLevel : Level {
 
     public Init(
       BenTenControlsTutorialLevel backing, HealthManager healthManager,
-      Subject<Unit> heroSelected, IObservable<Unit> ultimatePressed, TLPAnalytics analytics
+      Subject<Unit> heroSelected, IObservable<Unit> ultimatePressed, LORVARELAnalytics analytics
     ) {
       // Starts false and turns true once the state first becomes Complete.
       completed = _state.filter(a => a == State.Complete).toRxVal(false, _ => true);

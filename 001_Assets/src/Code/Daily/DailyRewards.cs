@@ -79,7 +79,7 @@ public class DailyRewards : ScreenBehaviour {
         private readonly RewardedPlacement doubleDailyPlacement = RewardedPlacements.DOUBLE_DAILY_REWARD;
         private readonly FreeCoinsPopup freeCoinsPopup;
         private readonly ImmutableArray<WorldModel> worlds;
-        private readonly TLPAnalytics analytics;
+        private readonly LORVARELAnalytics analytics;
         private readonly SoundInfo coinCollectAudio;
         private readonly Subject<Unit> outroComplete = new Subject<Unit>();
         private readonly DailyCarRewardEnabled dailyCarRewardEnabled;
@@ -90,7 +90,7 @@ public class DailyRewards : ScreenBehaviour {
             GameCurrencyView.Init gameCoinsView, GameCoinsModel gameCoinsModel, BuyBoxButton.Init buyBoxButton, 
             SoundInfo coinCollectAudio,
             IObserver<ScreenEvent> eventStream, Option<SoundInfo> getBackForMoreCoinsSound, GameObjectPool<GameObject> coinPool, RewardedAds ads, FreeCoinsPopupPrefab freeCoinsPopupPrefab, 
-            ImmutableArray<WorldModel> worlds, TLPAnalytics analytics,
+            ImmutableArray<WorldModel> worlds, LORVARELAnalytics analytics,
             DailyCarRewardEnabled dailyCarRewardEnabled
         ) 
             : base(ScreensEnum.DailyReward, null) 

@@ -84,7 +84,7 @@ namespace Assets.Code.Init {
       // A promotional video wins over the TLP offerwall. With neither, the returned future never
       // completes.
       offerwallF = args.ggPromotion.flatMap(init => init.videoDataOpt).fold(
-        () => ads.tlp.fold(
+        () => ads.lorvarel.fold(
           () => Future.unfulfilled<TlpOfferwall>(),
           tlpAds => {
             var tlpOfferwallF =
@@ -128,8 +128,8 @@ namespace Assets.Code.Init {
           );
 
           offerwall.button.init(
-            offerWallFns: fns,
-            texture: promotion.offerwallButtonTexture.some(),
+            gameHandled: fns,
+            replacementTexture: promotion.offerwallButtonTexture.some(),
             analytics: args.analytics
           );
 
@@ -148,9 +148,9 @@ namespace Assets.Code.Init {
     }
 
     public virtual void init() {
-      IDelayedInitSubsystem<TLPAds> tlp;
+      IDelayedInitSubsystem<LORVARELAds> tlp;
       // Without TLP, bannerIsShowing stays false unless it is toggled from the console.
-      if (ads.tlp.valueOut(out tlp)) {
+      if (ads.lorvarel.valueOut(out tlp)) {
         tlp.future.onComplete(_ads =>
           _ads.bannerShowing.subscribe(tracker, opt => _bannerIsShowing.value = opt.isSome)
         );
@@ -158,9 +158,9 @@ namespace Assets.Code.Init {
     }
 
     private class TLPRewarded : RewardedAds {
-      private readonly Future<TLPAds> future;
+      private readonly Future<LORVARELAds> future;
 
-      public TLPRewarded(Future<TLPAds> future) {
+      public TLPRewarded(Future<LORVARELAds> future) {
         this.future = future;
       }
 
@@ -200,7 +200,7 @@ namespace Assets.Code.Init {
       public IRxVal<AdAvailability> rewardedAdAvailable(RewardedPlacement placement) => 
         future.toRxVal().flatMap(opt => opt.fold(
           RxVal.cached(AdAvailability.Available),
-          a => a.videoAvailable.map(_ => _.toAvailability())
+          a => a.videoAvailable.map(_ => AdAvailabilityExt.toAvailability(_))
         ));
     }
   }

@@ -24,7 +24,7 @@ using com.beltelor.ObroVia.beltarix;
 using com.beltelor.ObroVia.Purchases;
 using com.beltelor.ObroVia.reliance;
 using com.beltelor.ObroVia.sweet_pricing;
-using com.beltelor.ObroVia.lorvarel_adnet.views;
+using com.beltelor.ObroVia.tlp_adnet.views;
 using com.beltelor.ObroVia.tlpiab;
 using com.beltelor.ObroVia.tlpiab.subscriptions;
 using com.beltelor.ObroVia.u3d_gps_bridge;
@@ -75,8 +75,8 @@ namespace Assets.Code.Init {
       Promise<Fn<CurrentScreenInfo>> screenDataP,
       Option<DeviceGeocodingResult> deviceGeocoding,
       Fn<Option<ServerIPGeocodingResult>> getCurrentIPGeocoding,
-      LazyVal<LORVARELAdNetBannerAdView> bannerAdView,
-      LazyVal<LORVARELAdNetInterstitialAdView> interstitialViewLazy,
+      LazyVal<TLPAdNetBannerAdView> bannerAdView,
+      LazyVal<TLPAdNetInterstitialAdView> interstitialViewLazy,
       DataCollectionConsent lawSet,
       SessionNumber sessionNumber,
       global::Code.GamePrefs gamePrefs,

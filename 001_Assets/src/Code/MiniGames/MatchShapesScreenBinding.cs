@@ -169,7 +169,7 @@ namespace Assets.Code.MiniGames {
         LoadingCoverBinding.Init loading,
         IRxVal<bool> bannerIsShowing,
         CarMaterialFactory carMaterialFactory,
-        TLPAnalytics analytics,
+        LORVARELAnalytics analytics,
         Option<MiniGameCoinsParams> maybeCoinsParams
       ) : base(ScreensEnum.MiniGameMatchShapes, analytics, maybeCoinsParams) {
         this.backing = backing;
@@ -265,7 +265,7 @@ namespace Assets.Code.MiniGames {
         LoadingCoverBinding.Init loading,
         IRxVal<bool> bannerIsShowing,
         CarMaterialFactory carMaterialFactory,
-        TLPAnalytics analytics,
+        LORVARELAnalytics analytics,
         Option<MiniGameCoinsParams> maybeCoinsParams
       ) =>
         MiniGamesScreen.validate(

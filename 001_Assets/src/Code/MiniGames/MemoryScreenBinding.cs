@@ -113,7 +113,7 @@ namespace Assets.Code.MiniGames {
         NonEmpty<ImmutableList<CarBinding>> cars, MemoryScreenBinding backing,
         IObserver<ScreenEvent> eventStream, RuntimeSceneRefWithComponent<MemoryScreenBinding> sceneRef, 
         LoadingCoverBinding.Init loading, CarMaterialFactory carMaterialFactory,
-        TLPAnalytics analytics, MaybeC maybeCoinsParams
+        LORVARELAnalytics analytics, MaybeC maybeCoinsParams
       ) : base(ScreensEnum.MiniGameMemory, analytics, maybeCoinsParams) {
         this.backing = backing;
         associatedScene = F.some((IScreenAssociatedScene) new ScreenAssociatedScene(sceneRef));
@@ -194,7 +194,7 @@ namespace Assets.Code.MiniGames {
         NonEmpty<ImmutableList<CarBinding>> cars, MemoryScreenBinding backing,
         IObserver<ScreenEvent> eventStream, RuntimeSceneRefWithComponent<MemoryScreenBinding> sceneRef, 
         LoadingCoverBinding.Init loading, CarMaterialFactory carMaterialFactory, 
-        TLPAnalytics analytics, MaybeC maybeCoinsParams
+        LORVARELAnalytics analytics, MaybeC maybeCoinsParams
       ) =>
         MiniGamesScreen.validate(MiniGamesScreen.MiniGameType.Memory, cars, backing._parts.Length)
         .toLeft(() => new Init(

@@ -60,7 +60,7 @@ namespace Assets.Code.Screens {
         /// <summary>
         /// Opens the link first, then reports the click.
         /// </summary>
-        public static void openUrl(string url, TLPAnalytics analytics) {
+        public static void openUrl(string url, LORVARELAnalytics analytics) {
             Application.OpenURL(url);
             analytics.report(new AE_LinkClicked(url));
         }
@@ -106,7 +106,7 @@ namespace Assets.Code.Screens {
                 IObserver<ScreenEvent> eventStream, Option<GreedyGamePromotion.Init> ggPromotion,
                 Option<CreateMiniGameButton> createMiniGamesButtonFn, UnlockedFeatures unlockedFeatures,
                 IGpsBinding gpsBinding, Option<LeaderboardsAchievements> leaderboardsAchievementsOpt,
-                TLPAnalytics analytics, GamePrefs gamePrefs, IRxVal<bool> adsDisabled, RewardedAds ads,
+                LORVARELAnalytics analytics, GamePrefs gamePrefs, IRxVal<bool> adsDisabled, RewardedAds ads,
                 GameObject settingsPrefab, UnityOptionGameObject aboutButtonPrefabOpt,
                 Option<GameObject> shopButtonPrefabOpt, bool enableCoinsView
             ) : base(ScreensEnum.Start) {

@@ -53,7 +53,7 @@ namespace Assets.Code.Screens.Forwarded {
         /// that is not FKRsGameConfig.
         /// </summary>
         public override CarSelectScreenBase.Init createScreen(
-            WorldModel world, IGameSpecificConfig config, RewardedAds ads, TLPAnalytics analytics,
+            WorldModel world, IGameSpecificConfig config, RewardedAds ads, LORVARELAnalytics analytics,
             Option<LazyVal<CarUnlocksController>> carUnlocksControllerOpt, Camera canvasCamera,
             IRxVal<ScreenPosition> mouse, Option<GreedyGamePromotion.Init> ggPromotion,
             IRxVal<bool> inAppPurchasesEnabled, CarMaterialFactory carMaterialFactory, IRxRef<Option<CarsSkinModel>> selectedCar
@@ -127,7 +127,7 @@ namespace Assets.Code.Screens.Forwarded {
             public IRxVal<bool> premiumCurrencyViewEnabled => RxVal.cached(false);
 
             public Init(
-                CarSelectScreen backing, WorldModel world, FKRsGameConfig config, RewardedAds ads, TLPAnalytics analytics,
+                CarSelectScreen backing, WorldModel world, FKRsGameConfig config, RewardedAds ads, LORVARELAnalytics analytics,
                 CarUnlocksController carUnlocksController,
                 Camera canvasCamera, IRxVal<ScreenPosition> mouse, Option<GreedyGamePromotion.Init> ggPromotion,
                 IRxVal<bool> inAppPurchasesEnabled,

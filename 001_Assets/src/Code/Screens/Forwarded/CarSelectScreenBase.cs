@@ -27,7 +27,7 @@ namespace Code.Screens.Forwarded {
   /// </summary>
   public abstract class CarSelectScreenBase : ScreenBehaviour {
     public abstract Init createScreen(
-      WorldModel world, IGameSpecificConfig config, RewardedAds ads, TLPAnalytics analytics,
+      WorldModel world, IGameSpecificConfig config, RewardedAds ads, LORVARELAnalytics analytics,
       Option<LazyVal<CarUnlocksController>> carUnlocksControllerOpt, Camera canvasCamera,
       IRxVal<ScreenPosition> mouse, Option<GreedyGamePromotion.Init> ggPromotion,
       IRxVal<bool> inAppPurchasesEnabled, CarMaterialFactory carMaterialFactory,

@@ -33,7 +33,7 @@ namespace Code.Screens.Forwarded {
     public Duration remainingUnlockTime => (_carAvailableAt.value - DateTime.Now).toDuration();
     DateTime nextUnlockTime => DateTime.Now + (TimeSpan) config.carUnlockCooldown;
 
-    public CarUnlocksController(NewCarUnlockingModelCfg config, Func<bool> areThereLockedCars, ILocalNotifications notifications, TLPAnalytics analytics) {
+    public CarUnlocksController(NewCarUnlockingModelCfg config, Func<bool> areThereLockedCars, ILocalNotifications notifications, LORVARELAnalytics analytics) {
       this.notifications = notifications;
       this.config = config;
       this.areThereLockedCars = areThereLockedCars;

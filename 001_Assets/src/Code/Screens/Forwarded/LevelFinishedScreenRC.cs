@@ -33,7 +33,7 @@ namespace Assets.Code.Screens.Forwarded
             WorldModel world,
             IGameSpecificConfig config,
             GameConfigCommon commonConfig,
-            TLPAnalytics analytics,
+            LORVARELAnalytics analytics,
             Option<SoundInfo> watchAdToGetMoreCoinsSound,
             RewardedAds ads,
             CarMaterialFactory carMaterialFactory,
@@ -65,7 +65,7 @@ namespace Assets.Code.Screens.Forwarded
             public Init(
                 LevelFinishedScreenRC backing, IObserver<ScreenEvent> eventStream, 
                 WorldModel world, FKRsGameConfig config, GameConfigCommon commonConfig, 
-                TLPAnalytics analytics, Option<SoundInfo> watchAdToGetMoreCoinsSound, 
+                LORVARELAnalytics analytics, Option<SoundInfo> watchAdToGetMoreCoinsSound, 
                 RewardedAds ads, CarMaterialFactory carMaterialFactory,
                 Option<FreeCoinsPopupPrefab> freeCoins,
                 Option<VirtualCoinsModule.Init> coinsModuleOpt,

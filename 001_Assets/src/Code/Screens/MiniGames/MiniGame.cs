@@ -13,12 +13,12 @@ namespace Code.Screens.MiniGames {
     /// </summary>
     protected readonly DisposableTracker tracker = new DisposableTracker();
     private PrefVal<uint> _playSessionPref;
-    private readonly TLPAnalytics analytics;
+    private readonly LORVARELAnalytics analytics;
 
     /// <summary>
     /// The second base argument is always null for mini-games.
     /// </summary>
-    protected MiniGame(ScreensEnum screenType, TLPAnalytics analytics) : base(screenType, null) {
+    protected MiniGame(ScreensEnum screenType, LORVARELAnalytics analytics) : base(screenType, null) {
       this.analytics = analytics;
     }
 

@@ -29,7 +29,7 @@ namespace Code.Screens.MiniGames {
     protected abstract Duration waitBeforeShowingCoins { get; }
 
     protected MiniGameWithCoinsReward(
-      ScreensEnum screenType, TLPAnalytics analytics, Option<MiniGameCoinsParams> maybeCoinsParams
+      ScreensEnum screenType, LORVARELAnalytics analytics, Option<MiniGameCoinsParams> maybeCoinsParams
     ) : base(screenType, analytics) {
       // With no coin params, nothing subscribes, so completing the game gives no coins and the
       // coins view stays disabled.

@@ -1,6 +1,6 @@
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.Configuration;
-using com.beltelor.ObroVia.lorvarel_adnet.views;
+using com.beltelor.ObroVia.tlp_adnet.views;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
@@ -22,8 +22,8 @@ namespace com.beltelor.ObroVia.AdNetworks {
     public static Option<LORVARELAds> initialize(
       LORVARELConfig configuration, LORVARELAnalytics analytics, ITiming timing, ILog log,
       AdTargetingData targetingData,
-      LazyVal<LORVARELAdNetBannerAdView> bannerAdView,
-      LazyVal<LORVARELAdNetInterstitialAdView> interstitialAdView,
+      LazyVal<TLPAdNetBannerAdView> bannerAdView,
+      LazyVal<TLPAdNetInterstitialAdView> interstitialAdView,
       IRxVal<OperationMode> operationMode
     ) {
       return Option<LORVARELAds>.None;

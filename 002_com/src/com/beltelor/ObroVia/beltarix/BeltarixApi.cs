@@ -212,7 +212,7 @@ namespace com.beltelor.ObroVia.beltarix
 		public Future<BeltarixApi.FyberResult> showOfferWall() => Future.unfulfilled<BeltarixApi.FyberResult>();
 
 		readonly Subject<BeltarixApi.FyberResult> _onOfferwallResult = new Subject<BeltarixApi.FyberResult>();
-		public IObservable<BeltarixApi.FyberResult> onOfferwallResult => _onOfferwallResult;
+		public com.beltelor.LORVARELLib.Reactive.IObservable<BeltarixApi.FyberResult> onOfferwallResult => _onOfferwallResult;
 	}
 	/// <summary>
 	/// One FyberObserver is shared by every show, so all pending show futures and onOfferwallResult
@@ -252,7 +252,7 @@ namespace com.beltelor.ObroVia.beltarix
 			return offerwallCallback.onOfferwallResult.toFuture();
 		}
 		
-		public IObservable<BeltarixApi.FyberResult> onOfferwallResult => offerwallCallback.onOfferwallResult;
+		public com.beltelor.LORVARELLib.Reactive.IObservable<BeltarixApi.FyberResult> onOfferwallResult => offerwallCallback.onOfferwallResult;
 	}
 	public class BeltarixCommon
 	{

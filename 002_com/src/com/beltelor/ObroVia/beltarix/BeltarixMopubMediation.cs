@@ -1,5 +1,5 @@
 using System;
-using NSDKMoPub;
+using static com.beltelor.ObroVia.beltarix.NSDKMoPub;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
@@ -132,7 +132,7 @@ namespace com.beltelor.ObroVia.beltarix {
     /// </summary>
     class BeltarixInterstitialCallback : InterstitialCallback {
       readonly Subject<AdCloseResult> _onAdClosed = new Subject<AdCloseResult>();
-      public IObservable<AdCloseResult> onAdClosed => _onAdClosed;
+      public com.beltelor.LORVARELLib.Reactive.IObservable<AdCloseResult> onAdClosed => _onAdClosed;
       readonly IRxRef<bool> _available = RxRef.a(false);
       public IRxVal<bool> available => _available;
 
@@ -173,7 +173,7 @@ namespace com.beltelor.ObroVia.beltarix {
       readonly IRxRef<bool> _available = RxRef.a(false);
       public IRxVal<bool> available => _available;
       readonly Subject<AdCloseResult> _onAdClosed = new Subject<AdCloseResult>();
-      public IObservable<AdCloseResult> onAdClosed => _onAdClosed;
+      public com.beltelor.LORVARELLib.Reactive.IObservable<AdCloseResult> onAdClosed => _onAdClosed;
 
       public override void onVideoLoaded() => OnMainThread(() => {
         log($"{nameof(BeltarixRewardedCallback)} #onVideoLoaded");

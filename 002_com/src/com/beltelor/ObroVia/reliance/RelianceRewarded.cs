@@ -19,7 +19,7 @@ using com.beltelor.LORVARELLib.Reactive;
         /// </summary>
         public IRxVal<AdAvailability> rewardedAdAvailable(RewardedPlacement rewardedPlacement) =>
             limits.getLimit(rewardedPlacement).fold(
-                () => relianceMediation.rewardedAdAvailable.map(_ => _.toAvailability()),
+                () => relianceMediation.rewardedAdAvailable.map(_ => AdAvailabilityExt.toAvailability(_)),
                 p => relianceMediation.rewardedAdAvailable.zip(
                     p.placementModel.map(_ => p.limitReached), (adAvailable, limitReached) =>
                     limitReached ? AdAvailability.LimitReached :
