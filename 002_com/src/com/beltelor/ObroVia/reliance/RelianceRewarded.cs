@@ -31,7 +31,7 @@ using com.beltelor.LORVARELLib.Reactive;
             var limit = limits.getLimit(placement);
             // Gives Some only when the placement has no limit or its limit is not yet reached.
             var opt = limit.fold(true, l => ! l.limitReached).opt(
-                relianceMediation.showRewarded(placement)
+                () => relianceMediation.showRewarded(placement)
             );
             foreach (var result in opt) {
                 // Only limited placements count a completed video against their limit.
