@@ -32,7 +32,7 @@ namespace Assets.Code.Screens.Forwarded
             WorldModel world,
             IGameSpecificConfig config,
             GameConfigCommon commonConfig,
-            TLPAnalytics analytics,
+            LORVARELAnalytics analytics,
             Option<SoundInfo> watchAdToGetMoreCoinsSound,
             RewardedAds ads,
             CarMaterialFactory carMaterialFactory,
@@ -64,7 +64,7 @@ namespace Assets.Code.Screens.Forwarded
             public Init(
                 LevelFinishedScreenRC backing, IObserver<ScreenEvent> eventStream, 
                 WorldModel world, FKRsGameConfig config, GameConfigCommon commonConfig, 
-                TLPAnalytics analytics, Option<SoundInfo> watchAdToGetMoreCoinsSound, 
+                LORVARELAnalytics analytics, Option<SoundInfo> watchAdToGetMoreCoinsSound, 
                 RewardedAds ads, CarMaterialFactory carMaterialFactory,
                 Option<FreeCoinsPopupPrefab> freeCoins,
                 Option<VirtualCoinsModule.Init> coinsModuleOpt,
