@@ -1,5 +1,4 @@
 using System;
-using Utils;
 
 namespace com.beltelor.ObroVia.Purchases {
   public static class StoreMatcher {

@@ -1,10 +1,7 @@
 using System;
 using AdvancedInspector;
-using com.beltelor.ObroVia.IAP;
-using com.beltelor.ObroVia.Scripts.Log;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Utils;
 
 namespace com.beltelor.ObroVia.Purchases {
   [Serializable]

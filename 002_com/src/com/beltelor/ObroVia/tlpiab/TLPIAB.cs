@@ -13,7 +13,6 @@ using com.beltelor.LORVARELLib.Reactive;
 using OnePF;
 
 namespace com.beltelor.ObroVia.tlpiab {
-  using IAP = Purchases.IAP;
 
   /// <summary>The price as the store shows it, in the player's currency.</summary>
   public struct StorePrice : IEquatable<StorePrice> {
