@@ -2,23 +2,9 @@ using System.Collections.Generic;
 using com.beltelor.GoogleAnalytics;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.firebase.analytics;
-using com.beltelor.ObroVia.iap;
-using com.beltelor.ObroVia.logic;
 using GenerationAttributes;
-using com.beltelor.ObroVia.logic.bonus_game;
-using com.beltelor.ObroVia.model;
-using TLPLib.DataStructures.Immutable;
-using com.beltelor.ObroVia.logic.special_bonus;
-using com.beltelor.ObroVia.service.popup;
-using com.beltelor.ObroVia.util;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.ObroVia.logic.common_gamble;
-using com.beltelor.ObroVia.logic.grand_bonus;
-using com.beltelor.ObroVia.service.grand_bonus;
-using com.beltelor.ObroVia.Config;
-using com.beltelor.ObroVia.logic.gamble;
-using com.beltelor.ObroVia.logic.lock_level;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.Code.Init {
