@@ -4,6 +4,7 @@ using System.Collections.Immutable;
 using System.Linq;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.firebase.analytics;
+using com.beltelor.ObroVia.Purchases;
 using com.beltelor.ObroVia.sweet_pricing;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
