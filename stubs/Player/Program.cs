@@ -1,0 +1,28 @@
+// The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
+// N seconds of game time; "quit" ends. Player preferences are kept in a file between runs.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Player {
+  static class Program {
+    static void Main(string[] args) {
+      var prefs = Environment.GetEnvironmentVariable("PLAYER_PREFS")
+        ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".kids-cars-prefs");
+      PlayerPrefs.useFile(prefs);
+      var session = new Session();
+      session.start(typeof(Assets.Code.Init.Loader));
+      while (true) {
+        Console.WriteLine("---- screen ----");
+        Console.Write(session.screen());
+        Console.Write("> ");
+        var line = Console.ReadLine()?.Trim();
+        if (line == null || line == "quit") break;
+        if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), out var seconds)) PlayerLoop.runFor(seconds);
+        else if (line.Length > 0 && !session.click(line)) Console.WriteLine($"Nothing takes a tap at '{line}'.");
+        PlayerPrefs.Save();
+      }
+      PlayerPrefs.Save();
+    }
+  }
+}

@@ -1,0 +1,76 @@
+// The start: plays Unity's part. It makes the game's first object as the first scene would, runs the
+// frames, shows what is on screen and clicks what a person names.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player {
+  public sealed class Session {
+    /// <summary>Game time that a click or the start is given to settle.</summary>
+    public const float settleSeconds = 3;
+
+    /// <summary>Loads the first scene: its one object with the component that Unity starts the game with.</summary>
+    public void start(Type firstSceneComponent) {
+      Placeholders.create(firstSceneComponent, firstSceneComponent.Name);
+      PlayerLoop.runFor(settleSeconds);
+    }
+
+    static IEnumerable<GameObject> roots() =>
+      UnityEngine.Object.FindObjectsOfType<GameObject>().Where(go => go.transform.parent == null);
+
+    static bool clickable(GameObject go) =>
+      go.GetComponents<Component>().Any(c =>
+        (c is IPointerClickHandler || c is IPointerDownHandler) && (!(c is Behaviour b) || b.enabled)
+        && (!(c is Selectable s) || s.interactable)
+      );
+
+    static string label(GameObject go) {
+      var text = go.GetComponent<Text>();
+      return text != null && text.enabled && text.text.Length > 0 ? text.text : null;
+    }
+
+    /// <summary>
+    /// The active objects that show something: their texts, and [brackets] around the names of the
+    /// ones that take a click. Objects with neither are left out, their children are not.
+    /// </summary>
+    public string screen() {
+      var sb = new StringBuilder();
+      void walk(Transform t, int depth) {
+        if (!t.gameObject.activeInHierarchy) return;
+        var go = t.gameObject;
+        var text = label(go);
+        var click = clickable(go);
+        var shown = text != null || click;
+        if (shown) {
+          sb.Append(new string(' ', depth * 2));
+          sb.Append(click ? $"[{go.name}]" : go.name);
+          if (text != null) sb.Append($": {text.Replace("\n", " / ")}");
+          sb.AppendLine();
+        }
+        for (var i = 0; i < t.childCount; i++) walk(t.GetChild(i), shown ? depth + 1 : depth);
+      }
+      foreach (var root in roots()) walk(root.transform, 0);
+      return sb.ToString();
+    }
+
+    /// <summary>The active object that a person means by this name: a clickable one first.</summary>
+    public GameObject find(string name) {
+      var all = roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+        .Where(go => go.name == name || label(go) == name).ToList();
+      return all.FirstOrDefault(clickable) ?? all.FirstOrDefault();
+    }
+
+    /// <summary>Taps the named object and lets the game settle; false if nothing took the tap.</summary>
+    public bool click(string name) {
+      var go = find(name);
+      if (go == null) return false;
+      var taken = Pointer.click(go);
+      PlayerLoop.runFor(settleSeconds);
+      return taken;
+    }
+  }
+}
