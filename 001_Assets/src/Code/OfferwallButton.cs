@@ -3,6 +3,7 @@ using com.beltelor.ObroVia.Analytics;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -90,7 +90,7 @@ namespace com.beltelor.ObroVia.beltarix {
       // Mediation is created now, but its SDK init is deferred until the permission answer
       // arrives.
       if (waitForPermissions)
-          observer.onAskPermissionCalled.toFuture().onComplete(acti(_init));
+          observer.onAskPermissionCalled.toFuture().onComplete(acti<bool>(_init));
       else
           _init();
 

@@ -14,6 +14,10 @@ namespace com.beltelor.ObroVia.u3d_gps_bridge {
     /// <summary>Reports only while signed in.</summary>
     void submitScore(LeaderboardId leaderboardId, float score);
     void submitAchievement(AchievementId achievementId);
+    /// <summary>Opens the Play Games screen of the leaderboard; only while signed in.</summary>
+    void showLeaderboard(LeaderboardId leaderboardId);
+    /// <summary>Opens the Play Games screen of the game's achievements; only while signed in.</summary>
+    void showAchievements();
   }
 
   /// <summary>
@@ -60,6 +64,14 @@ namespace com.beltelor.ObroVia.u3d_gps_bridge {
       PlayGamesPlatform.Instance.ReportProgress(achievementId.value, 100, ok => {
         if (!ok && Log.d.isWarn()) Log.d.warn($"Achievement {achievementId} not reported");
       });
+    }
+
+    public void showLeaderboard(LeaderboardId leaderboardId) {
+      if (_signedIn.value) PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardId.value);
+    }
+
+    public void showAchievements() {
+      if (_signedIn.value) PlayGamesPlatform.Instance.ShowAchievementsUI();
     }
   }
 }

@@ -33,7 +33,7 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
                 .managed();
             view.downloadGameButton.onClick.subscribe(tracker, _ => {
                     // Taps before any ad has loaded, or after hide, do nothing.
-                    foreach (var ad in currentAd) Application.OpenURL(ad.clickUrl);
+                    foreach (var ad in currentAd) Application.OpenURL(ad.clickUrl.url);
                 }
             );
 
