@@ -28,7 +28,9 @@ namespace com.beltelor.u3d_gps_bridge {
       foreach (var world in _worlds) {
         if (string.IsNullOrEmpty(world.gpsId.value))
           yield return new ErrorMsg($"{nameof(Achievements)}: the achievement of world {world.world} has no id");
-        if (!world.world || !worldBindings.Contains(world.world))
+        if (!world.world)
+          yield return new ErrorMsg($"{nameof(Achievements)}: {world.gpsId} has no world");
+        else if (!worldBindings.Contains(world.world))
           yield return new ErrorMsg($"{nameof(Achievements)}: {world.gpsId} is for {world.world}, which is not one of the game's worlds");
       }
       if (_expLevelReached.Length > 0 && levelUpModuleOpt.isNone)

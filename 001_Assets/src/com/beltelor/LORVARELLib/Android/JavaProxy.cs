@@ -1,4 +1,3 @@
-using System.Linq;
 using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 
@@ -11,9 +10,7 @@ namespace com.beltelor.LORVARELLib.Android {
     public JavaProxy(string javaInterface) : base(javaInterface) {}
 
     public override AndroidJavaObject Invoke(string methodName, object[] args) {
-      if (Log.d.isDebug()) Log.d.debug(
-        $"{GetType().Name} #{methodName}({string.Join(", ", (args ?? new object[0]).Select(a => a ?? "null"))})"
-      );
+      if (Log.d.isDebug()) Log.d.debug($"{GetType().Name} #{methodName}({string.Join(", ", args ?? new object[0])})");
       return base.Invoke(methodName, args);
     }
   }
