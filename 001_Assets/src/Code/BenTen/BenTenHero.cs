@@ -6,7 +6,7 @@ using Assets.Code.Cars.Projectiles;
 using Assets.Code.CarVisuals;
 using Assets.Code.Screens.PlayScreen.Init.LevelInit;
 using Assets.Code.Screens.PlayUI.BenTenPlayUI;
-using Assets.Code.Screens.PlayUI.Modules.LoopingAttacksModule;
+using static Assets.Code.Screens.PlayUI.Modules.LoopingAttacksModule;
 using Assets.modules.code_events.Events;
 using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Data;

@@ -14,7 +14,7 @@ using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.Tween.fun_tween;
 using com.beltelor.LORVARELLib.unity_serialization;
 using Assets.Code.GameType;
-using Assets.Code.GameType.GameIAPs;
+using static Assets.Code.GameType.GameIAPs;
 using Assets.Code.Screens.Events;
 using Rackspace.Functional;
 

@@ -2,7 +2,7 @@ using System.Collections.Immutable;
 using Assets.Code.Configuration;
 using Assets.Code.Currency;
 using Assets.Code.Experience;
-using Assets.Code.GameType.GameIAPs;
+using static Assets.Code.GameType.GameIAPs;
 using Assets.Code.Init;
 using Assets.Code.Init.PurchasesInitPartFKRs;
 using Assets.Code.Screens.enums;
