@@ -79,7 +79,7 @@ namespace Assets.Code.Screens {
       ) {
       Tpl<DialogButton, IObservable<ButtonAction>> setupButton(BtnData data) {
         var commonData = extractCommonData(data);
-        var button = Instantiate(commonData.type == DialogButtonType.Positive 
+        var button = Instantiate(commonData.type == ButtonType.POSITIVE 
           ? _positiveButton.prefab 
           : _negativeButton.prefab, _buttonsContainer);
         button.text.text = commonData.text;

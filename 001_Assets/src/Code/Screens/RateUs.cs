@@ -1,6 +1,5 @@
 using System;
 using Assets.Code.Configuration;
-using Assets.Code.Extensions;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
 using Code.Screens;
@@ -214,7 +213,7 @@ namespace Assets.Code.Screens
 
     void createThanksDialog() {
       mascot.runMascotAnimation(mascot.thankYouAnimation);
-      ModalDialog.run("Thank you!", buttons: new ModalDialog.ButtonData("Close", ModalDialog.ButtonType.POSITIVE, closeAction).thiz().t<ModalDialog.ButtonData>(), pool: dialogFactory.strict.pool, onBackPressed: closeAction);
+      ModalDialog.run("Thank you!", buttons: new ModalDialog.ButtonData("Close", ModalDialog.ButtonType.POSITIVE, closeAction).thiz().t<ModalDialog.ButtonData>(), pool: dialogFactory.strict.pool, closeAction: closeAction);
     }
 
     void sendForm(string text) {
