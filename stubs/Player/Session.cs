@@ -57,11 +57,30 @@ namespace Player {
       return sb.ToString();
     }
 
-    /// <summary>The active object that a person means by this name: a clickable one first.</summary>
+    static bool takesTap(GameObject go) {
+      for (var t = go.transform; t != null; t = t.parent) if (clickable(t.gameObject)) return true;
+      return false;
+    }
+
+    /// <summary>
+    /// The active object that a person means by this name or text: one that takes a tap first; a
+    /// label that takes none stands for the clickable object beside it, as a label drawn over its
+    /// button.
+    /// </summary>
     public GameObject find(string name) {
       var all = roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
         .Where(go => go.name == name || label(go) == name).ToList();
-      return all.FirstOrDefault(clickable) ?? all.FirstOrDefault();
+      var tappable = all.FirstOrDefault(takesTap);
+      if (tappable != null) return tappable;
+      foreach (var go in all) {
+        var parent = go.transform.parent;
+        if (parent == null) continue;
+        for (var i = 0; i < parent.childCount; i++) {
+          var sibling = parent.GetChild(i).gameObject;
+          if (sibling.activeInHierarchy && clickable(sibling)) return sibling;
+        }
+      }
+      return all.FirstOrDefault();
     }
 
     /// <summary>Taps the named object and lets the game settle; false if nothing took the tap.</summary>
