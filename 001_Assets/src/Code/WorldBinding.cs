@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Code.Models;
+using com.beltelor.ObroVia.LocalNotifications;
 using JetBrains.Annotations;
 using UnityEngine;
 
@@ -15,6 +16,7 @@ namespace Assets.Code {
     [SerializeField] int _numberOfLevels;
     [SerializeField] int _unlockedCarCount;
     [SerializeField, NotNull] List<ExtraLevelId> _extraLevels = new List<ExtraLevelId>();
+    [SerializeField] NotificationTexts _notificationTexts = new NotificationTexts("A new world is open!", "Come and drive in it now.");
 
     public string worldName => _worldName;
     public string prefix => _prefix;
@@ -22,5 +24,7 @@ namespace Assets.Code {
     /// <summary>The first this many cars of the world can be played while still locked.</summary>
     public int unlockedCarCount => _unlockedCarCount;
     public IList<ExtraLevelId> extraLevels => _extraLevels;
+    /// <summary>What the notification says when the world unlocks.</summary>
+    public NotificationTexts notificationTexts => _notificationTexts;
   }
 }

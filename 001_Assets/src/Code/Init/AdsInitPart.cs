@@ -11,7 +11,6 @@ using com.beltelor.ObroVia.beltarix;
 using com.beltelor.ObroVia.reliance;
 using com.beltelor.ObroVia.reliance.components;
 using com.beltelor.LORVARELLib.Android.Bindings.android.video;
-using com.beltelor.LORVARELLib.Android.Utilities;
 using com.beltelor.LORVARELLib.Components.DebugConsole;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
@@ -192,7 +191,7 @@ namespace Assets.Code.Init {
           adResultF => new RewardedAdResult(
             AdNetwork.Beltarix,
             successF: adResultF.map(
-              adResult =>  adResult.reason == main.AdCloseReason.normal
+              adResult =>  adResult.reason == main.AdCloseReason.Finished
             )
           )
         );

@@ -44,6 +44,7 @@ using com.beltelor.LORVARELLib.dispose;
 using Assets.modules.screen_controller;
 using Assets.modules.module_sounds;
 using UnityEngine;
+using RateUs = Assets.Code.Screens.RateUs;
 
 namespace Assets.Code.Init {
   /// <summary>

@@ -9,7 +9,6 @@ using Assets.Generated;
 using Assets.modules.legal_gates;
 using AdvancedInspector;
 using Code;
-using Code.Utils;
 using com.beltelor.ObroVia;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.Android;

@@ -6,7 +6,7 @@ namespace Assets.Code.Init {
   /// Designers create this asset from the Create menu under Game/Loader Style.
   /// </summary>
   [CreateAssetMenu(menuName = "Game/Loader Style")]
-  [AdvancedInspector.AdvancedInspector(showIfNoEditor: true)]
+  [AdvancedInspector.AdvancedInspector(true)]
   public class LoaderStyle : ScriptableObject {
     public GraphicStyle loadingBarStyle;
   }

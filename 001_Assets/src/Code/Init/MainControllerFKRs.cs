@@ -43,9 +43,9 @@ namespace Assets.Code.Init {
       var adsInitPart = new AdsInitPartFKRs(new AdsInitPartArgs(
         args.offerwall, args.ads, args.analytics, args.gameConfigCommon,
         args.adsDisabled, args.ggPromotion, args.relianceApi
-      ), args.commonArgs.modelsInitPart.wModels, gameConfig);
+      ), gameConfig, args.commonArgs.modelsInitPart.wModels);
 
-      var gameState = new FKRsStateModel(args.analytics);
+      var gameState = new FKRsStateModel();
 
       // Without IAP this stays false. Both an undetermined result and a known "not supported"
       // flatten to false.
@@ -230,7 +230,7 @@ namespace Assets.Code.Init {
                 screen, iabSupportedF, coinsCurrencyModule, premiumCurrencyModuleOpt,
                 gameData.gameIAPs.expBoostIapOpt.value, buyCurrencyButtonPressed,
                 onPurchaseSuccess,
-                adsDisabled:args.adsDisabled, rewardedAds: adsInitPart.rewardedAds,
+                adsDisabled:args.adsDisabled, ads: adsInitPart.rewardedAds,
                 gameConfig.coins.coinsToGiveForWatchedRewardedAd, args.analytics,
                 args.eventStream, args.dialogFactory
               );

@@ -1,3 +1,5 @@
+using com.beltelor.ObroVia.AdNetworks;
+using com.beltelor.ObroVia.Configuration;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 
@@ -17,12 +19,17 @@ namespace Assets.Code.Init {
     /// <summary>Links out of the game (other games, web pages) are for the free build only.</summary>
     public readonly bool showExternalLinks;
     public readonly bool unlockNextWorldUponFinishingLastLevelOfCurrentWorld;
+    /// <summary>Which ads the game shows: all, only the rewarded ones, or none.</summary>
+    public readonly IRxVal<OperationMode> operationMode;
 
     public UnlockedFeatures(
       IRxVal<bool> contentPurchased, bool pro, bool allWorldsUnlocked, bool weeklyWorldUnlockEnabled,
-      RuntimePlatform platform, bool unlockNextWorldUponFinishingLastLevelOfCurrentWorld
+      RuntimePlatform platform,
+      UnlockNextWorldUponFinishingLastLevelOfCurrentWorld unlockNextWorldUponFinishingLastLevelOfCurrentWorld,
+      IRxVal<OperationMode> operationMode
     ) {
-      this.unlockNextWorldUponFinishingLastLevelOfCurrentWorld = unlockNextWorldUponFinishingLastLevelOfCurrentWorld;
+      this.operationMode = operationMode;
+      this.unlockNextWorldUponFinishingLastLevelOfCurrentWorld = unlockNextWorldUponFinishingLastLevelOfCurrentWorld.value;
       unlockedAllWorldsAndCars = pro ? RxVal.cached(true) : contentPurchased;
       unlockedAllWorlds = allWorldsUnlocked ? RxVal.cached(true) : unlockedAllWorldsAndCars;
       var canBuyCurrency = RxVal.cached(!pro && hasStore(platform));

@@ -148,6 +148,14 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static void onComplete<A, B>(this Future<Either<A, B>> future, Act<A> onLeft, Act<B> onRight) =>
       future.onComplete(e => e.voidFold(onLeft, onRight));
 
+    /// <summary>The value that the collector gives for the future's value; never completes when it gives None.</summary>
+    public static Future<B> collect<A, B>(this Future<A> future, Fn<A, Option<B>> collector) => Future<B>.async(p =>
+      future.onComplete(a => { foreach (var b in collector(a)) p.complete(b); })
+    );
+
+    /// <summary>The future inside; one that never completes for None.</summary>
+    public static Future<A> extract<A>(this Option<Future<A>> opt) => opt.fold(Future<A>.unfulfilled, _ => _);
+
     public static Future<A> extract<A>(this Future<Option<A>> future) => Future<A>.async(p =>
       future.onComplete(opt => { foreach (var a in opt) p.complete(a); })
     );

@@ -48,6 +48,13 @@ namespace com.beltelor.LORVARELLib.Extensions {
     /// <summary>The elements of e, then those of other.</summary>
     public static IEnumerable<A> Concat3<A>(this IEnumerable<A> e, IEnumerable<A> other) => e.Concat(other);
 
+    /// <summary>The elements of e, then a.</summary>
+    public static IEnumerable<A> Concat<A>(this IEnumerable<A> e, A a) => Enumerable.Concat(e, new[] { a });
+
+    /// <summary>Each element of the sequence as a Some; nothing for None.</summary>
+    public static IEnumerable<Option<A>> extract<A>(this Option<IEnumerable<A>> opt) =>
+      opt.fold(Enumerable.Empty<Option<A>>, e => e.Select(a => a.some()));
+
     /// <summary>The first Some that the collector gives.</summary>
     public static Option<B> collectFirst<A, B>(this IEnumerable<A> e, Fn<A, Option<B>> collector) {
       foreach (var a in e) {

@@ -108,6 +108,10 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static Option<A> flatten<A>(this Option<Option<A>> opt) => Option.flatten(opt);
     public static Option<A> opt<A>(this A a) where A : class => F.opt(a);
 
+    /// <summary>Some of the selector's value, when both the option and the binder's option are Some.</summary>
+    public static Option<C> SelectMany<A, B, C>(this Option<A> opt, Fn<A, Option<B>> binder, Fn<A, B, C> selector) =>
+      opt.flatMap(a => binder(a).map(b => selector(a, b)));
+
     /// <summary>Some(a) when b is true.</summary>
     public static Option<A> opt<A>(this bool b, A a) => b ? a.some() : F.none<A>();
     public static Option<A> opt<A>(this bool b, Fn<A> a) => b ? a().some() : F.none<A>();

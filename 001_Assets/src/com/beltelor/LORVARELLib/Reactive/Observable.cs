@@ -118,6 +118,21 @@ namespace com.beltelor.LORVARELLib.Reactive {
         return sub;
       });
 
+    /// <summary>
+    /// Once both have had an event, the zipper's value of the last event of each, on every event of
+    /// either.
+    /// </summary>
+    public static IObservable<C> zip<A, B, C>(this IObservable<A> o, IObservable<B> other, Fn<A, B, C> zipper) =>
+      Observable.a<C>((tracker, onEvent) => {
+        var lastA = F.none<A>();
+        var lastB = F.none<B>();
+        void emit() {
+          foreach (var a in lastA) foreach (var b in lastB) onEvent(zipper(a, b));
+        }
+        return o.subscribe(tracker, a => { lastA = a.some(); emit(); })
+          .join(other.subscribe(tracker, b => { lastB = b.some(); emit(); }));
+      });
+
     /// <summary>The events of both.</summary>
     public static IObservable<A> join<A>(this IObservable<A> o, IObservable<A> other) =>
       Observable.a<A>((tracker, onEvent) => o.subscribe(tracker, onEvent).join(other.subscribe(tracker, onEvent)));

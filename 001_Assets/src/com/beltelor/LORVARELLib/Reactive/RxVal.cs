@@ -80,7 +80,7 @@ namespace com.beltelor.LORVARELLib.Reactive {
 
     public static IRxVal<Tpl<A, B>> zip<A, B>(this IRxVal<A> a, IRxVal<B> b) => a.zip(b, F.t);
 
-    public static IRxVal<D> zip<A, B, C, D>(IRxVal<A> a, IRxVal<B> b, IRxVal<C> c, Fn<A, B, C, D> zipper) =>
+    public static IRxVal<D> zip<A, B, C, D>(this IRxVal<A> a, IRxVal<B> b, IRxVal<C> c, Fn<A, B, C, D> zipper) =>
       RxVal.a(zipper(a.value, b.value, c.value), r => {
         void update() => r.value = zipper(a.value, b.value, c.value);
         a.subscribe(never, _ => update());
@@ -123,6 +123,10 @@ namespace com.beltelor.LORVARELLib.Reactive {
         foreach (var v in all) v.subscribe(never, _ => r.value = all.Any(x => x.value));
       });
     }
+
+    /// <summary>True while any of them holds searchFor: with false, while any of them is false.</summary>
+    public static IRxVal<bool> anyOf(IEnumerable<IRxVal<bool>> vals, bool searchFor) =>
+      searchFor ? anyOf(vals) : anyOf(vals.Select(v => v.map(b => !b)));
 
     /// <summary>(previous, new) on every change after subscribing.</summary>
     public static IObservable<Tpl<A, A>> changes<A>(this IRxVal<A> rx) => rx.changes((_, __) => true);

@@ -64,7 +64,7 @@ namespace com.beltelor.ObroVia.Analytics {
 
   /// <summary>Counts something that happened, told apart only by its kind.</summary>
   public class AE_Generic : IConvertableToGAEvent, IFirebaseEvent, IFlurryEvent {
-    public enum Kind : byte { AdvancedNoGeocoding }
+    public enum Kind : byte { AdvancedNoGeocoding, AgeGatePassed, GDPRAccepted, GDPRDeclined }
 
     public readonly Kind kind;
 

@@ -1,0 +1,24 @@
+namespace unity_setting_handles {
+  /// <summary>The layers of the project's settings, by their numbers.</summary>
+  public enum Layers {
+    Default = 0,
+    UI = 5,
+    Body = 8,
+    Wheel = 9,
+    Terrain = 10,
+    Enemy = 11
+  }
+
+  /// <summary>The sorting layers of the project's settings, by their ids.</summary>
+  public enum SortingLayers {
+    Default = 0,
+    Background = 1,
+    Car = 2,
+    Foreground = 3
+  }
+
+  /// <summary>The tags of the project's settings.</summary>
+  public static class Tags {
+    public const string Targetable = "Targetable";
+  }
+}
