@@ -70,8 +70,9 @@ namespace Assets.Code.Init {
       var ggPromotionF = GreedyGamePromotion.fetch();
 
       yield return loadMain();
-      var main = SceneManager.GetSceneByName(mainScene.sceneName).GetRootGameObjects()
-        .Select(root => root.GetComponentInChildren<Main>()).First(m => m);
+      var loadedMainScene = SceneManager.GetSceneByName(mainScene.sceneName);
+      SceneManager.SetActiveScene(loadedMainScene);
+      var main = loadedMainScene.GetRootGameObjects().Select(root => root.GetComponentInChildren<Main>()).First(m => m);
 
       var configsF = Future<ObroViaLoader.ParseConfigsStageResult<GameConfigCommon, IImmediateConfig>>.async(out var configsP);
       ASync.StartCoroutine(ObroViaLoader.parseConfigsStage(
@@ -107,6 +108,7 @@ namespace Assets.Code.Init {
       initFinished = true;
       AppAbandonObserver.loadingFinished();
 
+      canvasRx.value = main.canvas;
       canvas.gameObject.SetActive(false);
       loaderAudioListener.enabled = false;
       SceneManager.UnloadSceneAsync(loaderScene);

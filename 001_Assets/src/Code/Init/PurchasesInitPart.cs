@@ -15,7 +15,7 @@ namespace Assets.Code.Init {
   /// The purchases that the screens lead to. The no ads purchase is bought when a screen asks for
   /// it; the player is told when the store does not sell here or the purchase did not go through.
   /// </summary>
-  public abstract class PurchasesInitPart {
+  public class PurchasesInitPart {
     /// <summary>The billing options for the store: the game's public key there, when the build has it.</summary>
     public static TLPIABOptions iabOptions(IAP.Store store) =>
       new TLPIABOptions(
@@ -28,7 +28,7 @@ namespace Assets.Code.Init {
     protected readonly PurchasesInitPartArgs args;
     protected readonly IDisposableTracker tracker;
 
-    protected PurchasesInitPart(PurchasesInitPartArgs args) {
+    public PurchasesInitPart(PurchasesInitPartArgs args) {
       this.args = args;
       tracker = args.mainArgs.commonArgs.tracker;
       args.mainArgs.eventStream.subscribe(tracker, e => {

@@ -27,10 +27,14 @@ using ScreenController = Assets.Code.Screens.ScreenController;
 namespace Assets.Code.Init {
   /// <summary>
   /// The screens of a flavor, made at the start and joined to the screen controller and the event
-  /// stream. The screens stay hidden until <see cref="start"/>, which opens the first screen.
-  /// While a screen is shown, the menu's background shows if the screen uses it.
+  /// stream: the menu screens of every flavor are the start screen, the settings and the world
+  /// select screen. Play on the start screen leads to the world select screen, its settings button
+  /// to the settings, and back (or the settings' close button) to the screen before; a world picked
+  /// on the world select screen becomes the selected world. The screens stay hidden until
+  /// <see cref="start"/>, which opens the start screen. While a screen is shown, the menu's
+  /// background shows if the screen uses it.
   /// </summary>
-  public abstract class ScreensInitPart {
+  public class ScreensInitPart {
     /// <summary>The shop dialog, made on the given parent for the screen that opens it.</summary>
     public delegate ShopDialogBinding.Init ShopDialog(
       IScreen<ScreensEnum> screen, Transform parent, Action<Either<VirtualCoinsIAP, VirtualPremiumCurrencyIAP>> onPurchaseSuccess
@@ -43,14 +47,52 @@ namespace Assets.Code.Init {
     protected readonly IDisposableTracker tracker;
     Option<ScreenController> _screenController = F.none<ScreenController>();
 
-    protected ScreensInitPart(ScreensInitPartArgs args) {
+    public readonly StartScreen.Init startScreen;
+    public readonly SettingsScreen.Init settingsScreen;
+    public readonly WorldSelectScreen.Init worldSelectScreen;
+
+    /// <param name="shopButtonPrefabOpt">The start screen's button to the shop, in a flavor with a shop.</param>
+    public ScreensInitPart(ScreensInitPartArgs args, Option<GameObject> shopButtonPrefabOpt) {
       this.args = args;
-      tracker = args.mainArgs.commonArgs.tracker;
+      var main = args.mainArgs;
+      var common = main.commonArgs;
+      var gameData = args.gameData;
+      var screensParent = main.screens.transform;
+      tracker = common.tracker;
       args.eventStream.subscribe(tracker, onEvent);
+
+      startScreen = new StartScreen.Init(
+        gameData.startScreen.prefab.clone(parent: screensParent), main.lorvarelXPromoConfig, gameData.logoUI,
+        gameData.playButton, args.eventStream, main.ggPromotion, F.none<StartScreen.Init.CreateMiniGameButton>(),
+        main.unlockedFeatures, main.gpsBinding, args.leaderboardsAchievementsOpt, main.analytics,
+        common.modelsInitPart.gamePrefs, main.adsDisabled, args.ads.rewardedAds, gameData.settingsButtonPrefab,
+        gameData.aboutButtonPrefabOpt, shopButtonPrefabOpt, args.enableCoinsView
+      );
+      settingsScreen = new SettingsScreen.Init(
+        gameData.settingsScreen.prefab.clone(parent: screensParent), main.iab, main.analytics, args.eventStream
+      );
+      worldSelectScreen = new WorldSelectScreen.Init(
+        gameData.worldSelectScreen.prefab.clone(parent: screensParent), common.modelsInitPart.wModels,
+        common.canvasCamera, common.controllerMouseCursor.mouse, F.none<CreateMiniGamesWorldFn>(),
+        common.carMaterialFactory, gameData.gamePrefabs.worldSelectButtonPrefab,
+        gameData.gamePrefabs.buyAllBannerPrefab, main.analytics
+      );
+      foreach (var screen in new GameUsableScreen[] { startScreen, settingsScreen, worldSelectScreen })
+        screen.gameObject.SetActive(false);
+
+      startScreen.startClick.subscribe(tracker, _ => changeTo(worldSelectScreen));
+      startScreen.settings.gameObject.uiClick().subscribe(tracker, _ => {
+        main.analytics.report(new AE_MainMenu(AE_MainMenu.Button.Settings));
+        changeTo(settingsScreen);
+      });
+      worldSelectScreen.worldClick.subscribe(tracker, world => {
+        args.selectedWorld.value = world;
+        if (Log.d.isInfo()) Log.d.info($"World {world.name} selected; the car select screen is not in this build");
+      });
     }
 
     /// <summary>The screen that the game opens on.</summary>
-    public abstract GameUsableScreen initialScreen { get; }
+    public GameUsableScreen initialScreen => startScreen;
 
     /// <summary>Some once the screens have started.</summary>
     public Option<ScreenController> screenController => _screenController;

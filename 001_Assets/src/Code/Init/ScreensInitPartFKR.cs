@@ -17,10 +17,8 @@ using UnityEngine;
 
 namespace Assets.Code.Init {
   /// <summary>
-  /// The cars game's screens: the start screen, the settings and the world select screen. Play on
-  /// the start screen leads to the world select screen, its settings button to the settings, and
-  /// back (or the settings' close button) to the screen before. A world picked on the world select
-  /// screen becomes the selected world.
+  /// The cars game's screens: the menu screens of every flavor, with the start screen's shop button,
+  /// and the currency views that hide their button to the shop while the shop screen is shown.
   /// </summary>
   public class ScreensInitPartFKR : ScreensInitPart {
     public class ScreensInitPartArgsFKR {
@@ -60,45 +58,10 @@ namespace Assets.Code.Init {
       }
     }
 
-    public readonly StartScreen.Init startScreen;
-    public readonly SettingsScreen.Init settingsScreen;
-    public readonly WorldSelectScreen.Init worldSelectScreen;
     /// <summary>The shop screen; None while the build has no shop screen.</summary>
     public readonly Option<GameUsableScreen> shopScreen = F.none<GameUsableScreen>();
 
-    public override GameUsableScreen initialScreen => startScreen;
-
-    public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common) {
-      var main = args.mainArgs;
-      var common = main.commonArgs;
-      var screensParent = main.screens.transform;
-      var gameData = fkr.gameData;
-
-      startScreen = new StartScreen.Init(
-        gameData.startScreen.prefab.clone(parent: screensParent), main.lorvarelXPromoConfig, gameData.logoUI, gameData.playButton, args.eventStream,
-        main.ggPromotion, F.none<StartScreen.Init.CreateMiniGameButton>(), main.unlockedFeatures, main.gpsBinding,
-        args.leaderboardsAchievementsOpt, main.analytics, common.modelsInitPart.gamePrefs, main.adsDisabled,
-        args.ads.rewardedAds, gameData.settingsButtonPrefab, gameData.aboutButtonPrefabOpt,
-        gameData.shopButtonOpt.value, args.enableCoinsView
-      );
-      settingsScreen = new SettingsScreen.Init(gameData.settingsScreen.prefab.clone(parent: screensParent), main.iab, main.analytics, args.eventStream);
-      worldSelectScreen = new WorldSelectScreen.Init(
-        gameData.worldSelectScreen.prefab.clone(parent: screensParent), common.modelsInitPart.wModels, common.canvasCamera,
-        common.controllerMouseCursor.mouse, F.none<CreateMiniGamesWorldFn>(), common.carMaterialFactory,
-        gameData.gamePrefabs.worldSelectButtonPrefab, gameData.gamePrefabs.buyAllBannerPrefab, main.analytics
-      );
-      foreach (var screen in new GameUsableScreen[] { startScreen, settingsScreen, worldSelectScreen })
-        screen.gameObject.SetActive(false);
-
-      startScreen.startClick.subscribe(tracker, _ => changeTo(worldSelectScreen));
-      startScreen.settings.gameObject.uiClick().subscribe(tracker, _ => {
-        main.analytics.report(new AE_MainMenu(AE_MainMenu.Button.Settings));
-        changeTo(settingsScreen);
-      });
-      worldSelectScreen.worldClick.subscribe(tracker, world => {
-        args.selectedWorld.value = world;
-        if (Log.d.isInfo()) Log.d.info($"World {world.name} selected; the car select screen is not in this build");
-      });
+    public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
       disableCurrencyViewPlusIconPromise = fkr.disableCurrencyViewPlusIconPromise;
     }
 
