@@ -1,10 +1,7 @@
-using Rackspace.Collections.Immutable;
-using SimpleJSON;
 using UnityEngine;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Json;
 using com.beltelor.LORVARELLib.Reactive;
 
 namespace com.beltelor.ObroVia.LocalNotifications {
