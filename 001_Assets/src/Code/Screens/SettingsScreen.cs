@@ -53,7 +53,7 @@ namespace Assets.Code.Screens
                 // becomes an already completed future holding None, so the callback below still
                 // runs and leaves the button hidden.
                 var supportedF = 
-                    iabOpt.filter(AppUtils.targetPlatform == AppTargetPlatform.Android)
+                    iabOpt.filter(_ => AppUtils.targetPlatform == AppTargetPlatform.Android)
                     .map(_ => _.billingSupported)
                     .getOrElse(Future.successful(Option<ITLPSupportedIAB>.None));
                 backing.notificationToggle.SetActive(Parts.ut_notifications);

@@ -212,7 +212,7 @@ namespace Assets.Code.Screens {
                 foreach (var button in leaderboardsAchievementsOpt.map(leaderboardsAchievements => new GpsSignInButtonBinding.Init(
                     UnityEngine.Object.Instantiate(leaderboardsAchievements.signInButtonBinding, backing.transform),
                     gpsBinding.signedIn,
-                    t => UiAnimationsFkr.createShakeAnimation(t, 1f, TweenManager.Loop.forever())
+                    t => UiAnimationsFkr.createShakeAnimation(t, 1f, TweenManager.Loop.forever(), 5)
                 ))) {
 
                     var timesTried = PrefVal.player.uinteger("google_play_services_times_tried_sign_in", 0);

@@ -1,6 +1,5 @@
 using System;
 using com.beltelor.ObroVia.Components.Controller;
-using com.beltelor.ObroVia.Util;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
