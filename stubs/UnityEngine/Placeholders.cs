@@ -1,6 +1,7 @@
 // Blank placeholders for what Unity's scenes and prefabs would have set, which are not in the tree:
 // objects made as a scene would load them, their serialized references filled with blank objects of
-// the fields' types, and the blank root of a loaded scene that gives the component asked of it.
+// the fields' types (a GameObject gets a RectTransform, as a UI prefab has), and the blank root of a
+// loaded scene that gives the component asked of it.
 // Fields that Unity's own components declare are left as those components set them.
 using System;
 using System.Collections;
@@ -93,7 +94,7 @@ namespace UnityEngine {
       object unityObject(Type type, string name, Transform holder, int depth) {
         if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||
             type == typeof(MonoBehaviour) || type == typeof(ScriptableObject)) return null;
-        if (type == typeof(GameObject)) return child(holder, name, false);
+        if (type == typeof(GameObject)) return child(holder, name, true);
         if (typeof(Transform).IsAssignableFrom(type)) return child(holder, name, type == typeof(RectTransform)).transform;
         if (typeof(Component).IsAssignableFrom(type))
           return fillable(type, depth) ? component(child(holder, name, false), type, depth) : null;

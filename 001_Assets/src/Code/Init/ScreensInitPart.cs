@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Immutable;
 using System.Linq;
+using Assets.Code.MiniGames;
 using Assets.Code.Configuration;
 using Assets.Code.GameType;
 using Assets.Code.Models;
@@ -41,7 +42,7 @@ namespace Assets.Code.Init {
     );
 
     /// <summary>The mini games world, made on the given parent: its button and the world.</summary>
-    public delegate Tpl<WorldButton.Init, GameUsableScreen> CreateMiniGamesWorldFn(Transform parent);
+    public delegate Tpl<MiniGamesWorldButton, GameUsableScreen> CreateMiniGamesWorldFn(Transform parent);
 
     protected readonly ScreensInitPartArgs args;
     protected readonly IDisposableTracker tracker;
