@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Code.Cars;
 using Assets.Code.Models;
 using com.beltelor.ObroVia.LocalNotifications;
 using JetBrains.Annotations;
@@ -7,13 +8,14 @@ using UnityEngine;
 namespace Assets.Code {
   /// <summary>
   /// A world's data asset: its shown name, the prefix its saved values are kept under, its levels
-  /// and extra levels, and how many of its cars are playable without unlocking.
+  /// and extra levels, its cars and how many of them are playable without unlocking.
   /// </summary>
   [CreateAssetMenu(menuName = "Game/World")]
   public class WorldBinding : ScriptableObject {
     [SerializeField, NotNull] string _worldName = "";
     [SerializeField, NotNull] string _prefix = "";
     [SerializeField] int _numberOfLevels;
+    [SerializeField, NotNull] CarBinding[] _cars = new CarBinding[0];
     [SerializeField] int _unlockedCarCount;
     [SerializeField, NotNull] List<ExtraLevelId> _extraLevels = new List<ExtraLevelId>();
     [SerializeField] NotificationTexts _notificationTexts = new NotificationTexts("A new world is open!", "Come and drive in it now.");
@@ -21,6 +23,8 @@ namespace Assets.Code {
     public string worldName => _worldName;
     public string prefix => _prefix;
     public int numberOfLevels => _numberOfLevels;
+    /// <summary>The world's cars in the order they are shown.</summary>
+    public IList<CarBinding> cars => _cars;
     /// <summary>The first this many cars of the world can be played while still locked.</summary>
     public int unlockedCarCount => _unlockedCarCount;
     public IList<ExtraLevelId> extraLevels => _extraLevels;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Assets.Code.Cars.Customizable;
 using Assets.Code.Experience;
 using Assets.Code.MiniGames;
 using Assets.Code.Screens;

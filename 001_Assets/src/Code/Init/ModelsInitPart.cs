@@ -72,7 +72,7 @@ namespace Assets.Code.Init {
       using (timing.frameScope("worlds")) {
         // The first world is always free.
         wModels = gameData.worlds.Select((binding, idx) =>
-          new WorldModel(binding, unlockedByDefault: idx == 0, unlocked.unlockedAllWorlds)
+          new WorldModel(binding, unlockedByDefault: idx == 0, unlocked.unlockedAllWorlds, carSkinFactory.some())
         ).ToImmutableArray();
       }
 

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Immutable;
+using System.Linq;
+using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -19,10 +23,12 @@ namespace Assets.Code.Models {
     readonly PrefVal<bool> _unlockedPermanently;
     readonly PrefVal<DateTime> _unlockedUntil;
     readonly PrefVal<int> _levelsCompleted;
+    readonly LazyVal<NonEmpty<ImmutableArray<CarsSkinModel>>> _carsSkinModels;
 
+    /// <param name="carSkinFactory">Makes the models of the world's cars.</param>
     public WorldModel(
       WorldBinding binding, bool unlockedByDefault, IRxVal<bool> allWorldsUnlocked,
-      Fn<DateTime> now = null
+      Option<CarsSkinModel.Factory> carSkinFactory = default, Fn<DateTime> now = null
     ) {
       this.binding = binding;
       this.unlockedByDefault = unlockedByDefault;
@@ -32,6 +38,11 @@ namespace Assets.Code.Models {
       _unlockedPermanently = PrefVal.player.boolean(unlockedPermanentlyKey(id), false);
       _unlockedUntil = PrefVal.player.dateTime(unlockedUntilKey(id), DateTime.MinValue);
       _levelsCompleted = PrefVal.player.integer(levelsCompletedKey(id), 0);
+      _carsSkinModels = F.lazy(() => {
+        var factory = carSkinFactory.getOrThrow($"{this} was made without a car model factory");
+        return binding.cars.Select(factory.create).ToImmutableArray().toNonEmpty()
+          .getOrThrow($"{this} has no cars");
+      });
     }
 
     public static string unlockedPermanentlyKey(WorldId id) => $"world-unlocked|{id.value}";
@@ -40,6 +51,13 @@ namespace Assets.Code.Models {
 
     /// <summary>The asset's name, which stays the same when the shown name is translated.</summary>
     public string name => binding.name;
+
+    /// <summary>The models of the world's cars, in the binding's order, made on the first read.</summary>
+    public NonEmpty<ImmutableArray<CarsSkinModel>> carsSkinModels => _carsSkinModels.strict;
+
+    /// <summary>The cars that the player unlocks: the world's cars after the ones playable from the start.</summary>
+    public IEnumerable<CarsSkinModel> carsSkinModelsWithoutDefaultCars =>
+      carsSkinModels.a.Skip(binding.unlockedCarCount);
 
     /// <summary>How many levels of the world, counted from the first, are done.</summary>
     public IRxVal<int> levelsCompleted => _levelsCompleted;

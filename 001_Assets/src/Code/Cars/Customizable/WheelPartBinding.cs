@@ -1,0 +1,4 @@
+namespace Assets.Code.Cars.Customizable {
+  /// <summary>The wheels of one side of a car.</summary>
+  public class WheelPartBinding : CarPartBinding {}
+}
