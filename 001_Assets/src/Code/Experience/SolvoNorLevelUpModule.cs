@@ -226,10 +226,10 @@ namespace Assets.Code.Experience {
         // Later duplicates for the same level are ignored. The same applies to weapon rewards
         // below.
         foreach (var gemReward in backing._gemRewards.find(_ => _.unlockAtPlayerLevel.levelId == level)) {
-          yield return left(gemReward).r<WeaponReward>();
+          yield return gemReward.left().r<WeaponReward>();
         }
         foreach (var weaponReward in backing._weaponRewards.find(_ => _.unlockAtPlayerLevel.levelId == level)) {
-          yield return right(weaponReward).l<GemReward>();
+          yield return weaponReward.right().l<GemReward>();
         }
       }
     }
