@@ -4,7 +4,6 @@ using Assets.Code.GameType;
 using Assets.Code.MiniGames;
 using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.AdNetworks;
-using com.beltelor.ObroVia.Configuration;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;

@@ -1,3 +1,4 @@
+using Assets.Code.Configuration;
 using System;
 using System.Collections.Generic;
 using Assets.Code.Cars.Customizable;

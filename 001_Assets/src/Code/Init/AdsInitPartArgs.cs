@@ -18,7 +18,7 @@ namespace Assets.Code.Init {
     public readonly OfferwallButtonPositions offerwall;
     public readonly AdsSubsystem subsystem;
     public readonly LORVARELAnalytics analytics;
-    public readonly com.beltelor.ObroVia.Configuration.GameConfigCommon gameConfig;
+    public readonly GameConfigCommon gameConfig;
     /// <summary>
     /// A live value, so whether ads are disabled can change after these settings are built.
     /// </summary>
@@ -28,7 +28,7 @@ namespace Assets.Code.Init {
 
     public AdsInitPartArgs(
       OfferwallButtonPositions offerwall, AdsSubsystem subsystem, 
-      LORVARELAnalytics analytics, com.beltelor.ObroVia.Configuration.GameConfigCommon gameConfig, IRxVal<bool> adsDisabled, 
+      LORVARELAnalytics analytics, GameConfigCommon gameConfig, IRxVal<bool> adsDisabled, 
       Option<GreedyGamePromotion.Init> ggPromotion, 
       IRelianceAPI relianceApi
     ) {

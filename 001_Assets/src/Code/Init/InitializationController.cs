@@ -329,7 +329,7 @@ namespace Assets.Code.Init {
       // The ad source depends on the partner variant: beltarix, reliance mediation for ralletec, or
       // LORVAREL ads configured from the immediate configs.
       if (Parts.beltarix || Parts.beltarix_with_mopub_mediation) {
-        adsSubsystem = new AdsSubsystem(BeltarixApi.init(sessionNumber.isFirst));
+        adsSubsystem = new AdsSubsystem(BeltarixApi.init(sessionNumber.isFirst, turnOffMediation: !Parts.beltarix_with_mopub_mediation));
       }
       else if (Parts.ralletec) {
         adsSubsystem = new AdsSubsystem(relianceApi.mediation(mode, analytics));

@@ -19,7 +19,7 @@ namespace Assets.Code.Init {
     [SerializeField, NotNull] LoadingCoverBinding _loadingCoverBinding;
     [SerializeField, NotNull] Canvas _canvas;
     [SerializeField, NotNull] Camera _canvasCamera;
-    [SerializeField, NotNull] RectTransform _canvasForeground;
+    [SerializeField, NotNull] Canvas _canvasForeground;
     [SerializeField, NotNull] RectTransform _additionalButtonsPanel;
     [SerializeField, NotNull] OfferwallButtonPositions _offerwallButtonPositions;
     [SerializeField, NotNull] LeaderboardsAchievementsSO _leaderboardsAchievementsSO;
@@ -42,7 +42,7 @@ namespace Assets.Code.Init {
     /// <summary>The camera that the canvas is drawn with.</summary>
     public Camera canvasCamera => _canvasCamera;
     /// <summary>The part of the canvas above the screens, where dialogs open.</summary>
-    public RectTransform canvasForeground => _canvasForeground;
+    public Canvas canvasForeground => _canvasForeground;
     /// <summary>Where the buttons that several screens share (coins, shop, lottery) are put.</summary>
     public RectTransform additionalButtonsPanel => _additionalButtonsPanel;
     public OfferwallButtonPositions offerwallButtonPositions => _offerwallButtonPositions;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Immutable;
 using Assets.Code.Configuration;
-using Assets.Code.Ext;
 using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;

@@ -1,3 +1,4 @@
+using Assets.Code.Configuration;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Configuration;
 using com.beltelor.LORVARELLib.Reactive;

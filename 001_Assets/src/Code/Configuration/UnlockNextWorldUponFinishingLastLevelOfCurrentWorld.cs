@@ -1,6 +1,6 @@
 using System;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   /// <summary>Whether finishing the last level of a world unlocks the next world.</summary>
   public struct UnlockNextWorldUponFinishingLastLevelOfCurrentWorld : IEquatable<UnlockNextWorldUponFinishingLastLevelOfCurrentWorld> {
     public readonly bool value;

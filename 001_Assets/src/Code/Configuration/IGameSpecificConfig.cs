@@ -1,7 +1,7 @@
 using Assets.Code.MiniGames;
 using com.beltelor.LORVARELLib.Functional;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   /// <summary>The config of one game flavor, parsed beside <see cref="GameConfigCommon"/>.</summary>
   public interface IGameSpecificConfig {
     Option<MiniGamesCfg> miniGames { get; }

@@ -1,6 +1,6 @@
 using com.beltelor.LORVARELLib.Functional;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   public sealed class AnalyticsData {
     public readonly Option<string> trackingId;
 

@@ -3,7 +3,7 @@ using System.Collections.Immutable;
 using Assets.Code.Screens.enums;
 using com.beltelor.ObroVia.AdNetworks;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   public sealed class GeneralGameSettings {
     public readonly bool tournamentActive;
     /// <summary>The screens that show a banner ad.</summary>

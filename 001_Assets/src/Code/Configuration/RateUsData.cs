@@ -1,6 +1,6 @@
 using com.beltelor.LORVARELLib.Data;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   public sealed class RateUsData {
     /// <summary>How long the game waits before it may ask the player to rate it.</summary>
     public readonly Duration delayTime;

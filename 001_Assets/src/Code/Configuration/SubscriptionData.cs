@@ -1,6 +1,6 @@
 using com.beltelor.LORVARELLib.Data;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   public sealed class SubscriptionData {
     /// <summary>How long the game waits before it offers the subscription.</summary>
     public readonly Duration delayTime;

@@ -1,4 +1,4 @@
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   public sealed class InitGameSettings {
     public readonly uint minLevel, minWorld;
     /// <summary>

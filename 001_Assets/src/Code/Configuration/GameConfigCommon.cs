@@ -4,7 +4,7 @@ using com.beltelor.LORVARELLib.Configuration;
 using com.beltelor.LORVARELLib.Functional;
 using static com.beltelor.LORVARELLib.Configuration.Config;
 
-namespace com.beltelor.ObroVia.Configuration {
+namespace Assets.Code.Configuration {
   /// <summary>The settings that every game of the framework has, whatever its flavor.</summary>
   public sealed class GameConfigCommon {
     public readonly RateUsData rateUs;
