@@ -6,8 +6,6 @@ using UnityEngine;
 using System.Linq;
 using AdvancedInspector;
 using Assets.Code.SolvoNor;
-using Assets.Code.Util;
-using Assets.Code.VisualBackend;
 using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;

@@ -46,12 +46,12 @@ namespace Assets.Code.Ads.GreedyGame {
     /// <summary>The sponsor's video, played instead of the offerwall.</summary>
     public sealed class VideoData {
       public readonly PathStr filePath;
-      public readonly string onClickUrl;
+      public readonly Url onClickUrl;
       public readonly ImmutableArray<string> trackersBeforeWatch, trackersOnWatched;
       public readonly Texture2D offerwallButtonTexture;
 
       public VideoData(
-        PathStr filePath, string onClickUrl, ImmutableArray<string> trackersBeforeWatch,
+        PathStr filePath, Url onClickUrl, ImmutableArray<string> trackersBeforeWatch,
         ImmutableArray<string> trackersOnWatched, Texture2D offerwallButtonTexture
       ) {
         this.filePath = filePath;
