@@ -10,10 +10,10 @@ namespace Assets.Code.Init {
   /// <summary>
   /// The main scene's root: the game mode's data and the scene's objects that the start hands to
   /// the game (the UI canvas and its panels, the screens, the menu's background, cameras and
-  /// audio sources).
+  /// audio sources). Its game data is that of this build's flavor, FKRs.
   /// </summary>
   public class Main : MonoBehaviour {
-    [SerializeField, NotNull] DataForGameType _gameData;
+    [SerializeField, NotNull] DataForGameTypeFKR _gameData;
     [SerializeField, NotNull] ScreensBinding _screens;
     [SerializeField, NotNull] RateUs _rateUs;
     [SerializeField, NotNull] LoadingCoverBinding _loadingCoverBinding;
