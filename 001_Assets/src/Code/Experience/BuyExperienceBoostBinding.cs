@@ -16,7 +16,6 @@ using com.beltelor.LORVARELLib.unity_serialization;
 using Assets.Code.GameType;
 using static Assets.Code.GameType.GameIAPs;
 using Assets.Code.Screens.Events;
-using Rackspace.Functional;
 
 namespace Assets.Code.Experience {
   using com.beltelor.LORVARELLib.Reactive;

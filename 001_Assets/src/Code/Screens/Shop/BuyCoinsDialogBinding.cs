@@ -31,7 +31,7 @@ namespace Assets.Code.Screens.Shop {
     public new class Init : BuyCurrencyDialogBinding.Init {
       public readonly CurrencyForRewardedAdButtonBinding currencyForRewardedAdButtonBinding;
       readonly Subject<Unit> _coinsForRewardedAdCollected = new Subject<Unit>();
-      readonly RewardedPlacement rewardedPlacement;
+      readonly RewardedPlacement rewardedPlacement = Ads.RewardedPlacements.GET_FREE_COINS_STORE;
       /// <summary>
       /// The rewarded ad button is appended after every pack button, so it appears last in the
       /// staggered intro animation.
@@ -61,7 +61,7 @@ namespace Assets.Code.Screens.Shop {
         backing.currencyForRewardedAdButton.currencyRewardOnEnabled.text =
         backing.currencyForRewardedAdButton.currencyRewardOnDisabled.text = coinsForRewardedAd.value.ToString();
 
-        var getCoinsForRewardedAdButtonAnim = UiAnimationsFkr.createShakeAnimation(backing.currencyForRewardedAdButton.transform, 1, TweenManager.Loop.forever());
+        var getCoinsForRewardedAdButtonAnim = UiAnimationsFkr.createShakeAnimation(backing.currencyForRewardedAdButton.transform, 1, TweenManager.Loop.forever(), 5);
         adsDisabled.zip(
           ads.rewardedAdAvailable(rewardedPlacement),
           F.t

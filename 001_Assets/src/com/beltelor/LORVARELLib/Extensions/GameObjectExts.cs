@@ -26,12 +26,18 @@ namespace com.beltelor.LORVARELLib.Extensions {
     public static Option<A> GetComponentInChildrenOption<A>(this Component c) where A : class =>
       F.opt(c.GetComponentInChildren<A>());
 
-    /// <summary>A copy of this prefab, placed under parent when one is given.</summary>
-    public static A clone<A>(this A prefab, Vector3? position = null, Quaternion? rotation = null, Transform parent = null)
-      where A : Component {
+    /// <summary>
+    /// A copy of this prefab, placed under parent when one is given, and made active or inactive
+    /// when setActive is given.
+    /// </summary>
+    public static A clone<A>(
+      this A prefab, Vector3? position = null, Quaternion? rotation = null, Transform parent = null,
+      bool? setActive = null
+    ) where A : Component {
       var c = parent ? UnityEngine.Object.Instantiate(prefab, parent, false) : UnityEngine.Object.Instantiate(prefab);
       if (position.HasValue) c.transform.position = position.Value;
       if (rotation.HasValue) c.transform.rotation = rotation.Value;
+      if (setActive.HasValue) c.gameObject.SetActive(setActive.Value);
       return c;
     }
   }
