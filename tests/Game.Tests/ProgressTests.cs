@@ -90,3 +90,30 @@ namespace Game.Tests {
     }
   }
 }
+
+namespace Game.Tests {
+  public class DailyRewardTests {
+    public DailyRewardTests() => PlayerLoop.reset();
+
+    [Fact]
+    public void aRewardCanBeClaimedOnceADayAndAMissedDayRestartsTheStreak() {
+      var now = new DateTime(2026, 12, 14, 18, 0, 0);
+      var daily = new DailyRewardsModel(() => now);
+      Assert.True(daily.rewardAvailable);
+      Assert.Equal(0u, daily.streakLength);
+      daily.claimReward();
+      daily.claimReward();
+      Assert.False(daily.rewardAvailable);
+      Assert.Equal(1u, daily.streakLength);
+      Assert.Equal(new DateTime(2026, 12, 15), daily.nextRewardAvailableAt);
+
+      now = now.AddDays(1);
+      Assert.True(new DailyRewardsModel(() => now).rewardAvailable);
+      daily.claimReward();
+      Assert.Equal(2u, daily.streakLength);
+
+      now = now.AddDays(2);
+      Assert.Equal(0u, daily.streakLength);
+    }
+  }
+}
