@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Assets.Code.Cars {
   /// <summary>The component at the root of a car's prefab.</summary>
-  public class CarBinding : MonoBehaviour {
+  public partial class CarBinding : MonoBehaviour {
     [SerializeField, NotNull] string _uniqueIdentifier = "";
 
     /// <summary>

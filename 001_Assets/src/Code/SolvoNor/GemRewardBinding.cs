@@ -56,7 +56,7 @@ namespace Assets.Code.SolvoNor {
       public static bool operator !=(CollectData left, CollectData right) => !left.Equals(right);
     }
 
-    [SerializeField, Help(HelpType.Information, "Ids in the level starts from 0. For example if you want to set 2 gems in the level, then for the first one assign id = 0, and for the second one id = 1")]
+    [SerializeField, Help(HelpType.Info, "Ids in the level starts from 0. For example if you want to set 2 gems in the level, then for the first one assign id = 0, and for the second one id = 1")]
     private uint _id;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Assets.Code.Cars.Customizable;
-using Assets.Code.Extensions;
 using Assets.Code.Models;
 using Assets.Code.Weapons;
 using Assets.modules.code_events.Events;

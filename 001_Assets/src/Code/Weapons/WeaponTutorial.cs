@@ -5,7 +5,6 @@ using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
-using RSG;
 using UnityEngine;
 using static com.beltelor.LORVARELLib.Reactive.ObservableOps;
 
@@ -57,7 +56,7 @@ namespace Assets.Code.Weapons {
         backing.holesMapper.secondHolePos.position = gemsPos;
 
         // The first click on either button ends the tutorial; later clicks are ignored.
-        join(upgrade1Btn.onClick, upgrade2Btn.onClick).subscribeForOneEvent(tracker, _ => {
+        upgrade1Btn.onClick.join(upgrade2Btn.onClick).subscribeForOneEvent(tracker, _ => {
           reset();
           backing.gameObject.SetActive(false);
         });

@@ -4,8 +4,6 @@ using com.beltelor.LORVARELLib.validations;
 using UnityEngine;
 using AdvancedInspector;
 using com.beltelor.LORVARELLib.Collection;
-using Assets.Code.Util;
-using Assets.Code.VisualBackend;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Logger;

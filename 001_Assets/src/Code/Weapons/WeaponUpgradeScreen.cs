@@ -172,9 +172,9 @@ namespace Assets.Code.Weapons {
                .subscribe(dt, tpl => {
                  var (isLocked, w) = tpl; 
                  btn.setState(
-                   isLocked ? WeaponButton.Init.State.LOCKED
-                            : w.model == model ? WeaponButton.Init.State.PICKED
-                            : WeaponButton.Init.State.UNLOCKED
+                   isLocked ? WeaponButton.Init.State.Locked
+                            : w.model == model ? WeaponButton.Init.State.Selected
+                            : WeaponButton.Init.State.Unlocked
                  );
                });
           model.isLocked.zip(gemsModel.rx, F.t).subscribe(dt, tpl => {

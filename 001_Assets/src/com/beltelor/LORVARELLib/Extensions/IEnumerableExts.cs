@@ -151,6 +151,10 @@ namespace com.beltelor.LORVARELLib.Extensions {
     public static Option<A> get<A>(this ImmutableList<A> list, int index) => ((IList<A>) list).get(index);
     public static Option<A> get<A>(this ImmutableArray<A> arr, int index) =>
       index >= 0 && index < arr.Length ? arr[index].some() : F.none<A>();
+    /// <summary>An array is both an IList and an IReadOnlyList: this overload picks for it.</summary>
+    public static Option<A> get<A>(this A[] arr, int index) =>
+      index >= 0 && index < arr.Length ? arr[index].some() : F.none<A>();
+    public static Option<A> get<A>(this A[] arr, uint index) => arr.get((int) index);
 
     /// <summary>Any, by index, without the enumerator that LINQ allocates.</summary>
     public static bool anyGCFree<A>(this IList<A> list, Fn<A, bool> predicate) {
@@ -160,10 +164,6 @@ namespace com.beltelor.LORVARELLib.Extensions {
   }
 
   public static class ArrayExts {
-    public static Option<A> get<A>(this A[] arr, int index) =>
-      index >= 0 && index < arr.Length ? arr[index].some() : F.none<A>();
-    public static Option<A> get<A>(this A[] arr, uint index) => arr.get((int) index);
-
     public static B[] map<A, B>(this A[] arr, Fn<A, B> mapper) {
       var result = new B[arr.Length];
       for (var i = 0; i < arr.Length; i++) result[i] = mapper(arr[i]);
