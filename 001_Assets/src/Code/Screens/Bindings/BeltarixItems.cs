@@ -3,7 +3,6 @@ using UnityEngine;
 using com.beltelor.LORVARELLib.Reactive;
 using System;
 using Assets.modules.util;
-using com.beltelor.ObroVia.gameservices;
 using com.beltelor.ObroVia.beltarix;
 using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine.UI;
