@@ -83,6 +83,15 @@ namespace Player {
       return all.FirstOrDefault();
     }
 
+    /// <summary>Where the named object is: its path from its root.</summary>
+    public string path(string name) {
+      var go = find(name);
+      if (go == null) return null;
+      var names = new List<string>();
+      for (var t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+      return string.Join("/", names);
+    }
+
     /// <summary>Taps the named object and lets the game settle; false if nothing took the tap.</summary>
     public bool click(string name) {
       var go = find(name);

@@ -11,6 +11,7 @@ using System.Reflection;
 
 namespace UnityEngine {
   public static class Placeholders {
+    /// <summary>How many objects deep placeholders go; plain serializable values inside an object do not count.</summary>
     const int maxDepth = 5;
 
     /// <summary>A new active object with a T whose serialized fields hold placeholders, awoken and enabled
@@ -24,6 +25,23 @@ namespace UnityEngine {
       var c = filling.component(go, type, 0);
       filling.finish(go);
       return c;
+    }
+
+    static GameObject _prefabs;
+
+    /// <summary>
+    /// Where the placeholders of prefabs are kept: an inactive object outside the scenes, as prefab
+    /// assets are. Prefabs are what assets reference, and fields named as prefabs.
+    /// </summary>
+    static Transform prefabs {
+      get {
+        if (!_prefabs) {
+          _prefabs = new GameObject("Prefabs");
+          _prefabs.SetActive(false);
+          Object.DontDestroyOnLoad(_prefabs);
+        }
+        return _prefabs.transform;
+      }
     }
 
     internal static void sceneRoot(SceneManagement.SceneData data) {
@@ -63,7 +81,11 @@ namespace UnityEngine {
         var type = target.GetType();
         chain.Add(type);
         foreach (var f in Cloner.serializedFields(type))
-          if (f.DeclaringType.Assembly != typeof(Object).Assembly) f.SetValue(target, value(f.FieldType, f.GetValue(target), fieldName(f), nonEmpty(f), holder, depth + 1));
+          if (f.DeclaringType.Assembly != typeof(Object).Assembly) {
+            var name = fieldName(f);
+            var fieldHolder = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? prefabs : holder;
+            f.SetValue(target, value(f.FieldType, f.GetValue(target), name, nonEmpty(f), fieldHolder, depth + 1));
+          }
         chain.Remove(type);
       }
 
@@ -85,9 +107,9 @@ namespace UnityEngine {
           for (var i = 0; i < list.Count; i++) list[i] = value(element, list[i], $"{name}[{i}]", false, holder, depth);
           return list;
         }
-        if (!Cloner.plain(type) || !fillable(type, depth)) return current;
+        if (!Cloner.plain(type) || chain.Contains(type)) return current;
         var obj = current ?? Cloner.newInstance(type);
-        fill(obj, holder, depth);
+        fill(obj, holder, depth - 1);
         return obj;
       }
 
@@ -102,7 +124,7 @@ namespace UnityEngine {
           if (!fillable(type, depth)) return null;
           var so = (ScriptableObject) Activator.CreateInstance(type, true);
           so.name = name;
-          fill(so, holder, depth);
+          fill(so, prefabs, depth);
           assets.Add(so);
           return so;
         }

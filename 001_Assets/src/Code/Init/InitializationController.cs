@@ -320,6 +320,7 @@ namespace Assets.Code.Init {
           () => new DialogFactory(main.canvasForeground, main.gameData.gamePrefabs.dialogPrefab)
         );
       }
+      main.rateUs.init(obroVia.lorvarelConfig, gameCommon, dialogFactoryL, main.rateUsMascot);
 
       stageReporting.finish(InitStageName.ModelsInit);
       yield return null;

@@ -2,6 +2,7 @@ using Assets.Code.Cars.assets;
 using Assets.Code.Cars.Customizable;
 using Assets.Code.GameType;
 using Assets.Code.Screens;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using com.beltelor.u3d_gps_bridge;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -12,10 +13,11 @@ namespace Assets.Code.Init {
   /// the game (the UI canvas and its panels, the screens, the menu's background, cameras and
   /// audio sources). Its game data is that of this build's flavor, FKRs.
   /// </summary>
-  public class Main : MonoBehaviour {
+  public class Main : MonoBehaviour, IMB_Awake {
     [SerializeField, NotNull] DataForGameTypeFKR _gameData;
     [SerializeField, NotNull] ScreensBinding _screens;
     [SerializeField, NotNull] RateUs _rateUs;
+    [SerializeField, NotNull] MascotPrefab _rateUsMascot;
     [SerializeField, NotNull] LoadingCoverBinding _loadingCoverBinding;
     [SerializeField, NotNull] Canvas _canvas;
     [SerializeField, NotNull] Camera _canvasCamera;
@@ -36,6 +38,7 @@ namespace Assets.Code.Init {
     public DataForGameType gameData => _gameData;
     public ScreensBinding screens => _screens;
     public RateUs rateUs => _rateUs;
+    public MascotPrefab rateUsMascot => _rateUsMascot;
     /// <summary>Covers the screens while a scene loads.</summary>
     public LoadingCoverBinding loadingCoverBinding => _loadingCoverBinding;
     public Canvas canvas => _canvas;
@@ -61,5 +64,8 @@ namespace Assets.Code.Init {
     /// <summary>The effects of a car in water: the splash and the smoke.</summary>
     public GameObject splashGo => _splashGo;
     public GameObject smokeGo => _smokeGo;
+
+    /// <summary>The rate-us popup is inactive in the main scene until it is shown.</summary>
+    public void Awake() => _rateUs.gameObject.SetActive(false);
   }
 }
