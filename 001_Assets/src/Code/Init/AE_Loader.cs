@@ -10,14 +10,14 @@ using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 
 namespace Assets.Code.Init {
-  /// <summary>The game was launched: which launch it is and whether the device is online.</summary>
-  public class AE_LaunchUser : IFirebaseEvent {
+  /// <summary>A moment of the launch: which launch it is and whether the device is online.</summary>
+  public abstract class AE_LaunchEvent : IFirebaseEvent {
     readonly uint launchCount;
     readonly NetworkReachability reachability;
 
-    public string eventName => "LaunchUser";
+    public abstract string eventName { get; }
 
-    public AE_LaunchUser(GamePrefs gamePrefs, NetworkReachability reachability) {
+    protected AE_LaunchEvent(GamePrefs gamePrefs, NetworkReachability reachability) {
       launchCount = gamePrefs.launchCount.value;
       this.reachability = reachability;
     }
@@ -28,22 +28,16 @@ namespace Assets.Code.Init {
         .addAnd("Internet", reachability.ToString().firebaseParam());
   }
 
+  /// <summary>The game was launched.</summary>
+  public class AE_LaunchUser : AE_LaunchEvent {
+    public override string eventName => "LaunchUser";
+    public AE_LaunchUser(GamePrefs gamePrefs, NetworkReachability reachability) : base(gamePrefs, reachability) {}
+  }
+
   /// <summary>The player left the game while the loader was still showing.</summary>
-  public class AE_SplashScreenAbandon : IFirebaseEvent {
-    readonly uint launchCount;
-    readonly NetworkReachability reachability;
-
-    public string eventName => "SplashScreenAbandon";
-
-    public AE_SplashScreenAbandon(GamePrefs gamePrefs, NetworkReachability reachability) {
-      launchCount = gamePrefs.launchCount.value;
-      this.reachability = reachability;
-    }
-
-    public IDictionary<string, OneOf<string, long, double>> firebaseParams() =>
-      FirebaseEvent.createEmptyParams()
-        .addAnd("LaunchCount", ((long) launchCount).firebaseParam())
-        .addAnd("Internet", reachability.ToString().firebaseParam());
+  public class AE_SplashScreenAbandon : AE_LaunchEvent {
+    public override string eventName => "SplashScreenAbandon";
+    public AE_SplashScreenAbandon(GamePrefs gamePrefs, NetworkReachability reachability) : base(gamePrefs, reachability) {}
   }
 
   /// <summary>The system asked the player for the game's permissions.</summary>
