@@ -32,8 +32,9 @@ namespace Assets.Code.Init {
   /// select screen. Play on the start screen leads to the world select screen, its settings button
   /// to the settings, and back (or the settings' close button) to the screen before; a world picked
   /// on the world select screen becomes the selected world. The screens stay hidden until
-  /// <see cref="start"/>, which opens the start screen. While a screen is shown, the menu's
-  /// background shows if the screen uses it.
+  /// <see cref="start"/>, which opens the first screen (the start screen, unless a flavor opens on
+  /// another). While a screen is shown, the menu's background shows if the screen uses it, and the
+  /// on-screen back button if the screen has it; the back button's click goes back.
   /// </summary>
   public class ScreensInitPart {
     /// <summary>The shop dialog, made on the given parent for the screen that opens it.</summary>
@@ -51,6 +52,8 @@ namespace Assets.Code.Init {
     public readonly StartScreen.Init startScreen;
     public readonly SettingsScreen.Init settingsScreen;
     public readonly WorldSelectScreen.Init worldSelectScreen;
+    /// <summary>The on-screen back button, over the screens.</summary>
+    public readonly RectTransform backButton;
 
     /// <param name="shopButtonPrefabOpt">The start screen's button to the shop, in a flavor with a shop.</param>
     public ScreensInitPart(ScreensInitPartArgs args, Option<GameObject> shopButtonPrefabOpt) {
@@ -80,6 +83,8 @@ namespace Assets.Code.Init {
       );
       foreach (var screen in new GameUsableScreen[] { startScreen, settingsScreen, worldSelectScreen })
         screen.gameObject.SetActive(false);
+      backButton = gameData.gamePrefabs.backButton.clone(parent: screensParent, setActive: false);
+      backButton.uiClick().subscribe(tracker, _ => args.eventStream.push(ScreenEventBackClicked.default_));
 
       startScreen.startClick.subscribe(tracker, _ => changeTo(worldSelectScreen));
       startScreen.settings.gameObject.uiClick().subscribe(tracker, _ => {
@@ -92,8 +97,8 @@ namespace Assets.Code.Init {
       });
     }
 
-    /// <summary>The screen that the game opens on.</summary>
-    public GameUsableScreen initialScreen => startScreen;
+    /// <summary>The screen that the game opens on, asked once by <see cref="start"/>.</summary>
+    protected virtual GameUsableScreen initialScreen() => startScreen;
 
     /// <summary>Some once the screens have started.</summary>
     public Option<ScreenController> screenController => _screenController;
@@ -109,12 +114,13 @@ namespace Assets.Code.Init {
       if (_screenController.isSome) return;
       var common = args.mainArgs.commonArgs;
       var controller = new ScreenController(
-        args.mainArgs.analytics, initialScreen, args.eventStream, args.mainArgs.ignoreBackPresses
+        args.mainArgs.analytics, initialScreen(), args.eventStream, args.mainArgs.ignoreBackPresses
       );
       _screenController = controller.some();
       controller.currentScreen.subscribe(tracker, screen => {
         common.background.gameObject.SetActive(screen.useBackground);
         common.menuTerrain.gameObject.SetActive(screen.useBackground);
+        backButton.gameObject.SetActive(screen.backButtonEnabled);
       });
       onStart(controller);
     }
@@ -136,7 +142,7 @@ namespace Assets.Code.Init {
 
     protected void changeTo(GameUsableScreen screen) => args.eventStream.push(new ScreenEventChangeToScreen(screen));
 
-    public override string ToString() => $"{GetType().Name}({nameof(initialScreen)}: {initialScreen})";
+    public override string ToString() => $"{GetType().Name}({nameof(startScreen)}: {startScreen})";
   }
 
   /// <summary>What every flavor's screens are made from.</summary>

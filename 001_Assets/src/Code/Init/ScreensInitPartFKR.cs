@@ -7,6 +7,7 @@ using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
+using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
@@ -18,7 +19,9 @@ using UnityEngine;
 namespace Assets.Code.Init {
   /// <summary>
   /// The cars game's screens: the menu screens of every flavor, with the start screen's shop button,
-  /// and the currency views that hide their button to the shop while the shop screen is shown.
+  /// and the daily rewards screen, which the game opens on while today's reward is unclaimed and
+  /// which leads on to the start screen once it is collected. The currency views show while the
+  /// current screen shows them, and hide their button to the shop while the shop screen is shown.
   /// </summary>
   public class ScreensInitPartFKR : ScreensInitPart {
     public class ScreensInitPartArgsFKR {
@@ -61,14 +64,36 @@ namespace Assets.Code.Init {
     /// <summary>The shop screen; None while the build has no shop screen.</summary>
     public readonly Option<GameUsableScreen> shopScreen = F.none<GameUsableScreen>();
 
+    readonly ScreensInitPartArgsFKR fkr;
+
     public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
-      disableCurrencyViewPlusIconPromise = fkr.disableCurrencyViewPlusIconPromise;
+      this.fkr = fkr;
+      fkr.dailyRewards.gameObject.SetActive(false);
     }
 
-    readonly Promise<IRxVal<bool>> disableCurrencyViewPlusIconPromise;
+    protected override GameUsableScreen initialScreen() =>
+      fkr.gameState.dailyRewardsModel.rewardAvailable
+        ? createDailyRewards().updateForChangeScreen(startScreen)
+        : startScreen;
 
-    /// <summary>On the shop screen the currency views need no button that leads to the shop.</summary>
-    protected override void onStart(Screens.ScreenController controller) =>
-      disableCurrencyViewPlusIconPromise.complete(controller.currentScreen.map(s => s.screenType == ScreensEnum.Shop));
+    DailyRewards.Init createDailyRewards() {
+      var main = args.mainArgs;
+      return new DailyRewards.Init(
+        fkr.dailyRewards, fkr.gameState, fkr.coinsModule.view.strict, fkr.coinsModule.model,
+        fkr.buyBoxButton.strict, fkr.coinsModule.collectSound, args.eventStream, F.none<SoundInfo>(),
+        fkr.coinsModule.pool, args.ads.rewardedAds, fkr.gameData.freeCoinsPopup,
+        main.commonArgs.modelsInitPart.wModels, main.analytics, fkr.gameData.dailyCarRewardEnabled
+      );
+    }
+
+    protected override void onStart(Screens.ScreenController controller) {
+      IRxVal<bool> viewEnabled(System.Fn<IScreenWithCoinsView, IRxVal<bool>> enabled) =>
+        controller.currentScreen.flatMap(s => s.asScreenWithCoinsView.fold(RxVal.cached(false), enabled));
+      viewEnabled(s => s.coinsViewEnabled).subscribe(tracker, on => fkr.coinsModule.view.strict.isActive.value = on);
+      foreach (var premium in fkr.premiumCurrencyModuleOpt)
+        viewEnabled(s => s.premiumCurrencyViewEnabled).subscribe(tracker, on => premium.view.strict.isActive.value = on);
+      // On the shop screen the currency views need no button that leads to the shop.
+      fkr.disableCurrencyViewPlusIconPromise.complete(controller.currentScreen.map(s => s.screenType == ScreensEnum.Shop));
+    }
   }
 }
