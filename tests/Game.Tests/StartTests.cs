@@ -1,0 +1,63 @@
+using System.IO;
+using Assets.Code.Init;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+  public class StartTests {
+    public StartTests() => PlayerLoop.reset();
+
+    static Player.Session start() {
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      return player;
+    }
+
+    [Fact]
+    public void theGameStartsThroughTheConsentAndTheDailyRewardToTheStartScreenAndItsButtonsLeadOn() {
+      var player = start();
+      Assert.Contains("[_checkMark]", player.screen());
+      Assert.DoesNotContain("_continueButton", player.screen());
+      player.click("_checkMark");
+      player.click("_continueButton");
+      Assert.Contains("_dayText: Day 1\n_dayAmount: 50", player.screen());
+      player.click("collect");
+      Assert.Contains("[_start]", player.screen());
+      Assert.Contains("_currencyText: 50", player.screen());
+
+      player.click("_settingsButtonPrefab(Clone)");
+      Assert.Contains("[close]", player.screen());
+      Assert.DoesNotContain("[_start]", player.screen());
+      player.click("close");
+      Assert.Contains("[_start]", player.screen());
+
+      player.click("_start");
+      Assert.Contains("[_worldSelectButtonPrefab(Clone)]", player.screen());
+      player.click("backButton(Clone)");
+      Assert.Contains("[_start]", player.screen());
+    }
+
+    [Fact]
+    public void theConsentAndTheDailyRewardAreAskedOnlyOncePerDay() {
+      var prefs = Path.GetTempFileName();
+      try {
+        PlayerPrefs.useFile(prefs);
+        var first = start();
+        first.click("_checkMark");
+        first.click("_continueButton");
+        first.click("collect");
+        PlayerPrefs.Save();
+
+        PlayerLoop.reset();
+        PlayerPrefs.useFile(prefs);
+        var again = start();
+        Assert.Contains("[_start]", again.screen());
+        Assert.DoesNotContain("_checkMark", again.screen());
+      }
+      finally {
+        PlayerPrefs.useFile(null);
+        File.Delete(prefs);
+      }
+    }
+  }
+}
