@@ -31,8 +31,8 @@ namespace Assets.Code.UI {
                 // scroll speed.
                 if (!subscription.isSubscribed)
                     subscription =
-                        scrollObs.subscribe(NoOpDisposableTracker.instance, t => onTrigger(t._1, t._2))
-                        .join(borderScrolling.fold(Subscription.empty, b => b.changeBordersAlpha(NoOpDisposableTracker.instance)));
+                        scrollObs.subscribe(NeverDisposeDisposableTracker.instance, t => onTrigger(t._1, t._2))
+                        .join(borderScrolling.fold(Subscription.empty, b => b.changeBordersAlpha(NeverDisposeDisposableTracker.instance)));
             }
 
             private void unsubscribe() => subscription.unsubscribe();

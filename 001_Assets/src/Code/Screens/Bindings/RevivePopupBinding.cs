@@ -71,7 +71,7 @@ namespace Assets.Code.Screens.Bindings {
                 if (!p.tryComplete(completed)) Log.d.warn("showPopup tried to complete twice!");
               }
 
-              watchAdSub = backing.watchAdButton.onClick.subscribeForOneEvent(NoOpDisposableTracker.instance, _ => {
+              watchAdSub = backing.watchAdButton.onClick.subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ => {
                 var adAvlbl = ads.showRewarded(ANALYTICS_NAME, revivePlacement);
                 // Without a shown ad the revive is granted at once. Otherwise the result waits for
                 // the video to finish.
@@ -81,7 +81,7 @@ namespace Assets.Code.Screens.Bindings {
                 );
               });
               // Decline, close and the back key all resolve the popup as declined.
-              closeSub = backing.declineButton.onClick.join(backing.closeButton.onClick).join((IObservable<Unit>) handleBackSub).subscribeForOneEvent(NoOpDisposableTracker.instance, _ =>
+              closeSub = backing.declineButton.onClick.join(backing.closeButton.onClick).join((IObservable<Unit>) handleBackSub).subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ =>
                   complete(false)
               );
 

@@ -96,7 +96,7 @@ namespace Assets.Code.Screens.Dialog {
       // Button presses and back presses share one subscription, and close() unsubscribes it, so
       // only the first action is handled.
       md.subscription = onButton.join(md.onBack).subscribe(
-        NoOpDisposableTracker.instance,
+        NeverDisposeDisposableTracker.instance,
         a => {
           // Only BA_Code actions run code, and only after the slide-out animation finishes. Any
           // other action just closes the dialog.

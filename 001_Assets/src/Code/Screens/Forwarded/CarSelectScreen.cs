@@ -548,7 +548,7 @@ namespace Assets.Code.Screens.Forwarded {
                 var indexClosure = currentIndex;
                 // The subscription is not tracked here. It is disposed by hand in resetState
                 // through the stored tuple.
-                var clickSub = button.gameObject.uiClick().subscribe(NoOpDisposableTracker.instance, _ => buttonClicked(indexClosure));
+                var clickSub = button.gameObject.uiClick().subscribe(NeverDisposeDisposableTracker.instance, _ => buttonClicked(indexClosure));
 
                 button.setCarWithCurrentParts(car, carMaterialFactory);
                 buttons.Add(t(button, (IDisposable) clickSub));

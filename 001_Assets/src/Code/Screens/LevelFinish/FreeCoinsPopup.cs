@@ -40,8 +40,8 @@ namespace Assets.Code.Screens.LevelFinish {
       // the same way as the close button.
       var closeSub = closeButton.onClick
       .join(backClicked)
-      .subscribeForOneEvent(NoOpDisposableTracker.instance, _ => animateClose());
-      var watchSub = watchAd.onClick.subscribeForOneEvent(NoOpDisposableTracker.instance, _ => {
+      .subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ => animateClose());
+      var watchSub = watchAd.onClick.subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ => {
         animateClose();
         // This completes right away, about 0.33 s before animateClose tries to complete with
         // CloseClicked.

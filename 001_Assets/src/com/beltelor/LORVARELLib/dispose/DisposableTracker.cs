@@ -35,17 +35,6 @@ namespace com.beltelor.LORVARELLib.dispose {
     public void Dispose() {}
   }
 
-  /// <summary>A tracker that keeps nothing: what it is given is disposed only by hand.</summary>
-  public sealed class NoOpDisposableTracker : IDisposableTracker {
-    public static readonly IDisposableTracker instance = new NoOpDisposableTracker();
-
-    NoOpDisposableTracker() {}
-
-    public int trackedCount => 0;
-    public void track(IDisposable a) {}
-    public void Dispose() {}
-  }
-
   public static class IDisposableTrackerExts {
     public static void track(this IDisposableTracker tracker, Action onDispose) =>
       tracker.track(new ActionDisposable(onDispose));
