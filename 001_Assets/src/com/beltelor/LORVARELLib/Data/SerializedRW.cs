@@ -37,7 +37,6 @@ namespace com.beltelor.LORVARELLib.Data {
     public static readonly ISerializedRW<int> integer = fixedSize(4, BitConverter.GetBytes, (d, i) => BitConverter.ToInt32(d, i));
     public static readonly ISerializedRW<uint> uInteger = fixedSize(4, BitConverter.GetBytes, (d, i) => BitConverter.ToUInt32(d, i));
     public static readonly ISerializedRW<long> lng = fixedSize(8, BitConverter.GetBytes, (d, i) => BitConverter.ToInt64(d, i));
-    public static readonly ISerializedRW<float> flt = fixedSize(4, BitConverter.GetBytes, (d, i) => BitConverter.ToSingle(d, i));
 
     public static readonly ISerializedRW<DateTime> dateTime = map(lng, l => DateTime.FromBinary(l).some(), d => d.ToBinary());
 

@@ -17,11 +17,6 @@ namespace com.beltelor.LORVARELLib.Extensions {
       return F.none<A>();
     }
 
-    public static Option<A> headOption<A>(this IEnumerable<A> e) {
-      foreach (var a in e) return a.some();
-      return F.none<A>();
-    }
-
     public static bool isEmpty<A>(this IEnumerable<A> e) => !e.Any();
     public static bool nonEmpty<A>(this IEnumerable<A> e) => e.Any();
 

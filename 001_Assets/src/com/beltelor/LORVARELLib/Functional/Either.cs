@@ -34,11 +34,6 @@ namespace com.beltelor.LORVARELLib.Functional {
       return isLeft;
     }
 
-    public bool rightValueOut(out B b) {
-      b = _right;
-      return isRight;
-    }
-
     public C fold<C>(Fn<A, C> onLeft, Fn<B, C> onRight) => isLeft ? onLeft(_left) : onRight(_right);
 
     public void voidFold(Act<A> onLeft, Act<B> onRight) {

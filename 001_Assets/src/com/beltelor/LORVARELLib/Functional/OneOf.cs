@@ -21,8 +21,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public Option<B> bValue => isB ? _bValue.some() : F.none<B>();
     public Option<C> cValue => isC ? _cValue.some() : F.none<C>();
     public A __unsafeGetA => _aValue;
-    public B __unsafeGetB => _bValue;
-    public C __unsafeGetC => _cValue;
 
     public R fold<R>(Fn<A, R> onA, Fn<B, R> onB, Fn<C, R> onC) =>
       whichOne == Choice.A ? onA(_aValue) : whichOne == Choice.B ? onB(_bValue) : onC(_cValue);

@@ -104,7 +104,6 @@ namespace com.beltelor.LORVARELLib.Functional {
   public static class OptionExts {
     public static Option<A> some<A>(this A a) => new Option<A>(a);
     public static A getOrNull<A>(this Option<A> opt) where A : class => opt.isSome ? opt.__unsafeGetValue : null;
-    public static A? toNullable<A>(this Option<A> opt) where A : struct => opt.isSome ? opt.__unsafeGetValue : (A?) null;
     public static Option<A> flatten<A>(this Option<Option<A>> opt) => Option.flatten(opt);
     public static Option<A> opt<A>(this A a) where A : class => F.opt(a);
 

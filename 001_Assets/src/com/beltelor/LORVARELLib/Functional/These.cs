@@ -20,11 +20,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static These<A, B> that(B b) => new These<A, B>(default, b, Kind.That);
     public static These<A, B> both(A a, B b) => new These<A, B>(a, b, Kind.Both);
 
-    public bool isThis => kind == Kind.This;
-    public bool isThat => kind == Kind.That;
-    public bool isBoth => kind == Kind.Both;
-    public Option<A> thisValue => kind != Kind.That ? _thisValue.some() : F.none<A>();
-    public Option<B> thatValue => kind != Kind.This ? _thatValue.some() : F.none<B>();
 
     public C fold<C>(Fn<A, C> onThis, Fn<B, C> onThat, Fn<A, B, C> onBoth) =>
       kind == Kind.This ? onThis(_thisValue) : kind == Kind.That ? onThat(_thatValue) : onBoth(_thisValue, _thatValue);

@@ -16,11 +16,9 @@ namespace com.beltelor.LORVARELLib.Functional {
     }
 
     public bool isSuccess => _exception == null;
-    public bool isError => _exception != null;
     public Option<A> value => isSuccess ? _value.some() : F.none<A>();
     public Option<Exception> exception => F.opt(_exception);
     public A getOrThrow => isSuccess ? _value : throw _exception;
-    public Either<Exception, A> toEither => isSuccess ? Either<Exception, A>.Right(_value) : Either<Exception, A>.Left(_exception);
 
     public B fold<B>(Fn<A, B> onValue, Fn<Exception, B> onException) =>
       isSuccess ? onValue(_value) : onException(_exception);
