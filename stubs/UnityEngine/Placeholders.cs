@@ -12,7 +12,7 @@ using System.Reflection;
 namespace UnityEngine {
   public static class Placeholders {
     /// <summary>How many objects deep placeholders go; plain serializable values inside an object do not count.</summary>
-    const int maxDepth = 5;
+    const int maxDepth = 6;
 
     /// <summary>A new active object with a T whose serialized fields hold placeholders, awoken and enabled
     /// as a scene's object is on load.</summary>

@@ -1,5 +1,6 @@
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.Tween.fun_tween;
 using JetBrains.Annotations;
@@ -33,12 +34,17 @@ namespace Assets.Code.Currency {
       public Text currencyText => backing._currencyText;
       public Vector3 clickzonePos => backing._clickzone.transform.position;
       public Duration currencyTweenDuration => Duration.fromSeconds(backing._currencyTweenDuration);
+      /// <summary>Clicks on the click zone while the plus is shown: the player asks to buy the currency.</summary>
+      public IObservable<Unit> buyClick => backing._clickzone.onClick.filter(_ => showPlusIcon.value);
+
+      readonly IRxVal<bool> showPlusIcon;
 
       int shown;
       TweenManager counting;
 
       public Init(GameCurrencyView backing, IRxVal<int> currency, IRxVal<bool> showPlusIcon, Sprite currencySprite) {
         this.backing = backing;
+        this.showPlusIcon = showPlusIcon;
         backing._currencyImage.sprite = currencySprite;
         isActive.subscribe(backing.gameObject, backing.gameObject.SetActive);
         showPlusIcon.subscribe(backing.gameObject, backing._plusIcon.SetActive);

@@ -2,7 +2,7 @@ using System;
 using Assets.Code.Configuration;
 using Assets.Code.Currency;
 using Assets.Code.Models;
-using Assets.Code.Screens;
+using Assets.Code.Screens.Shop;
 using com.beltelor.ObroVia.Purchases;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -32,11 +32,11 @@ namespace Assets.Code.Init {
       public override string ToString() => $"{nameof(BuyingCurrency)}({iap})";
     }
 
-    public readonly Option<GameUsableScreen> shopScreen;
+    public readonly Option<ShopScreen.Init> shopScreen;
 
     public PurchasesInitPartFKRs(
       PurchasesInitPartArgs args, FKRsGameConfig gameConfig, Subject<BuyingCurrency> buyCurrencyButtonPressed,
-      Option<GameUsableScreen> shopScreen, VirtualCoinsModule.Init coinsModule,
+      Option<ShopScreen.Init> shopScreen, VirtualCoinsModule.Init coinsModule,
       Option<VirtualPremiumCurrencyModule.Init> premiumCurrencyModuleOpt
     ) : base(args) {
       this.shopScreen = shopScreen;

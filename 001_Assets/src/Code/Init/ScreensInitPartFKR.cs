@@ -7,6 +7,7 @@ using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
+using Assets.Code.Screens.Shop;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
@@ -19,9 +20,12 @@ using UnityEngine;
 namespace Assets.Code.Init {
   /// <summary>
   /// The cars game's screens: the menu screens of every flavor, with the start screen's shop button,
-  /// and the daily rewards screen, which the game opens on while today's reward is unclaimed and
-  /// which leads on to the start screen once it is collected. The currency views show while the
-  /// current screen shows them, and hide their button to the shop while the shop screen is shown.
+  /// the shop screen and the daily rewards screen, which the game opens on while today's reward is
+  /// unclaimed and which leads on to the start screen once it is collected. The start screen's shop
+  /// button opens the shop on its coins tab, and so does a click on the coins view while its plus is
+  /// shown (the gems view opens the gems tab); the shop's close button, or back, returns. The
+  /// currency views show while the current screen shows them, and hide their button to the shop
+  /// while the shop screen is shown.
   /// </summary>
   public class ScreensInitPartFKR : ScreensInitPart {
     public class ScreensInitPartArgsFKR {
@@ -61,14 +65,42 @@ namespace Assets.Code.Init {
       }
     }
 
-    /// <summary>The shop screen; None while the build has no shop screen.</summary>
-    public readonly Option<GameUsableScreen> shopScreen = F.none<GameUsableScreen>();
+    /// <summary>The shop screen, shown on a tab for each visit.</summary>
+    public readonly Option<ShopScreen.Init> shopScreen;
 
     readonly ScreensInitPartArgsFKR fkr;
 
     public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
       this.fkr = fkr;
+      var analytics = args.mainArgs.analytics;
       fkr.dailyRewards.gameObject.SetActive(false);
+
+      var shopScreenBinding = fkr.gameData.currencyModule.shopScreen.prefab.clone(
+        parent: args.mainArgs.screens.transform, setActive: false
+      );
+      shopScreen = new ShopScreen.Init(
+        shopScreenBinding, fkr.createShopDialog, args.eventStream, args.ads.ads, fkr.coinsModule,
+        fkr.premiumCurrencyModuleOpt
+      ).some();
+
+      foreach (var shopButton in startScreen.shopButtonOpt)
+        shopButton.uiClick().subscribe(tracker, _ => {
+          analytics.report(new AE_MainMenu(AE_MainMenu.Button.Shop));
+          openShop(ShopScreen.Init.ShopTab.Coins);
+        });
+      fkr.coinsModule.view.strict.buyClick.subscribe(tracker, _ => {
+        analytics.report(new AE_MainMenu(AE_MainMenu.Button.CoinsView));
+        openShop(ShopScreen.Init.ShopTab.Coins);
+      });
+      foreach (var premium in fkr.premiumCurrencyModuleOpt)
+        premium.view.strict.buyClick.subscribe(tracker, _ => {
+          analytics.report(new AE_MainMenu(AE_MainMenu.Button.PremiumCurrencyView));
+          openShop(ShopScreen.Init.ShopTab.Gems);
+        });
+    }
+
+    void openShop(ShopScreen.Init.ShopTab tab) {
+      foreach (var shop in shopScreen) changeTo(new ShopScreen.Init.InitEphemeral(shop, tab));
     }
 
     protected override GameUsableScreen initialScreen() =>
