@@ -38,6 +38,24 @@ namespace Game.Tests {
     }
 
     [Fact]
+    public void theCoinsViewOpensTheShopWhereNoRewardedVideoIsEverReady() {
+      var player = start();
+      player.click("_checkMark");
+      player.click("_continueButton");
+      player.click("collect");
+      player.click("_clickzone");
+      Assert.Contains("_currencyRewardOnEnabled: 100", player.screen());
+      Assert.DoesNotContain("[_start]", player.screen());
+      player.click("_clickForwarded");
+      Assert.Contains("_text: No video ad available", player.screen());
+      player.click("Close");
+      Assert.DoesNotContain("No video ad available", player.screen());
+      Assert.Contains("_currencyText: 50", player.screen());
+      player.click("backButton(Clone)");
+      Assert.Contains("[_start]", player.screen());
+    }
+
+    [Fact]
     public void theConsentAndTheDailyRewardAreAskedOnlyOncePerDay() {
       var prefs = Path.GetTempFileName();
       try {
