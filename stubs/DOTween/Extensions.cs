@@ -69,35 +69,11 @@ namespace DG.Tweening {
       return t;
     }
 
-    public static T OnStart<T>(this T t, TweenCallback action) where T : Tween {
-      t.onStart = action;
-      return t;
-    }
 
-    public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween {
-      t.onPlay = action;
-      return t;
-    }
 
-    public static T OnPause<T>(this T t, TweenCallback action) where T : Tween {
-      t.onPause = action;
-      return t;
-    }
 
-    public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween {
-      t.onRewind = action;
-      return t;
-    }
 
-    public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween {
-      t.onUpdate = action;
-      return t;
-    }
 
-    public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween {
-      t.onStepComplete = action;
-      return t;
-    }
 
     public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween {
       t.onComplete = action;
@@ -157,14 +133,12 @@ namespace DG.Tweening {
       if (!controllable(t) || t.isPlaying) return t;
       if (t.isBackwards ? t.fullPosition <= 0 : t.isComplete) return t;
       t.isPlaying = true;
-      Tween.call(t.onPlay);
       return t;
     }
 
     public static T Pause<T>(this T t) where T : Tween {
       if (!controllable(t) || !t.isPlaying) return t;
       t.isPlaying = false;
-      Tween.call(t.onPause);
       return t;
     }
 
@@ -195,7 +169,6 @@ namespace DG.Tweening {
       if (t.startupDone) t.goTo(0);
       if (!t.active) return;
       t.isPlaying = true;
-      Tween.call(t.onPlay);
     }
 
     /// <summary>Back to the start, paused.</summary>
@@ -206,9 +179,7 @@ namespace DG.Tweening {
       t.elapsedDelay = includeDelay ? 0 : t.delay;
       t.delayComplete = t.elapsedDelay >= t.delay;
       if (!t.startupDone) return;
-      var wasAtStart = t.fullPosition <= 0;
       t.goTo(0);
-      if (!wasAtStart) Tween.call(t.onRewind);
     }
 
     /// <summary>Jumps to the end, firing OnComplete; a tween that loops forever has no end and stays.</summary>

@@ -14,7 +14,7 @@ namespace DG.Tweening {
     public object target;
     public bool isBackwards { get; internal set; }
 
-    internal TweenCallback onStart, onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+    internal TweenCallback onComplete, onKill;
     internal float duration, delay;
     internal int loops = 1;
     internal LoopType loopType = DOTween.defaultLoopType;
@@ -81,19 +81,15 @@ namespace DG.Tweening {
           return;
         }
         startupDone = true;
-        call(onStart);
       }
       var total = fullDuration;
       to = Mathf.Clamp(to, 0, total);
       var from = fullPosition;
-      var loopsBefore = completedLoops;
       fullPosition = to;
       var complete = to >= total;
       completedLoops = complete ? loops : duration > 0 ? (int) Math.Floor(to / duration) : 0;
       apply(from, to);
       if (!active) return;
-      call(onUpdate);
-      if (completedLoops > loopsBefore) call(onStepComplete);
       if (!complete) isComplete = false;
       else if (!isComplete) {
         isComplete = true;
@@ -105,7 +101,6 @@ namespace DG.Tweening {
       }
       if (to <= 0 && from > 0 && isBackwards) {
         isPlaying = false;
-        call(onRewind);
       }
     }
 

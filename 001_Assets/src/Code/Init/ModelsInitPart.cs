@@ -85,7 +85,7 @@ namespace Assets.Code.Init {
       somethingEverPurchased = everPurchased;
 
       weaponData = gameData.maybeWeaponUpgrade.map(data => new WeaponUpgradeData.Init(data));
-      using (timing.frameScope("cars")) allCars = AllCarsModel.create(gameData, carSkinFactory, unlocked.unlockedAllWorldsAndCars);
+      using (timing.frameScope("cars")) allCars = AllCarsModel.create(gameData, carSkinFactory);
     }
 
     public override string ToString() =>

@@ -1,7 +1,6 @@
 using System.Collections.Immutable;
 using System.Linq;
 using Assets.Code.GameType;
-using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Models {
   /// <summary>
@@ -10,25 +9,19 @@ namespace Assets.Code.Models {
   /// </summary>
   public class AllCarsModel {
     public readonly ImmutableArray<CarsSkinModel> models;
-    /// <summary>The player has every car: all the content was bought, or each car was unlocked.</summary>
-    public readonly IRxVal<bool> allUnlocked;
 
-    AllCarsModel(ImmutableArray<CarsSkinModel> models, IRxVal<bool> unlockedAllCars) {
+    AllCarsModel(ImmutableArray<CarsSkinModel> models) {
       this.models = models;
-      allUnlocked = unlockedAllCars.zip(
-        RxValOps.anyOf(models.Select(_ => _.isUnlocked), false), (all, anyLocked) => all || !anyLocked
-      );
     }
 
     public static AllCarsModel create(
-      DataForGameType gameData, CarsSkinModel.Factory factory, IRxVal<bool> unlockedAllCars
+      DataForGameType gameData, CarsSkinModel.Factory factory
     ) => new AllCarsModel(
       gameData.worlds
         .SelectMany(world => world.cars.Skip(world.unlockedCarCount))
         .Select(factory.create)
         .Distinct()
-        .ToImmutableArray(),
-      unlockedAllCars
+        .ToImmutableArray()
     );
 
     public override string ToString() => $"{nameof(AllCarsModel)}({models.Length} cars)";
