@@ -1,10 +1,7 @@
-using Assets.Assets.Code.StateMachine.States;
 using Assets.Code.Ads.GreedyGame;
 using Assets.Code.Cars.Customizable;
 using Assets.Code.Configuration;
 using Assets.Code.Currency;
-using Assets.Code.Effects.Sparks;
-using Assets.Code.Init.Service;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
@@ -15,8 +12,6 @@ using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using Code.Cars;
-using Code.Leaders.Serializable;
 using UnityEngine;
 
 namespace Code.Screens.Forwarded {
