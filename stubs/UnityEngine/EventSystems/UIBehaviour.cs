@@ -8,6 +8,7 @@ namespace UnityEngine.EventSystems {
     protected virtual void Start() {}
     protected virtual void OnDisable() {}
     protected virtual void OnDestroy() {}
+    protected virtual void OnRectTransformDimensionsChange() {}
 
     public virtual bool IsActive() => isActiveAndEnabled;
     public bool IsDestroyed() => this == null;

@@ -24,6 +24,10 @@ namespace Assets.Code.Models {
     readonly PrefVal<DateTime> _unlockedUntil;
     readonly PrefVal<int> _levelsCompleted;
     readonly LazyVal<NonEmpty<ImmutableArray<CarsSkinModel>>> _carsSkinModels;
+    readonly Subject<LevelModel> _levelPicked = new Subject<LevelModel>();
+
+    /// <summary>The world's levels, one for each of the binding's levels, in order.</summary>
+    public readonly ImmutableArray<LevelModel> levels;
 
     /// <param name="carSkinFactory">Makes the models of the world's cars.</param>
     public WorldModel(
@@ -43,6 +47,9 @@ namespace Assets.Code.Models {
         return binding.cars.Select(factory.create).ToImmutableArray().toNonEmpty()
           .getOrThrow($"{this} has no cars");
       });
+      levels = Enumerable.Range(0, binding.numberOfLevels)
+        .Select(idx => new LevelModel(new LevelId(idx), levelsCompleted, _levelPicked.push))
+        .ToImmutableArray();
     }
 
     public static string unlockedPermanentlyKey(WorldId id) => $"world-unlocked|{id.value}";
@@ -61,6 +68,9 @@ namespace Assets.Code.Models {
 
     /// <summary>How many levels of the world, counted from the first, are done.</summary>
     public IRxVal<int> levelsCompleted => _levelsCompleted;
+
+    /// <summary>The unlocked levels that the player picks, as they pick them.</summary>
+    public com.beltelor.LORVARELLib.Reactive.IObservable<LevelModel> levelPicked => _levelPicked;
 
     /// <summary>The end of the timed unlock, while one lasts.</summary>
     public Option<DateTime> unlockedUntil {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Code.Game;
 using Assets.Code.UI;
 using Assets.modules.legacy_block_bar;
 using AdvancedInspector;

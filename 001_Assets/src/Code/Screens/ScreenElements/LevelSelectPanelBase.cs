@@ -1,0 +1,19 @@
+using Assets.Code.Models;
+using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine.EventSystems;
+
+namespace Assets.Code.Screens.ScreenElements {
+  /// <summary>
+  /// A panel of a world's level buttons, shown locked or unlocked on <see cref="refresh"/> and
+  /// whenever the world's progress changes.
+  /// </summary>
+  public abstract class LevelSelectPanelBase : UIBehaviour {
+    protected void init(WorldModel world) =>
+      world.levelsCompleted.changes().subscribe(gameObject, _ => refresh());
+
+    /// <summary>Shows each level button under the panel locked or unlocked.</summary>
+    public void refresh() {
+      foreach (var button in GetComponentsInChildren<LevelButton>()) button.refresh();
+    }
+  }
+}
