@@ -2,12 +2,15 @@
 // objects made as a scene would load them, their serialized references filled with blank objects of
 // the fields' types (a GameObject gets a RectTransform, as a UI prefab has), and the blank root of a
 // loaded scene that gives the component asked of it.
-// Fields that Unity's own components declare are left as those components set them.
+// Fields that Unity's own components declare are left as those components set them. The game's data
+// (the values designers set in the editor) is read from the data file that the game ships, as Unity
+// reads serialized assets: see GameData.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine {
   public static class Placeholders {
@@ -70,61 +73,71 @@ namespace UnityEngine {
         Lifecycle.activated(root);
       }
 
-      internal Component component(GameObject go, Type type, int depth) {
+      internal Component component(GameObject go, Type type, int depth, JsonElement? data = null) {
         if (typeof(Transform).IsAssignableFrom(type)) return go.AddComponent(type);
         var c = go.attachNew(type);
-        fill(c, go.transform, depth);
+        fill(c, go.transform, depth, data);
         return c;
       }
 
-      void fill(object target, Transform holder, int depth) {
+      /// <summary>Fills the serialized fields: with the given data, else the data of the target's type, else placeholders.</summary>
+      void fill(object target, Transform holder, int depth, JsonElement? data = null) {
         var type = target.GetType();
+        data ??= GameData.of(type);
         chain.Add(type);
+        if (target is Object o && data.HasValue && data.Value.TryGetProperty("name", out var objName)) o.name = objName.GetString();
         foreach (var f in Cloner.serializedFields(type))
           if (f.DeclaringType.Assembly != typeof(Object).Assembly) {
             var name = fieldName(f);
             var fieldHolder = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? prefabs : holder;
-            f.SetValue(target, value(f.FieldType, f.GetValue(target), name, nonEmpty(f), fieldHolder, depth + 1));
+            JsonElement? given = data.HasValue && data.Value.TryGetProperty(name, out var v) ? v : null;
+            f.SetValue(target, value(f.FieldType, f.GetValue(target), name, nonEmpty(f), fieldHolder, depth + 1, given));
           }
         chain.Remove(type);
       }
 
-      object value(Type type, object current, string name, bool nonEmpty, Transform holder, int depth) {
+      object value(Type type, object current, string name, bool nonEmpty, Transform holder, int depth, JsonElement? data = null) {
+        if (data.HasValue && (type == typeof(string) || type.IsPrimitive || type.IsEnum))
+          return type.IsEnum ? Enum.Parse(type, data.Value.GetString()) : data.Value.Deserialize(type);
         if (type == typeof(string)) return current ?? "";
         if (type.IsPrimitive || type.IsEnum || (type.IsValueType && type.Assembly == typeof(Object).Assembly)) return current;
-        if (typeof(Object).IsAssignableFrom(type)) return ReferenceEquals(current, null) ? unityObject(type, name, holder, depth) : current;
+        if (typeof(Object).IsAssignableFrom(type))
+          return ReferenceEquals(current, null) || data.HasValue ? unityObject(type, name, holder, depth, data) : current;
+        var items = data.HasValue && data.Value.ValueKind == JsonValueKind.Array ? data.Value.EnumerateArray().ToArray() : null;
         if (type.IsArray) {
           var element = type.GetElementType();
-          var array = (Array) current ?? Array.CreateInstance(element, 0);
+          var array = items != null ? Array.CreateInstance(element, items.Length) : (Array) current ?? Array.CreateInstance(element, 0);
           if (array.Length == 0 && nonEmpty) array = Array.CreateInstance(element, 1);
-          for (var i = 0; i < array.Length; i++) array.SetValue(value(element, array.GetValue(i), $"{name}[{i}]", false, holder, depth), i);
+          for (var i = 0; i < array.Length; i++)
+            array.SetValue(value(element, array.GetValue(i), $"{name}[{i}]", false, holder, depth, items?[i]), i);
           return array;
         }
         if (Cloner.isList(type)) {
           var element = type.GetGenericArguments()[0];
-          var list = (IList) current ?? (IList) Activator.CreateInstance(type);
+          var list = items != null ? (IList) Activator.CreateInstance(type) : (IList) current ?? (IList) Activator.CreateInstance(type);
+          if (items != null) foreach (var _ in items) list.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
           if (list.Count == 0 && nonEmpty) list.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
-          for (var i = 0; i < list.Count; i++) list[i] = value(element, list[i], $"{name}[{i}]", false, holder, depth);
+          for (var i = 0; i < list.Count; i++) list[i] = value(element, list[i], $"{name}[{i}]", false, holder, depth, items?[i]);
           return list;
         }
         if (!Cloner.plain(type) || chain.Contains(type)) return current;
         var obj = current ?? Cloner.newInstance(type);
-        fill(obj, holder, depth - 1);
+        fill(obj, holder, depth - 1, data);
         return obj;
       }
 
-      object unityObject(Type type, string name, Transform holder, int depth) {
+      object unityObject(Type type, string name, Transform holder, int depth, JsonElement? data = null) {
         if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||
             type == typeof(MonoBehaviour) || type == typeof(ScriptableObject)) return null;
         if (type == typeof(GameObject)) return child(holder, name, true);
         if (typeof(Transform).IsAssignableFrom(type)) return child(holder, name, type == typeof(RectTransform)).transform;
         if (typeof(Component).IsAssignableFrom(type))
-          return fillable(type, depth) ? component(child(holder, name, false), type, depth) : null;
+          return fillable(type, depth) ? component(child(holder, name, false), type, depth, data) : null;
         if (typeof(ScriptableObject).IsAssignableFrom(type)) {
           if (!fillable(type, depth)) return null;
           var so = (ScriptableObject) Activator.CreateInstance(type, true);
           so.name = name;
-          fill(so, prefabs, depth);
+          fill(so, prefabs, depth, data);
           assets.Add(so);
           return so;
         }

@@ -32,7 +32,8 @@ namespace Game.Tests {
       Assert.Contains("[_start]", player.screen());
 
       player.click("_start");
-      Assert.Contains("[_worldSelectButtonPrefab(Clone)]", player.screen());
+      Assert.Contains("[_worldSelectButtonPrefab(Clone)]\n  _number: 1\n  _name: City", player.screen());
+      Assert.Contains("_name: Farm", player.screen());
       player.click("backButton(Clone)");
       Assert.Contains("[_start]", player.screen());
     }
@@ -45,6 +46,7 @@ namespace Game.Tests {
       player.click("collect");
       player.click("_clickzone");
       Assert.Contains("_currencyRewardOnEnabled: 100", player.screen());
+      Assert.Contains("_amount: 1500\n_price: 1.99", player.screen());
       Assert.DoesNotContain("[_start]", player.screen());
       player.click("_clickForwarded");
       Assert.Contains("_text: No video ad available", player.screen());
