@@ -1,17 +1,23 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code;
+using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens.ScreenElements;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using OnePF;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests {
   public class WorldTests {
-    public WorldTests() => PlayerLoop.reset();
+    public WorldTests() {
+      PlayerLoop.reset();
+      OpenIAB.ResetForTests();
+    }
 
     [Fact]
     public void theLevelSelectShowsTheLevelsUpToTheNextOneUnlockedAndATapPicksOnlyAnUnlockedOne() {
@@ -33,6 +39,25 @@ namespace Game.Tests {
 
       world.levelCompleted(1);
       Assert.Equal(new[] { false, false, false }, locked());
+    }
+  
+    [Fact]
+    public void theLockedWorldShowsLockedAndBuyingAllUnlocksItOnlyOncePaid() {
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_start" }) player.click(tap);
+      string lockedWorld() => player.find("_locked")?.transform.parent.Find("_name").GetComponent<Text>().text;
+      Assert.Equal("Farm", lockedWorld());
+
+      player.click("_clickForwarder");
+      Assert.Contains("_text: The purchase did not go through.", player.screen());
+      player.click("OK");
+      Assert.Equal("Farm", lockedWorld());
+
+      OpenIAB.SetPaidForTests("full_game");
+      player.click("_clickForwarder");
+      Assert.Null(lockedWorld());
+      Assert.DoesNotContain("_clickForwarder", player.screen());
     }
   }
 }

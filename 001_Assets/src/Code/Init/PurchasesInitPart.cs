@@ -13,7 +13,8 @@ using UnityEngine;
 namespace Assets.Code.Init {
   /// <summary>
   /// The purchases that the screens lead to. The no ads purchase is bought when a screen asks for
-  /// it; the player is told when the store does not sell here or the purchase did not go through.
+  /// it, all of the content from the world select screen's banner, shown until it is bought; the
+  /// player is told when the store does not sell here or the purchase did not go through.
   /// </summary>
   public class PurchasesInitPart {
     /// <summary>The billing options for the store: the game's public key there, when the build has it.</summary>
@@ -34,6 +35,10 @@ namespace Assets.Code.Init {
       args.mainArgs.eventStream.subscribe(tracker, e => {
         if (e is ScreenEventNoAdsClicked) buy(args.gameIAPs.noAds, _ => {});
       });
+      var worldSelect = args.screensPart.worldSelectScreen;
+      args.mainArgs.unlockedFeatures.unlockedAllWorldsAndCars.subscribe(tracker, all => worldSelect.buyAllContentActive = !all);
+      args.mainArgs.adsDisabled.subscribe(tracker, disabled => { if (disabled) worldSelect.disableNoAds(); });
+      worldSelect.buyAllContent.onClick.subscribe(tracker, _ => buy(args.gameIAPs.fullGame, __ => {}));
     }
 
     /// <summary>Buys the purchase; onPaid runs once the store says it is paid.</summary>
