@@ -58,6 +58,20 @@ namespace Game.Tests {
     }
 
     [Fact]
+    public void theSettingsAboutOpensTheAboutScreenAndBackReturnsToTheSettings() {
+      var player = start();
+      player.click("_checkMark");
+      player.click("_continueButton");
+      player.click("collect");
+      player.click("_settingsButtonPrefab(Clone)");
+      player.click("about");
+      Assert.Contains("[privacyPolicy]", player.screen());
+      Assert.DoesNotContain("[about]", player.screen());
+      player.click("backButton(Clone)");
+      Assert.Contains("[about]", player.screen());
+    }
+
+    [Fact]
     public void theConsentAndTheDailyRewardAreAskedOnlyOncePerDay() {
       var prefs = Path.GetTempFileName();
       try {

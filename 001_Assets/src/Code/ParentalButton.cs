@@ -2,7 +2,6 @@ using Assets.modules.code_events.Events;
 using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 using UnityEngine.Events;
-using com.beltelor.ObroVia.Sound;
 using JetBrains.Annotations;
 using UnityEngine.UI;
 

@@ -33,6 +33,7 @@ namespace Assets.Code.GameType {
     [SerializeField, NotNull] StartScreenPrefab _startScreen = new StartScreenPrefab();
     [SerializeField, NotNull] SettingsScreenPrefab _settingsScreen = new SettingsScreenPrefab();
     [SerializeField, NotNull] WorldSelectScreenPrefab _worldSelectScreen = new WorldSelectScreenPrefab();
+    [SerializeField, NotNull] AboutScreenPrefab _aboutScreen = new AboutScreenPrefab();
     [SerializeField, NotNull] GameObject _settingsButtonPrefab;
     [SerializeField, NotNull] UnityOptionGameObject _aboutButtonPrefabOpt = new UnityOptionGameObject();
     [SerializeField] bool _rewardedAdsAlwaysEnabled, _weeklyWorldUnlockEnabled, _unlockNextWorldUponFinishingLastLevelOfCurrentWorld;
@@ -49,6 +50,7 @@ namespace Assets.Code.GameType {
     public StartScreenPrefab startScreen => _startScreen;
     public SettingsScreenPrefab settingsScreen => _settingsScreen;
     public WorldSelectScreenPrefab worldSelectScreen => _worldSelectScreen;
+    public AboutScreenPrefab aboutScreen => _aboutScreen;
     /// <summary>The start screen's button that opens the settings.</summary>
     public GameObject settingsButtonPrefab => _settingsButtonPrefab;
     public UnityOptionGameObject aboutButtonPrefabOpt => _aboutButtonPrefabOpt;

@@ -52,6 +52,7 @@ namespace Assets.Code.Init {
     public readonly StartScreen.Init startScreen;
     public readonly SettingsScreen.Init settingsScreen;
     public readonly WorldSelectScreen.Init worldSelectScreen;
+    public readonly AboutScreen.Init aboutScreen;
     /// <summary>The on-screen back button, over the screens.</summary>
     public readonly RectTransform backButton;
 
@@ -81,7 +82,10 @@ namespace Assets.Code.Init {
         common.carMaterialFactory, gameData.gamePrefabs.worldSelectButtonPrefab,
         gameData.gamePrefabs.buyAllBannerPrefab, main.analytics
       );
-      foreach (var screen in new GameUsableScreen[] { startScreen, settingsScreen, worldSelectScreen })
+      aboutScreen = new AboutScreenWelvetec.Init(
+        gameData.aboutScreen.prefab.clone(parent: screensParent), args.eventStream, F.none<Sprite>()
+      );
+      foreach (var screen in new GameUsableScreen[] { startScreen, settingsScreen, worldSelectScreen, aboutScreen })
         screen.gameObject.SetActive(false);
       backButton = gameData.gamePrefabs.backButton.clone(parent: screensParent, setActive: false);
       backButton.uiClick().subscribe(tracker, _ => args.eventStream.push(ScreenEventBackClicked.default_));
@@ -132,6 +136,9 @@ namespace Assets.Code.Init {
       switch (e) {
         case ScreenEventOpenUrl openUrl:
           StartScreen.openUrl(openUrl.url, args.mainArgs.analytics);
+          break;
+        case ScreenEventAboutButtonClick _:
+          changeTo(aboutScreen);
           break;
         case StartScreenBack _:
           if (Log.d.isInfo()) Log.d.info("Back on the start screen: the game quits");

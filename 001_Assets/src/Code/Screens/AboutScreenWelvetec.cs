@@ -1,28 +1,11 @@
 using System;
 using JetBrains.Annotations;
-using Code.Ads;
-using Code.Debug.Undo;
-using Code.Game.Android;
-using Code.Game.Contents;
-using Code.GameContext;
-using Code.Platform;
-using Code.Platform.Android;
-using Code.Screens.Dialog;
 using Assets.Code.Screens.Events;
-using Code.Screens.ModalInput;
-using Code.Settings;
-using Code.Settings.Console;
-using Code.Settings.CustomSignature;
-using Code.Settings.FileDumping;
-using Code.Settings.Input;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.UI;
-using Code.Platform.Steam;
-using Code.Screens;
 using com.beltelor.LORVARELLib.Components;
 
 namespace Assets.Code.Screens {
