@@ -7,6 +7,7 @@ using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
+using Assets.Code.Screens.Lottery;
 using Assets.Code.Screens.Shop;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -82,6 +83,17 @@ namespace Assets.Code.Init {
         shopScreenBinding, fkr.createShopDialog, args.eventStream, args.ads.ads, fkr.coinsModule,
         fkr.premiumCurrencyModuleOpt
       ).some();
+
+      var screensParent = args.mainArgs.screens.transform;
+      var buyBox = new BuyBoxScreen.Init(
+        fkr.gameData.currencyModule.buyBoxScreen.prefab.clone(parent: screensParent), fkr.coinsModule.model,
+        fkr.gameConfig.coins.lottery.boxPrice, fkr.gameState.gameFreeBoxes
+      );
+      var lottery = new LotteryScreen.Init(
+        fkr.lotteryScreen.prefab.clone(parent: screensParent), fkr.gameState.gameFreeBoxes,
+        args.mainArgs.commonArgs.modelsInitPart.wModels, buyBox
+      );
+      fkr.buyBoxButton.strict.backing.uiClick().subscribe(tracker, _ => lottery.isActive.value = true);
 
       foreach (var shopButton in startScreen.shopButtonOpt)
         shopButton.uiClick().subscribe(tracker, _ => {
