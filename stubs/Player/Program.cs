@@ -1,7 +1,9 @@
 // The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
-// N seconds of game time; "where NAME" tells where it is; "quit" ends. Player preferences are kept in a file between runs.
+// N seconds of game time; "where NAME" tells where it is; "console" opens the debug console, as its
+// hidden gesture would on a device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are kept in a file between runs.
 using System;
 using System.IO;
+using com.beltelor.LORVARELLib.Components.DebugConsole;
 using UnityEngine;
 
 namespace Player {
@@ -20,6 +22,15 @@ namespace Player {
         if (line == null || line == "quit") break;
         if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), out var seconds)) PlayerLoop.runFor(seconds);
         else if (line.StartsWith("where ")) Console.WriteLine(session.path(line.Substring(6)) ?? "Nothing by that name.");
+        else if (line == "console") {
+          DConsole.instance.show();
+          foreach (var command in DConsole.instance.commands) Console.WriteLine($"  {command}");
+        }
+        else if (line.StartsWith("console ") && line.IndexOf('/') > 8) {
+          var slash = line.IndexOf('/');
+          DConsole.instance.run(line.Substring(8, slash - 8), line.Substring(slash + 1));
+          PlayerLoop.runFor(Session.settleSeconds);
+        }
         else if (line.Length > 0 && !session.click(line)) Console.WriteLine($"Nothing takes a tap at '{line}'.");
         PlayerPrefs.Save();
       }
