@@ -1,6 +1,7 @@
 using Assets.Code.Transformers;
 using Assets.Code.Utils;
 using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.LORVARELLib.unity_serialization;
 using Assets.modules.code_events.Events;
 using AdvancedInspector;

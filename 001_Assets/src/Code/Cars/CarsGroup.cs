@@ -5,7 +5,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.Cars {
-  [AdvancedInspector(useBuiltInEditor: true)]
+  [AdvancedInspector(inspectDefaultItems: true)]
   [CreateAssetMenu(menuName = "Game/Cars Group")]
   public class CarsGroup : ScriptableObject {
     /// <summary>

@@ -40,7 +40,7 @@ namespace Assets.Code.Cars {
         [SerializeField] 
         private Vector3 _cameraOffset = new Vector3(20f, 12f, -15f);
 
-        [SerializeField, AdvancedInspector.Help("The delay during which player can still double jump after falling from the platform.")]
+        [SerializeField, AdvancedInspector.Help(AdvancedInspector.HelpType.Info, "The delay during which player can still double jump after falling from the platform.")]
         private float fallJumpDelay = 0.2f;
         private bool dead;
         private bool grounded;

@@ -9,7 +9,7 @@ namespace Assets.Code.Cars.events {
     /// Fires every configured code event when the car revives.
     /// </summary>
     public class EventOnCarRevive : MonoBehaviour, IOnCarRevive {
-        [SerializeField] [NotNull] [AdvancedInspector.CreateDerived] Events.CodeEvent[] onRevived;
+        [SerializeField] [NotNull] [AdvancedInspector.CreateDerived] CodeEvent[] onRevived;
 
         public void onRevive() => onRevived.invoke();
     }
