@@ -1,5 +1,6 @@
 // The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
-// N seconds of game time; "where NAME" tells where it is; "quit" ends. Player preferences are kept in a file between runs.
+// N seconds of game time; "where NAME" tells where it is; "touch A B" makes two objects meet as
+// Unity's physics would tell them; "quit" ends. Player preferences are kept in a file between runs.
 using System;
 using System.IO;
 using UnityEngine;
@@ -20,6 +21,9 @@ namespace Player {
         if (line == null || line == "quit") break;
         if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), out var seconds)) PlayerLoop.runFor(seconds);
         else if (line.StartsWith("where ")) Console.WriteLine(session.path(line.Substring(6)) ?? "Nothing by that name.");
+        else if (line.StartsWith("touch ") && line.Split(' ') is var names && names.Length == 3) {
+          if (!session.touch(names[1], names[2])) Console.WriteLine($"'{names[1]}' and '{names[2]}' cannot touch.");
+        }
         else if (line.Length > 0 && !session.click(line)) Console.WriteLine($"Nothing takes a tap at '{line}'.");
         PlayerPrefs.Save();
       }

@@ -92,6 +92,14 @@ namespace Player {
       return string.Join("/", names);
     }
 
+    /// <summary>The two named objects meet and part, as Unity's physics would tell them; false if either is missing or has no collider.</summary>
+    public bool touch(string a, string b) {
+      GameObject goA = find(a), goB = find(b);
+      if (goA == null || goB == null || !Physics2D.touch(goA, goB)) return false;
+      PlayerLoop.runFor(settleSeconds);
+      return true;
+    }
+
     /// <summary>Taps the named object and lets the game settle; false if nothing took the tap.</summary>
     public bool click(string name) {
       var go = find(name);

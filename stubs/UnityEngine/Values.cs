@@ -12,6 +12,7 @@ namespace UnityEngine {
     public static Vector2 up => new Vector2(0, 1);
     public static Vector2 right => new Vector2(1, 0);
     public float magnitude => Mathf.Sqrt(x * x + y * y);
+    public Vector2 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public float sqrMagnitude => x * x + y * y;
 
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);

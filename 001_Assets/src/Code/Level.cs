@@ -16,7 +16,7 @@ namespace Assets.Code {
     public enum Result : byte { Won, Lost }
 
     [SerializeField, NotNull] Transform _carSpawnPoint;
-    [SerializeField, NotNull] TriggerEnter2D _finish;
+    [SerializeField, NotNull] BoxCollider2D _finish;
 
     readonly Promise<Result> resultP;
     public readonly Future<Result> result;
@@ -32,10 +32,13 @@ namespace Assets.Code {
       foreach (var onLoad in GetComponentsInChildren<IOnLevelLoad>(includeInactive: true)) onLoad.run();
     }
 
-    public void start() =>
-      _finish.triggerEnter
+    public void start() {
+      // Cars drive through the finish, which only tells of them.
+      _finish.isTrigger = true;
+      _finish.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
         .filter(collider => collider.GetComponentInParent<BaseCar>())
         .subscribeForOneEvent(gameObject.asDisposableTracker(), _ => resultP.tryComplete(Result.Won));
+    }
 
     public void lose() => resultP.tryComplete(Result.Lost);
 

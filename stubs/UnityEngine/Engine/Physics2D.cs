@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics. Bodies keep their velocities, forces change them, and each frame
 // moves the bodies that have velocity. There is no collision solver: bodies pass through each other
-// and no collision or trigger messages are sent; gravity is not applied either, as nothing would
+// and no collision or trigger messages are sent but those that the host asks for with touch; gravity is not applied either, as nothing would
 // hold a body up. Queries (OverlapPoint, IsTouching...) are answered from the colliders' shapes.
 using System;
 using System.Collections.Generic;
@@ -55,6 +55,39 @@ namespace UnityEngine {
 
     public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
       colliders(layerMask).Where(c => c.OverlapPoint(point)).ToArray();
+
+    /// <summary>
+    /// The host's stand-in for the solver seeing two objects meet and part (see the header): each
+    /// object's first collider, and the object of its body, get the trigger messages if either
+    /// collider is a trigger, else the collision ones, about the other's collider: enter, then exit.
+    /// False when either object has no collider.
+    /// </summary>
+    public static bool touch(GameObject a, GameObject b) {
+      var ca = a.GetComponentInChildren<Collider2D>();
+      var cb = b.GetComponentInChildren<Collider2D>();
+      if (!ca || !cb) return false;
+      var trigger = ca.isTrigger || cb.isTrigger;
+      foreach (var phase in new[] { "Enter", "Exit" }) {
+        report(ca, cb, trigger, phase);
+        report(cb, ca, trigger, phase);
+      }
+      return true;
+    }
+
+    static void report(Collider2D own, Collider2D other, bool trigger, string phase) {
+      var message = trigger ? (object) other : collision(own, other);
+      var name = $"On{(trigger ? "Trigger" : "Collision")}{phase}2D";
+      own.gameObject.SendMessage(name, message);
+      var body = own.attachedRigidbody;
+      if (body && body.gameObject != own.gameObject) body.gameObject.SendMessage(name, message);
+    }
+
+    static Collision2D collision(Collider2D own, Collider2D other) {
+      Vector2 ownAt = own.transform.position, otherAt = other.transform.position;
+      Vector2 velocity(Collider2D c) => c.attachedRigidbody ? c.attachedRigidbody.velocity : Vector2.zero;
+      var contact = new ContactPoint2D((ownAt + otherAt) / 2, (ownAt - otherAt).normalized, 0, other, own);
+      return new Collision2D(other, own, velocity(other) - velocity(own), new[] { contact });
+    }
 
     internal static bool touchingLayers(IEnumerable<Collider2D> own, int layerMask) {
       var mine = own.Where(c => c && c.enabled && c.gameObject.activeInHierarchy).ToList();
