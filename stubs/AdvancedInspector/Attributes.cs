@@ -34,6 +34,17 @@ namespace AdvancedInspector {
   }
 
   [AttributeUsage(AttributeTargets.All)]
+  public class CollectionAttribute : Attribute {
+    public bool AlwaysExpanded;
+  }
+
+  /// <summary>A label that the inspector shows.</summary>
+  public class Description {
+    public string Name;
+    public Description(string name) { Name = name; }
+  }
+
+  [AttributeUsage(AttributeTargets.All)]
   public class CreateDerivedAttribute : Attribute {}
 
   [AttributeUsage(AttributeTargets.All)]

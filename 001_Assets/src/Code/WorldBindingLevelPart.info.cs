@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AdvancedInspector;
 using Assets.Code.GamePlugins;
 using Assets.modules.module_sounds;
+using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.unity_serialization;

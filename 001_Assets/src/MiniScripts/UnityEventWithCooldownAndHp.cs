@@ -28,7 +28,7 @@ namespace Assets.MiniScripts {
         private float _savedTime;
 
         public override void onEvent() {
-            var hp = PlayScreen.instance.flatMap(screen => screen.healthOpt.map(a => ((Val<uint>) a.currentHealth).value));
+            var hp = PlayScreen.instance.flatMap(screen => screen.healthOpt.map(a => a.currentHealth.value));
             // With no play screen or no health, nothing happens and the cooldown is not used up.
             foreach(var health in hp) {
                 if (timeScale.now() >= _savedTime + cooldownSeconds) {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Code;
 using UnityEngine;
 using Assets.modules.module_sounds;
-using Code.SmartSwappers.Variables;
 using Code.SmartSwappers.Wrappers;
 
 namespace Code.AssetSwappers {

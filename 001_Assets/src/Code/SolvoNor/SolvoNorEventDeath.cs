@@ -1,6 +1,5 @@
 using Assets.Code.Screens;
 using Assets.Code.Screens.PlayUI;
-using Assets.Code.Screens.PlayUI.Hero;
 using Assets.modules.code_events.Events;
 using com.beltelor.LORVARELLib.Logger;
 

@@ -1,4 +1,5 @@
 using System;
+using AdvancedInspector;
 using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 
@@ -13,6 +14,9 @@ namespace com.beltelor.LORVARELLib.unity_serialization {
     [SerializeField] bool _isA;
     [SerializeField] A _a;
     [SerializeField] B _b;
+
+    /// <summary>The inspector's label of the flag that picks the A case.</summary>
+    protected virtual Description isADescription { get; } = new Description("Is A");
 
     protected UnityEither() {}
 
