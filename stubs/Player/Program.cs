@@ -1,6 +1,8 @@
 // The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
-// N seconds of game time; "where NAME" tells where it is; "console" opens the debug console, as its
-// hidden gesture would on a device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are kept in a file between runs.
+// N seconds of game time; "where NAME" tells where it is; "touch A B" makes two objects meet as
+// Unity's physics would tell them; "console" opens the debug console, as its hidden gesture would on a
+// device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are
+// kept in a file between runs.
 using System;
 using System.IO;
 using com.beltelor.LORVARELLib.Components.DebugConsole;
@@ -30,6 +32,9 @@ namespace Player {
           var slash = line.IndexOf('/');
           DConsole.instance.run(line.Substring(8, slash - 8), line.Substring(slash + 1));
           PlayerLoop.runFor(Session.settleSeconds);
+        }
+        else if (line.StartsWith("touch ") && line.Split(' ') is var names && names.Length == 3) {
+          if (!session.touch(names[1], names[2])) Console.WriteLine($"'{names[1]}' and '{names[2]}' cannot touch.");
         }
         else if (line.Length > 0 && !session.click(line)) Console.WriteLine($"Nothing takes a tap at '{line}'.");
         PlayerPrefs.Save();
