@@ -8,6 +8,7 @@ using Assets.Code.Experience;
 using Assets.Code.MiniGames;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Bindings;
+using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.LevelFinish;
 using Assets.Code.Weapons;
 using com.beltelor.ObroVia.Purchases;
@@ -89,6 +90,12 @@ namespace Assets.Code.GameType {
 
     [SerializeField, NotNull] UnityOptionGameObject _shopButtonOpt;
     public UnityOptionGameObject shopButtonOpt => _shopButtonOpt;
+
+    [SerializeField, NotNull] CarSelectScreenPrefab _carSelectScreen = new CarSelectScreenPrefab();
+    /// <summary>The screen where a world's cars are picked and unlocked.</summary>
+    public CarSelectScreenPrefab carSelectScreen => _carSelectScreen;
+
+    [System.Serializable] public class CarSelectScreenPrefab : TagPrefab<CarSelectScreen> {}
 
     /// <summary>
     /// Product ids come from the array position, numbered from 1, for example

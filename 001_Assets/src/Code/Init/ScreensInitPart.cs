@@ -93,8 +93,13 @@ namespace Assets.Code.Init {
       });
       worldSelectScreen.worldClick.subscribe(tracker, world => {
         args.selectedWorld.value = world;
-        if (Log.d.isInfo()) Log.d.info($"World {world.name} selected; the car select screen is not in this build");
+        onWorldClick(world);
       });
+    }
+
+    /// <summary>Where a world picked on the world select screen leads: a flavor's screen of that world.</summary>
+    protected virtual void onWorldClick(WorldModel world) {
+      if (Log.d.isInfo()) Log.d.info($"World {world.name} selected; this flavor has no screen for it");
     }
 
     /// <summary>The screen that the game opens on, asked once by <see cref="start"/>.</summary>

@@ -7,6 +7,7 @@ using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
+using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.Shop;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -16,6 +17,7 @@ using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Assets.Code.Init {
   /// <summary>
@@ -69,6 +71,8 @@ namespace Assets.Code.Init {
     public readonly Option<ShopScreen.Init> shopScreen;
 
     readonly ScreensInitPartArgsFKR fkr;
+    /// <summary>The car select screen of the world picked last, while there is one.</summary>
+    Option<Tpl<WorldModel, CarSelectScreen.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreen.Init>>();
 
     public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
       this.fkr = fkr;
@@ -97,6 +101,51 @@ namespace Assets.Code.Init {
           analytics.report(new AE_MainMenu(AE_MainMenu.Button.PremiumCurrencyView));
           openShop(ShopScreen.Init.ShopTab.Gems);
         });
+    }
+
+    /// <summary>
+    /// A world leads to its car select screen. The screen is made for one world and kept while that
+    /// world is picked again; picking another world tears it down and makes that world's.
+    /// </summary>
+    protected override void onWorldClick(WorldModel world) {
+      if (!carSelect.exists(t => t._1 == world)) {
+        foreach (var old in carSelect) {
+          old._2.disposeWorldBoundedScreen();
+          Object.Destroy(old._2.gameObject);
+        }
+        carSelect = F.t(world, createCarSelectScreen(world)).some();
+      }
+      foreach (var t in carSelect) changeTo(t._2);
+    }
+
+    CarSelectScreen.Init createCarSelectScreen(WorldModel world) {
+      var main = args.mainArgs;
+      var common = main.commonArgs;
+      var screen = (CarSelectScreen.Init) fkr.gameData.carSelectScreen.prefab.clone(parent: main.screens.transform)
+        .createScreen(
+          world, args.gameConfig, args.ads.rewardedAds, main.analytics, args.carUnlocksController,
+          common.canvasCamera, common.controllerMouseCursor.mouse, main.ggPromotion,
+          main.unlockedFeatures.canBuyCoins, common.carMaterialFactory, args.selectedCar
+        );
+      screen.gameObject.SetActive(false);
+      var unlocks = screen.carUnlocksData;
+      unlocks.unlockCarWithCoins.subscribe(screen.gameObject, car => {
+        var coins = fkr.coinsModule.model;
+        var price = unlocks.price;
+        if (coins.savedValue < price) unlocks.notEnoughCoins(car);
+        else {
+          coins.value -= price;
+          CurrencyModel.saveOnDisk();
+          unlocks.unlockedWithCoins(car, price);
+        }
+      });
+      // The play screen is not in this build: a tapped car is the selected car, and no level starts.
+      screen.carClick.subscribe(screen.gameObject, car => {
+        args.selectedCar.value = car.some();
+        main.analytics.report(new AE_CarSelected(car.binding.uniqueIdentifier));
+        if (Log.d.isInfo()) Log.d.info($"{car} selected in {world}; the play screen is not in this build");
+      });
+      return screen;
     }
 
     void openShop(ShopScreen.Init.ShopTab tab) {

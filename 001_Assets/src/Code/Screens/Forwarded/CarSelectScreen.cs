@@ -9,15 +9,11 @@ using Assets.Code.Cars;
 using Assets.Code.Cars.Customizable;
 using Assets.Code.Configuration;
 using Assets.Code.Models;
-using Assets.Code.Platform;
 using Assets.Code.Screens.enums;
 using Assets.Code.UI;
-using Assets.Code.UI.Camera;
-using Assets.Code.UI.CarsTransitions;
 using Assets.Code.Utils;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.ObroVia.Utilities;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Components.Swiping;
 using com.beltelor.LORVARELLib.Components.ui;
@@ -157,7 +153,7 @@ namespace Assets.Code.Screens.Forwarded {
                     ));
                     // The pending unlock target is stored per world name and is None until set.
                     var carToUnlockForWorld = PrefVal.player.custom(
-                        $"{nameof(carToUnlockForWorld)}|{world.name}",
+                        $"carToUnlockForWorld|{world.name}",
                         Option<string>.None,
                         SerializedRW.opt(SerializedRW.str)
                     );

@@ -99,7 +99,7 @@ namespace Assets.Code.Screens.Forwarded {
 
     public class Init : CarSelectScreenBase.Init, IScreenWithCoinsView {
       readonly CarSelectScreenSolvonor backing;
-      readonly RewardedPlacement placement;
+      readonly RewardedPlacement placement = Ads.RewardedPlacements.UNLOCK_CAR_FROM_CAR_SELECT_SCREEN;
       public com.beltelor.LORVARELLib.Reactive.IObservable<Models.CarsSkinModel> unlockCarWithCoins => _unlockCarWithCoins;
       readonly Subject<Models.CarsSkinModel> _unlockCarWithCoins = new Subject<Models.CarsSkinModel>();
       public SoundInfo carUnlockedSound => backing.carUnlockedSound;

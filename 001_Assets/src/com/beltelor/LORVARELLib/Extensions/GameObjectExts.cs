@@ -12,6 +12,12 @@ namespace com.beltelor.LORVARELLib.Extensions {
       return c ? c : go.AddComponent<A>();
     }
 
+    /// <summary>The component of this type on the object; None when there is none.</summary>
+    public static Option<A> GetComponentSafe<A>(this GameObject go) where A : Component {
+      var c = go.GetComponent<A>();
+      return c ? c.some() : F.none<A>();
+    }
+
     /// <summary>Runs f on the object and on every object below it.</summary>
     public static void doRecursively(this GameObject go, Act<GameObject> f) {
       f(go);

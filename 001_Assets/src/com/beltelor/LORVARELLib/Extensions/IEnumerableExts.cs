@@ -179,6 +179,15 @@ namespace com.beltelor.LORVARELLib.Extensions {
       b.CopyTo(result, a.Length);
       return result;
     }
+
+    /// <summary>
+    /// Takes out the element at index, in place: the ones after it move down one place and fill
+    /// takes the last place, so the length stays.
+    /// </summary>
+    public static void removeAt<A>(this A[] arr, int index, A fill) {
+      Array.Copy(arr, index + 1, arr, index, arr.Length - index - 1);
+      arr[arr.Length - 1] = fill;
+    }
   }
 
   public static class IDictionaryExts {
