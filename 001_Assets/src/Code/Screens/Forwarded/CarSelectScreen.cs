@@ -104,7 +104,7 @@ namespace Assets.Code.Screens.Forwarded {
             readonly PageInstantiator pageInstantiator;
 
             readonly Observable<Unit> onDarkenFadeOut;
-            readonly IRxRef<bool> turnOffControls, darkenBackgroundActive;
+            readonly IRxRef<bool> turnOffControls = RxRef.a(false), darkenBackgroundActive = RxRef.a(false);
             ImmutableArray<CarsSkinModel> cars;
 
             bool whenLeavingScreenWasOnCarUnlockPage;

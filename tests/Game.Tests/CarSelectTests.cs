@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using Assets.Code.Init;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+  public class CarSelectTests {
+    public CarSelectTests() => PlayerLoop.reset();
+
+    /// <summary>The City world's car select screen, after the consent and the day's reward on a first start.</summary>
+    static Player.Session cityCars(bool firstStart = true) {
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      if (firstStart) {
+        player.click("_checkMark");
+        player.click("_continueButton");
+        player.click("collect");
+      }
+      player.click("_start");
+      player.click("City");
+      return player;
+    }
+
+    static int cars(Player.Session player) => Regex.Matches(player.screen(), @"\[buttonPrefab\(Clone\)\]").Count;
+
+    [Fact]
+    public void aWorldLeadsToItsCarsWithTheCoinsAndTheCarOnOfferAndBackToTheWorlds() {
+      var player = cityCars();
+      Assert.Equal(1, cars(player));
+      Assert.Contains("_price: 1500", player.screen());
+      Assert.Contains("_currencyText: 50", player.screen());
+      player.click("backButton(Clone)");
+      Assert.Contains("_name: Farm", player.screen());
+
+      player.click("Farm");
+      player.click("backButton(Clone)");
+      player.click("City");
+      Assert.Single(Regex.Matches(player.screen(), "_price: 1500"));
+    }
+
+    [Fact]
+    public void aLockedCarIsRefusedWhileTheCoinsAreShortAndStaysBoughtOnceTheyAreEnough() {
+      var prefs = Path.GetTempFileName();
+      try {
+        PlayerPrefs.useFile(prefs);
+        var player = cityCars();
+        player.click("_unlockWithCoins");
+        Assert.Equal(1, cars(player));
+        Assert.Contains("_currencyText: 50", player.screen());
+        PlayerPrefs.SetInt("coins", 1500);
+        PlayerPrefs.Save();
+
+        PlayerLoop.reset();
+        PlayerPrefs.useFile(prefs);
+        player = cityCars(firstStart: false);
+        player.click("_unlockWithCoins");
+        Assert.Equal(2, cars(player));
+        Assert.Contains("_currencyText: 0", player.screen());
+        PlayerPrefs.Save();
+
+        PlayerLoop.reset();
+        PlayerPrefs.useFile(prefs);
+        Assert.Equal(2, cars(cityCars(firstStart: false)));
+      }
+      finally {
+        PlayerPrefs.useFile(null);
+        File.Delete(prefs);
+      }
+    }
+
+    [Fact]
+    public void aTappedPlayableCarIsSelected() {
+      var log = new List<string>();
+      Action<string, string, LogType> onLog = (message, _, __) => log.Add(message);
+      Debug.logMessageReceived += onLog;
+      try {
+        cityCars().click("buttonPrefab(Clone)");
+        Assert.Contains(log, m => m.Contains("CarsSkinModel(police-car) selected in WorldModel(city)"));
+      }
+      finally {
+        Debug.logMessageReceived -= onLog;
+      }
+    }
+  }
+}
