@@ -38,7 +38,8 @@ namespace Code.Screens.Forwarded {
     readonly LORVARELAnalytics analytics;
     readonly CarUnlocksController unlocks;
     readonly CarMaterialFactory carMaterialFactory;
-    readonly TweenManager coinsButtonShake;
+    readonly TweenManager offerShake;
+    readonly IRxVal<AdAvailability> adAvailability;
     readonly DisposableTracker tracker = new DisposableTracker();
     readonly IRxRef<bool> _isUnlockAnimating = RxRef.a(false);
     readonly Subject<CarsSkinModel> _unlockCarWithCoins = new Subject<CarsSkinModel>();
@@ -66,7 +67,7 @@ namespace Code.Screens.Forwarded {
       this.unlocks = unlocks;
       this.carMaterialFactory = carMaterialFactory;
       carUnlockBinding = new CarUnlockBinding.Init(unlockBinding);
-      coinsButtonShake = UiAnimationsFkr.createShakeAnimation(
+      offerShake = UiAnimationsFkr.createShakeAnimation(
         unlockBinding.transform, 0, TweenManager.Loop.single, 10
       );
       refreshOffer();
@@ -76,7 +77,8 @@ namespace Code.Screens.Forwarded {
         foreach (var car in currentUnlockableCar) _unlockCarWithCoins.push(car);
       });
       var placement = RewardedPlacements.UNLOCK_CAR_FROM_CAR_SELECT_SCREEN;
-      ads.rewardedAdAvailable(placement).subscribe(
+      adAvailability = ads.rewardedAdAvailable(placement);
+      adAvailability.subscribe(
         tracker, availability => carUnlockBinding.unlockWithAd.setEnabled(availability.isAvailable())
       );
       carUnlockBinding.unlockWithAd.uiClick.subscribe(tracker, _ => {
@@ -90,10 +92,12 @@ namespace Code.Screens.Forwarded {
     }
 
     /// <summary>
-    /// The car first unlocked in the game is pressed on the player once its cooldown is over.
+    /// The player's first car to unlock is pressed on them once its cooldown is over, while a
+    /// rewarded video can unlock it.
     /// </summary>
     public bool shouldForceUnlock() =>
-      currentUnlockableCar.isSome && unlocks.unlockedCarTimes.value == 0 && unlocks.remainingUnlockTime <= Duration.zero;
+      currentUnlockableCar.isSome && unlocks.unlockedCarTimes.value == 0
+      && unlocks.remainingUnlockTime <= Duration.zero && adAvailability.value.isAvailable();
 
     /// <summary>The price was paid for the car on offer.</summary>
     public void unlockedWithCoins(CarsSkinModel car, int paid) => unlock(car, Method.Coins, paid);
@@ -102,7 +106,7 @@ namespace Code.Screens.Forwarded {
     public void notEnoughCoins(CarsSkinModel car) {
       analytics.report(new AE_NotEnoughCoins(screenName, car.binding.uniqueIdentifier));
       report(car, false, Method.Coins, price);
-      coinsButtonShake.play();
+      offerShake.play();
     }
 
     /// <summary>The car on offer: the one kept in the preferences while it is locked, else the world's first locked car.</summary>
