@@ -44,4 +44,11 @@ namespace InControl {
     public PlayerActionSet Owner { get; }
     public bool Enabled { get; set; } = true;
   }
+
+  /// <summary>The connected controllers: none here.</summary>
+  public static class InputManager {
+    public static IList<InputDevice> Devices { get; } = new List<InputDevice>().AsReadOnly();
+  }
+
+  public class InputDevice {}
 }

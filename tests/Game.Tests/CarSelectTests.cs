@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using Assets.Code.Init;
@@ -68,20 +66,6 @@ namespace Game.Tests {
       finally {
         PlayerPrefs.useFile(null);
         File.Delete(prefs);
-      }
-    }
-
-    [Fact]
-    public void aTappedPlayableCarIsSelected() {
-      var log = new List<string>();
-      Action<string, string, LogType> onLog = (message, _, __) => log.Add(message);
-      Debug.logMessageReceived += onLog;
-      try {
-        cityCars().click("buttonPrefab(Clone)");
-        Assert.Contains(log, m => m.Contains("CarsSkinModel(police-car) selected in WorldModel(city)"));
-      }
-      finally {
-        Debug.logMessageReceived -= onLog;
       }
     }
   }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Code.Cars;
 using Assets.Code.Models;
 using com.beltelor.ObroVia.LocalNotifications;
+using com.beltelor.LORVARELLib.Data;
 using JetBrains.Annotations;
 using UnityEngine;
 
@@ -18,6 +19,7 @@ namespace Assets.Code {
     [SerializeField, NotNull] CarBinding[] _cars = new CarBinding[0];
     [SerializeField] int _unlockedCarCount;
     [SerializeField, NotNull] List<ExtraLevelId> _extraLevels = new List<ExtraLevelId>();
+    [SerializeField, NotNull] RuntimeSceneRef _levelScene = new RuntimeSceneRef();
     [SerializeField] NotificationTexts _notificationTexts = new NotificationTexts("A new world is open!", "Come and drive in it now.");
 
     public string worldName => _worldName;
@@ -28,6 +30,8 @@ namespace Assets.Code {
     /// <summary>The first this many cars of the world can be played while still locked.</summary>
     public int unlockedCarCount => _unlockedCarCount;
     public IList<ExtraLevelId> extraLevels => _extraLevels;
+    /// <summary>The scene of the world's levels; the level sets itself up for the number it is loaded with.</summary>
+    public RuntimeSceneRef levelScene => _levelScene;
     /// <summary>What the notification says when the world unlocks.</summary>
     public NotificationTexts notificationTexts => _notificationTexts;
   }

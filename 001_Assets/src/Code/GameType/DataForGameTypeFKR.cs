@@ -97,6 +97,9 @@ namespace Assets.Code.GameType {
 
     [System.Serializable] public class CarSelectScreenPrefab : TagPrefab<CarSelectScreen> {}
 
+    [SerializeField, NotNull] PlayScreenPrefab _playScreen = new PlayScreenPrefab();
+    public PlayScreenPrefab playScreen => _playScreen;
+
     /// <summary>
     /// Product ids come from the array position, numbered from 1, for example
     /// "Assets.Code.GameType.DataForGameTypeFKR.buyCoin1" for index 0. Reordering the iaps arrays

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Immutable;
 using Assets.Code.Configuration;
 using Assets.Code.Currency;
@@ -151,13 +152,31 @@ namespace Assets.Code.Init {
           unlocks.unlockedWithCoins(car, price);
         }
       });
-      // The play screen is not in this build: a tapped car is the selected car, and no level starts.
+      // A tapped car is the selected car, and plays the level picked in the world, else its next level.
+      var pickedLevel = F.none<LevelModel>();
+      world.levelPicked.subscribe(screen.gameObject, level => pickedLevel = level.some());
       screen.carClick.subscribe(screen.gameObject, car => {
         args.selectedCar.value = car.some();
         main.analytics.report(new AE_CarSelected(car.binding.uniqueIdentifier));
-        if (Log.d.isInfo()) Log.d.info($"{car} selected in {world}; the play screen is not in this build");
+        var next = world.levels[Math.Min(world.levelsCompleted.value, world.levels.Length - 1)];
+        changeTo(createPlayScreen(world, pickedLevel.getOrElse(next), car));
       });
       return screen;
+    }
+
+    /// <summary>The level played with the car. Home leads to the start screen; a restart plays the level again.</summary>
+    PlayScreen.Init createPlayScreen(WorldModel world, LevelModel level, CarsSkinModel car) {
+      var main = args.mainArgs;
+      var play = new PlayScreen.Init(
+        fkr.gameData.playScreen.prefab.clone(parent: main.screens.transform, setActive: false), world, level, car,
+        args.ads.rewardedAds, main.dialogFactory.strict, main.commonArgs.modelsInitPart.weaponData
+      );
+      play.home.subscribe(play.gameObject, _ => changeTo(startScreen));
+      play.restart.subscribe(play.gameObject, _ => changeTo(createPlayScreen(world, level, car)));
+      play.levelFinished.subscribe(play.gameObject, result => {
+        if (Log.d.isInfo()) Log.d.info($"{level} of {world} {result}; the level finished screen is not in this build");
+      });
+      return play;
     }
 
     void openShop(ShopScreen.Init.ShopTab tab) {

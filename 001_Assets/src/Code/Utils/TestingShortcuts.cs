@@ -10,5 +10,8 @@ namespace Assets.Code.Utils {
 #else
       false;
 #endif
+
+    /// <summary>Whether the play UI shows; testers hide it to see the level alone, and a pause shows it again.</summary>
+    public static bool playUiEnabled = true;
   }
 }

@@ -1,4 +1,5 @@
 using com.beltelor.LORVARELLib.Reactive;
+using static Assets.Code.Screens.PlayUI.PlayUI;
 
 namespace Assets.Code.Screens.PlayUI
 {

@@ -6,7 +6,6 @@ using Assets.Code.Cars;
 using Assets.Code.Screens.Bindings;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
-using Assets.Code.Screens.PlayScreen;
 using Assets.Code.Utils;
 using Assets.modules.module_sounds;
 using com.beltelor.ObroVia.Components.Controller;
@@ -24,7 +23,6 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using Assets.Code.Screens.DebugScreen;
 using AdvancedInspector;
 using InControl;
 
@@ -134,7 +132,7 @@ namespace Assets.Code.Screens.PlayUI {
         home = pausePanel.home.onClick
           .flatMap(_ => dialogFactory.createQuestion("Your level progress will be lost. Are you sure?", "Yes", "No"))
           .filter(a => a)
-          .discardValue();
+          .discardValue().share();
         // Restart and a confirmed home skip the animation, so the panel hides and time resumes at
         // once.
         restart.onClick.join(home).subscribe(backing.gameObject, _ => resume(false));

@@ -11,6 +11,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
+using static Assets.Code.Screens.PlayUI.PlayUI;
 
 namespace Assets.Code.Screens.PlayUI.Modules {
   /// <summary>
@@ -58,8 +59,7 @@ namespace Assets.Code.Screens.PlayUI.Modules {
         }));
         fireButton = new PlayUIButton(
           backing, new[] { backing._fireButton.gameObject }, new[] { controllerAction },
-          inputController: null,
-          extraActiveCheck: () => actionsActive.value
+          isActive: () => actionsActive.value
         );
       }
 

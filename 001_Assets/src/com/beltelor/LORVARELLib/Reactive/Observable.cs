@@ -148,6 +148,13 @@ namespace com.beltelor.LORVARELLib.Reactive {
       });
     }
 
+    /// <summary>The events of one subscription to it, made now, for all the subscribers.</summary>
+    public static IObservable<A> share<A>(this IObservable<A> o) {
+      var shared = new Subject<A>();
+      o.subscribe(NeverDisposeDisposableTracker.instance, shared.push);
+      return shared;
+    }
+
     /// <summary>Completes with the next event.</summary>
     public static Future<A> toFuture<A>(this IObservable<A> o) => Future<A>.async(p =>
       o.subscribeForOneEvent(NeverDisposeDisposableTracker.instance, a => p.tryComplete(a))

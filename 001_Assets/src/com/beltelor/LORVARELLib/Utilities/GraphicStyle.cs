@@ -1,6 +1,7 @@
 using System;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Components.gradient;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -29,4 +30,6 @@ namespace com.beltelor.LORVARELLib.Utilities {
       if (outline) outline.effectColor = _outlineColor;
     }
   }
+
+  [Serializable] public class UnityOptionGraphicStyle : UnityOption<GraphicStyle> {}
 }

@@ -1,0 +1,165 @@
+using Assets.Code.Cars;
+using Assets.Code.Models;
+using Assets.Code.Screens.Bindings;
+using Assets.Code.Screens.enums;
+using Assets.Code.Screens.Factories;
+using Assets.Code.Screens.PlayUI;
+using Assets.Code.SolvoNor;
+using Assets.Code.Weapons;
+using Assets.modules.module_sounds;
+using Assets.modules.screen_controller;
+using com.beltelor.ObroVia.AdNetworks;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Utilities;
+using JetBrains.Annotations;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ButtonState = Assets.Code.Screens.PlayUI.PlayUI.ButtonState;
+using Object = UnityEngine.Object;
+
+namespace Assets.Code.Screens {
+  /// <summary>
+  /// The screen where a level is played: it loads the scene of the world's levels, spawns the
+  /// chosen car at the level's start with the car's look on its body, and drives it by the play
+  /// UI. The level ends once: won at the finish, or lost when the car's health runs out and no
+  /// revive is watched.
+  /// </summary>
+  public class PlayScreen : ScreenBehaviour {
+    [SerializeField, NotNull] StandardPlayUI _playUI;
+    [SerializeField, NotNull] PausePanelBinding _pausePanel;
+    [SerializeField, NotNull] RevivePopupBinding _revivePopup;
+    [SerializeField, NotNull] BaseCarWithWheels _carPrefab;
+    [SerializeField, NotNull] UnityOptionGraphicStyle _graphicStyle = new UnityOptionGraphicStyle();
+    /// <summary>0 gives the car no health, so it never dies.</summary>
+    [SerializeField] uint _carHealth = 3;
+
+    static Option<Init.LevelInit> _instance = F.none_;
+    /// <summary>The level being played, while there is one.</summary>
+    public static Option<Init.LevelInit> instance => _instance;
+    public static Option<BaseCar> carInstance => _instance.map(l => l.car);
+
+    public class Init : DefaultScreen, GameUsableScreen {
+      readonly PlayScreen backing;
+      readonly WorldModel world;
+      readonly LevelModel levelModel;
+      readonly CarsSkinModel carModel;
+      readonly DialogFactory dialogFactory;
+      readonly Option<WeaponUpgradeData.Init> weaponData;
+      readonly RevivePopupBinding.Init revivePopup;
+      readonly Subject<Unit> _home = new Subject<Unit>(), _restart = new Subject<Unit>();
+      readonly Subject<Level.Result> _levelFinished = new Subject<Level.Result>();
+      Option<LevelInit> levelInit = F.none_;
+      Option<Scene> scene = F.none_;
+
+      /// <summary>The player confirmed leaving the level for home.</summary>
+      public IObservable<Unit> home => _home;
+      public IObservable<Unit> restart => _restart;
+      public IObservable<Level.Result> levelFinished => _levelFinished;
+      public override Option<IScreenAssociatedScene> associatedScene { get; }
+      public Option<IScreenWithCoinsView> asScreenWithCoinsView => F.none_;
+      public override bool useBackground => false;
+      public override bool backButtonEnabled => false;
+
+      public Init(
+        PlayScreen backing, WorldModel world, LevelModel levelModel, CarsSkinModel carModel, RewardedAds ads,
+        DialogFactory dialogFactory, Option<WeaponUpgradeData.Init> weaponData
+      ) : base(ScreensEnum.Play, backing.gameObject) {
+        this.backing = backing;
+        this.world = world;
+        this.levelModel = levelModel;
+        this.carModel = carModel;
+        this.dialogFactory = dialogFactory;
+        this.weaponData = weaponData;
+        associatedScene = new ScreenAssociatedScene(world.binding.levelScene).some<IScreenAssociatedScene>();
+        revivePopup = new RevivePopupBinding.Init(backing._revivePopup, ads);
+        revivePopup.setActive(false);
+      }
+
+      public override void onEnter() {
+        base.onEnter();
+        if (scene.isSome) return;
+        var sceneName = world.binding.levelScene.sceneName;
+        SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive).completed += _ => {
+          var loaded = SceneManager.GetSceneByName(sceneName);
+          scene = loaded.some();
+          var level = loaded.GetRootGameObjects()[0].GetComponent<Level>();
+          var init = new LevelInit(this, level);
+          levelInit = init.some();
+          _instance = levelInit;
+        };
+      }
+
+      /// <summary>A level left is not returned to.</summary>
+      public override bool recordInHistory(IScreen<ScreensEnum> newScreen) => false;
+
+      public override bool handleBack() =>
+        revivePopup.handleBack() || levelInit.fold(true, l => l.playUIInit.handleBack());
+
+      public void Dispose() {
+        foreach (var l in levelInit) l.playUIInit.Dispose();
+        if (_instance == levelInit) _instance = F.none_;
+        foreach (var s in scene) if (s.isLoaded) SceneManager.UnloadSceneAsync(s);
+        Object.Destroy(backing.gameObject);
+      }
+
+      public override string ToString() => $"{nameof(PlayScreen)}({world}, {levelModel}, {carModel})";
+
+      /// <summary>A level loaded and played with its car, its play UI and the car's health.</summary>
+      public class LevelInit {
+        public readonly Level level;
+        public readonly BaseCar car;
+        public readonly PlayUI.PlayUI.Init playUIInit;
+        public readonly Option<HealthManager> healthOpt;
+
+        public LevelInit(Init screen, Level level) {
+          var backing = screen.backing;
+          this.level = level;
+          var car = backing._carPrefab.clone(position: level.carSpawnPoint.position, parent: level.transform);
+          this.car = car;
+          var look = screen.carModel.binding.sprites.clone(parent: car.body.transform);
+          car.init(true, new BaseCar.PlayerCarSpecificInitData(look).some());
+          healthOpt = (backing._carHealth > 0).opt(() => new HealthManager(backing._carHealth, () => onDeath(screen)));
+
+          var goEnabled = RxRef.a(ButtonState.Enabled);
+          var tiltEnabled = RxRef.a(ButtonState.Enabled);
+          var parameters = new StandardPlayUIParameters(
+            car, backing._graphicStyle, backing._pausePanel, screen.dialogFactory, RxVal.cached(ButtonState.Enabled),
+            goEnabled, tiltEnabled, healthOpt
+          );
+          playUIInit = backing._playUI is SolvoNorPlayUI solvoNor && screen.weaponData.isSome
+            ? new SolvoNorPlayUI.InitCar(
+              solvoNor, parameters, screen.weaponData.get, car,
+              F.opt(level.GetComponentInChildren<SolvoNorControlsTutorialLevel>(includeInactive: true)),
+              goEnabled, tiltEnabled, F.none<SoundInfo>()
+            )
+            : new StandardPlayUI.Init(backing._playUI, parameters);
+          car.input = () => playUIInit.carInput;
+          playUIInit.home.subscribe(backing.gameObject, screen._home.push);
+          playUIInit.restart.onClick.subscribe(backing.gameObject, screen._restart.push);
+
+          level.load((uint) screen.levelModel.id.value + 1);
+          playUIInit.raceStarted.onComplete(_ => level.start());
+          level.result.onComplete(screen._levelFinished.push);
+        }
+
+        /// <summary>The revive popup offers a revive by a rewarded video; without one the level is lost.</summary>
+        void onDeath(Init screen) =>
+          screen.revivePopup.showPopup().voidFold(
+            level.lose,
+            revived => revived.onComplete(watched => {
+              if (!watched) level.lose();
+              else {
+                foreach (var health in healthOpt) health.revive();
+                level.carRevived();
+              }
+            })
+          );
+      }
+    }
+  }
+
+  /// <summary>The play screen's prefab.</summary>
+  [System.Serializable] public class PlayScreenPrefab : com.beltelor.LORVARELLib.Data.TagPrefab<PlayScreen> {}
+}

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using Assets.Code.Cars;
+using Assets.Code.Init;
+using Assets.Code.Screens;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests {
+  public class PlayScreenTests : IDisposable {
+    readonly List<string> log = new List<string>();
+
+    public PlayScreenTests() {
+      PlayerLoop.reset();
+      Debug.logMessageReceived += onLog;
+    }
+
+    public void Dispose() => Debug.logMessageReceived -= onLog;
+
+    void onLog(string message, string _, LogType __) => log.Add(message);
+
+    /// <summary>The City world's first car tapped, on a first start.</summary>
+    static Player.Session play() {
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "City", "buttonPrefab(Clone)" })
+        player.click(name);
+      return player;
+    }
+
+    static void press(Player.Session player, string button, bool down) {
+      var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+      if (down) ExecuteEvents.Execute(player.find(button), data, ExecuteEvents.pointerDownHandler);
+      else ExecuteEvents.Execute(player.find(button), data, ExecuteEvents.pointerUpHandler);
+    }
+
+    [Fact]
+    public void aTappedCarPlaysTheWorldsNextLevel() {
+      PlayerPrefs.SetInt("world-levels-completed|city", 2);
+      var player = play();
+      Assert.Contains("[_pauseButton]\n[_goButton]\n[_brakeButton]", player.screen());
+      Assert.DoesNotContain("[_unlockWithCoins]", player.screen());
+      Assert.Equal(3u, PlayScreen.instance.get.level.levelNumber);
+    }
+
+    [Fact]
+    public void theGasAndTheBrakeHeldDriveTheCarForwardAndBack() {
+      var player = play();
+      var car = PlayScreen.carInstance.get;
+      press(player, "_goButton", true);
+      Assert.Equal(BaseCar.DriveMode.Forward, car.input().driveMode);
+      press(player, "_goButton", false);
+      press(player, "_brakeButton", true);
+      Assert.Equal(BaseCar.DriveMode.Backward, car.input().driveMode);
+      press(player, "_brakeButton", false);
+      Assert.Equal(BaseCar.DriveMode.Nothing, car.input().driveMode);
+    }
+
+    [Fact]
+    public void thePauseStopsTheTimeUntilResumed() {
+      var player = play();
+      player.click("_pauseButton");
+      Assert.Equal(0, Time.timeScale);
+      Assert.Contains("[_resume]", player.screen());
+      player.click("_resume");
+      Assert.Equal(1, Time.timeScale);
+      Assert.DoesNotContain("[_resume]", player.screen());
+    }
+
+    [Fact]
+    public void homeAsksAndNoStaysPaused() {
+      var player = play();
+      player.click("_pauseButton");
+      player.click("_home");
+      Assert.Contains("Your level progress will be lost. Are you sure?", player.screen());
+      player.click("No");
+      Assert.DoesNotContain("Are you sure?", player.screen());
+      Assert.Contains("[_goButton]", player.screen());
+      Assert.Contains("[_resume]", player.screen());
+      player.click("_resume");
+    }
+
+    [Fact]
+    public void aRestartPlaysTheLevelAgainWithANewCar() {
+      var player = play();
+      var car = PlayScreen.carInstance.get;
+      player.click("_pauseButton");
+      player.click("_restart");
+      Assert.True(car == null);
+      Assert.True(PlayScreen.carInstance.isSome);
+      Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void theCarAtTheFinishWinsTheLevel() {
+      var player = play();
+      Assert.True(player.touch("_carPrefab(Clone)", "_finish"));
+      Assert.Contains(log, m => m.Contains("LevelModel(LevelId(0)) of WorldModel(city) Won;"));
+    }
+
+    [Fact]
+    public void theCarOutOfHealthWithNoVideoForARevivalLosesTheLevel() {
+      play();
+      PlayScreen.instance.get.healthOpt.get.damage(3);
+      Assert.Contains(log, m => m.Contains("LevelModel(LevelId(0)) of WorldModel(city) Lost;"));
+    }
+  }
+}
