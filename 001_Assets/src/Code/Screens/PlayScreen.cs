@@ -84,9 +84,7 @@ namespace Assets.Code.Screens {
         SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive).completed += _ => {
           var loaded = SceneManager.GetSceneByName(sceneName);
           scene = loaded.some();
-          var level = loaded.GetRootGameObjects()[0].GetComponent<Level>();
-          var init = new LevelInit(this, level);
-          levelInit = init.some();
+          levelInit = new LevelInit(this, loaded.GetRootGameObjects()[0].GetComponent<Level>()).some();
           _instance = levelInit;
         };
       }
