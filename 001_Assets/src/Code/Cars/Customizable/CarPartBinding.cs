@@ -5,7 +5,7 @@ namespace Assets.Code.Cars.Customizable {
   /// <summary>
   /// A part's prefab that the customization puts on a car, with the colours the part comes in.
   /// </summary>
-  public abstract class CarPartBinding : MonoBehaviour {
+  public abstract class CarPartBinding : CarPartSpritesBase {
     [SerializeField, NotNull] string _uniqueIdentifier = "";
     [SerializeField, NotNull] Color[] _colors = new Color[0];
 

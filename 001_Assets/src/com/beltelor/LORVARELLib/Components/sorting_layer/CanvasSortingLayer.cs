@@ -8,14 +8,17 @@ namespace com.beltelor.LORVARELLib.Components.sorting_layer {
   /// </summary>
   public class CanvasSortingLayer : MonoBehaviour, IMB_Awake {
     [SerializeField] int sortingLayerId;
-    [SerializeField] int orderInLayer;
+    [SerializeField] int _orderInLayer;
+
+    public int sortingLayer => sortingLayerId;
+    public int orderInLayer => _orderInLayer;
 
     public void Awake() {
       var canvas = GetComponent<Canvas>();
       if (!canvas) canvas = gameObject.AddComponent<Canvas>();
       canvas.overrideSorting = true;
       canvas.sortingLayerID = sortingLayerId;
-      canvas.sortingOrder = orderInLayer;
+      canvas.sortingOrder = _orderInLayer;
     }
   }
 }
