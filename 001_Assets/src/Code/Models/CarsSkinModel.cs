@@ -17,6 +17,7 @@ namespace Assets.Code.Models {
     public readonly Option<CarPartModels> partModels;
 
     readonly PrefVal<bool> _unlockedPermanently;
+    readonly Dictionary<string, PrefVal<string>> chosenParts = new Dictionary<string, PrefVal<string>>();
 
     CarsSkinModel(CarBinding binding, IRxVal<bool> unlockedAllCars, Option<CarPartModels> partModels) {
       this.binding = binding;
@@ -26,6 +27,13 @@ namespace Assets.Code.Models {
     }
 
     public void unlockPermanently() => _unlockedPermanently.value = true;
+
+    /// <summary>The key of the part of the kind that the player chose for the car; "" while it wears its own.</summary>
+    public PrefVal<string> chosenPart(string kind) {
+      if (!chosenParts.TryGetValue(kind, out var pref))
+        chosenParts[kind] = pref = PrefVal.player.str($"car-part-chosen|{kind}|{binding.uniqueIdentifier}");
+      return pref;
+    }
 
     public override string ToString() => $"{nameof(CarsSkinModel)}({binding.uniqueIdentifier})";
 

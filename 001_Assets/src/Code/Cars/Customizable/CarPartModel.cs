@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using Assets.Code.Configuration;
+using Assets.Code.Models;
 using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
 
 namespace Assets.Code.Cars.Customizable {
   /// <summary>
@@ -22,6 +25,15 @@ namespace Assets.Code.Cars.Customizable {
     public IRxVal<bool> isUnlocked(CarBinding car) => unlockedPref(car);
     public void unlock(CarBinding car) => unlockedPref(car).value = true;
 
+    /// <summary>Whether the player chose this part, of all the parts of its kind, for the car.</summary>
+    public IRxVal<bool> isChosen(CarsSkinModel car) => car.chosenPart(kind).map(chosen => chosen == key);
+    public void choose(CarsSkinModel car) => car.chosenPart(kind).value = key;
+
+    /// <summary>Body, wheels or accessory: a car wears one chosen part of each kind.</summary>
+    protected abstract string kind { get; }
+    public abstract CarPartBinding binding { get; }
+    public abstract Option<Color> color { get; }
+
     PrefVal<bool> unlockedPref(CarBinding car) {
       var prefKey = unlocksCfg.unlockAll
         ? $"car-part-unlocked|{key}"
@@ -40,5 +52,9 @@ namespace Assets.Code.Cars.Customizable {
       : base(key, unlocksCfg) {
       this.bindingWithColor = bindingWithColor;
     }
+
+    protected override string kind => typeof(A).Name;
+    public override CarPartBinding binding => bindingWithColor.binding;
+    public override Option<Color> color => bindingWithColor.color;
   }
 }
