@@ -32,7 +32,8 @@ namespace Game.Tests {
       Assert.Contains("[_start]", player.screen());
 
       player.click("_start");
-      Assert.Contains("[_worldSelectButtonPrefab(Clone)]", player.screen());
+      Assert.Contains("[_worldSelectButtonPrefab(Clone)]\n  _number: 1\n  _name: City", player.screen());
+      Assert.Contains("_name: Farm", player.screen());
       player.click("backButton(Clone)");
       Assert.Contains("[_start]", player.screen());
     }
@@ -45,6 +46,7 @@ namespace Game.Tests {
       player.click("collect");
       player.click("_clickzone");
       Assert.Contains("_currencyRewardOnEnabled: 100", player.screen());
+      Assert.Contains("_amount: 1500\n_price: 1.99", player.screen());
       Assert.DoesNotContain("[_start]", player.screen());
       player.click("_clickForwarded");
       Assert.Contains("_text: No video ad available", player.screen());
@@ -53,6 +55,39 @@ namespace Game.Tests {
       Assert.Contains("_currencyText: 50", player.screen());
       player.click("backButton(Clone)");
       Assert.Contains("[_start]", player.screen());
+    }
+
+    [Fact]
+    public void theSettingsAboutOpensTheAboutScreenAndBackReturnsToTheSettings() {
+      var player = start();
+      player.click("_checkMark");
+      player.click("_continueButton");
+      player.click("collect");
+      player.click("_settingsButtonPrefab(Clone)");
+      player.click("about");
+      Assert.Contains("[privacyPolicy]", player.screen());
+      Assert.DoesNotContain("[about]", player.screen());
+      player.click("backButton(Clone)");
+      Assert.Contains("[about]", player.screen());
+    }
+
+    [Fact]
+    public void theFifthDaysSurpriseBoxOpensForALockedCarAndABoxForCoinsIsRefusedWhenCoinsAreShort() {
+      for (var day = 4; day > 0; day--) new Assets.Code.Models.DailyRewardsModel(() => System.DateTime.Now.AddDays(-day)).claimReward();
+      var player = start();
+      player.click("_checkMark");
+      player.click("_continueButton");
+      player.click("collect");
+      PlayerLoop.runFor(3);
+      Assert.Contains("[_prefab(Clone)]\n  _boxCount: 1", player.screen());
+      player.click("_prefab(Clone)");
+      player.click("_openButton");
+      Assert.Matches("_prize: (Fire truck|Ambulance)", player.screen());
+      player.click("_openButton");
+      Assert.Contains("_price: 500", player.screen());
+      player.click("_buyButton");
+      Assert.Contains("_price: 500", player.screen());
+      Assert.Contains("_boxCount: 0", player.screen());
     }
 
     [Fact]
