@@ -27,12 +27,13 @@ namespace Game.Tests {
       public void Dispose() {}
     }
 
-    /// <summary>A car whose models are made anew from the saved preferences, and its body in red and in blue.</summary>
+    /// <summary>A car, its models made anew from the saved preferences, and the body it can be given in red and in blue.</summary>
     static (CarsSkinModel, CarPartModel red, CarPartModel blue) jeep() {
       var body = Placeholders.create<BodyPartBinding>().with("_uniqueIdentifier", "body").with("_colors", new[] { Color.red, Color.blue });
-      var parts = CarPartModels.createSharedModels(new CarPartBindings(new CarPartBinding[] { body }), new PartUnlocksForAllCarsCfg(false)).all.strict;
-      var car = new CarsSkinModel.Factory(F.none<CarPartModels>(), RxVal.cached(false))
+      var models = CarPartModels.createSharedModels(new CarPartBindings(new CarPartBinding[] { body }), new PartUnlocksForAllCarsCfg(false));
+      var car = new CarsSkinModel.Factory(models.some(), RxVal.cached(false))
         .create(Placeholders.create<CarBinding>().with("_uniqueIdentifier", "jeep"));
+      var parts = models.all.strict;
       return (car, parts.Single(p => p.color.get == Color.red), parts.Single(p => p.color.get == Color.blue));
     }
 
@@ -72,6 +73,7 @@ namespace Game.Tests {
       var (again, _, blueAgain) = jeep();
       Assert.True(blueAgain.isUnlocked(again.binding).value);
       Assert.True(blueAgain.isChosen(again).value);
+      Assert.Equal(Color.blue, again.currentParts(again.binding.sprites.defaultCarParts()).body.color.get);
     }
   }
 }

@@ -55,8 +55,7 @@ namespace Assets.Code {
     }
 
     /// <summary>
-    /// Shows the car in place of the one shown before, wearing its parts (the car's default ones:
-    /// no model keeps other parts on a car), at the given scale.
+    /// Shows the car in place of the one shown before, wearing its current parts, at the given scale.
     /// </summary>
     public void setCarWithCurrentParts(CarsSkinModel car, CarMaterialFactory carMaterialFactory, float scale = 1) {
       subscribeToSettings();
@@ -65,7 +64,7 @@ namespace Assets.Code {
 
       var sprites = car.binding.sprites.clone(parent: _carHolder);
       sprites.spawnCarParts(new CarSprites.LoaderArgs(
-        sprites.defaultCarParts(), new UnityLayer(gameObject.layer).some(), carMaterialFactory
+        car.currentParts(sprites.defaultCarParts()), new UnityLayer(gameObject.layer).some(), carMaterialFactory
       ));
       sprites.transform.localPosition = Vector3.zero;
       sprites.transform.localScale = Vector3.one * scale;

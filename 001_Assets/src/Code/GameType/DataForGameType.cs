@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using FreeCoinsPopupPrefab = Assets.Code.Screens.LevelFinish.FreeCoinsPopupPrefab;
 using Assets.Code.Screens;
+using Code.Screens.Forwarded;
 
 namespace Assets.Code.GameType {
     /// <summary>
@@ -61,6 +62,7 @@ namespace Assets.Code.GameType {
     public class DataForGameTypePony : DataForGameType {
         [SerializeField, NotNull] UnityOptionMiniGames _miniGamesData;
         public PonyCustomizeScreen ponyScreenPrefab;
+        public CarSelectScreenPony carSelectScreenPrefab;
 
         /// <summary>
         /// Mini-games come from the serialized option, so whether they are on is set per asset, not

@@ -27,15 +27,13 @@ namespace Assets.Code.Init {
           args.relianceApi
         ), ImmutableHashSet<ScreensEnum>.Empty),
         (IRxRef<WorldModel> selectedWorld, AdsInitPart adsPart) => {
-          // Cars skin ref is an empty observable cast through object to IRxRef; the cast succeeds
-          // only if that empty value implements IRxRef.
           var a = new ScreensInitPartArgs(
             args, gameData, selectedWorld, adsPart, 
             NoGameSpecificConfig.instance,
             F.none<LazyVal<global::Code.Screens.Forwarded.CarUnlocksController>>(),
             true, args.commonArgs.modelsInitPart.allCars, args.leaderboardsAchievementsOpt,
             args.relianceApi,
-            (IRxRef<Option<CarsSkinModel>>) (object) Observable<Option<CarsSkinModel>>.empty
+            RxRef.a(F.none<CarsSkinModel>())
           );
           // Clones the prefab so each init gets its own screen instance.
           var b = new PonyCustomizeScreen.Init(

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Collections.Immutable;
+using System.Linq;
 using Assets.Code.Cars;
 using Assets.Code.Cars.Customizable;
 using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 
@@ -33,6 +36,18 @@ namespace Assets.Code.Models {
       if (!chosenParts.TryGetValue(kind, out var pref))
         chosenParts[kind] = pref = PrefVal.player.str($"car-part-chosen|{kind}|{binding.uniqueIdentifier}");
       return pref;
+    }
+
+    /// <summary>The car's own parts, each kind replaced by the part the player chose of it, on every side that has one.</summary>
+    public PartsForSingleCar currentParts(PartsForSingleCar own) {
+      Option<BindingWithColor<A>> chosen<A>() where A : CarPartBinding =>
+        partModels.flatMap(m => m.all.strict.OfType<CarPartModel<A>>().find(p => p.isChosen(this).value)).map(p => p.bindingWithColor);
+      var wheels = chosen<WheelPartBinding>();
+      return new PartsForSingleCar(
+        chosen<BodyPartBinding>().getOrElse(own.body),
+        own.rightWheels.flatMap(_ => wheels | own.rightWheels), own.leftWheels.flatMap(_ => wheels | own.leftWheels),
+        chosen<AccessoryPartBinding>().fold(own.accessories, ImmutableHashSet.Create)
+      );
     }
 
     public override string ToString() => $"{nameof(CarsSkinModel)}({binding.uniqueIdentifier})";
