@@ -41,7 +41,7 @@ namespace Assets.Code.Models {
     /// <summary>The car's own parts, each kind replaced by the part the player chose of it, on every side that has one.</summary>
     public PartsForSingleCar currentParts(PartsForSingleCar own) {
       Option<BindingWithColor<A>> chosen<A>() where A : CarPartBinding =>
-        partModels.flatMap(m => m.all.strict.OfType<CarPartModel<A>>().find(p => p.isChosen(this).value)).map(p => p.bindingWithColor);
+        partModels.flatMap(m => m.all.strict.OfType<CarPartModel<A>>().find(p => p.chosenNow(this))).map(p => p.bindingWithColor);
       var wheels = chosen<WheelPartBinding>();
       return new PartsForSingleCar(
         chosen<BodyPartBinding>().getOrElse(own.body),

@@ -27,6 +27,7 @@ namespace Assets.Code.Cars.Customizable {
 
     /// <summary>Whether the player chose this part, of all the parts of its kind, for the car.</summary>
     public IRxVal<bool> isChosen(CarsSkinModel car) => car.chosenPart(kind).map(chosen => chosen == key);
+    public bool chosenNow(CarsSkinModel car) => car.chosenPart(kind).value == key;
     public void choose(CarsSkinModel car) => car.chosenPart(kind).value = key;
 
     /// <summary>Body, wheels or accessory: a car wears one chosen part of each kind.</summary>

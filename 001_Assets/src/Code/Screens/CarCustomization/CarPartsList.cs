@@ -35,7 +35,8 @@ namespace Assets.Code.Screens.CarCustomization {
 
     /// <summary>Binds the part onto a list entry, until the returned binding is disposed.</summary>
     public Item.Init.RefreshInit item(IDisposable<Item.Init> view, CarPartModel part) {
-      var isSelected = lookedAt.flatMap(looked => looked.fold(() => part.isChosen(car), p => RxVal.cached(p == part)));
+      var chosen = part.isChosen(car);
+      var isSelected = lookedAt.flatMap(looked => looked.fold(chosen, p => RxVal.cached(p == part)));
       return new Item.Init.RefreshInit(
         view, new HeldAssetLoader<CarPartSpritesBase>(part.binding), part.color.map(c => new ColorData(c)),
         part.isUnlocked(car.binding).zip(isSelected, (unlocked, selected) => new ButtonStateData(unlocked, selected)),
