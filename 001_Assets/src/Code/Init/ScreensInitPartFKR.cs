@@ -9,6 +9,7 @@ using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.Lottery;
+using Assets.Code.Screens.ScreenElements;
 using Assets.Code.Screens.Shop;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -140,6 +141,7 @@ namespace Assets.Code.Init {
           main.unlockedFeatures.canBuyCoins, common.carMaterialFactory, args.selectedCar
         );
       screen.gameObject.SetActive(false);
+      foreach (var element in screen.gameObject.GetComponentsInChildren<IWorldBoundedScreenElement>(true)) element.init(world);
       var unlocks = screen.carUnlocksData;
       unlocks.unlockCarWithCoins.subscribe(screen.gameObject, car => {
         var coins = fkr.coinsModule.model;
