@@ -30,6 +30,7 @@ namespace Player {
         }
         else if (line.StartsWith("console ") && line.IndexOf('/') > 8) {
           var slash = line.IndexOf('/');
+          DConsole.instance.show();
           DConsole.instance.run(line.Substring(8, slash - 8), line.Substring(slash + 1));
           PlayerLoop.runFor(Session.settleSeconds);
         }
