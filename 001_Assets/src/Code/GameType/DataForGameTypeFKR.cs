@@ -97,6 +97,12 @@ namespace Assets.Code.GameType {
 
     [System.Serializable] public class CarSelectScreenPrefab : TagPrefab<CarSelectScreen> {}
 
+    [SerializeField, NotNull] LevelFinishedScreenPrefab _levelFinishedScreen = new LevelFinishedScreenPrefab();
+    /// <summary>The screen after a level of a world.</summary>
+    public LevelFinishedScreenPrefab levelFinishedScreen => _levelFinishedScreen;
+
+    [System.Serializable] public class LevelFinishedScreenPrefab : TagPrefab<LevelFinishedScreenRC> {}
+
     /// <summary>
     /// Product ids come from the array position, numbered from 1, for example
     /// "Assets.Code.GameType.DataForGameTypeFKR.buyCoin1" for index 0. Reordering the iaps arrays

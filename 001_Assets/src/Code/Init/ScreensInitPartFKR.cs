@@ -7,11 +7,15 @@ using Assets.Code.GameType;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
+using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.Lottery;
 using Assets.Code.Screens.ScreenElements;
 using Assets.Code.Screens.Shop;
+using Assets.Code.Weapons;
 using Assets.modules.module_sounds;
+using Code.Screens.Forwarded;
+using com.beltelor.ObroVia.tlpiab;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
@@ -19,6 +23,7 @@ using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
+using Assets.Code.Ads;
 using Object = UnityEngine.Object;
 
 namespace Assets.Code.Init {
@@ -75,6 +80,11 @@ namespace Assets.Code.Init {
     readonly ScreensInitPartArgsFKR fkr;
     /// <summary>The car select screen of the world picked last, while there is one.</summary>
     Option<Tpl<WorldModel, CarSelectScreen.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreen.Init>>();
+    /// <summary>The level picked last, in its world: the one played.</summary>
+    Option<Tpl<WorldModel, LevelModel>> level = F.none<Tpl<WorldModel, LevelModel>>();
+    /// <summary>The level finished screen of the world played last, while there is one.</summary>
+    Option<Tpl<WorldModel, LevelFinishedScreenRC.Init>> levelFinished = F.none<Tpl<WorldModel, LevelFinishedScreenRC.Init>>();
+    readonly LazyVal<Option<WeaponUpgradeScreen.Init>> weaponUpgrade;
 
     public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
       this.fkr = fkr;
@@ -114,6 +124,104 @@ namespace Assets.Code.Init {
           analytics.report(new AE_MainMenu(AE_MainMenu.Button.PremiumCurrencyView));
           openShop(ShopScreen.Init.ShopTab.Gems);
         });
+
+      foreach (var world in args.mainArgs.commonArgs.modelsInitPart.wModels)
+        world.levelPicked.subscribe(tracker, picked => level = F.t(world, picked).some());
+      weaponUpgrade = F.lazy(() => {
+        foreach (var data in args.mainArgs.commonArgs.modelsInitPart.weaponData)
+        foreach (var gems in fkr.premiumCurrencyModuleOpt)
+        foreach (var levelUp in fkr.levelUpModule)
+          if (levelUp is SolvoNorLevelUpModule.Init solvoNor)
+            return new WeaponUpgradeScreen.Init(
+              data.weaponUpgradeScreen.clone(parent: args.mainArgs.screens.transform, setActive: false), data.weapons,
+              solvoNor, gems, args.mainArgs.dialogFactory, args.mainArgs.commonArgs.carMaterialFactory, args.eventStream,
+              args.ads.rewardedAds
+            ).some();
+        return F.none<WeaponUpgradeScreen.Init>();
+      });
+    }
+
+    /// <summary>
+    /// The level played ended: its world's level finished screen shows the result. Next picks the
+    /// level after it (or opens the screen the finished screen names), replay picks it again and home
+    /// leads to the start screen.
+    /// </summary>
+    public void showLevelFinished(LevelCompletedRcData data) =>
+      showLevelFinished((screen, id, gamePrefs, race) => screen.prepareForShowing(id, data, gamePrefs, race));
+
+    void showLevelFinished(System.Action<LevelFinishedScreenRC.Init, Either<ExtraLevelId, LevelId>, global::Code.GamePrefs, RaceEventData> prepare) {
+      foreach (var (world, played) in level) {
+        if (!levelFinished.exists(t => t._1 == world)) {
+          foreach (var old in levelFinished) {
+            old._2.disposeWorldBoundedScreen();
+            Object.Destroy(old._2.gameObject);
+          }
+          levelFinished = F.t(world, createLevelFinishedScreen(world)).some();
+        }
+        foreach (var t in levelFinished) {
+          var car = args.selectedCar.value.fold("", c => c.binding.uniqueIdentifier);
+          prepare(t._2, new Either<ExtraLevelId, LevelId>(played.id), args.mainArgs.commonArgs.modelsInitPart.gamePrefs,
+            new RaceEventData(world.name, played.name, car));
+          changeTo(t._2);
+        }
+      }
+    }
+
+    LevelFinishedScreenRC.Init createLevelFinishedScreen(WorldModel world) {
+      var main = args.mainArgs;
+      var screen = (LevelFinishedScreenRC.Init) fkr.gameData.levelFinishedScreen.prefab.clone(parent: main.screens.transform)
+        .createScreen(
+          args.eventStream, world, args.gameConfig, main.gameConfigCommon, main.analytics, F.none<SoundInfo>(),
+          args.ads.rewardedAds, main.commonArgs.carMaterialFactory, fkr.gameData.freeCoinsPopup.some(), fkr.levelUpModule,
+          fkr.coinsModule.some(), fkr.premiumCurrencyModuleOpt, F.none<System.Fn<Future<Unit>>>()
+        );
+      screen.gameObject.SetActive(false);
+      void playAfter(int levelIndex) {
+        foreach (var ads in args.ads.ads.reliance) ads.showInterstitial(InterstitialPlacements.LEVEL_FINISH);
+        foreach (var next in world.levels.get(levelIndex)) {
+          if (Log.d.isInfo()) Log.d.info($"{next} of {world} picked");
+          next.pick();
+        }
+      }
+      screen.next.subscribe(screen.gameObject, goTo => {
+        if (goTo.contains(ScreensEnum.WeaponsUpgrade)) openWeaponUpgrade();
+        else foreach (var t in level) playAfter(t._2.id.value + 1);
+      });
+      screen.replay.subscribe(screen.gameObject, _ => { foreach (var t in level) playAfter(t._2.id.value); });
+      screen.home.subscribe(screen.gameObject, _ => changeTo(startScreen));
+      return screen;
+    }
+
+    /// <summary>The weapon upgrade screen for the selected car; its play picks the world's first level not done.</summary>
+    void openWeaponUpgrade() {
+      foreach (var upgrade in weaponUpgrade.strict)
+        foreach (var car in args.selectedCar.value)
+          changeTo(new WeaponUpgradeScreen.Init.Refresh(upgrade, car, () => {
+            foreach (var t in level)
+              foreach (var next in t._1.levels.get(System.Math.Min(t._1.levelsCompleted.value, t._1.levels.Length - 1))) next.pick();
+          }));
+    }
+
+    protected override void onEvent(ScreenEvent e) {
+      base.onEvent(e);
+      switch (e) {
+        case ScreenEventFinishedSolvoNorLevel finished:
+          var expBoostIsBought = fkr.gameData.gameIAPs.expBoostIapOpt.value.fold(
+            RxVal.cached(false), boost => args.mainArgs.iab.fold(RxVal.cached(false), iab => iab.getState(boost).isPurchasedBool())
+          );
+          showLevelFinished((screen, id, gamePrefs, race) => {
+            if (screen is LevelFinishedScreenSolvoNor.Init solvoNor)
+              solvoNor.prepareForShowing(id, finished.levelData, gamePrefs, race, expBoostIsBought, args.mainArgs.commonArgs.modelsInitPart.weaponData);
+            else screen.prepareForShowing(id, finished.levelData.rcData, gamePrefs, race);
+          });
+          break;
+        case ScreenEventOpenUpgradeScreen _:
+          openWeaponUpgrade();
+          break;
+        case ScreenEventNeedMorePremiumCurrency _:
+          openShop(ShopScreen.Init.ShopTab.Gems);
+          break;
+      }
     }
 
     /// <summary>

@@ -12,6 +12,12 @@ namespace Assets.Code.Utils {
 
     public static void init(AudioPlayer player) => instance = player.some();
 
+    /// <summary>Plays the clip once, while sounds are on.</summary>
+    public static void play(AudioClip clip) {
+      if (!clip || !Assets.modules.module_sounds.AudioSettings.soundsEnabled.value) return;
+      foreach (var player in instance) player.source.PlayOneShot(clip);
+    }
+
     public override string ToString() => $"{nameof(AudioPlayer)}({source})";
   }
 }

@@ -8,7 +8,7 @@ using Assets.Code.Experience;
 using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens.Events;
-using Assets.Code.Screens.Forwarded.LevelFinishedScreenWithCoins;
+using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.LevelFinish;
 using Assets.Code.Weapons;
 using Assets.modules.module_sounds;

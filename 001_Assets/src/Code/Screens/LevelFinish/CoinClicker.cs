@@ -13,6 +13,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = System.Random;
+using Audio = UnityEngine.AudioClip;
 
 namespace Assets.Code.Screens.LevelFinish {
   public class CoinClicker : MonoBehaviour {

@@ -14,5 +14,7 @@ namespace com.beltelor.LORVARELLib.Extensions {
         old ? old.pixelsPerUnit : 100
       );
     }
+
+    public static void applyAlpha(this Graphic graphic, float alpha) => graphic.color = graphic.color.withAlpha(alpha);
   }
 }
