@@ -2,6 +2,7 @@ using System;
 using Assets.Code.Configuration;
 using Assets.Code.Currency;
 using Assets.Code.Models;
+using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Shop;
 using com.beltelor.ObroVia.Purchases;
 using com.beltelor.LORVARELLib.Functional;
@@ -42,6 +43,10 @@ namespace Assets.Code.Init {
       this.shopScreen = shopScreen;
       foreach (var screens in F.opt(args.screensPart as ScreensInitPartFKR))
         screens.settingsScreen.noAds.onClick.subscribe(tracker, _ => buy(args.gameIAPs.noAds, __ => {}));
+      // Once paid, the store's state of the boost doubles the experience of the levels that follow.
+      args.mainArgs.eventStream.subscribe(tracker, e => {
+        if (e is ScreenEventBuyExpBoostClicked) foreach (var boost in args.gameIAPs.expBoostIapOpt.value) buy(boost, _ => {});
+      });
 
       buyCurrencyButtonPressed.subscribe(tracker, buying => buy(buying.iap, __ => {
         buying.currencyModel.value += buying.iap.totalAmount;
