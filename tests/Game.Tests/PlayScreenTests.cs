@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Assets.Code.Cars;
 using Assets.Code.Init;
 using Assets.Code.Screens;
@@ -8,17 +6,8 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests {
-  public class PlayScreenTests : IDisposable {
-    readonly List<string> log = new List<string>();
-
-    public PlayScreenTests() {
-      PlayerLoop.reset();
-      Debug.logMessageReceived += onLog;
-    }
-
-    public void Dispose() => Debug.logMessageReceived -= onLog;
-
-    void onLog(string message, string _, LogType __) => log.Add(message);
+  public class PlayScreenTests {
+    public PlayScreenTests() => PlayerLoop.reset();
 
     /// <summary>The City world's first car tapped, on a first start.</summary>
     static Player.Session play() {
@@ -96,14 +85,21 @@ namespace Game.Tests {
     public void theCarAtTheFinishWinsTheLevel() {
       var player = play();
       Assert.True(player.touch("_carPrefab(Clone)", "_finish"));
-      Assert.Contains(log, m => m.Contains("LevelModel(LevelId(0)) of WorldModel(city) Won;"));
+      Assert.Contains("placeText: 1", player.screen());
+      Assert.DoesNotContain("[_goButton]", player.screen());
+      PlayerLoop.runFor(10);
+      player.click("_next");
+      Assert.Equal(2u, PlayScreen.instance.get.level.levelNumber);
     }
 
     [Fact]
     public void theCarOutOfHealthWithNoVideoForARevivalLosesTheLevel() {
-      play();
+      var player = play();
       PlayScreen.instance.get.healthOpt.get.damage(3);
-      Assert.Contains(log, m => m.Contains("LevelModel(LevelId(0)) of WorldModel(city) Lost;"));
+      PlayerLoop.runFor(10);
+      Assert.Contains("[_replay]", player.screen());
+      Assert.DoesNotContain("[_next]", player.screen());
+      Assert.DoesNotContain("[_goButton]", player.screen());
     }
   }
 }

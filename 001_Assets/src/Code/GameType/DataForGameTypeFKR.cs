@@ -100,6 +100,12 @@ namespace Assets.Code.GameType {
     [SerializeField, NotNull] PlayScreenPrefab _playScreen = new PlayScreenPrefab();
     public PlayScreenPrefab playScreen => _playScreen;
 
+    [SerializeField, NotNull] LevelFinishedScreenPrefab _levelFinishedScreen = new LevelFinishedScreenPrefab();
+    /// <summary>The screen after a level of a world.</summary>
+    public LevelFinishedScreenPrefab levelFinishedScreen => _levelFinishedScreen;
+
+    [System.Serializable] public class LevelFinishedScreenPrefab : TagPrefab<LevelFinishedScreenRC> {}
+
     /// <summary>
     /// Product ids come from the array position, numbered from 1, for example
     /// "Assets.Code.GameType.DataForGameTypeFKR.buyCoin1" for index 0. Reordering the iaps arrays

@@ -49,14 +49,15 @@ namespace Assets.Code.Screens {
       readonly Option<WeaponUpgradeData.Init> weaponData;
       readonly RevivePopupBinding.Init revivePopup;
       readonly Subject<Unit> _home = new Subject<Unit>(), _restart = new Subject<Unit>();
-      readonly Subject<Level.Result> _levelFinished = new Subject<Level.Result>();
+      readonly Subject<LevelCompletedRcData> _levelFinished = new Subject<LevelCompletedRcData>();
       Option<LevelInit> levelInit = F.none_;
       Option<Scene> scene = F.none_;
 
       /// <summary>The player confirmed leaving the level for home.</summary>
       public IObservable<Unit> home => _home;
       public IObservable<Unit> restart => _restart;
-      public IObservable<Level.Result> levelFinished => _levelFinished;
+      /// <summary>How the level ended: won at the finish or lost, its seconds from the start and the metres driven.</summary>
+      public IObservable<LevelCompletedRcData> levelFinished => _levelFinished;
       public override Option<IScreenAssociatedScene> associatedScene { get; }
       public Option<IScreenWithCoinsView> asScreenWithCoinsView => F.none_;
       public override bool useBackground => false;
@@ -138,8 +139,21 @@ namespace Assets.Code.Screens {
           playUIInit.restart.onClick.subscribe(backing.gameObject, screen._restart.push);
 
           level.load((uint) screen.levelModel.id.value + 1);
-          playUIInit.raceStarted.onComplete(_ => level.start());
-          level.result.onComplete(screen._levelFinished.push);
+          var startX = car.transform.position.x;
+          playUIInit.raceStarted.onComplete(_ => {
+            var startTime = Time.time;
+            level.start();
+            level.result.onComplete(result => {
+              var won = result == Level.Result.Won;
+              screen._levelFinished.push(new LevelCompletedRcData(
+                new LevelCompletedFkrData(new LevelCompleteData(new LevelCompleteCommonData(
+                  won ? WeaGameState.Won : WeaGameState.Dead, Time.time - startTime, Mathf.Max(0, car.transform.position.x - startX)
+                ))),
+                // The car races alone: it is first at the finish, and a lost level is no first place.
+                new FinishData(won ? 1u : 2u)
+              ));
+            });
+          });
         }
 
         /// <summary>The revive popup offers a revive by a rewarded video; without one the level is lost.</summary>
