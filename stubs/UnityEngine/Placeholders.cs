@@ -86,6 +86,8 @@ namespace UnityEngine {
         data ??= GameData.of(type);
         chain.Add(type);
         if (target is Object o && data.HasValue && data.Value.TryGetProperty("name", out var objName)) o.name = objName.GetString();
+        if (target is Component at && data.HasValue && data.Value.TryGetProperty("position", out var p))
+          at.transform.localPosition = new Vector3(p[0].GetSingle(), p[1].GetSingle(), p[2].GetSingle());
         foreach (var f in Cloner.serializedFields(type))
           if (f.DeclaringType.Assembly != typeof(Object).Assembly) {
             var name = fieldName(f);

@@ -57,8 +57,8 @@ namespace UnityEngine {
       colliders(layerMask).Where(c => c.OverlapPoint(point)).ToArray();
 
     /// <summary>
-    /// The host's stand-in for the solver seeing two objects meet and part (see the header): each
-    /// object's first collider, and the object of its body, get the trigger messages if either
+    /// The host's stand-in for the solver seeing two objects meet and part (see the header): the first
+    /// object goes to where its collider meets the other's, then each object's first collider, and the object of its body, get the trigger messages if either
     /// collider is a trigger, else the collision ones, about the other's collider: enter, then exit.
     /// False when either object has no collider.
     /// </summary>
@@ -66,6 +66,7 @@ namespace UnityEngine {
       var ca = a.GetComponentInChildren<Collider2D>();
       var cb = b.GetComponentInChildren<Collider2D>();
       if (!ca || !cb) return false;
+      a.transform.position += cb.transform.position - ca.transform.position;
       var trigger = ca.isTrigger || cb.isTrigger;
       foreach (var phase in new[] { "Enter", "Exit" }) {
         report(ca, cb, trigger, phase);
