@@ -15,7 +15,7 @@ using System.Text.Json;
 namespace UnityEngine {
   public static class Placeholders {
     /// <summary>How many objects deep placeholders go; plain serializable values inside an object do not count.</summary>
-    const int maxDepth = 6;
+    const int maxDepth = 7;
 
     /// <summary>A new active object with a T whose serialized fields hold placeholders, awoken and enabled
     /// as a scene's object is on load.</summary>
@@ -55,7 +55,7 @@ namespace UnityEngine {
     internal static Component onDemand(GameObject root, Type type) {
       if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters) return null;
       var filling = new Filling();
-      var c = filling.component(root, type, 0);
+      var c = filling.component(root, type, 0, GameData.named(root.name));
       filling.finish(root);
       return c;
     }
@@ -129,6 +129,8 @@ namespace UnityEngine {
       }
 
       object unityObject(Type type, string name, Transform holder, int depth, JsonElement? data = null) {
+        if (data?.ValueKind == JsonValueKind.Object && data.Value.TryGetProperty("$type", out var concrete))
+          type = type.Assembly.GetTypes().First(t => t.Name == concrete.GetString() && type.IsAssignableFrom(t));
         if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||
             type == typeof(MonoBehaviour) || type == typeof(ScriptableObject)) return null;
         if (type == typeof(GameObject)) return child(holder, name, true);

@@ -44,7 +44,8 @@ namespace Game.Tests {
       player.click("_checkMark");
       player.click("_continueButton");
       player.click("collect");
-      player.click("_clickzone");
+      // The coins view, by its 50 coins: the gems view, made first for the level up rewards, has a _clickzone too.
+      player.click("50");
       Assert.Contains("_currencyRewardOnEnabled: 100", player.screen());
       Assert.Contains("_amount: 1500\n_price: 1.99", player.screen());
       Assert.DoesNotContain("[_start]", player.screen());

@@ -1,4 +1,5 @@
 using Assets.Code.Cars;
+using Assets.Code.SolvoNor;
 using Assets.Code.Utils;
 using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -9,20 +10,23 @@ using UnityEngine;
 
 namespace Assets.Code {
   /// <summary>
-  /// The root of a level's scene: where the car starts and the finish it drives to. A level ends
-  /// once: won when, after its start, a car reaches the finish; lost when the play screen says so.
+  /// The root of a level's scene: where the car starts, the finish it drives to and the gems it can
+  /// pick up on the way. A level ends once: won when, after its start, a car reaches the finish; lost
+  /// when the play screen says so.
   /// </summary>
   public class Level : MonoBehaviour {
     public enum Result : byte { Won, Lost }
 
     [SerializeField, NotNull] Transform _carSpawnPoint;
     [SerializeField, NotNull] BoxCollider2D _finish;
+    [SerializeField, NotNull] GemRewardBinding[] _gems = new GemRewardBinding[0];
 
     readonly Promise<Result> resultP;
     public readonly Future<Result> result;
 
     public Transform carSpawnPoint => _carSpawnPoint;
     public uint levelNumber { get; private set; }
+    public GemRewardBinding[] gems => _gems;
 
     public Level() => result = Future<Result>.async(out resultP);
 
@@ -38,6 +42,13 @@ namespace Assets.Code {
       _finish.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
         .filter(collider => collider.GetComponentInParent<BaseCar>())
         .subscribeForOneEvent(gameObject.asDisposableTracker(), _ => resultP.tryComplete(Result.Won));
+      // A car driving through a gem collects it.
+      foreach (var gem in _gems) {
+        gem.gameObject.EnsureComponent<BoxCollider2D>().isTrigger = true;
+        gem.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
+          .filter(collider => collider.GetComponentInParent<BaseCar>())
+          .subscribe(gem.gameObject.asDisposableTracker(), _ => gem.collect());
+      }
     }
 
     public void lose() => resultP.tryComplete(Result.Lost);

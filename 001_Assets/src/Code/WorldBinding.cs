@@ -20,6 +20,7 @@ namespace Assets.Code {
     [SerializeField] int _unlockedCarCount;
     [SerializeField, NotNull] List<ExtraLevelId> _extraLevels = new List<ExtraLevelId>();
     [SerializeField, NotNull] RuntimeSceneRef _levelScene = new RuntimeSceneRef();
+    [SerializeField] bool _solvoNor;
     [SerializeField] NotificationTexts _notificationTexts = new NotificationTexts("A new world is open!", "Come and drive in it now.");
 
     public string worldName => _worldName;
@@ -32,6 +33,8 @@ namespace Assets.Code {
     public IList<ExtraLevelId> extraLevels => _extraLevels;
     /// <summary>The scene of the world's levels; the level sets itself up for the number it is loaded with.</summary>
     public RuntimeSceneRef levelScene => _levelScene;
+    /// <summary>The world is played SolvoNor's way: with weapons, and a level's end shows the gems collected and the experience won.</summary>
+    public bool solvoNor => _solvoNor;
     /// <summary>What the notification says when the world unlocks.</summary>
     public NotificationTexts notificationTexts => _notificationTexts;
   }

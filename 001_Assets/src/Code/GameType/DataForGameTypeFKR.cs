@@ -99,10 +99,16 @@ namespace Assets.Code.GameType {
 
     [SerializeField, NotNull] PlayScreenPrefab _playScreen = new PlayScreenPrefab();
     public PlayScreenPrefab playScreen => _playScreen;
+    [SerializeField, NotNull] PlayScreenPrefab _solvoNorPlayScreen = new PlayScreenPrefab();
+    /// <summary>The play screen of the SolvoNor worlds.</summary>
+    public PlayScreenPrefab solvoNorPlayScreen => _solvoNorPlayScreen;
 
     [SerializeField, NotNull] LevelFinishedScreenPrefab _levelFinishedScreen = new LevelFinishedScreenPrefab();
     /// <summary>The screen after a level of a world.</summary>
     public LevelFinishedScreenPrefab levelFinishedScreen => _levelFinishedScreen;
+    [SerializeField, NotNull] LevelFinishedScreenPrefab _solvoNorLevelFinishedScreen = new LevelFinishedScreenPrefab();
+    /// <summary>The screen after a level of a SolvoNor world.</summary>
+    public LevelFinishedScreenPrefab solvoNorLevelFinishedScreen => _solvoNorLevelFinishedScreen;
 
     [System.Serializable] public class LevelFinishedScreenPrefab : TagPrefab<LevelFinishedScreenRC> {}
 

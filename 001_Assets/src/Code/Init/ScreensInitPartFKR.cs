@@ -173,7 +173,8 @@ namespace Assets.Code.Init {
 
     LevelFinishedScreenRC.Init createLevelFinishedScreen(WorldModel world) {
       var main = args.mainArgs;
-      var screen = (LevelFinishedScreenRC.Init) fkr.gameData.levelFinishedScreen.prefab.clone(parent: main.screens.transform)
+      var prefab = world.binding.solvoNor ? fkr.gameData.solvoNorLevelFinishedScreen : fkr.gameData.levelFinishedScreen;
+      var screen = (LevelFinishedScreenRC.Init) prefab.prefab.clone(parent: main.screens.transform)
         .createScreen(
           args.eventStream, world, args.gameConfig, main.gameConfigCommon, main.analytics, F.none<SoundInfo>(),
           args.ads.rewardedAds, main.commonArgs.carMaterialFactory, fkr.gameData.freeCoinsPopup.some(), fkr.levelUpModule,
@@ -276,18 +277,30 @@ namespace Assets.Code.Init {
 
     /// <summary>
     /// The level played with the car on a play screen of its own. Its end shows the level finished
-    /// screen, home leads to the start screen and a restart plays the level again.
+    /// screen (a SolvoNor world's through the finished SolvoNor level event, with the level's gems
+    /// collected, each added to the gems when collected), home leads to the start screen and a
+    /// restart plays the level again.
     /// </summary>
     void play(WorldModel world, LevelModel played, CarsSkinModel car) {
       var main = args.mainArgs;
       level = F.t(world, played).some();
+      var prefab = world.binding.solvoNor ? fkr.gameData.solvoNorPlayScreen : fkr.gameData.playScreen;
       var screen = new PlayScreen.Init(
-        fkr.gameData.playScreen.prefab.clone(parent: main.screens.transform, setActive: false), world, played, car,
+        prefab.prefab.clone(parent: main.screens.transform, setActive: false), world, played, car,
         args.ads.rewardedAds, main.dialogFactory.strict, main.commonArgs.modelsInitPart.weaponData
       );
       screen.home.subscribe(screen.gameObject, _ => changeTo(startScreen));
       screen.restart.subscribe(screen.gameObject, _ => play(world, played, car));
-      screen.levelFinished.subscribe(screen.gameObject, showLevelFinished);
+      var gemsCollected = 0u;
+      screen.gemCollected.subscribe(screen.gameObject, _ => {
+        gemsCollected++;
+        foreach (var gems in fkr.premiumCurrencyModuleOpt) gems.model.value++;
+      });
+      screen.levelFinished.subscribe(screen.gameObject, data => {
+        if (world.binding.solvoNor)
+          args.eventStream.push(new ScreenEventFinishedSolvoNorLevel(new LevelCompletedSolvonorData(data, gemsCollected, false)));
+        else showLevelFinished(data);
+      });
       changeTo(screen);
     }
 

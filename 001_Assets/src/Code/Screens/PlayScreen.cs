@@ -50,6 +50,7 @@ namespace Assets.Code.Screens {
       readonly RevivePopupBinding.Init revivePopup;
       readonly Subject<Unit> _home = new Subject<Unit>(), _restart = new Subject<Unit>();
       readonly Subject<LevelCompletedRcData> _levelFinished = new Subject<LevelCompletedRcData>();
+      readonly Subject<Unit> _gemCollected = new Subject<Unit>();
       Option<LevelInit> levelInit = F.none_;
       Option<Scene> scene = F.none_;
 
@@ -58,6 +59,8 @@ namespace Assets.Code.Screens {
       public IObservable<Unit> restart => _restart;
       /// <summary>How the level ended: won at the finish or lost, its seconds from the start and the metres driven.</summary>
       public IObservable<LevelCompletedRcData> levelFinished => _levelFinished;
+      /// <summary>A gem of the level collected; a gem is collected only once.</summary>
+      public IObservable<Unit> gemCollected => _gemCollected;
       public override Option<IScreenAssociatedScene> associatedScene { get; }
       public Option<IScreenWithCoinsView> asScreenWithCoinsView => F.none_;
       public override bool useBackground => false;
@@ -139,6 +142,8 @@ namespace Assets.Code.Screens {
           playUIInit.restart.onClick.subscribe(backing.gameObject, screen._restart.push);
 
           level.load((uint) screen.levelModel.id.value + 1);
+          foreach (var gem in level.gems)
+            gem.init(new Either<ExtraLevelId, LevelId>(screen.levelModel.id), screen.world.id, () => screen._gemCollected.push(F.unit));
           var startX = car.transform.position.x;
           playUIInit.raceStarted.onComplete(_ => {
             var startTime = Time.time;
