@@ -1,5 +1,7 @@
 using com.beltelor.LORVARELLib.Components.Interfaces;
+using Assets.Code.Cars.Customizable;
 using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
 using UnityEngine;
 
@@ -19,6 +21,24 @@ namespace Assets.Code.Cars {
       public PlayerCarSpecificInitData(CarSprites sprites) { this.sprites = sprites; }
     }
 
+    /// <summary>A car's look (its sprites in the given parts) and what it has as the player's car.</summary>
+    public struct CarInitData {
+      public readonly CarSprites sprites;
+      public readonly PartsForSingleCar parts;
+      public readonly CarMaterialFactory carMaterialFactory;
+      public readonly Option<PlayerCarSpecificInitData> playerCar;
+
+      public CarInitData(
+        CarSprites sprites, PartsForSingleCar parts, CarMaterialFactory carMaterialFactory,
+        Option<PlayerCarSpecificInitData> playerCar
+      ) {
+        this.sprites = sprites;
+        this.parts = parts;
+        this.carMaterialFactory = carMaterialFactory;
+        this.playerCar = playerCar;
+      }
+    }
+
     [SerializeField, NotNull] Rigidbody2D _body;
     public Rigidbody2D body => _body;
 
@@ -29,6 +49,11 @@ namespace Assets.Code.Cars {
 
     bool autoEmmitPhysicsPoints;
 
+    readonly Subject<Collision2D> _collisionEnters = new Subject<Collision2D>();
+    public IObservable<Collision2D> collisionEnters => _collisionEnters;
+
+    void OnCollisionEnter2D(Collision2D collision) => _collisionEnters.push(collision);
+
     public abstract Option<ICarUsingLevelNumber> asCarUsingLevelNumber { get; }
     public abstract Option<IDash> asDash { get; }
     protected abstract DriveMode lastDriveMode { get; set; }
@@ -38,6 +63,16 @@ namespace Assets.Code.Cars {
 
     /// <summary>Without autoEmmitPhysicsPoints the car drives only when its owner calls updatePhysics.</summary>
     protected void init(bool autoEmmitPhysicsPoints) => this.autoEmmitPhysicsPoints = autoEmmitPhysicsPoints;
+
+    /// <summary>With init data, the car's look is put on its body.</summary>
+    public void init(bool autoEmmitPhysicsPoints, Option<CarInitData> data) {
+      foreach (var d in data)
+        Instantiate(d.sprites, body.transform, false).spawnCarParts(
+          new CarSprites.LoaderArgs(d.parts, F.none<com.beltelor.LORVARELLib.Data.UnityLayer>(), d.carMaterialFactory)
+        );
+      maybePlayerCar = data.flatMap(d => d.playerCar);
+      init(autoEmmitPhysicsPoints);
+    }
 
     public void FixedUpdate() {
       if (!autoEmmitPhysicsPoints) return;

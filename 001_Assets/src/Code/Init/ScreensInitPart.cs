@@ -11,6 +11,8 @@ using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Shop;
 using Assets.modules.screen_controller;
 using Code.Screens.Forwarded;
+using Code.Screens.MiniGames;
+using Assets.Code.Currency;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.ObroVia.Configuration;
 using com.beltelor.ObroVia.Purchases;
@@ -57,7 +59,11 @@ namespace Assets.Code.Init {
     public readonly RectTransform backButton;
 
     /// <param name="shopButtonPrefabOpt">The start screen's button to the shop, in a flavor with a shop.</param>
-    public ScreensInitPart(ScreensInitPartArgs args, Option<GameObject> shopButtonPrefabOpt) {
+    /// <param name="miniGamesCoins">The coins that the mini games reward, in a flavor with coins.</param>
+    public ScreensInitPart(
+      ScreensInitPartArgs args, Option<GameObject> shopButtonPrefabOpt,
+      Option<VirtualCoinsModule.Init> miniGamesCoins = default
+    ) {
       this.args = args;
       var main = args.mainArgs;
       var common = main.commonArgs;
@@ -78,7 +84,7 @@ namespace Assets.Code.Init {
       );
       worldSelectScreen = new WorldSelectScreen.Init(
         gameData.worldSelectScreen.prefab.clone(parent: screensParent), common.modelsInitPart.wModels,
-        common.canvasCamera, common.controllerMouseCursor.mouse, F.none<CreateMiniGamesWorldFn>(),
+        common.canvasCamera, common.controllerMouseCursor.mouse, miniGamesWorld(miniGamesCoins),
         common.carMaterialFactory, gameData.gamePrefabs.worldSelectButtonPrefab,
         gameData.gamePrefabs.buyAllBannerPrefab, main.analytics
       );
@@ -99,6 +105,32 @@ namespace Assets.Code.Init {
         args.selectedWorld.value = world;
         onWorldClick(world);
       });
+    }
+
+    /// <summary>
+    /// The mini games world, when the flavor has mini games and their config shows them on the world
+    /// select screen: its button opens the mini games screen.
+    /// </summary>
+    Option<CreateMiniGamesWorldFn> miniGamesWorld(Option<VirtualCoinsModule.Init> coins) {
+      var main = args.mainArgs;
+      var common = main.commonArgs;
+      return args.gameData.miniGamesData.zip(args.gameConfig.miniGames)
+        .filter(t => t._2.miniGamesButtonType.showInWorldSelect())
+        .map(t => (CreateMiniGamesWorldFn) (parent => {
+          var button = t._1.buttonPrefabWorld.clone(parent: parent);
+          var screen = new MiniGamesScreen.Init(
+            t._1.screenPrefab.clone(parent: main.screens.transform, setActive: false), args.eventStream,
+            common.modelsInitPart.wModels, new LoadingCoverBinding.Init(main.loadingCoverBinding),
+            args.ads.bannerIsShowing, common.carMaterialFactory, main.analytics,
+            coins.map(c => new MiniGameWithCoinsReward.MiniGameCoinsParams(c, t._2.coinsForWinning)), t._2,
+            args.ads.rewardedAds, main.dialogFactory
+          );
+          button.clickForwarder.onClick.subscribe(tracker, _ => {
+            main.analytics.report(new AE_WorldSelection(AE_WorldSelection.Button.MiniGames, F.none<string>()));
+            changeTo(screen);
+          });
+          return F.t(button, (GameUsableScreen) screen);
+        }));
     }
 
     /// <summary>Where a world picked on the world select screen leads: a flavor's screen of that world.</summary>

@@ -76,7 +76,7 @@ namespace Assets.Code.Init {
     /// <summary>The car select screen of the world picked last, while there is one.</summary>
     Option<Tpl<WorldModel, CarSelectScreen.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreen.Init>>();
 
-    public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
+    public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value, fkr.coinsModule.some()) {
       this.fkr = fkr;
       var analytics = args.mainArgs.analytics;
       fkr.dailyRewards.gameObject.SetActive(false);

@@ -1,16 +1,12 @@
 using System;
 using Assets.modules.code_events.Events;
-using Assets.Code.Actions;
 using Assets.Code.Cars;
 using Assets.Code.Cars.Customizable;
-using Assets.Code.MiniGames.MatchShapes;
 using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Events;
 using AdvancedInspector;
-using Code.MiniGameEvents;
 using Code.Screens.MiniGames;
 using DG.Tweening;
-using Code.Utils;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Components;

@@ -6,12 +6,9 @@ using AdvancedInspector;
 using Anima2D;
 using Assets.Code.Cars;
 using Assets.Code.Cars.Customizable;
-using Assets.Code.Quests;
 using Assets.Code.Screens;
 using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Events;
-using Assets.Code.Screens.MiniGames;
-using Assets.Code.Screens.MyCars;
 using Assets.modules.code_events.Events;
 using Assets.modules.screen_controller;
 using com.beltelor.ObroVia.Analytics;
@@ -272,7 +269,7 @@ namespace Assets.Code.MiniGames {
           MiniGamesScreen.MiniGameType.MatchShapes, cars, backing._parts.Length
         ).toLeft(() => new Init(cars, backing, eventStream, sceneRef, loading, bannerIsShowing, carMaterialFactory, analytics, maybeCoinsParams));
 
-      public override GameObject gameObject { get; }
+      public override GameObject gameObject { get; protected set; }
 
       void onMouseClick(Vector3 mousePos) {
         foreach (var clicked in getClickedShape(unslottedShapes, SQR_TOLERANCE, mousePos)) {

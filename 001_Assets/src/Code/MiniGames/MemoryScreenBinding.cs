@@ -10,7 +10,6 @@ using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Events;
 using AdvancedInspector;
 using DG.Tweening;
-using Code.Utils;
 using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -131,7 +130,7 @@ namespace Assets.Code.MiniGames {
             backing.gameObject, _ => {
               // Replay reloads the scene and builds a fresh Init with the same arguments. The
               // loading cover finishes only after the new screen has been pushed.
-              loading.startedLoading(show: false, playAudio: false);
+              loading.startedLoading(showLogo: false, showSpinningWheel: false);
               eventStream.push(ScreenEventBackClicked.default_);
               sceneRef.load(LoadSceneMode.Single).onComplete(binding => {
                 eventStream.push(new ScreenEventChangeToScreen(
@@ -265,7 +264,7 @@ namespace Assets.Code.MiniGames {
         this.cardInMemory = this.cardInMemory.none;
       }
 
-      public override GameObject gameObject { get; }
+      public override GameObject gameObject { get; protected set; }
 
       /// <summary>
       /// Completes immediately if the card is already open. Otherwise it waits for the running

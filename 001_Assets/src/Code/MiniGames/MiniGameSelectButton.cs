@@ -50,7 +50,7 @@ namespace Assets.Code.MiniGames {
             else {
               var placement = RewardedPlacements.MINI_GAME;
               switch (ads.rewardedAdAvailable(placement).value) {
-                case AdAvailability.LOADED:
+                case AdAvailability.Available:
                   var adResult = ads.showRewarded(analyticsScreenName, placement);
                   // If showRewarded gives no result, the button unlocks as if the video was
                   // watched.
@@ -60,14 +60,14 @@ namespace Assets.Code.MiniGames {
                     if (unlocked) run();
                   });
                   break;
-                // Still checking for an ad, so the player is told to check the connection.
-                case AdAvailability.CHECKING:
+                // No ad to show, so the player is told to check the connection.
+                case AdAvailability.NotAvailable:
                   dialogFactory.strict.createShortInfo(
                     "Check your internet connection or try again later", "Close", 
                     ModalDialog.ButtonType.NEGATIVE
                   );
                   break;
-                case AdAvailability.LOAD_FAILED:
+                case AdAvailability.LimitReached:
                   dialogFactory.strict.createShortInfo("Try again later", "Close", ModalDialog.ButtonType.NEGATIVE);
                   break;
                 // Any other availability value is treated as out of range.

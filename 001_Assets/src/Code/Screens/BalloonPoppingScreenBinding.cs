@@ -13,7 +13,6 @@ using Assets.modules.screen_controller;
 using Assets.modules.code_events.Events;
 using Code.Screens.MiniGames;
 using com.beltelor.ObroVia.Analytics;
-using com.beltelor.ObroVia.Audio;
 using com.beltelor.LORVARELLib.Functional;
 using JetBrains.Annotations;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Code.BottomPanel;
 using Assets.Code.Cars;
 using Assets.Code.Cars.Customizable;
 using Assets.Code.Init;

@@ -15,7 +15,7 @@ namespace Code.Screens.MiniGames {
   /// Screen that credits a fixed coin reward once the mini-game completes, then animates the coin
   /// counter up to the new saved total.
   /// </summary>
-  public abstract class MiniGameWithCoinsReward : MiniGame, IScreenWithCoinsView {
+  public abstract partial class MiniGameWithCoinsReward : MiniGame, IScreenWithCoinsView {
     protected readonly Subject<Unit> _miniGameCompleted = new Subject<Unit>();
 
     [Record(ExplicitConstructor = true)]

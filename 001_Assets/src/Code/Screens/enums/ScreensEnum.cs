@@ -3,6 +3,6 @@ namespace Assets.Code.Screens.enums {
   public enum ScreensEnum {
     Start, Settings, WorldSelect, CarSelect, Play, LevelFinished, Shop, MoneyController, DailyReward,
     WeaponsUpgrade, MiniGameBalloonPopping, MiniGameColoring, MiniGameColoringBook, MiniGameMatchShapes,
-    MiniGameMemory, MiniGamePuzzle, PuzzleSolve, PonyCustomize, About
+    MiniGameMemory, MiniGamePuzzle, PuzzleSolve, PonyCustomize, About, MiniGames
   }
 }

@@ -4,12 +4,10 @@ using Assets.Code.Init;
 using Assets.Code.MiniGames;
 using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Events;
-using Assets.Code.ScreensInitPart;
 using Assets.Code.UI;
 using Assets.modules.puzzle;
 using Assets.modules.screen_controller;
 using Code.Screens.MiniGames;
-using Code.util;
 using com.beltelor.ObroVia.Analytics;
 using com.beltelor.LORVARELLib.Collection;
 using com.beltelor.LORVARELLib.Components;
@@ -102,11 +100,11 @@ namespace Assets.Code.Screens.puzzle {
         for (var i = 0; i < puzzleButtons.a.Length; i++) {
           var idx = i;
           var btn = puzzleButtons.a[idx];
-          // Every button except the one at the stored index is set up with unlocked: true.
+          // Every button except the one at the stored index requires a rewarded video.
           setupButtonFn(
             btn.puzzleSolve.button, RxVal.cached(true), btn.puzzleSolve.button.gameObject.asDisposableTracker(),
-            unlocked: unlockedPuzzleIndex.value != idx, analyticsScreenName: this.analyticsScreenName(),
-            onClick: () => {
+            requiresRewardedAd: unlockedPuzzleIndex.value != idx, analyticsScreenName: this.analyticsScreenName(),
+            run: () => {
               // Ignores further taps while a solve scene is loading or shown. onEnter clears the
               // flag when this screen is entered again.
               if (puzzleSolveScreenActive) return;

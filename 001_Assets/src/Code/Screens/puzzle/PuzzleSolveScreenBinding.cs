@@ -3,7 +3,6 @@ using Assets.Code.Init;
 using Assets.Code.MiniGames;
 using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Events;
-using Assets.Code.ScreensInitPart;
 using Assets.modules.puzzle;
 using Assets.modules.screen_controller;
 using Code.Screens.MiniGames;
