@@ -1,6 +1,7 @@
 // The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
 // N seconds of game time; "where NAME" tells where it is; "touch A B" makes two objects meet as
-// Unity's physics would tell them; "console" opens the debug console, as its hidden gesture would on a
+// Unity's physics would tell them; "drag A B" presses the finger on A, moves it to B and lifts it;
+// "console" opens the debug console, as its hidden gesture would on a
 // device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are
 // kept in a file between runs.
 using System;
@@ -36,6 +37,9 @@ namespace Player {
         }
         else if (line.StartsWith("touch ") && line.Split(' ') is var names && names.Length == 3) {
           if (!session.touch(names[1], names[2])) Console.WriteLine($"'{names[1]}' and '{names[2]}' cannot touch.");
+        }
+        else if (line.StartsWith("drag ") && line.Split(' ') is var ends && ends.Length == 3) {
+          if (!session.drag(ends[1], ends[2])) Console.WriteLine($"Nothing to drag from '{ends[1]}' to '{ends[2]}'.");
         }
         else if (line.Length > 0 && !session.click(line)) Console.WriteLine($"Nothing takes a tap at '{line}'.");
         PlayerPrefs.Save();

@@ -65,11 +65,13 @@ namespace Player {
     /// <summary>
     /// The active object that a person means by this name or text: one that takes a tap first; a
     /// label that takes none stands for the clickable object beside it, as a label drawn over its
-    /// button.
+    /// button. "NAME#N" is the Nth of the objects by that name that take a tap, in the screen's order.
     /// </summary>
     public GameObject find(string name) {
-      var all = roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-        .Where(go => go.name == name || label(go) == name).ToList();
+      var hash = name.LastIndexOf('#');
+      if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var nth))
+        return named(name.Substring(0, hash)).Where(takesTap).ElementAtOrDefault(nth - 1);
+      var all = named(name);
       var tappable = all.FirstOrDefault(takesTap);
       if (tappable != null) return tappable;
       foreach (var go in all) {
@@ -82,6 +84,10 @@ namespace Player {
       }
       return all.FirstOrDefault();
     }
+
+    static List<GameObject> named(string name) =>
+      roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+        .Where(go => go.name == name || label(go) == name).ToList();
 
     /// <summary>Where the named object is: its path from its root.</summary>
     public string path(string name) {
@@ -96,6 +102,18 @@ namespace Player {
     public bool touch(string a, string b) {
       GameObject goA = find(a), goB = find(b);
       if (goA == null || goB == null || !Physics2D.touch(goA, goB)) return false;
+      PlayerLoop.runFor(settleSeconds);
+      return true;
+    }
+
+    /// <summary>The finger presses on the object named a, moves to the one named b and lifts there; false if either is missing.</summary>
+    public bool drag(string a, string b) {
+      GameObject goA = named(a).FirstOrDefault(), goB = named(b).FirstOrDefault();
+      if (goA == null || goB == null) return false;
+      Pointer.press(goA);
+      PlayerLoop.runFrame();
+      Pointer.moveTo(goB);
+      Pointer.release();
       PlayerLoop.runFor(settleSeconds);
       return true;
     }

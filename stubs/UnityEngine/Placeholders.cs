@@ -4,7 +4,8 @@
 // loaded scene that gives the component asked of it.
 // Fields that Unity's own components declare are left as those components set them. The game's data
 // (the values designers set in the editor) is read from the data file that the game ships, as Unity
-// reads serialized assets: see GameData.
+// reads serialized assets: see GameData; so is what a scene holds beside its root, and the place and
+// settings of Unity components.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,8 +48,28 @@ namespace UnityEngine {
       }
     }
 
+    /// <summary>The blank root, and the objects that the data says the scene holds beside it.</summary>
     internal static void sceneRoot(SceneManagement.SceneData data) {
       new GameObject(data.name) { placeholderRoot = true };
+      if (!(GameData.scene(data.name) is JsonElement objects)) return;
+      foreach (var o in objects.EnumerateArray()) {
+        var go = new GameObject(o.GetProperty("name").GetString());
+        var filling = new Filling();
+        foreach (var c in o.GetProperty("components").EnumerateObject())
+          filling.component(go, GameData.componentType(c.Name), 0, c.Value);
+        filling.finish(go);
+      }
+    }
+
+    static readonly JsonSerializerOptions withFields = new JsonSerializerOptions { IncludeFields = true };
+
+    /// <summary>What the editor sets on a Unity component: its place ("position": [x, y]) and its properties by name.</summary>
+    static void settings(Component c, JsonElement data) {
+      foreach (var p in data.EnumerateObject()) {
+        if (p.Name == "position") c.transform.localPosition = new Vector3(p.Value[0].GetSingle(), p.Value[1].GetSingle());
+        else if (c.GetType().Assembly == typeof(Object).Assembly && c.GetType().GetProperty(p.Name) is PropertyInfo prop && prop.CanWrite)
+          prop.SetValue(c, p.Value.Deserialize(prop.PropertyType, withFields));
+      }
     }
 
     /// <summary>The component that a scene root is asked for and lacks: a MonoBehaviour is added, filled.</summary>
@@ -86,6 +107,7 @@ namespace UnityEngine {
         data ??= GameData.of(type);
         chain.Add(type);
         if (target is Object o && data.HasValue && data.Value.TryGetProperty("name", out var objName)) o.name = objName.GetString();
+        if (target is Component comp && data.HasValue) settings(comp, data.Value);
         foreach (var f in Cloner.serializedFields(type))
           if (f.DeclaringType.Assembly != typeof(Object).Assembly) {
             var name = fieldName(f);
@@ -100,6 +122,7 @@ namespace UnityEngine {
         if (data.HasValue && (type == typeof(string) || type.IsPrimitive || type.IsEnum))
           return type.IsEnum ? Enum.Parse(type, data.Value.GetString()) : data.Value.Deserialize(type);
         if (type == typeof(string)) return current ?? "";
+        if (data.HasValue && type.IsValueType && type.Assembly == typeof(Object).Assembly) return data.Value.Deserialize(type, withFields);
         if (type.IsPrimitive || type.IsEnum || (type.IsValueType && type.Assembly == typeof(Object).Assembly)) return current;
         if (typeof(Object).IsAssignableFrom(type))
           return ReferenceEquals(current, null) || data.HasValue ? unityObject(type, name, holder, depth, data) : current;

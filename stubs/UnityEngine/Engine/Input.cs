@@ -1,7 +1,8 @@
 // Stand-in for Unity's Input (keys, mouse buttons, touches, axes, sensors), the device facts in
-// SystemInfo and the NetworkReachability kinds. There is no input device here: nothing is ever
-// pressed or touched, the pointer rests at the corner and the sensors read zero. The settings the
-// code may change are kept.
+// SystemInfo and the NetworkReachability kinds. There is no input device here: no key is ever
+// pressed, no touch is down and the sensors read zero; the mouse is the finger of the Player and the
+// tests (EventSystems.Pointer), which rests at the corner until it presses. The settings the code may
+// change are kept.
 using System;
 
 namespace UnityEngine {
@@ -43,28 +44,38 @@ namespace UnityEngine {
       PlayerLoop.resetHooks += setDefaults;
     }
 
-    static void setDefaults() => multiTouchEnabled = simulateMouseWithTouches = true;
+    static void setDefaults() {
+      multiTouchEnabled = simulateMouseWithTouches = true;
+      finger = Vector3.zero;
+      pressFrame = releaseFrame = -1;
+    }
+
+    /// <summary>The finger's screen point, and the frames that it goes down and up in.</summary>
+    internal static Vector3 finger;
+    internal static int pressFrame, releaseFrame;
+
+    static bool fingerHeld => pressFrame >= 0 && pressFrame <= Time.frameCount && (releaseFrame < pressFrame || Time.frameCount < releaseFrame);
 
     public static bool touchSupported => true;
     public static bool mousePresent => false;
 
-    public static Vector3 mousePosition => Vector3.zero;
+    public static Vector3 mousePosition => finger;
     public static Vector2 mouseScrollDelta => Vector2.zero;
     public static Vector3 acceleration => Vector3.zero;
     public static bool anyKey => false;
     public static bool anyKeyDown => false;
     public static string inputString => "";
 
-    public static bool GetKey(KeyCode key) => false;
-    public static bool GetKeyDown(KeyCode key) => false;
-    public static bool GetKeyUp(KeyCode key) => false;
+    public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 && fingerHeld;
+    public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 && Time.frameCount == pressFrame;
+    public static bool GetKeyUp(KeyCode key) => key == KeyCode.Mouse0 && Time.frameCount == releaseFrame;
     public static bool GetKey(string name) => false;
     public static bool GetKeyDown(string name) => false;
     public static bool GetKeyUp(string name) => false;
 
-    public static bool GetMouseButton(int button) => false;
-    public static bool GetMouseButtonDown(int button) => false;
-    public static bool GetMouseButtonUp(int button) => false;
+    public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+    public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+    public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
     public static bool GetButton(string buttonName) => false;
     public static bool GetButtonDown(string buttonName) => false;

@@ -1,6 +1,10 @@
 // Not a Unity type: the finger of the Player and the tests. Unity's input module turns a tap into
 // events; Pointer.click does the same for a tap on a named object, without the raycast that finds
-// the object under the finger.
+// the object under the finger. The finger is also Input's mouse: it goes down on the frame after a
+// press, where the camera of the object's scene shows the object, and up on the frame after a release.
+using System;
+using System.Linq;
+
 namespace UnityEngine.EventSystems {
   public static class Pointer {
     /// <summary>
@@ -11,6 +15,8 @@ namespace UnityEngine.EventSystems {
     /// </summary>
     public static bool click(GameObject target) {
       if (!target || !target.activeInHierarchy) return false;
+      press(target);
+      release();
       var data = new PointerEventData(EventSystem.current) {
         button = PointerEventData.InputButton.Left,
         pointerId = 0,
@@ -39,5 +45,19 @@ namespace UnityEngine.EventSystems {
       data.pointerPress = null;
       return pressed != null || clicked;
     }
+
+    public static void press(GameObject target) {
+      moveTo(target);
+      Input.pressFrame = Time.frameCount + 1;
+    }
+
+    public static void moveTo(GameObject target) {
+      var camera = target.scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<Camera>())
+        .FirstOrDefault(c => c.enabled) ?? Camera.main;
+      var at = target.transform.position;
+      Input.finger = camera ? camera.WorldToScreenPoint(at) : at;
+    }
+
+    public static void release() => Input.releaseFrame = Math.Max(Time.frameCount, Input.pressFrame) + 1;
   }
 }

@@ -82,22 +82,21 @@ namespace Assets.Code.MiniGames {
             run, ads, analyticsScreenName, dialogFactory
           );
 
-        NonEmpty<ImmutableList<CarBinding>> cars() =>
-          worlds.SelectMany(w => w.carsSkinModels.a).Where(car => car.isUnlocked.value)
-            .Select(car => car.binding).ToImmutableList().toNonEmpty().get;
+        // The games show the cars of every world.
+        var cars = worlds.SelectMany(w => w.binding.cars).ToImmutableList().toNonEmpty().get;
 
         Either<ErrorMsg, GameUsableScreen> screen(GameUsableScreen s) => Either<ErrorMsg, GameUsableScreen>.Right(s);
 
         setupGame(backing._balloonPopping.button, backing._balloonPopping.sceneRef, (b, sceneRef) => screen(
-          new BalloonPoppingScreenBinding.Init(b, eventStream, cars(), sceneRef, loading, carMaterialFactory, analytics, maybeCoinsParams)
+          new BalloonPoppingScreenBinding.Init(b, eventStream, cars, sceneRef, loading, carMaterialFactory, analytics, maybeCoinsParams)
         ));
         setupGame(backing._memory.button, backing._memory.sceneRef, (b, sceneRef) =>
-          MemoryScreenBinding.Init.create(cars(), b, eventStream, sceneRef, loading, carMaterialFactory, analytics, maybeCoinsParams)
+          MemoryScreenBinding.Init.create(cars, b, eventStream, sceneRef, loading, carMaterialFactory, analytics, maybeCoinsParams)
             .mapRight(s => (GameUsableScreen) s)
         );
         setupGame(backing._matchShapes.button, backing._matchShapes.sceneRef, (b, sceneRef) =>
           MatchShapesScreenBinding.Init.create(
-            cars(), b, eventStream, sceneRef, loading, bannerIsShowing, carMaterialFactory, analytics, maybeCoinsParams
+            cars, b, eventStream, sceneRef, loading, bannerIsShowing, carMaterialFactory, analytics, maybeCoinsParams
           ).mapRight(s => (GameUsableScreen) s)
         );
         setupGame(backing._coloringBook.button, backing._coloringBook.sceneRef, (b, sceneRef) => screen(
