@@ -132,7 +132,7 @@ namespace Assets.Code.MiniGames {
               // loading cover finishes only after the new screen has been pushed.
               loading.startedLoading(showLogo: false, showSpinningWheel: false);
               eventStream.push(ScreenEventBackClicked.default_);
-              sceneRef.load(LoadSceneMode.Single).onComplete(binding => {
+              sceneRef.load().onComplete(binding => {
                 eventStream.push(new ScreenEventChangeToScreen(
                   new Init(
                     cars, binding, eventStream, sceneRef, loading,

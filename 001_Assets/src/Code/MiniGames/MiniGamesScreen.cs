@@ -12,7 +12,6 @@ using Assets.Code.Screens.puzzle;
 using Assets.modules.screen_controller;
 using Code.Screens.MiniGames;
 using com.beltelor.LORVARELLib.Collection;
-using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
@@ -21,6 +20,7 @@ using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.ObroVia.Analytics;
 using JetBrains.Annotations;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Assets.Code.MiniGames {
   using com.beltelor.LORVARELLib.Reactive;
@@ -63,6 +63,7 @@ namespace Assets.Code.MiniGames {
       readonly MiniGamesScreen backing;
       readonly IObserver<ScreenEvent> eventStream;
       readonly SetupMiniGameLockableButtonFn setupButtonFn;
+      readonly DisposableTracker tracker = new DisposableTracker();
       bool gameLoading;
 
       public Option<IScreenWithCoinsView> asScreenWithCoinsView => F.none_;
@@ -112,12 +113,13 @@ namespace Assets.Code.MiniGames {
         MiniGameSelectButton button, RuntimeSceneRefWithComponent<A> sceneRef,
         Fn<A, RuntimeSceneRefWithComponent<A>, Either<ErrorMsg, GameUsableScreen>> createScreen
       ) where A : Component =>
-        setupButtonFn(button, true.constRx(), backing.gameObject.asDisposableTracker(), false, this.analyticsScreenName(), () => {
+        setupButtonFn(button, true.constRx(), tracker, false, this.analyticsScreenName(), () => {
           if (gameLoading) return;
           gameLoading = true;
           sceneRef.load().onComplete(binding => createScreen(binding, sceneRef).voidFold(
             error => {
               Log.d.error(error.ToString());
+              SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(sceneRef.sceneName));
               gameLoading = false;
             },
             s => eventStream.push(new ScreenEventChangeToScreen(s))
@@ -129,7 +131,7 @@ namespace Assets.Code.MiniGames {
         gameLoading = false;
       }
 
-      public void Dispose() {}
+      public void Dispose() => tracker.Dispose();
     }
   }
 }
