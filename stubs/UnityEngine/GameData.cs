@@ -1,9 +1,8 @@
 // The game's data as Unity would have serialized it into the game's assets and prefabs: the data file
 // that the game ships (embedded in the game's assembly as game-data.json) holds, by type name, the
 // values of the serialized fields of that type's objects (and its subtypes'). Placeholders reads it into every object of
-// such a type that it makes; a nested object in the data gives the values of one object of a field ("$type" names the
-// field's subtype that the object is, as an asset reference names its asset's type); a scene's name gives the values
-// of the component that its root is asked for.
+// such a type that it makes; a nested object in the data gives the values of one object of a field.
+// Under "scene NAME" it holds the objects that the scene of that name has beside its root.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,21 +13,27 @@ namespace UnityEngine {
     const string resource = "game-data.json";
     static Dictionary<string, JsonElement> byType;
 
+    /// <summary>The objects that the scene of this name holds beside its root ("scene NAME" in the data).</summary>
+    internal static JsonElement? scene(string name) => find($"scene {name}");
+
+    /// <summary>A component's type by its full name.</summary>
+    internal static Type componentType(string fullName) =>
+      AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).First(t => t != null);
+
     internal static JsonElement? of(Type type) {
       for (var t = type; t != null; t = t.BaseType)
-        if (named(t.Name) is JsonElement data) return data;
+        if (find(t.Name) is JsonElement data) return data;
       return null;
     }
 
-    /// <summary>The values given under a name: a type's, or a scene's for the root of that scene.</summary>
-    internal static JsonElement? named(string name) {
+    static JsonElement? find(string key) {
       if (byType == null) {
         var stream = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
           .Select(a => a.GetManifestResourceStream(resource)).FirstOrDefault(s => s != null);
         if (stream == null) return null;
         using (stream) byType = JsonDocument.Parse(stream).RootElement.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
       }
-      return byType.TryGetValue(name, out var data) ? data : null;
+      return byType.TryGetValue(key, out var data) ? data : (JsonElement?) null;
     }
   }
 }

@@ -86,7 +86,7 @@ namespace Assets.Code.Init {
     Option<Tpl<WorldModel, LevelFinishedScreenRC.Init>> levelFinished = F.none<Tpl<WorldModel, LevelFinishedScreenRC.Init>>();
     readonly LazyVal<Option<WeaponUpgradeScreen.Init>> weaponUpgrade;
 
-    public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value) {
+    public ScreensInitPartFKR(ScreensInitPartArgsFKR fkr) : base(fkr.common, fkr.gameData.shopButtonOpt.value, fkr.coinsModule.some()) {
       this.fkr = fkr;
       var analytics = args.mainArgs.analytics;
       fkr.dailyRewards.gameObject.SetActive(false);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.Code.Cars;
 using Assets.Code.Models;
 using Assets.Code.Screens.Bindings;
@@ -5,10 +6,12 @@ using Assets.Code.Screens.enums;
 using Assets.Code.Screens.Factories;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.SolvoNor;
+using Assets.Code.Utils;
 using Assets.Code.Weapons;
 using Assets.modules.module_sounds;
 using Assets.modules.screen_controller;
 using com.beltelor.ObroVia.AdNetworks;
+using com.beltelor.LORVARELLib.Components.dispose;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -142,8 +145,13 @@ namespace Assets.Code.Screens {
           playUIInit.restart.onClick.subscribe(backing.gameObject, screen._restart.push);
 
           level.load((uint) screen.levelModel.id.value + 1);
-          foreach (var gem in level.gems)
+          // The level's gems, each collected once, by a car driving through it.
+          foreach (var gem in level.gameObject.scene.GetRootGameObjects().SelectMany(go => go.GetComponentsInChildren<GemRewardBinding>(true))) {
             gem.init(new Either<ExtraLevelId, LevelId>(screen.levelModel.id), screen.world.id, () => screen._gemCollected.push(F.unit));
+            gem.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
+              .filter(collider => collider.GetComponentInParent<BaseCar>())
+              .subscribe(gem.gameObject.asDisposableTracker(), _ => gem.collect());
+          }
           var startX = car.transform.position.x;
           playUIInit.raceStarted.onComplete(_ => {
             var startTime = Time.time;
