@@ -1,7 +1,8 @@
 // The game's data as Unity would have serialized it into the game's assets and prefabs: the data file
 // that the game ships (embedded in the game's assembly as game-data.json) holds, by type name, the
 // values of the serialized fields of that type's objects (and its subtypes'). Placeholders reads it into every object of
-// such a type that it makes; a nested object in the data gives the values of one object of a field.
+// such a type that it makes; a nested object in the data gives the values of one object of a field (its "$type" names
+// the subtype of the field's type that it is, as an asset reference names its asset's type).
 // Under "scene NAME" it holds the objects that the scene of that name has beside its root.
 using System;
 using System.Collections.Generic;
