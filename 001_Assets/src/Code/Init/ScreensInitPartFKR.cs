@@ -173,8 +173,8 @@ namespace Assets.Code.Init {
 
     LevelFinishedScreenRC.Init createLevelFinishedScreen(WorldModel world) {
       var main = args.mainArgs;
-      var prefab = world.binding.solvoNor ? fkr.gameData.solvoNorLevelFinishedScreen : fkr.gameData.levelFinishedScreen;
-      var screen = (LevelFinishedScreenRC.Init) prefab.prefab.clone(parent: main.screens.transform)
+      var screenPrefab = world.binding.solvoNor ? fkr.gameData.solvoNorLevelFinishedScreen : fkr.gameData.levelFinishedScreen;
+      var screen = (LevelFinishedScreenRC.Init) screenPrefab.prefab.clone(parent: main.screens.transform)
         .createScreen(
           args.eventStream, world, args.gameConfig, main.gameConfigCommon, main.analytics, F.none<SoundInfo>(),
           args.ads.rewardedAds, main.commonArgs.carMaterialFactory, fkr.gameData.freeCoinsPopup.some(), fkr.levelUpModule,
@@ -284,9 +284,9 @@ namespace Assets.Code.Init {
     void play(WorldModel world, LevelModel played, CarsSkinModel car) {
       var main = args.mainArgs;
       level = F.t(world, played).some();
-      var prefab = world.binding.solvoNor ? fkr.gameData.solvoNorPlayScreen : fkr.gameData.playScreen;
+      var screenPrefab = world.binding.solvoNor ? fkr.gameData.solvoNorPlayScreen : fkr.gameData.playScreen;
       var screen = new PlayScreen.Init(
-        prefab.prefab.clone(parent: main.screens.transform, setActive: false), world, played, car,
+        screenPrefab.prefab.clone(parent: main.screens.transform, setActive: false), world, played, car,
         args.ads.rewardedAds, main.dialogFactory.strict, main.commonArgs.modelsInitPart.weaponData
       );
       screen.home.subscribe(screen.gameObject, _ => changeTo(startScreen));

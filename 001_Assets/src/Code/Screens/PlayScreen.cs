@@ -146,7 +146,8 @@ namespace Assets.Code.Screens {
 
           level.load((uint) screen.levelModel.id.value + 1);
           // The level's gems, each collected once, by a car driving through it.
-          foreach (var gem in level.gameObject.scene.GetRootGameObjects().SelectMany(go => go.GetComponentsInChildren<GemRewardBinding>(true))) {
+          var gems = level.gameObject.scene.GetRootGameObjects().SelectMany(go => go.GetComponentsInChildren<GemRewardBinding>(true));
+          foreach (var gem in gems) {
             gem.init(new Either<ExtraLevelId, LevelId>(screen.levelModel.id), screen.world.id, () => screen._gemCollected.push(F.unit));
             gem.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
               .filter(collider => collider.GetComponentInParent<BaseCar>())
