@@ -1,8 +1,8 @@
 // The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
 // N seconds of game time; "where NAME" tells where it is; "touch A B" makes two objects meet as
 // Unity's physics would tell them; "drag A B" presses the finger on A, moves it to B and lifts it;
-// "console" opens the debug console, as its hidden gesture would on a
-// device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are
+// "hold NAME" keeps the finger down on it until "release NAME"; "console" opens the debug console, as
+// its hidden gesture would on a device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are
 // kept in a file between runs.
 using System;
 using System.IO;
@@ -34,6 +34,9 @@ namespace Player {
           DConsole.instance.show();
           DConsole.instance.run(line.Substring(8, slash - 8), line.Substring(slash + 1));
           PlayerLoop.runFor(Session.settleSeconds);
+        }
+        else if (line.StartsWith("hold ") || line.StartsWith("release ")) {
+          if (!session.hold(line.Substring(line.IndexOf(' ') + 1), line.StartsWith("hold "))) Console.WriteLine("Nothing by that name.");
         }
         else if (line.StartsWith("touch ") && line.Split(' ') is var names && names.Length == 3) {
           if (!session.touch(names[1], names[2])) Console.WriteLine($"'{names[1]}' and '{names[2]}' cannot touch.");

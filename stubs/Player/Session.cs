@@ -42,7 +42,8 @@ namespace Player {
       void walk(Transform t, int depth) {
         if (!t.gameObject.activeInHierarchy) return;
         var go = t.gameObject;
-        var text = label(go);
+        var joint = go.GetComponent<HingeJoint2D>();
+        var text = label(go) ?? (joint && joint.useMotor ? $"turning at {joint.motor.motorSpeed}" : null);
         var click = clickable(go);
         var shown = text != null || click;
         if (shown) {
@@ -114,6 +115,17 @@ namespace Player {
       PlayerLoop.runFrame();
       Pointer.moveTo(goB);
       Pointer.release();
+      PlayerLoop.runFor(settleSeconds);
+      return true;
+    }
+
+    /// <summary>The finger goes down on the named object and stays (or comes up from it); false if there is none.</summary>
+    public bool hold(string name, bool down) {
+      var go = find(name);
+      if (go == null) return false;
+      var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+      if (down) ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+      else ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
       PlayerLoop.runFor(settleSeconds);
       return true;
     }

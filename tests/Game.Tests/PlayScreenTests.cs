@@ -18,12 +18,6 @@ namespace Game.Tests {
       return player;
     }
 
-    static void press(Player.Session player, string button, bool down) {
-      var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
-      if (down) ExecuteEvents.Execute(player.find(button), data, ExecuteEvents.pointerDownHandler);
-      else ExecuteEvents.Execute(player.find(button), data, ExecuteEvents.pointerUpHandler);
-    }
-
     [Fact]
     public void aTappedCarPlaysTheWorldsNextLevel() {
       PlayerPrefs.SetInt("world-levels-completed|city", 2);
@@ -37,13 +31,15 @@ namespace Game.Tests {
     public void theGasAndTheBrakeHeldDriveTheCarForwardAndBack() {
       var player = play();
       var car = PlayScreen.carInstance.get;
-      press(player, "_goButton", true);
+      player.hold("_goButton", true);
       Assert.Equal(BaseCar.DriveMode.Forward, car.input().driveMode);
-      press(player, "_goButton", false);
-      press(player, "_brakeButton", true);
+      Assert.Contains("turning at", player.screen());
+      player.hold("_goButton", false);
+      player.hold("_brakeButton", true);
       Assert.Equal(BaseCar.DriveMode.Backward, car.input().driveMode);
-      press(player, "_brakeButton", false);
+      player.hold("_brakeButton", false);
       Assert.Equal(BaseCar.DriveMode.Nothing, car.input().driveMode);
+      Assert.DoesNotContain("turning at", player.screen());
     }
 
     [Fact]
