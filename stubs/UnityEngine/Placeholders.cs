@@ -137,7 +137,7 @@ namespace UnityEngine {
         }
         if (Cloner.isList(type)) {
           var element = type.GetGenericArguments()[0];
-          var list = items != null ? (IList) Activator.CreateInstance(type) : (IList) current ?? (IList) Activator.CreateInstance(type);
+          var list = (items == null ? (IList) current : null) ?? (IList) Activator.CreateInstance(type);
           if (items != null) foreach (var _ in items) list.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
           if (list.Count == 0 && nonEmpty) list.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
           for (var i = 0; i < list.Count; i++) list[i] = value(element, list[i], $"{name}[{i}]", false, holder, depth, items?[i]);

@@ -7,14 +7,8 @@ namespace Assets.modules.puzzle {
   public struct Point2D : IEquatable<Point2D> {
     [SerializeField] int _x, _y;
 
-    public Point2D(int x, int y) {
-      _x = x;
-      _y = y;
-    }
-
     public bool Equals(Point2D other) => _x == other._x && _y == other._y;
     public override bool Equals(object obj) => obj is Point2D p && Equals(p);
     public override int GetHashCode() => _x * 397 ^ _y;
-    public override string ToString() => $"({_x}, {_y})";
   }
 }

@@ -117,7 +117,6 @@ namespace com.beltelor.LORVARELLib.Concurrent {
       ASync.WithDelay(duration, () => p.tryComplete(value()))
     );
 
-    /// <summary>Completes when the coroutine ends.</summary>
     /// <summary>Completes as the future does when its value passes, else never.</summary>
     public static Future<A> filter<A>(this Future<A> future, Fn<A, bool> predicate) =>
       Future<A>.async(p => future.onComplete(a => { if (predicate(a)) p.complete(a); }));
@@ -126,6 +125,7 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static void onCompleteCancellable<A>(this Future<A> future, IDisposableTracker tracker, Act<A> f) =>
       tracker.track(future.onCompleteCancellable(f));
 
+    /// <summary>Completes when the coroutine ends.</summary>
     public static Future<Unit> fromCoroutine(IEnumerator coroutine) => ASync.toFuture(coroutine);
 
     /// <summary>The value of the first future to complete.</summary>
