@@ -26,13 +26,8 @@ namespace Assets.Code.Screens {
     }
   }
 
-  public class AboutScreenFKR : AboutScreen {
-    public override OneOf<AboutScreenFKR, AboutScreenEltanix, AboutScreenWelvetec> asSubtype => this;
-  }
-
-  public class AboutScreenEltanix : AboutScreen {
-    public override OneOf<AboutScreenFKR, AboutScreenEltanix, AboutScreenWelvetec> asSubtype => this;
-  }
+  public abstract class AboutScreenFKR : AboutScreen {}
+  public abstract class AboutScreenEltanix : AboutScreen {}
 
   [System.Serializable] public class AboutScreenPrefab : TagPrefab<AboutScreenWelvetec> {}
 }

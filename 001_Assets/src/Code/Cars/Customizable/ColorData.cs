@@ -5,13 +5,9 @@ namespace Assets.Code.Cars.Customizable {
   public struct ColorData {
     public readonly Color color;
 
-    public ColorData(Color color) { this.color = color; }
-
     public void applyTo(CarPartSpritesBase sprites, CarMaterialFactory carMaterialFactory) {
       var material = carMaterialFactory.forColor(color);
       foreach (var renderer in sprites.GetComponentsInChildren<Renderer>(true)) renderer.sharedMaterial = material;
     }
-
-    public override string ToString() => $"{nameof(ColorData)}({color})";
   }
 }

@@ -2,12 +2,5 @@ namespace Assets.Code.Screens.CarCustomization {
   /// <summary>A part's entry in the list: whether the car has the part and whether it is the selected one.</summary>
   public struct ButtonStateData {
     public readonly bool isUnlocked, isSelected;
-
-    public ButtonStateData(bool isUnlocked, bool isSelected) {
-      this.isUnlocked = isUnlocked;
-      this.isSelected = isSelected;
-    }
-
-    public override string ToString() => $"{nameof(ButtonStateData)}({nameof(isUnlocked)}: {isUnlocked}, {nameof(isSelected)}: {isSelected})";
   }
 }

@@ -71,7 +71,7 @@ namespace Code.Screens.Forwarded {
         unlockBinding.transform, 0, TweenManager.Loop.single, 10
       );
       refreshOffer();
-      // The price falls as the cooldown runs, and a new cooldown raises it again.
+      // A new cooldown raises the price.
       unlocks.carAvailableAt.subscribe(tracker, _ => carUnlockBinding.price.text = price.ToString());
       carUnlockBinding.unlockWithCoins.subscribe(tracker, _ => {
         foreach (var car in currentUnlockableCar) _unlockCarWithCoins.push(car);

@@ -22,13 +22,8 @@ namespace Assets.modules.legacy_block_bar {
     public IObservable<int> click => _click;
 
     public uint maxActions {
-      get => (uint) blocks.Count;
       set {
         _block.gameObject.SetActive(false);
-        while (blocks.Count > value) {
-          Destroy(blocks[blocks.Count - 1].gameObject);
-          blocks.RemoveAt(blocks.Count - 1);
-        }
         while (blocks.Count < value) {
           var block = _block.clone(parent: _block.transform.parent, setActive: true);
           var number = blocks.Count + 1;
@@ -40,7 +35,6 @@ namespace Assets.modules.legacy_block_bar {
     }
 
     public int activeActions {
-      get => _activeActions;
       set {
         _activeActions = value;
         for (var i = 0; i < blocks.Count; i++) {
