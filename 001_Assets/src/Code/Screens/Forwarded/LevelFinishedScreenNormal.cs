@@ -45,7 +45,6 @@ namespace Assets.Code.Screens.Forwarded {
     /// </summary>
     public abstract class Init : DefaultScreen, GameUsableScreen {
       readonly LevelFinishedScreenNormal backing;
-      protected readonly com.beltelor.LORVARELLib.Reactive.IObserver<ScreenEvent> eventStream;
       protected readonly WorldModel world;
       protected readonly LORVARELAnalytics analytics;
       /// <summary>Lives for one showing.</summary>
@@ -56,12 +55,8 @@ namespace Assets.Code.Screens.Forwarded {
       readonly Subject<Option<ScreensEnum>> _next = new Subject<Option<ScreensEnum>>();
       bool won;
 
-      protected Init(
-        LevelFinishedScreenNormal backing, com.beltelor.LORVARELLib.Reactive.IObserver<ScreenEvent> eventStream,
-        WorldModel world, LORVARELAnalytics analytics
-      ) : base(ScreensEnum.LevelFinished) {
+      protected Init(LevelFinishedScreenNormal backing, WorldModel world, LORVARELAnalytics analytics) : base(ScreensEnum.LevelFinished) {
         this.backing = backing;
-        this.eventStream = eventStream;
         this.world = world;
         this.analytics = analytics;
         backing._next.onClick.subscribe(worldBoundTracker, _ => _next.push(goToOnNextPress));

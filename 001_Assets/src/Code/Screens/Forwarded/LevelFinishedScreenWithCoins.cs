@@ -66,7 +66,7 @@ namespace Assets.Code.Screens.Forwarded {
         Option<FreeCoinsPopupPrefab> freeCoins, Option<VirtualCoinsModule.Init> coinsModuleOpt,
         Option<VirtualPremiumCurrencyModule.Init> premiumCurrencyModuleOpt,
         Option<System.Fn<Future<Unit>>> permissionAskerOpt
-      ) : base(backing, eventStream, world, analytics) {
+      ) : base(backing, world, analytics) {
         this.backing = backing;
         this.config = config;
         this.ads = ads;
