@@ -13,23 +13,6 @@ namespace Game.Tests {
     public PlayCoreTests() => PlayerLoop.reset();
 
     [Fact]
-    public void theDrivingInputReachesTheWheelsOfTheCar() {
-      var car = Placeholders.create<BaseCarWithWheels>();
-      var wheel = car.GetComponentInChildren<HingeJoint2D>();
-      car.init(true, F.none_);
-      car.input = () => new CarInput(BaseCar.DriveMode.Forward, 0);
-      PlayerLoop.runFrame();
-      Assert.True(wheel.useMotor);
-      Assert.True(wheel.motor.motorSpeed < 0);
-      car.input = () => new CarInput(BaseCar.DriveMode.Backward, 0);
-      PlayerLoop.runFrame();
-      Assert.True(wheel.motor.motorSpeed > 0);
-      car.input = () => new CarInput(BaseCar.DriveMode.Nothing, 0);
-      PlayerLoop.runFrame();
-      Assert.False(wheel.useMotor);
-    }
-
-    [Fact]
     public void aLevelIsWonWhenACarTouchesItsFinishOnlyAfterItsStart() {
       var level = Placeholders.create<Level>();
       var car = Placeholders.create<BaseCarWithWheels>();

@@ -33,10 +33,11 @@ namespace Game.Tests {
       var car = PlayScreen.carInstance.get;
       player.hold("_goButton", true);
       Assert.Equal(BaseCar.DriveMode.Forward, car.input().driveMode);
-      Assert.Contains("turning at", player.screen());
+      Assert.Contains("turning at -1500", player.screen());
       player.hold("_goButton", false);
       player.hold("_brakeButton", true);
       Assert.Equal(BaseCar.DriveMode.Backward, car.input().driveMode);
+      Assert.Contains("turning at 1500", player.screen());
       player.hold("_brakeButton", false);
       Assert.Equal(BaseCar.DriveMode.Nothing, car.input().driveMode);
       Assert.DoesNotContain("turning at", player.screen());

@@ -8,7 +8,5 @@ namespace Assets.Code.Cars {
       this.driveMode = driveMode;
       this.tilt = tilt;
     }
-
-    public override string ToString() => $"CarInput({driveMode}, {tilt})";
   }
 }

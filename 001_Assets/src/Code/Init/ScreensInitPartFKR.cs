@@ -150,9 +150,6 @@ namespace Assets.Code.Init {
     /// level after it (or opens the screen the finished screen names), replay picks it again and home
     /// leads to the start screen.
     /// </summary>
-    public void showLevelFinished(LevelCompletedRcData data) =>
-      showLevelFinished((screen, id, gamePrefs, race) => screen.prepareForShowing(id, data, gamePrefs, race));
-
     void showLevelFinished(System.Action<LevelFinishedScreenRC.Init, Either<ExtraLevelId, LevelId>, global::Code.GamePrefs, RaceEventData> prepare) {
       foreach (var (world, played) in level) {
         if (!levelFinished.exists(t => t._1 == world)) {
@@ -299,7 +296,7 @@ namespace Assets.Code.Init {
       screen.levelFinished.subscribe(screen.gameObject, data => {
         if (world.binding.solvoNor)
           args.eventStream.push(new ScreenEventFinishedSolvoNorLevel(new LevelCompletedSolvonorData(data, gemsCollected, false)));
-        else showLevelFinished(data);
+        else showLevelFinished((finished, id, gamePrefs, race) => finished.prepareForShowing(id, data, gamePrefs, race));
       });
       changeTo(screen);
     }

@@ -186,6 +186,5 @@ namespace Assets.Code.Screens {
     }
   }
 
-  /// <summary>The play screen's prefab.</summary>
   [System.Serializable] public class PlayScreenPrefab : com.beltelor.LORVARELLib.Data.TagPrefab<PlayScreen> {}
 }
