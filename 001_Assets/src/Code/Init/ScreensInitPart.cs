@@ -138,6 +138,19 @@ namespace Assets.Code.Init {
       if (Log.d.isInfo()) Log.d.info($"World {world.name} selected; this flavor has no screen for it");
     }
 
+    /// <summary>The flavor's car select screen of the world, hidden.</summary>
+    protected CarSelectScreenBase.Init createCarSelectScreen(CarSelectScreenBase prefab, WorldModel world) {
+      var main = args.mainArgs;
+      var common = main.commonArgs;
+      var screen = prefab.clone(parent: main.screens.transform).createScreen(
+        world, args.gameConfig, args.ads.rewardedAds, main.analytics, args.carUnlocksController,
+        common.canvasCamera, common.controllerMouseCursor.mouse, main.ggPromotion,
+        main.unlockedFeatures.canBuyCoins, common.carMaterialFactory, args.selectedCar
+      );
+      screen.gameObject.SetActive(false);
+      return screen;
+    }
+
     /// <summary>The screen that the game opens on, asked once by <see cref="start"/>.</summary>
     protected virtual GameUsableScreen initialScreen() => startScreen;
 

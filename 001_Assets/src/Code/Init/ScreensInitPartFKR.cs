@@ -243,14 +243,7 @@ namespace Assets.Code.Init {
 
     CarSelectScreen.Init createCarSelectScreen(WorldModel world) {
       var main = args.mainArgs;
-      var common = main.commonArgs;
-      var screen = (CarSelectScreen.Init) fkr.gameData.carSelectScreen.prefab.clone(parent: main.screens.transform)
-        .createScreen(
-          world, args.gameConfig, args.ads.rewardedAds, main.analytics, args.carUnlocksController,
-          common.canvasCamera, common.controllerMouseCursor.mouse, main.ggPromotion,
-          main.unlockedFeatures.canBuyCoins, common.carMaterialFactory, args.selectedCar
-        );
-      screen.gameObject.SetActive(false);
+      var screen = (CarSelectScreen.Init) createCarSelectScreen(fkr.gameData.carSelectScreen.prefab, world);
       foreach (var element in screen.gameObject.GetComponentsInChildren<IWorldBoundedScreenElement>(true)) element.init(world);
       var unlocks = screen.carUnlocksData;
       unlocks.unlockCarWithCoins.subscribe(screen.gameObject, car => {

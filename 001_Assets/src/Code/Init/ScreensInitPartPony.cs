@@ -1,7 +1,6 @@
 using Assets.Code.GameType;
 using Assets.Code.Screens;
 using Code.Screens.Forwarded;
-using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 
@@ -24,15 +23,7 @@ namespace Assets.Code.Init {
         old.disposeWorldBoundedScreen();
         Object.Destroy(old.gameObject);
       }
-      var main = args.mainArgs;
-      var common = main.commonArgs;
-      var screen = ((DataForGameTypePony) args.gameData).carSelectScreenPrefab.clone(parent: main.screens.transform)
-        .createScreen(
-          world, args.gameConfig, args.ads.rewardedAds, main.analytics, args.carUnlocksController,
-          common.canvasCamera, common.controllerMouseCursor.mouse, main.ggPromotion,
-          main.unlockedFeatures.canBuyCoins, common.carMaterialFactory, args.selectedCar
-        );
-      screen.gameObject.SetActive(false);
+      var screen = createCarSelectScreen(((DataForGameTypePony) args.gameData).carSelectScreenPrefab, world);
       carSelect = screen.some();
       changeTo(screen);
     }
