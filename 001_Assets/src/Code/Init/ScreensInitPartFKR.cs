@@ -150,9 +150,6 @@ namespace Assets.Code.Init {
     /// level after it (or opens the screen the finished screen names), replay picks it again and home
     /// leads to the start screen.
     /// </summary>
-    public void showLevelFinished(LevelCompletedRcData data) =>
-      showLevelFinished((screen, id, gamePrefs, race) => screen.prepareForShowing(id, data, gamePrefs, race));
-
     void showLevelFinished(System.Action<LevelFinishedScreenRC.Init, Either<ExtraLevelId, LevelId>, global::Code.GamePrefs, RaceEventData> prepare) {
       foreach (var (world, played) in level) {
         if (!levelFinished.exists(t => t._1 == world)) {
@@ -246,14 +243,7 @@ namespace Assets.Code.Init {
 
     CarSelectScreen.Init createCarSelectScreen(WorldModel world) {
       var main = args.mainArgs;
-      var common = main.commonArgs;
-      var screen = (CarSelectScreen.Init) fkr.gameData.carSelectScreen.prefab.clone(parent: main.screens.transform)
-        .createScreen(
-          world, args.gameConfig, args.ads.rewardedAds, main.analytics, args.carUnlocksController,
-          common.canvasCamera, common.controllerMouseCursor.mouse, main.ggPromotion,
-          main.unlockedFeatures.canBuyCoins, common.carMaterialFactory, args.selectedCar
-        );
-      screen.gameObject.SetActive(false);
+      var screen = (CarSelectScreen.Init) createCarSelectScreen(fkr.gameData.carSelectScreen.prefab, world);
       foreach (var element in screen.gameObject.GetComponentsInChildren<IWorldBoundedScreenElement>(true)) element.init(world);
       var unlocks = screen.carUnlocksData;
       unlocks.unlockCarWithCoins.subscribe(screen.gameObject, car => {
@@ -299,7 +289,7 @@ namespace Assets.Code.Init {
       screen.levelFinished.subscribe(screen.gameObject, data => {
         if (world.binding.solvoNor)
           args.eventStream.push(new ScreenEventFinishedSolvoNorLevel(new LevelCompletedSolvonorData(data, gemsCollected, false)));
-        else showLevelFinished(data);
+        else showLevelFinished((finished, id, gamePrefs, race) => finished.prepareForShowing(id, data, gamePrefs, race));
       });
       changeTo(screen);
     }
