@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using Assets.Code.Init;
+using com.beltelor.LORVARELLib.Components.DebugConsole;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,23 @@ namespace Game.Tests {
         PlayerPrefs.useFile(null);
         File.Delete(prefs);
       }
+    }
+
+    [Fact]
+    public void aSolvoNorWorldsLockedCarOpensTheCoinsShopWhileTheCoinsAreShortAndIsBoughtOnceTheyAreEnough() {
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "Space", "carButtons[1]", "_payCoins" })
+        player.click(name);
+      Assert.Contains("_amount: 1500\n_price: 1.99", player.screen());
+      Assert.Equal(0, PlayerPrefs.GetInt("car-unlocked|rocket-car"));
+      player.click("backButton(Clone)");
+      DConsole.instance.show();
+      DConsole.instance.run("FKRsStateModel", "Add Coins currency");
+      player.click("carButtons[1]");
+      player.click("_payCoins");
+      Assert.Contains("_currencyText: 1050", player.screen());
+      Assert.Equal(1, PlayerPrefs.GetInt("car-unlocked|rocket-car"));
     }
   }
 }

@@ -10,7 +10,7 @@ namespace Game.Tests {
     static Player.Session play() {
       var player = new Player.Session();
       player.start(typeof(Loader));
-      foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "Space", "buttonPrefab(Clone)" })
+      foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "Space", "selectButton" })
         player.click(name);
       return player;
     }

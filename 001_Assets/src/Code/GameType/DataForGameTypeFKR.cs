@@ -97,6 +97,12 @@ namespace Assets.Code.GameType {
 
     [System.Serializable] public class CarSelectScreenPrefab : TagPrefab<CarSelectScreen> {}
 
+    [SerializeField, NotNull] SolvoNorCarSelectScreenPrefab _solvoNorCarSelectScreen = new SolvoNorCarSelectScreenPrefab();
+    /// <summary>The car select screen of the SolvoNor worlds.</summary>
+    public SolvoNorCarSelectScreenPrefab solvoNorCarSelectScreen => _solvoNorCarSelectScreen;
+
+    [System.Serializable] public class SolvoNorCarSelectScreenPrefab : TagPrefab<CarSelectScreenSolvonor> {}
+
     [SerializeField, NotNull] PlayScreenPrefab _playScreen = new PlayScreenPrefab();
     public PlayScreenPrefab playScreen => _playScreen;
     [SerializeField, NotNull] PlayScreenPrefab _solvoNorPlayScreen = new PlayScreenPrefab();

@@ -79,7 +79,7 @@ namespace Assets.Code.Init {
 
     readonly ScreensInitPartArgsFKR fkr;
     /// <summary>The car select screen of the world picked last, while there is one.</summary>
-    Option<Tpl<WorldModel, CarSelectScreen.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreen.Init>>();
+    Option<Tpl<WorldModel, CarSelectScreenBase.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreenBase.Init>>();
     /// <summary>The level picked last, in its world: the one played.</summary>
     Option<Tpl<WorldModel, LevelModel>> level = F.none<Tpl<WorldModel, LevelModel>>();
     /// <summary>The level finished screen of the world played last, while there is one.</summary>
@@ -241,10 +241,22 @@ namespace Assets.Code.Init {
       foreach (var t in carSelect) changeTo(t._2);
     }
 
-    CarSelectScreen.Init createCarSelectScreen(WorldModel world) {
+    CarSelectScreenBase.Init createCarSelectScreen(WorldModel world) {
       var main = args.mainArgs;
-      var screen = (CarSelectScreen.Init) createCarSelectScreen(fkr.gameData.carSelectScreen.prefab, world);
+      var screen = world.binding.solvoNor
+        ? (CarSelectScreenBase.Init) createSolvoNorCarSelectScreen(world) : createCarSelectScreenWithUnlocks(world);
       foreach (var element in screen.gameObject.GetComponentsInChildren<IWorldBoundedScreenElement>(true)) element.init(world);
+      // A tapped car is the selected car, and plays the level picked in the world, else its next level.
+      screen.carClick.subscribe(screen.gameObject, car => {
+        args.selectedCar.value = car.some();
+        main.analytics.report(new AE_CarSelected(car.binding.uniqueIdentifier));
+        play(world, level.exists(t => t._1 == world) ? level.get._2 : world.levels[System.Math.Min(world.levelsCompleted.value, world.levels.Length - 1)], car);
+      });
+      return screen;
+    }
+
+    CarSelectScreen.Init createCarSelectScreenWithUnlocks(WorldModel world) {
+      var screen = (CarSelectScreen.Init) createCarSelectScreen(fkr.gameData.carSelectScreen.prefab, world);
       var unlocks = screen.carUnlocksData;
       unlocks.unlockCarWithCoins.subscribe(screen.gameObject, car => {
         var coins = fkr.coinsModule.model;
@@ -256,11 +268,25 @@ namespace Assets.Code.Init {
           unlocks.unlockedWithCoins(car, price);
         }
       });
-      // A tapped car is the selected car, and plays the level picked in the world, else its next level.
-      screen.carClick.subscribe(screen.gameObject, car => {
-        args.selectedCar.value = car.some();
-        main.analytics.report(new AE_CarSelected(car.binding.uniqueIdentifier));
-        play(world, level.exists(t => t._1 == world) ? level.get._2 : world.levels[System.Math.Min(world.levelsCompleted.value, world.levels.Length - 1)], car);
+      return screen;
+    }
+
+    /// <summary>
+    /// A SolvoNor world's car select: a locked car is bought for the price that its popup shows, and
+    /// coins short of it open the shop's coins.
+    /// </summary>
+    CarSelectScreenSolvonor.Init createSolvoNorCarSelectScreen(WorldModel world) {
+      var screen = (CarSelectScreenSolvonor.Init) createCarSelectScreen(fkr.gameData.solvoNorCarSelectScreen.prefab, world);
+      screen.unlockCarWithCoins.subscribe(screen.gameObject, car => {
+        var coins = fkr.coinsModule.model;
+        var price = (int) fkr.gameConfig.carSelectCfg.newCarUnlockingModel.carUnlockPriceRange.from;
+        if (coins.savedValue < price) openShop(ShopScreen.Init.ShopTab.Coins);
+        else {
+          coins.value -= price;
+          CurrencyModel.saveOnDisk();
+          car.unlockPermanently();
+          screen.carUnlockedSound.playIfSet();
+        }
       });
       return screen;
     }
