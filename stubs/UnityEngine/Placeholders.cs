@@ -1,6 +1,6 @@
 // Blank placeholders for what Unity's scenes and prefabs would have set, which are not in the tree:
 // objects made as a scene would load them, their serialized references filled with blank objects of
-// the fields' types (a GameObject gets a RectTransform, as a UI prefab has), and the blank root of a
+// the fields' types (a GameObject or a UI component gets a RectTransform, as a UI prefab has), and the blank root of a
 // loaded scene that gives the component asked of it.
 // Fields that Unity's own components declare are left as those components set them. The game's data
 // (the values designers set in the editor) is read from the data file that the game ships, as Unity
@@ -157,7 +157,7 @@ namespace UnityEngine {
         if (type == typeof(GameObject)) return child(holder, name, true);
         if (typeof(Transform).IsAssignableFrom(type)) return child(holder, name, type == typeof(RectTransform)).transform;
         if (typeof(Component).IsAssignableFrom(type))
-          return fillable(type, depth) ? component(child(holder, name, false), type, depth, data) : null;
+          return fillable(type, depth) ? component(child(holder, name, ui(type)), type, depth, data) : null;
         if (typeof(ScriptableObject).IsAssignableFrom(type)) {
           if (!fillable(type, depth)) return null;
           var so = (ScriptableObject) Activator.CreateInstance(type, true);
@@ -171,6 +171,10 @@ namespace UnityEngine {
         asset.name = name;
         return asset;
       }
+
+      /// <summary>A UI component, whose object has a RectTransform as a UI prefab's has.</summary>
+      static bool ui(Type type) =>
+        typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || typeof(EventSystems.IEventSystemHandler).IsAssignableFrom(type);
 
       bool fillable(Type type, int depth) => depth <= maxDepth && !chain.Contains(type);
 

@@ -31,6 +31,10 @@ namespace Game.Tests {
       player.click("close");
       Assert.Contains("[_start]", player.screen());
 
+      player.click("_buttonPrefabSmall(Clone)");
+      Assert.Contains("[Balloons]", player.screen());
+      player.click("backButton(Clone)");
+
       player.click("_start");
       Assert.Contains("[_worldSelectButtonPrefab(Clone)]\n  _number: 1\n  _name: City", player.screen());
       Assert.Contains("_name: Farm", player.screen());

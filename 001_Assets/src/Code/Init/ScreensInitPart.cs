@@ -71,10 +71,11 @@ namespace Assets.Code.Init {
       var screensParent = main.screens.transform;
       tracker = common.tracker;
       args.eventStream.subscribe(tracker, onEvent);
+      var miniGames = this.miniGames(miniGamesCoins);
 
       startScreen = new StartScreen.Init(
         gameData.startScreen.prefab.clone(parent: screensParent), main.lorvarelXPromoConfig, gameData.logoUI,
-        gameData.playButton, args.eventStream, main.ggPromotion, F.none<StartScreen.Init.CreateMiniGameButton>(),
+        gameData.playButton, args.eventStream, main.ggPromotion, miniGamesStartButton(miniGames),
         main.unlockedFeatures, main.gpsBinding, args.leaderboardsAchievementsOpt, main.analytics,
         common.modelsInitPart.gamePrefs, main.adsDisabled, args.ads.rewardedAds, gameData.settingsButtonPrefab,
         gameData.aboutButtonPrefabOpt, shopButtonPrefabOpt, args.enableCoinsView
@@ -84,7 +85,7 @@ namespace Assets.Code.Init {
       );
       worldSelectScreen = new WorldSelectScreen.Init(
         gameData.worldSelectScreen.prefab.clone(parent: screensParent), common.modelsInitPart.wModels,
-        common.canvasCamera, common.controllerMouseCursor.mouse, miniGamesWorld(miniGamesCoins),
+        common.canvasCamera, common.controllerMouseCursor.mouse, miniGamesWorld(miniGames),
         common.carMaterialFactory, gameData.gamePrefabs.worldSelectButtonPrefab,
         gameData.gamePrefabs.buyAllBannerPrefab, main.analytics
       );
@@ -108,30 +109,53 @@ namespace Assets.Code.Init {
     }
 
     /// <summary>
+    /// The mini games screen, made when first shown, with the data and config of the flavor's mini
+    /// games, in a flavor that has them.
+    /// </summary>
+    Option<Tpl<MiniGamesData, MiniGamesCfg, LazyVal<MiniGamesScreen.Init>>> miniGames(Option<VirtualCoinsModule.Init> coins) {
+      var main = args.mainArgs;
+      var common = main.commonArgs;
+      return args.gameData.miniGamesData.zip(args.gameConfig.miniGames).map(t => F.t(t._1, t._2, F.lazy(() =>
+        new MiniGamesScreen.Init(
+          t._1.screenPrefab.clone(parent: main.screens.transform, setActive: false), args.eventStream,
+          common.modelsInitPart.wModels, new LoadingCoverBinding.Init(main.loadingCoverBinding),
+          args.ads.bannerIsShowing, common.carMaterialFactory, main.analytics,
+          coins.map(c => new MiniGameWithCoinsReward.MiniGameCoinsParams(c, t._2.coinsForWinning)), t._2,
+          args.ads.rewardedAds, main.dialogFactory
+        )
+      )));
+    }
+
+    /// <summary>The start screen's button to the mini games, small or large as their config says.</summary>
+    Option<StartScreen.Init.CreateMiniGameButton> miniGamesStartButton(
+      Option<Tpl<MiniGamesData, MiniGamesCfg, LazyVal<MiniGamesScreen.Init>>> miniGames
+    ) => miniGames
+      .filter(t => t._2.miniGamesButtonType.showStartScreenSmallButton() || t._2.miniGamesButtonType.showStartScreenLargeButton())
+      .map(t => (StartScreen.Init.CreateMiniGameButton) ((small, large) => {
+        var isLarge = t._2.miniGamesButtonType.showStartScreenLargeButton();
+        var button = (isLarge ? t._1.buttonPrefabLarge : t._1.buttonPrefabSmall).clone(parent: isLarge ? large : small);
+        button.onClick.subscribe(tracker, _ => {
+          args.mainArgs.analytics.report(new AE_MainMenu(AE_MainMenu.Button.MiniGames));
+          changeTo(t._3.strict);
+        });
+        return (RectTransform) button.transform;
+      }));
+
+    /// <summary>
     /// The mini games world, when the flavor has mini games and their config shows them on the world
     /// select screen: its button opens the mini games screen.
     /// </summary>
-    Option<CreateMiniGamesWorldFn> miniGamesWorld(Option<VirtualCoinsModule.Init> coins) {
-      var main = args.mainArgs;
-      var common = main.commonArgs;
-      return args.gameData.miniGamesData.zip(args.gameConfig.miniGames)
+    Option<CreateMiniGamesWorldFn> miniGamesWorld(Option<Tpl<MiniGamesData, MiniGamesCfg, LazyVal<MiniGamesScreen.Init>>> miniGames) =>
+      miniGames
         .filter(t => t._2.miniGamesButtonType.showInWorldSelect())
         .map(t => (CreateMiniGamesWorldFn) (parent => {
           var button = t._1.buttonPrefabWorld.clone(parent: parent);
-          var screen = new MiniGamesScreen.Init(
-            t._1.screenPrefab.clone(parent: main.screens.transform, setActive: false), args.eventStream,
-            common.modelsInitPart.wModels, new LoadingCoverBinding.Init(main.loadingCoverBinding),
-            args.ads.bannerIsShowing, common.carMaterialFactory, main.analytics,
-            coins.map(c => new MiniGameWithCoinsReward.MiniGameCoinsParams(c, t._2.coinsForWinning)), t._2,
-            args.ads.rewardedAds, main.dialogFactory
-          );
           button.clickForwarder.onClick.subscribe(tracker, _ => {
-            main.analytics.report(new AE_WorldSelection(AE_WorldSelection.Button.MiniGames, F.none<string>()));
-            changeTo(screen);
+            args.mainArgs.analytics.report(new AE_WorldSelection(AE_WorldSelection.Button.MiniGames, F.none<string>()));
+            changeTo(t._3.strict);
           });
-          return F.t(button, (GameUsableScreen) screen);
+          return F.t(button, (GameUsableScreen) t._3.strict);
         }));
-    }
 
     /// <summary>Where a world picked on the world select screen leads: a flavor's screen of that world.</summary>
     protected virtual void onWorldClick(WorldModel world) {
