@@ -33,7 +33,7 @@ namespace Assets.Code.Init {
   /// unclaimed and which leads on to the start screen once it is collected. The start screen's shop
   /// button opens the shop on its coins tab, and so does a click on the coins view while its plus is
   /// shown (the gems view opens the gems tab); the shop's close button, or back, returns. The
-  /// currency views show while the current screen shows them, and hide their button to the shop
+  /// currency views and the experience view show while the current screen shows them, and hide their button to the shop
   /// while the shop screen is shown.
   /// </summary>
   public class ScreensInitPartFKR : ScreensInitPart {
@@ -345,6 +345,7 @@ namespace Assets.Code.Init {
       viewEnabled(s => s.coinsViewEnabled).subscribe(tracker, on => fkr.coinsModule.view.strict.isActive.value = on);
       foreach (var premium in fkr.premiumCurrencyModuleOpt)
         viewEnabled(s => s.premiumCurrencyViewEnabled).subscribe(tracker, on => premium.view.strict.isActive.value = on);
+      foreach (var levelUp in fkr.levelUpModule) viewEnabled(s => s.expViewEnabled).subscribe(tracker, levelUp.setExpBindingActive);
       // On the shop screen the currency views need no button that leads to the shop.
       fkr.disableCurrencyViewPlusIconPromise.complete(controller.currentScreen.map(s => s.screenType == ScreensEnum.Shop));
     }
