@@ -55,8 +55,7 @@ namespace UnityEngine {
       foreach (var o in objects.EnumerateArray()) {
         var go = new GameObject(o.GetProperty("name").GetString());
         var filling = new Filling();
-        foreach (var c in o.GetProperty("components").EnumerateObject())
-          filling.component(go, GameData.componentType(c.Name), 0, c.Value);
+        filling.components(go, 0, o);
         filling.finish(go);
       }
     }
@@ -72,9 +71,13 @@ namespace UnityEngine {
       }
     }
 
-    /// <summary>The component that a scene root is asked for and lacks: a MonoBehaviour is added, filled.</summary>
+    /// <summary>
+    /// The component that a scene root is asked for and lacks: a MonoBehaviour is added, filled. A subtype of
+    /// one that it holds is not: the root holds that one (a level that is not also a tutorial level).
+    /// </summary>
     internal static Component onDemand(GameObject root, Type type) {
-      if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters) return null;
+      if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters ||
+          root.GetComponents<MonoBehaviour>().Any(c => c.GetType().IsAssignableFrom(type))) return null;
       var filling = new Filling();
       var c = filling.component(root, type, 0);
       filling.finish(root);
@@ -98,7 +101,14 @@ namespace UnityEngine {
         if (typeof(Transform).IsAssignableFrom(type)) return go.AddComponent(type);
         var c = go.attachNew(type);
         fill(c, go.transform, depth, data);
+        components(go, depth, data);
         return c;
+      }
+
+      /// <summary>The components that the data gives the object beside its own ("components": {full type name: data}).</summary>
+      internal void components(GameObject go, int depth, JsonElement? data) {
+        if (data?.ValueKind == JsonValueKind.Object && data.Value.TryGetProperty("components", out var cs))
+          foreach (var c in cs.EnumerateObject()) component(go, GameData.componentType(c.Name), depth, c.Value);
       }
 
       /// <summary>Fills the serialized fields: with the given data, else the data of the target's type, else placeholders.</summary>
@@ -154,6 +164,14 @@ namespace UnityEngine {
           type = type.Assembly.GetTypes().First(t => t.Name == concrete.GetString() && type.IsAssignableFrom(t));
         if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||
             type == typeof(MonoBehaviour) || type == typeof(ScriptableObject)) return null;
+        // A GameObject that the data gives components is a prefab asset of its own, filled apart from its referrer.
+        if (type == typeof(GameObject) && data?.ValueKind == JsonValueKind.Object && data.Value.TryGetProperty("components", out _)) {
+          var prefab = child(prefabs, data.Value.TryGetProperty("name", out var n) ? n.GetString() : name, false);
+          var filling = new Filling();
+          filling.components(prefab, 0, data);
+          filling.finish(prefab);
+          return prefab;
+        }
         if (type == typeof(GameObject)) return child(holder, name, true);
         if (typeof(Transform).IsAssignableFrom(type)) return child(holder, name, type == typeof(RectTransform)).transform;
         if (typeof(Component).IsAssignableFrom(type))

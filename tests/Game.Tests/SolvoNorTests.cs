@@ -27,6 +27,18 @@ namespace Game.Tests {
     }
 
     [Fact]
+    public void theBlastersActivationSpawnsItsShotWhoseHitsTakeTheEnemysHealthUntilItIsDestroyed() {
+      var player = play();
+      player.hold("_fireButton", true);
+      player.hold("_fireButton", false);
+      var healthBar = player.find("enemy").GetComponentInChildren<UnityEngine.UI.Image>();
+      Assert.True(player.touch("blasterShot(Clone)", "enemy"));
+      Assert.Equal(0.5f, healthBar.fillAmount);
+      player.touch("blasterShot(Clone)", "enemy");
+      Assert.Null(player.find("enemy"));
+    }
+
+    [Fact]
     public void aWeaponUpgradeSpendsItsPriceInGemsAndIsRefusedWhenGemsAreShort() {
       PlayerPrefs.SetInt("gems", 10);
       var player = play();
