@@ -72,6 +72,7 @@ namespace Game.Tests {
 
     [Fact]
     public void aSolvoNorWorldsLockedCarOpensTheCoinsShopWhileTheCoinsAreShortAndIsBoughtOnceTheyAreEnough() {
+      PlayerPrefs.SetInt("world-levels-completed|farm", 5);
       var player = new Player.Session();
       player.start(typeof(Loader));
       foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "Space", "carButtons[1]", "_payCoins" })

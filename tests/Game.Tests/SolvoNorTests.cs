@@ -4,9 +4,12 @@ using Xunit;
 
 namespace Game.Tests {
   public class SolvoNorTests {
-    public SolvoNorTests() => PlayerLoop.reset();
+    public SolvoNorTests() {
+      PlayerLoop.reset();
+      PlayerPrefs.SetInt("world-levels-completed|farm", 5);
+    }
 
-    /// <summary>The Space world's first car tapped, on a first start.</summary>
+    /// <summary>The Space world's first car tapped, on a first start after Farm's levels are won.</summary>
     static Player.Session play() {
       var player = new Player.Session();
       player.start(typeof(Loader));

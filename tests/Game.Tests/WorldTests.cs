@@ -3,10 +3,12 @@ using System.Linq;
 using Assets.Code;
 using Assets.Code.Init;
 using Assets.Code.Models;
+using Assets.Code.Screens;
 using Assets.Code.Screens.ScreenElements;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.EventSystems;
 using OnePF;
 using UnityEngine.UI;
@@ -41,23 +43,52 @@ namespace Game.Tests {
       Assert.Equal(new[] { false, false, false }, locked());
     }
   
-    [Fact]
-    public void theLockedWorldShowsLockedAndBuyingAllUnlocksItOnlyOncePaid() {
+    static Player.Session worldSelect() {
       var player = new Player.Session();
       player.start(typeof(Loader));
       foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_start" }) player.click(tap);
-      string lockedWorld() => player.find("_locked")?.transform.parent.Find("_name").GetComponent<Text>().text;
-      Assert.Equal("Farm", lockedWorld());
+      return player;
+    }
 
+    static string lockedWorlds(Player.Session player) =>
+      string.Join(",", Object.FindObjectsOfType<WorldButton>().Where(b => b.transform.Find("_locked").gameObject.activeSelf)
+        .Select(b => b.transform.Find("_name").GetComponent<Text>().text).OrderBy(n => n));
+
+    [Fact]
+    public void aLockedWorldsTapOffersTheFullGameAndOpensNothingUntilItIsPaid() {
+      var player = worldSelect();
+      Assert.Equal("Farm,Space", lockedWorlds(player));
+      player.click("Farm");
+      Assert.Contains("_text: The purchase did not go through.", player.screen());
+      Assert.DoesNotContain("buttonPrefab(Clone)", player.screen());
+      player.click("OK");
       player.click("_clickForwarder");
       Assert.Contains("_text: The purchase did not go through.", player.screen());
       player.click("OK");
-      Assert.Equal("Farm", lockedWorld());
+      Assert.Equal("Farm,Space", lockedWorlds(player));
 
       OpenIAB.SetPaidForTests("full_game");
-      player.click("_clickForwarder");
-      Assert.Null(lockedWorld());
+      player.click("Farm");
+      Assert.Equal("", lockedWorlds(player));
       Assert.DoesNotContain("_clickForwarder", player.screen());
+      player.click("Farm");
+      Assert.Contains("[buttonPrefab(Clone)]", player.screen());
+    }
+
+    [Fact]
+    public void winningAWorldsLastLevelUnlocksTheNextWorldForGood() {
+      PlayerPrefs.SetInt("world-levels-completed|city", 4);
+      var player = worldSelect();
+      player.click("City");
+      player.click("buttonPrefab(Clone)");
+      Assert.True(player.touch("_carPrefab(Clone)", "_finish"));
+      PlayerLoop.runFor(10);
+      player.click("_home");
+      player.click("_start");
+      Assert.Equal("Space", lockedWorlds(player));
+      Assert.Equal(1, PlayerPrefs.GetInt("world-unlocked|farm"));
+      player.click("Farm");
+      Assert.Contains("[buttonPrefab(Clone)]", player.screen());
     }
   }
 }

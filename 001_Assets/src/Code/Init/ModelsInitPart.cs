@@ -22,8 +22,8 @@ using com.beltelor.u3d_gps_bridge;
 namespace Assets.Code.Init {
   /// <summary>
   /// The models of the player's progress that the whole game shares: the worlds (unlocked when
-  /// everything is unlocked, when free or when earned) and whether the player ever bought
-  /// something.
+  /// everything is unlocked, when free or when earned: where the rule is on, by winning the last
+  /// level of the world before) and whether the player ever bought something.
   /// </summary>
   public class ModelsInitPart {
     /// <summary>The car customization settings and the part models that all cars share.</summary>
@@ -74,6 +74,13 @@ namespace Assets.Code.Init {
         wModels = gameData.worlds.Select((binding, idx) =>
           new WorldModel(binding, unlockedByDefault: idx == 0, unlocked.unlockedAllWorlds, carSkinFactory.some())
         ).ToImmutableArray();
+        if (unlocked.unlockNextWorldUponFinishingLastLevelOfCurrentWorld)
+          for (var idx = 1; idx < wModels.Length; idx++) {
+            var (world, next) = (wModels[idx - 1], wModels[idx]);
+            world.levelsCompleted.subscribe(NeverDisposeDisposableTracker.instance, done => {
+              if (done >= world.levels.Length) next.unlockPermanently();
+            });
+          }
       }
 
       foreach (var states in iapStates) {

@@ -13,7 +13,7 @@ using UnityEngine;
 namespace Assets.Code.Init {
   /// <summary>
   /// The purchases that the screens lead to. The no ads purchase is bought when a screen asks for
-  /// it, all of the content from the world select screen's banner, shown until it is bought; the
+  /// it, all of the content from the world select screen's banner, shown until it is bought, or a locked world; the
   /// player is told when the store does not sell here or the purchase did not go through.
   /// </summary>
   public class PurchasesInitPart {
@@ -39,6 +39,7 @@ namespace Assets.Code.Init {
       args.mainArgs.unlockedFeatures.unlockedAllWorldsAndCars.subscribe(tracker, all => worldSelect.buyAllContentActive = !all);
       args.mainArgs.adsDisabled.subscribe(tracker, disabled => { if (disabled) worldSelect.disableNoAds(); });
       worldSelect.buyAllContent.onClick.subscribe(tracker, _ => buy(args.gameIAPs.fullGame, __ => {}));
+      worldSelect.worldClick.subscribe(tracker, world => { if (!world.isUnlocked) buy(args.gameIAPs.fullGame, __ => {}); });
     }
 
     /// <summary>Buys the purchase; onPaid runs once the store says it is paid.</summary>

@@ -32,7 +32,7 @@ namespace Assets.Code.Init {
   /// The screens of a flavor, made at the start and joined to the screen controller and the event
   /// stream: the menu screens of every flavor are the start screen, the settings and the world
   /// select screen. Play on the start screen leads to the world select screen, its settings button
-  /// to the settings, and back (or the settings' close button) to the screen before; a world picked
+  /// to the settings, and back (or the settings' close button) to the screen before; an unlocked world picked
   /// on the world select screen becomes the selected world. The screens stay hidden until
   /// <see cref="start"/>, which opens the first screen (the start screen, unless a flavor opens on
   /// another). While a screen is shown, the menu's background shows if the screen uses it, and the
@@ -103,6 +103,7 @@ namespace Assets.Code.Init {
         changeTo(settingsScreen);
       });
       worldSelectScreen.worldClick.subscribe(tracker, world => {
+        if (!world.isUnlocked) return;
         args.selectedWorld.value = world;
         onWorldClick(world);
       });

@@ -97,6 +97,7 @@ namespace Assets.Code.Screens {
       public override void onEnter() {
         base.onEnter();
         controllerScrollingEnabled.value = true;
+        foreach (var button in worldButtons) button.refreshGameObjects();
         foreach (var anim in miniGamesWorldAnimation) anim.Play();
       }
 
