@@ -4,8 +4,8 @@
 // loaded scene that gives the component asked of it.
 // Fields that Unity's own components declare are left as those components set them. The game's data
 // (the values designers set in the editor) is read from the data file that the game ships, as Unity
-// reads serialized assets: see GameData; so is what a scene holds beside its root, and the place and
-// settings of Unity components.
+// reads serialized assets: see GameData; so is what a scene holds beside its root, the children that a
+// prefab holds, and the place and settings of Unity components.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -88,6 +88,7 @@ namespace UnityEngine {
     sealed class Filling {
       readonly List<ScriptableObject> assets = new List<ScriptableObject>();
       readonly HashSet<Type> chain = new HashSet<Type>();
+      readonly List<GameObject> given = new List<GameObject>();
 
       internal void finish(GameObject root) {
         foreach (var so in assets) {
@@ -117,7 +118,10 @@ namespace UnityEngine {
         data ??= GameData.of(type);
         chain.Add(type);
         if (target is Object o && data.HasValue && data.Value.TryGetProperty("name", out var objName)) o.name = objName.GetString();
-        if (target is Component comp && data.HasValue) settings(comp, data.Value);
+        if (target is Component comp && data.HasValue) {
+          settings(comp, data.Value);
+          children(comp.transform, depth, data.Value);
+        }
         foreach (var f in Cloner.serializedFields(type))
           if (f.DeclaringType.Assembly != typeof(Object).Assembly) {
             var name = fieldName(f);
@@ -126,6 +130,21 @@ namespace UnityEngine {
             f.SetValue(target, value(f.FieldType, f.GetValue(target), name, nonEmpty(f), fieldHolder, depth + 1, given));
           }
         chain.Remove(type);
+      }
+
+      /// <summary>
+      /// The objects that the data puts under this one ("children": [{ "name", "active", "components", "children" }]),
+      /// as a prefab holds them; a field of the name under it refers to that object, as a prefab's reference does.
+      /// </summary>
+      void children(Transform parent, int depth, JsonElement data) {
+        if (!data.TryGetProperty("children", out var items)) return;
+        foreach (var item in items.EnumerateArray()) {
+          var go = child(parent, item.GetProperty("name").GetString(), true);
+          if (item.TryGetProperty("active", out var active)) go.SetActive(active.GetBoolean());
+          given.Add(go);
+          children(go.transform, depth + 1, item);
+          components(go, depth + 1, item);
+        }
       }
 
       object value(Type type, object current, string name, bool nonEmpty, Transform holder, int depth, JsonElement? data = null) {
@@ -164,6 +183,9 @@ namespace UnityEngine {
           type = type.Assembly.GetTypes().First(t => t.Name == concrete.GetString() && type.IsAssignableFrom(t));
         if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||
             type == typeof(MonoBehaviour) || type == typeof(ScriptableObject)) return null;
+        var made = given.FirstOrDefault(g => g.name == name && g.transform.IsChildOf(holder));
+        if (made && type == typeof(GameObject)) return made;
+        if (made && typeof(Component).IsAssignableFrom(type)) return made.GetComponent(type) ?? component(made, type, depth, data);
         // A GameObject that the data gives components is a prefab asset of its own, filled apart from its referrer.
         if (type == typeof(GameObject) && data?.ValueKind == JsonValueKind.Object && data.Value.TryGetProperty("components", out _)) {
           var prefab = child(prefabs, data.Value.TryGetProperty("name", out var n) ? n.GetString() : name, false);

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Immutable;
 using System.Linq;
 using Assets.Code;
+using Assets.Code.Init;
 using Assets.Code.Experience;
 using Assets.Code.Models;
-using Assets.Code.Screens.Bindings;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests {
@@ -71,22 +70,15 @@ namespace Game.Tests {
     }
 
     [Fact]
-    public void theMusicToggleFlipsAndKeepsTheSetting() {
-      AudioSettings.musicEnabled.value = true;
-      var toggle = Placeholders.create<MusicToggle>("music");
-      toggle.whenEnabled = new GameObject("on");
-      toggle.whenDisabled = new GameObject("off");
-      PlayerLoop.runFrame();
-
-      Pointer.click(toggle.gameObject);
-      Assert.False(AudioSettings.musicEnabled.value);
+    public void theSettingsTogglesFlipTheMusicAndTheRemindersAndKeepThem() {
+      AudioSettings.musicEnabled.value = Settings.localNotificationsEnabled.value = true;
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_settingsButtonPrefab(Clone)", "music", "notificationToggle" })
+        player.click(tap);
+      Assert.Contains("[music]\n[sound]\n  whenEnabled: on\n[tilt]\n[notificationToggle]\n", player.screen());
       Assert.Equal(0, PlayerPrefs.GetInt("music-enabled", 1));
-      Assert.False(toggle.whenEnabled.activeSelf);
-      Assert.True(toggle.whenDisabled.activeSelf);
-
-      Pointer.click(toggle.gameObject);
-      Assert.True(AudioSettings.musicEnabled.value);
-      Assert.True(toggle.whenEnabled.activeSelf);
+      Assert.Equal(0, PlayerPrefs.GetInt("local-notifications-enabled", 1));
     }
   }
 }

@@ -1,46 +1,43 @@
-using System.Collections.Generic;
-using System.Linq;
-using Assets.Code;
+using System.Text.RegularExpressions;
 using Assets.Code.Init;
-using Assets.Code.Models;
-using Assets.Code.Screens.ScreenElements;
-using com.beltelor.LORVARELLib.dispose;
-using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using OnePF;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests {
-  public class WorldTests {
+  public class WorldTests : System.IDisposable {
     public WorldTests() {
       PlayerLoop.reset();
       OpenIAB.ResetForTests();
     }
 
+    /// <summary>A purchase paid here stays out of the other tests' stores.</summary>
+    public void Dispose() => OpenIAB.ResetForTests();
+
     [Fact]
-    public void theLevelSelectShowsTheLevelsUpToTheNextOneUnlockedAndATapPicksOnlyAnUnlockedOne() {
-      var binding = ScriptableObject.CreateInstance<WorldBinding>().with("_prefix", "w").with("_numberOfLevels", 3);
-      var world = new WorldModel(binding, true, RxVal.cached(false));
-      world.levelCompleted(0);
-      var picked = new List<LevelModel>();
-      world.levelPicked.subscribe(NeverDisposeDisposableTracker.instance, picked.Add);
-      var panel = Placeholders.create<LevelSelectPanelGrid>("panel");
-      panel.init(world);
-
-      var buttons = panel.GetComponentsInChildren<LevelButton>();
-      bool[] locked() => buttons.Select(b => b.transform.Find("_locked").gameObject.activeSelf).ToArray();
-      Assert.Equal(new[] { "1", "2", "3" }, buttons.Select(b => b.levelText.text));
-      Assert.Equal(new[] { false, false, true }, locked());
-      Pointer.click(buttons[2].gameObject);
-      Pointer.click(buttons[1].gameObject);
-      Assert.Equal(new[] { new LevelId(1) }, picked.Select(l => l.id));
-
-      world.levelCompleted(1);
-      Assert.Equal(new[] { false, false, false }, locked());
+    public void cityCarSelectShowsItsLevelsAndATapPlaysOnlyAnUnlockedOne() {
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_start", "City" }) player.click(tap);
+      int locked() => Regex.Matches(player.screen(), "_locked: locked").Count;
+      void win() {
+        player.touch("_carPrefab(Clone)", "_finish");
+        PlayerLoop.runFor(5);
+        Assert.DoesNotContain("countDown", player.screen());
+        player.click("backButton(Clone)");
+      }
+      Assert.Contains("_levelText: 1\n", player.screen());
+      Assert.Equal(4, locked());
+      player.click("2");
+      player.click("buttonPrefab(Clone)");
+      win();
+      Assert.Equal(3, locked());
+      player.click("2");
+      win();
+      Assert.Equal(2, locked());
     }
-  
+
     [Fact]
     public void theLockedWorldShowsLockedAndBuyingAllUnlocksItOnlyOncePaid() {
       var player = new Player.Session();

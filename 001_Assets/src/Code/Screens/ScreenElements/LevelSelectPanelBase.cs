@@ -11,9 +11,9 @@ namespace Assets.Code.Screens.ScreenElements {
     protected void init(WorldModel world) =>
       world.levelsCompleted.changes().subscribe(gameObject, _ => refresh());
 
-    /// <summary>Shows each level button under the panel locked or unlocked.</summary>
+    /// <summary>Shows each level button under the panel locked or unlocked, also while its screen is hidden.</summary>
     public void refresh() {
-      foreach (var button in GetComponentsInChildren<LevelButton>()) button.refresh();
+      foreach (var button in GetComponentsInChildren<LevelButton>(true)) if (button.gameObject.activeSelf) button.refresh();
     }
   }
 }
