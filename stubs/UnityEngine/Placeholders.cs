@@ -62,10 +62,14 @@ namespace UnityEngine {
 
     static readonly JsonSerializerOptions withFields = new JsonSerializerOptions { IncludeFields = true };
 
-    /// <summary>What the editor sets on a Unity component: its place ("position": [x, y]) and its properties by name.</summary>
+    /// <summary>
+    /// What the editor sets on a component: its place ("position": [x, y]), whether its object is kept hidden
+    /// ("active": false, a popup's prefab) and a Unity component's properties by name.
+    /// </summary>
     static void settings(Component c, JsonElement data) {
       foreach (var p in data.EnumerateObject()) {
         if (p.Name == "position") c.transform.localPosition = new Vector3(p.Value[0].GetSingle(), p.Value[1].GetSingle());
+        else if (p.Name == "active") c.gameObject.SetActive(p.Value.GetBoolean());
         else if (c.GetType().Assembly == typeof(Object).Assembly && c.GetType().GetProperty(p.Name) is PropertyInfo prop && prop.CanWrite)
           prop.SetValue(c, p.Value.Deserialize(prop.PropertyType, withFields));
       }

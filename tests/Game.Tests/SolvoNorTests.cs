@@ -27,6 +27,7 @@ namespace Game.Tests {
       PlayerLoop.runFor(10);
       Assert.Contains("experienceText: 120\ngemsText: 1\n", player.screen());
       Assert.Contains("_number: 2\n_currencyText: 21\n", player.screen());
+      Assert.DoesNotContain("[_watchAd]", player.screen());
     }
 
     [Fact]
