@@ -19,7 +19,7 @@ namespace Game.Tests {
     public void Dispose() => OpenIAB.ResetForTests();
 
     [Fact]
-    public void cityCarSelectShowsItsLevelsAndATapPlaysOnlyAnUnlockedOne() {
+    public void cityCarSelectShowsItsLevelsACarPlaysTheNextOneAndATapPicksOnlyAnUnlockedOne() {
       var player = new Player.Session();
       player.start(typeof(Loader));
       foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_start", "City" }) player.click(tap);
@@ -36,9 +36,11 @@ namespace Game.Tests {
       player.click("buttonPrefab(Clone)");
       win();
       Assert.Equal(3, locked());
-      player.click("2");
+      player.click("buttonPrefab(Clone)");
       win();
       Assert.Equal(2, locked());
+      player.click("1");
+      Assert.Equal(1u, PlayScreen.instance.get.level.levelNumber);
     }
 
     static Player.Session worldSelect() {

@@ -80,8 +80,10 @@ namespace Assets.Code.Init {
     readonly ScreensInitPartArgsFKR fkr;
     /// <summary>The car select screen of the world picked last, while there is one.</summary>
     Option<Tpl<WorldModel, CarSelectScreenBase.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreenBase.Init>>();
-    /// <summary>The level picked last, in its world: the one played.</summary>
+    /// <summary>The level played (or picked) last, in its world.</summary>
     Option<Tpl<WorldModel, LevelModel>> level = F.none<Tpl<WorldModel, LevelModel>>();
+    /// <summary>The level picked last on a level select panel, in its world: a car's tap plays it.</summary>
+    Option<Tpl<WorldModel, LevelModel>> pickedLevel = F.none<Tpl<WorldModel, LevelModel>>();
     /// <summary>The level finished screen of the world played last, while there is one.</summary>
     Option<Tpl<WorldModel, LevelFinishedScreenRC.Init>> levelFinished = F.none<Tpl<WorldModel, LevelFinishedScreenRC.Init>>();
     readonly LazyVal<Option<WeaponUpgradeScreen.Init>> weaponUpgrade;
@@ -127,7 +129,7 @@ namespace Assets.Code.Init {
 
       foreach (var world in args.mainArgs.commonArgs.modelsInitPart.wModels)
         world.levelPicked.subscribe(tracker, picked => {
-          level = F.t(world, picked).some();
+          level = pickedLevel = F.t(world, picked).some();
           foreach (var car in args.selectedCar.value)
             if (world.carsSkinModels.a.Contains(car)) play(world, picked, car);
         });
@@ -250,7 +252,7 @@ namespace Assets.Code.Init {
       screen.carClick.subscribe(screen.gameObject, car => {
         args.selectedCar.value = car.some();
         main.analytics.report(new AE_CarSelected(car.binding.uniqueIdentifier));
-        play(world, level.exists(t => t._1 == world) ? level.get._2 : world.levels[System.Math.Min(world.levelsCompleted.value, world.levels.Length - 1)], car);
+        play(world, pickedLevel.exists(t => t._1 == world) ? pickedLevel.get._2 : world.levels[System.Math.Min(world.levelsCompleted.value, world.levels.Length - 1)], car);
       });
       return screen;
     }
