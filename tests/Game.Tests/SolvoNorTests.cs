@@ -1,4 +1,5 @@
 using Assets.Code.Init;
+using Assets.Code.Screens;
 using UnityEngine;
 using Xunit;
 
@@ -9,13 +10,46 @@ namespace Game.Tests {
       PlayerPrefs.SetInt("world-levels-completed|farm", 5);
     }
 
-    /// <summary>The Space world's first car tapped, on a first start after Farm's levels are won.</summary>
-    static Player.Session play() {
+    /// <summary>The Space world's first car tapped (or what is named), on a first start after Farm's levels are won.</summary>
+    static Player.Session play(string tap = "selectButton") {
       var player = new Player.Session();
       player.start(typeof(Loader));
-      foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "Space", "selectButton" })
+      foreach (var name in new[] { "_checkMark", "_continueButton", "collect", "_start", "Space", tap })
         player.click(name);
       return player;
+    }
+
+    [Fact]
+    public void theExtraLevelStaysLockedUntilTheWorldsLastLevelIsWon() {
+      PlayerPrefs.SetInt("world-levels-completed|space", 4);
+      var player = play("extraLevel");
+      Assert.Contains("locked: locked\n[extraLevel]", player.screen());
+      player.click("selectButton");
+      player.touch("_carPrefab(Clone)", "_finish");
+      PlayerLoop.runFor(10);
+      foreach (var name in new[] { "_home", "_start", "Space", "extraLevel" }) player.click(name);
+      Assert.Equal("_heroCarPrefab(Clone)", PlayScreen.carInstance.get.name);
+    }
+
+    [Fact]
+    public void theRunnerHeroWaitsForTheFirstJumpDiesAtTheHazardAndWinsTheExperienceAndTheGemOnce() {
+      PlayerPrefs.SetInt("world-levels-completed|space", 5);
+      var player = play("extraLevel");
+      Assert.Contains("[jumpClick]\n_runnerTutorial: Tap jump to run\n", player.screen());
+      player.click("jumpClick");
+      Assert.DoesNotContain("_runnerTutorial", player.screen());
+      Assert.Equal(new Vector2(15, 10), PlayScreen.carInstance.get.body.velocity);
+      player.touch("_heroCarPrefab(Clone)", "hazard");
+      Assert.Contains("[_replay]", player.screen());
+      Assert.DoesNotContain("[_next]", player.screen());
+      Assert.DoesNotContain("[acceptTryUpgradePopup]", player.screen());
+      player.click("_replay");
+      player.touch("_heroCarPrefab(Clone)", "_gem");
+      player.touch("_heroCarPrefab(Clone)", "_finish");
+      PlayerLoop.runFor(10);
+      Assert.Contains("experienceText: 100\ngemsText: 1\n", player.screen());
+      player.click("_replay");
+      Assert.False(player.touch("_heroCarPrefab(Clone)", "_gem"));
     }
 
     [Fact]

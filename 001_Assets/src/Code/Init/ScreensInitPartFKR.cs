@@ -80,8 +80,8 @@ namespace Assets.Code.Init {
     readonly ScreensInitPartArgsFKR fkr;
     /// <summary>The car select screen of the world picked last, while there is one.</summary>
     Option<Tpl<WorldModel, CarSelectScreenBase.Init>> carSelect = F.none<Tpl<WorldModel, CarSelectScreenBase.Init>>();
-    /// <summary>The level picked last, in its world: the one played.</summary>
-    Option<Tpl<WorldModel, LevelModel>> level = F.none<Tpl<WorldModel, LevelModel>>();
+    /// <summary>The level picked last, in its world: the one played (an extra level on the left).</summary>
+    Option<Tpl<WorldModel, Either<ExtraLevelId, LevelModel>>> level = F.none<Tpl<WorldModel, Either<ExtraLevelId, LevelModel>>>();
     /// <summary>The level finished screen of the world played last, while there is one.</summary>
     Option<Tpl<WorldModel, LevelFinishedScreenRC.Init>> levelFinished = F.none<Tpl<WorldModel, LevelFinishedScreenRC.Init>>();
     readonly LazyVal<Option<WeaponUpgradeScreen.Init>> weaponUpgrade;
@@ -161,8 +161,8 @@ namespace Assets.Code.Init {
         }
         foreach (var t in levelFinished) {
           var car = args.selectedCar.value.fold("", c => c.binding.uniqueIdentifier);
-          prepare(t._2, new Either<ExtraLevelId, LevelId>(played.id), args.mainArgs.commonArgs.modelsInitPart.gamePrefs,
-            new RaceEventData(world.name, played.name, car));
+          prepare(t._2, played.mapRight(l => l.id), args.mainArgs.commonArgs.modelsInitPart.gamePrefs,
+            new RaceEventData(world.name, played.fold(extra => extra.prefKey, l => l.name), car));
           changeTo(t._2);
         }
       }
@@ -178,18 +178,19 @@ namespace Assets.Code.Init {
           fkr.coinsModule.some(), fkr.premiumCurrencyModuleOpt, F.none<System.Fn<Future<Unit>>>()
         );
       screen.gameObject.SetActive(false);
-      void playAfter(int levelIndex) {
+      void pick(Either<ExtraLevelId, LevelModel> next) {
         foreach (var ads in args.ads.ads.reliance) ads.showInterstitial(InterstitialPlacements.LEVEL_FINISH);
-        foreach (var next in world.levels.get(levelIndex)) {
-          if (Log.d.isInfo()) Log.d.info($"{next} of {world} picked");
-          next.pick();
-        }
+        if (Log.d.isInfo()) Log.d.info($"{next} of {world} picked");
+        next.voidFold(world.pickExtraLevel, l => l.pick());
       }
+      // An extra level has no level after it.
       screen.next.subscribe(screen.gameObject, goTo => {
         if (goTo.contains(ScreensEnum.WeaponsUpgrade)) openWeaponUpgrade();
-        else foreach (var t in level) playAfter(t._2.id.value + 1);
+        else foreach (var t in level)
+          foreach (var played in t._2.rightValue)
+            foreach (var next in world.levels.get(played.id.value + 1)) pick(next);
       });
-      screen.replay.subscribe(screen.gameObject, _ => { foreach (var t in level) playAfter(t._2.id.value); });
+      screen.replay.subscribe(screen.gameObject, _ => { foreach (var t in level) pick(t._2); });
       screen.home.subscribe(screen.gameObject, _ => changeTo(startScreen));
       return screen;
     }
@@ -292,17 +293,17 @@ namespace Assets.Code.Init {
     }
 
     /// <summary>
-    /// The level played with the car on a play screen of its own. Its end shows the level finished
-    /// screen (a SolvoNor world's through the finished SolvoNor level event, with the level's gems
-    /// collected, each added to the gems when collected), home leads to the start screen and a
-    /// restart plays the level again.
+    /// The level played with the car (an extra level by the runner hero) on a play screen of its
+    /// own. Its end shows the level finished screen (a SolvoNor world's through the finished SolvoNor
+    /// level event, with the level's gems collected, each added to the gems when collected), home
+    /// leads to the start screen and a restart plays the level again.
     /// </summary>
-    void play(WorldModel world, LevelModel played, CarsSkinModel car) {
+    void play(WorldModel world, Either<ExtraLevelId, LevelModel> played, CarsSkinModel car) {
       var main = args.mainArgs;
       level = F.t(world, played).some();
       var screenPrefab = world.binding.solvoNor ? fkr.gameData.solvoNorPlayScreen : fkr.gameData.playScreen;
       var screen = new PlayScreen.Init(
-        screenPrefab.prefab.clone(parent: main.screens.transform, setActive: false), world, played, car,
+        screenPrefab.prefab.clone(parent: main.screens.transform, setActive: false), world, played.mapRight(l => l.id), car,
         args.ads.rewardedAds, main.dialogFactory.strict, main.commonArgs.modelsInitPart.weaponData
       );
       screen.home.subscribe(screen.gameObject, _ => changeTo(startScreen));
@@ -314,7 +315,7 @@ namespace Assets.Code.Init {
       });
       screen.levelFinished.subscribe(screen.gameObject, data => {
         if (world.binding.solvoNor)
-          args.eventStream.push(new ScreenEventFinishedSolvoNorLevel(new LevelCompletedSolvonorData(data, gemsCollected, false)));
+          args.eventStream.push(new ScreenEventFinishedSolvoNorLevel(new LevelCompletedSolvonorData(data, gemsCollected, played.isLeft)));
         else showLevelFinished((finished, id, gamePrefs, race) => finished.prepareForShowing(id, data, gamePrefs, race));
       });
       changeTo(screen);

@@ -1,4 +1,5 @@
 using System;
+using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
@@ -13,10 +14,13 @@ namespace Assets.Code.Models {
   public class ExtraLevelId : IEquatable<ExtraLevelId> {
     [SerializeField, NotNull] string _prefKey;
     [SerializeField] CollectableGemsOption _collectableGems;
+    [SerializeField, NotNull] RuntimeSceneRef _levelScene = new RuntimeSceneRef();
 
     public string prefKey => _prefKey;
     /// <summary>How many gems the level holds; None when it has none to collect.</summary>
     public Option<uint> maybeCollectableGems => _collectableGems?.value ?? F.none<uint>();
+    /// <summary>The level's own scene.</summary>
+    public RuntimeSceneRef levelScene => _levelScene;
 
     ExtraLevelId() {}
 

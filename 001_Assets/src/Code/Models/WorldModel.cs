@@ -24,10 +24,12 @@ namespace Assets.Code.Models {
     readonly PrefVal<DateTime> _unlockedUntil;
     readonly PrefVal<int> _levelsCompleted;
     readonly LazyVal<NonEmpty<ImmutableArray<CarsSkinModel>>> _carsSkinModels;
-    readonly Subject<LevelModel> _levelPicked = new Subject<LevelModel>();
+    readonly Subject<Either<ExtraLevelId, LevelModel>> _levelPicked = new Subject<Either<ExtraLevelId, LevelModel>>();
 
     /// <summary>The world's levels, one for each of the binding's levels, in order.</summary>
     public readonly ImmutableArray<LevelModel> levels;
+    /// <summary>The world's extra levels open once all of its levels are done.</summary>
+    public readonly IRxVal<bool> extraLevelsUnlocked;
 
     /// <param name="carSkinFactory">Makes the models of the world's cars.</param>
     public WorldModel(
@@ -48,8 +50,9 @@ namespace Assets.Code.Models {
           .getOrThrow($"{this} has no cars");
       });
       levels = Enumerable.Range(0, binding.numberOfLevels)
-        .Select(idx => new LevelModel(new LevelId(idx), levelsCompleted, _levelPicked.push))
+        .Select(idx => new LevelModel(new LevelId(idx), levelsCompleted, level => _levelPicked.push(level)))
         .ToImmutableArray();
+      extraLevelsUnlocked = _levelsCompleted.map(done => done >= binding.numberOfLevels);
     }
 
     public static string unlockedPermanentlyKey(WorldId id) => $"world-unlocked|{id.value}";
@@ -69,8 +72,13 @@ namespace Assets.Code.Models {
     /// <summary>How many levels of the world, counted from the first, are done.</summary>
     public IRxVal<int> levelsCompleted => _levelsCompleted;
 
-    /// <summary>The unlocked levels that the player picks, as they pick them.</summary>
-    public com.beltelor.LORVARELLib.Reactive.IObservable<LevelModel> levelPicked => _levelPicked;
+    /// <summary>The unlocked levels that the player picks, as they pick them; an extra level on the left.</summary>
+    public com.beltelor.LORVARELLib.Reactive.IObservable<Either<ExtraLevelId, LevelModel>> levelPicked => _levelPicked;
+
+    /// <summary>Picks the extra level to play; while the extra levels are locked it is not picked.</summary>
+    public void pickExtraLevel(ExtraLevelId level) {
+      if (extraLevelsUnlocked.value) _levelPicked.push(level);
+    }
 
     /// <summary>The end of the timed unlock, while one lasts.</summary>
     public Option<DateTime> unlockedUntil {

@@ -8,10 +8,12 @@ using Assets.Code.Screens.PlayUI;
 using Assets.Code.SolvoNor;
 using Assets.Code.Utils;
 using Assets.Code.Weapons;
+using Assets.modules.code_events.Events;
 using Assets.modules.module_sounds;
 using Assets.modules.screen_controller;
 using com.beltelor.ObroVia.AdNetworks;
 using com.beltelor.LORVARELLib.Components.dispose;
+using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -26,8 +28,9 @@ namespace Assets.Code.Screens {
   /// <summary>
   /// The screen where a level is played: it loads the scene of the world's levels, spawns the
   /// chosen car at the level's start with the car's look on its body, and drives it by the play
-  /// UI. The level ends once: won at the finish, or lost when the car's health runs out and no
-  /// revive is watched.
+  /// UI. An extra level has a scene of its own and is run by the SolvoNor play UI's hero instead
+  /// of the car. The level ends once: won at the finish, or lost when the car's health runs out (or
+  /// the hero dies) and no revive is watched.
   /// </summary>
   public class PlayScreen : ScreenBehaviour {
     [SerializeField, NotNull] StandardPlayUI _playUI;
@@ -46,7 +49,8 @@ namespace Assets.Code.Screens {
     public class Init : DefaultScreen, GameUsableScreen {
       readonly PlayScreen backing;
       readonly WorldModel world;
-      readonly LevelModel levelModel;
+      readonly Either<ExtraLevelId, LevelId> levelId;
+      readonly RuntimeSceneRef levelScene;
       readonly CarsSkinModel carModel;
       readonly DialogFactory dialogFactory;
       readonly Option<WeaponUpgradeData.Init> weaponData;
@@ -70,16 +74,17 @@ namespace Assets.Code.Screens {
       public override bool backButtonEnabled => false;
 
       public Init(
-        PlayScreen backing, WorldModel world, LevelModel levelModel, CarsSkinModel carModel, RewardedAds ads,
+        PlayScreen backing, WorldModel world, Either<ExtraLevelId, LevelId> levelId, CarsSkinModel carModel, RewardedAds ads,
         DialogFactory dialogFactory, Option<WeaponUpgradeData.Init> weaponData
       ) : base(ScreensEnum.Play, backing.gameObject) {
         this.backing = backing;
         this.world = world;
-        this.levelModel = levelModel;
+        this.levelId = levelId;
         this.carModel = carModel;
         this.dialogFactory = dialogFactory;
         this.weaponData = weaponData;
-        associatedScene = new ScreenAssociatedScene(world.binding.levelScene).some<IScreenAssociatedScene>();
+        levelScene = levelId.fold(extra => extra.levelScene, _ => world.binding.levelScene);
+        associatedScene = new ScreenAssociatedScene(levelScene).some<IScreenAssociatedScene>();
         revivePopup = new RevivePopupBinding.Init(backing._revivePopup, ads);
         revivePopup.setActive(false);
       }
@@ -87,7 +92,7 @@ namespace Assets.Code.Screens {
       public override void onEnter() {
         base.onEnter();
         if (scene.isSome) return;
-        var sceneName = world.binding.levelScene.sceneName;
+        var sceneName = levelScene.sceneName;
         SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive).completed += _ => {
           var loaded = SceneManager.GetSceneByName(sceneName);
           scene = loaded.some();
@@ -109,7 +114,7 @@ namespace Assets.Code.Screens {
         Object.Destroy(backing.gameObject);
       }
 
-      public override string ToString() => $"{nameof(PlayScreen)}({world}, {levelModel}, {carModel})";
+      public override string ToString() => $"{nameof(PlayScreen)}({world}, {levelId}, {carModel})";
 
       /// <summary>A level loaded and played with its car, its play UI and the car's health.</summary>
       public class LevelInit {
@@ -121,10 +126,17 @@ namespace Assets.Code.Screens {
         public LevelInit(Init screen, Level level) {
           var backing = screen.backing;
           this.level = level;
-          var car = backing._carPrefab.clone(position: level.carSpawnPoint.position, parent: level.transform);
+          var hero = screen.levelId.isLeft && backing._playUI is SolvoNorPlayUI runnerUI
+            ? runnerUI.heroCarPrefab.clone(position: level.carSpawnPoint.position, parent: level.transform).some()
+            : F.none<SolvoNorHeroCar>();
+          foreach (var h in hero) h.init();
+          var car = hero.fold<BaseCar>(() => {
+            var withWheels = backing._carPrefab.clone(position: level.carSpawnPoint.position, parent: level.transform);
+            var look = screen.carModel.binding.sprites.clone(parent: withWheels.body.transform);
+            withWheels.init(true, new BaseCar.PlayerCarSpecificInitData(look).some());
+            return withWheels;
+          }, h => h);
           this.car = car;
-          var look = screen.carModel.binding.sprites.clone(parent: car.body.transform);
-          car.init(true, new BaseCar.PlayerCarSpecificInitData(look).some());
           healthOpt = (backing._carHealth > 0).opt(() => new HealthManager(backing._carHealth, () => onDeath(screen)));
 
           var goEnabled = RxRef.a(ButtonState.Enabled);
@@ -133,7 +145,9 @@ namespace Assets.Code.Screens {
             car, backing._graphicStyle, backing._pausePanel, screen.dialogFactory, RxVal.cached(ButtonState.Enabled),
             goEnabled, tiltEnabled, healthOpt
           );
-          playUIInit = backing._playUI is SolvoNorPlayUI solvoNor && screen.weaponData.isSome
+          playUIInit = hero.isSome
+            ? new SolvoNorPlayUI.InitHero((SolvoNorPlayUI) backing._playUI, parameters, hero.get, () => onDeath(screen))
+            : backing._playUI is SolvoNorPlayUI solvoNor && screen.weaponData.isSome
             ? new SolvoNorPlayUI.InitCar(
               solvoNor, parameters, screen.weaponData.get, car,
               F.opt(level.GetComponentInChildren<SolvoNorControlsTutorialLevel>(includeInactive: true)),
@@ -144,15 +158,22 @@ namespace Assets.Code.Screens {
           playUIInit.home.subscribe(backing.gameObject, screen._home.push);
           playUIInit.restart.onClick.subscribe(backing.gameObject, screen._restart.push);
 
-          level.load((uint) screen.levelModel.id.value + 1);
+          // An extra level's scene holds that one level.
+          level.load(screen.levelId.fold(_ => 1u, id => (uint) id.value + 1));
+          var roots = level.gameObject.scene.GetRootGameObjects();
           // The level's gems, each collected once, by a car driving through it.
-          var gems = level.gameObject.scene.GetRootGameObjects().SelectMany(go => go.GetComponentsInChildren<GemRewardBinding>(true));
+          var gems = roots.SelectMany(go => go.GetComponentsInChildren<GemRewardBinding>(true));
           foreach (var gem in gems) {
-            gem.init(new Either<ExtraLevelId, LevelId>(screen.levelModel.id), screen.world.id, () => screen._gemCollected.push(F.unit));
+            gem.init(screen.levelId, screen.world.id, () => screen._gemCollected.push(F.unit));
             gem.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
               .filter(collider => collider.GetComponentInParent<BaseCar>())
               .subscribe(gem.gameObject.asDisposableTracker(), _ => gem.collect());
           }
+          // The level's code events run when a car enters their trigger (a hazard's death).
+          foreach (var codeEvent in roots.SelectMany(go => go.GetComponentsInChildren<CodeEvent>(true)))
+            codeEvent.gameObject.EnsureComponent<TriggerEnter2D>().triggerEnter
+              .filter(collider => collider.GetComponentInParent<BaseCar>())
+              .subscribe(codeEvent.gameObject.asDisposableTracker(), _ => codeEvent.onEvent());
           var startX = car.transform.position.x;
           playUIInit.raceStarted.onComplete(_ => {
             var startTime = Time.time;

@@ -8,6 +8,8 @@ using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using Assets.Code.Models;
 using com.beltelor.LORVARELLib.Components.ui;
+using com.beltelor.LORVARELLib.Components.dispose;
+using Code.Screens.ScreenElements;
 using UnityEngine;
 
 namespace Assets.Code.Screens.ScreenElements {
@@ -17,6 +19,7 @@ namespace Assets.Code.Screens.ScreenElements {
         // Grid references
         [SerializeField] GameObject grid;
         [SerializeField] LevelButton button;
+        [SerializeField, Group("Optional")] ExtraLevelButtonPrefabOption extraLevelButton = new ExtraLevelButtonPrefabOption();
 
         // Page selection
         [SerializeField, Group("Optional")] private GameObject prevPage;
@@ -57,6 +60,15 @@ namespace Assets.Code.Screens.ScreenElements {
                     instance.init(lvl);
                 }
             });
+            // The world's extra levels follow its levels, on the last page; made as the level
+            // buttons are, so each wakes before the first refresh.
+            foreach (var extraButton in extraLevelButton.value)
+                foreach (var extraLevel in world.binding.extraLevels) {
+                    var instance = Instantiate(extraButton.prefab);
+                    instance.transform.SetParent(currentGrid.transform, false);
+                    instance.create(instance, gameObject.asDisposableTracker(), refreshed, world.extraLevelsUnlocked, extraLevel, world.id)
+                        .onClick.subscribe(gameObject, _ => world.pickExtraLevel(extraLevel));
+                }
             // LevelButton is mutated to instances, the original one just
             // needs to be hidden.
             button.gameObject.SetActive(false);
