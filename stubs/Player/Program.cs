@@ -1,7 +1,7 @@
 // The Player's console: start the game, then type the name (or text) of what to tap; "wait N" runs
 // N seconds of game time; "where NAME" tells where it is; "touch A B" makes two objects meet as
 // Unity's physics would tell them; "drag A B" presses the finger on A, moves it to B and lifts it;
-// "hold NAME" keeps the finger down on it until "release NAME"; "console" opens the debug console, as
+// "hold NAME" keeps the finger down on it until "release NAME"; "type NAME TEXT" types into an input field; "console" opens the debug console, as
 // its hidden gesture would on a device, and lists its commands; "console GROUP/NAME" runs one; "quit" ends. Player preferences are
 // kept in a file between runs.
 using System;
@@ -43,6 +43,9 @@ namespace Player {
         }
         else if (line.StartsWith("drag ") && line.Split(' ') is var ends && ends.Length == 3) {
           if (!session.drag(ends[1], ends[2])) Console.WriteLine($"Nothing to drag from '{ends[1]}' to '{ends[2]}'.");
+        }
+        else if (line.StartsWith("type ") && line.Split(' ', 3) is var typed && typed.Length == 3) {
+          if (!session.type(typed[1], typed[2])) Console.WriteLine($"No input field at '{typed[1]}'.");
         }
         else if (line.Length > 0 && !session.click(line)) Console.WriteLine($"Nothing takes a tap at '{line}'.");
         PlayerPrefs.Save();

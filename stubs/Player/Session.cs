@@ -130,6 +130,15 @@ namespace Player {
       return true;
     }
 
+    /// <summary>Types the text into the named input field, as the keyboard would; false if there is none.</summary>
+    public bool type(string name, string text) {
+      var input = find(name)?.GetComponent<InputField>();
+      if (input == null) return false;
+      input.text = text;
+      PlayerLoop.runFrame();
+      return true;
+    }
+
     /// <summary>Taps the named object and lets the game settle; false if nothing took the tap.</summary>
     public bool click(string name) {
       var go = find(name);

@@ -3,7 +3,8 @@
 // values of the serialized fields of that type's objects (and its subtypes'). Placeholders reads it into every object of
 // such a type that it makes; a nested object in the data gives the values of one object of a field (its "$type" names
 // the subtype of the field's type that it is, as an asset reference names its asset's type).
-// Under "scene NAME" it holds the objects that the scene of that name has beside its root.
+// Under "scene NAME" it holds the objects that the scene of that name has beside its root; under "resource PATH"
+// the game's resource at that path.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,9 @@ namespace UnityEngine {
 
     /// <summary>The objects that the scene of this name holds beside its root ("scene NAME" in the data).</summary>
     internal static JsonElement? scene(string name) => find($"scene {name}");
+
+    /// <summary>The game's resource at this path, as Resources.Load finds it ("resource PATH" in the data).</summary>
+    internal static JsonElement? gameResource(string path) => find($"resource {path}");
 
     /// <summary>A component's type by its full name.</summary>
     internal static Type componentType(string fullName) =>

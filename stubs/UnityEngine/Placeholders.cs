@@ -60,6 +60,15 @@ namespace UnityEngine {
       }
     }
 
+    /// <summary>The game's resource at the path, of the type asked for, filled from the data; null when the data has none.</summary>
+    internal static Object resource(string path, Type type) {
+      if (!(GameData.gameResource(path) is JsonElement data)) return null;
+      var filling = new Filling();
+      var asset = (Object) filling.unityObject(type, path, prefabs, 0, data);
+      filling.finish(prefabs.gameObject);
+      return asset;
+    }
+
     static readonly JsonSerializerOptions withFields = new JsonSerializerOptions { IncludeFields = true };
 
     /// <summary>What the editor sets on a Unity component: its place ("position": [x, y]) and its properties by name.</summary>
@@ -159,7 +168,7 @@ namespace UnityEngine {
         return obj;
       }
 
-      object unityObject(Type type, string name, Transform holder, int depth, JsonElement? data = null) {
+      internal object unityObject(Type type, string name, Transform holder, int depth, JsonElement? data = null) {
         if (data?.ValueKind == JsonValueKind.Object && data.Value.TryGetProperty("$type", out var concrete))
           type = type.Assembly.GetTypes().First(t => t.Name == concrete.GetString() && type.IsAssignableFrom(t));
         if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) ||

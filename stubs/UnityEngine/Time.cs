@@ -26,7 +26,8 @@ namespace UnityEngine {
     public static string persistentDataPath { get; set; } = System.IO.Path.GetTempPath();
     public static SystemLanguage systemLanguage => SystemLanguage.English;
     public static bool runInBackground { get; set; }
-    public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+    /// <summary>The machine's network: only the config server's stand-in answers on it (WWW reaches no host).</summary>
+    public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
     public static event System.Action<string, string, LogType> logMessageReceived {
       add => Debug.logMessageReceived += value;
       remove => Debug.logMessageReceived -= value;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Resources: assets built into the player. No asset is in the tree, so every
-// load finds nothing (null, or an empty array), as a path with no asset does in Unity.
+// Stand-in for Unity's Resources: assets built into the player. The game's data holds them (see GameData);
+// a path that it does not hold finds nothing (null, or an empty array), as a path with no asset does in Unity.
 using System;
 
 namespace UnityEngine {
@@ -8,9 +8,9 @@ namespace UnityEngine {
   }
 
   public static class Resources {
-    public static Object Load(string path) => null;
-    public static Object Load(string path, Type systemTypeInstance) => null;
-    public static T Load<T>(string path) where T : Object => null;
+    public static Object Load(string path) => Load(path, typeof(Object));
+    public static Object Load(string path, Type systemTypeInstance) => Placeholders.resource(path, systemTypeInstance);
+    public static T Load<T>(string path) where T : Object => (T) Load(path, typeof(T));
     public static T[] LoadAll<T>(string path) where T : Object => new T[0];
     public static Object[] LoadAll(string path) => new Object[0];
 

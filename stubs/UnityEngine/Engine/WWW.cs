@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW and WWWForm. This program reaches no servers: a request ends at once with
-// an error and no data, as one does on a device with no connection.
+// an error and no data, as one to a host that does not answer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,7 @@ namespace UnityEngine {
 
     public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
       this.url = url;
-      error = $"Cannot connect to destination host ({url}): no network";
+      error = $"Cannot connect to destination host ({url})";
       Debug.Log($"[WWW] {(postData == null ? "GET" : "POST")} {url}: {error}");
     }
 

@@ -91,6 +91,7 @@ namespace Assets.Code.Init {
       yield return null;
 
       var lorvarelCfgSubsystem = parseConfigsStage.lorvarelCfgSubsystem;
+      lorvarelCfgSubsystem.tryInit();
       var obroVia = initObroVia(
         lorvarelCfgSubsystem.future, analytics, analyticsSettings, timing
       );
