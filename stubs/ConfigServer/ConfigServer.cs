@@ -7,7 +7,6 @@ using System.IO;
 
 namespace ConfigServer {
   public static class RemoteConfigServer {
-    public const string BASE_URL = "https://configs.beltelor.com";
     public const string FOLDER_VARIABLE = "KIDS_CARS_CONFIG_DIR";
 
     /// <summary>Answers the document at the path, or an error when the folder or the document is not there.</summary>
