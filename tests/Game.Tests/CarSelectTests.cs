@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using Assets.Code.Init;
+using Assets.Code.Models;
 using com.beltelor.LORVARELLib.Components.DebugConsole;
 using UnityEngine;
 using Xunit;
@@ -68,6 +69,37 @@ namespace Game.Tests {
         PlayerPrefs.useFile(null);
         File.Delete(prefs);
       }
+    }
+
+    [Fact]
+    public void theSurpriseBoxesShowOnlyOnTheCarSelectWhereTheFifthDaysBoxWinsALockedCarAndCoinsBuyAnotherBox() {
+      for (var day = 4; day > 0; day--) new DailyRewardsModel(() => System.DateTime.Now.AddDays(-day)).claimReward();
+      var player = new Player.Session();
+      player.start(typeof(Loader));
+      foreach (var name in new[] { "_checkMark", "_continueButton", "collect" }) player.click(name);
+      PlayerLoop.runFor(3);
+      Assert.Contains("[_start]", player.screen());
+      Assert.DoesNotContain("_prefab(Clone)", player.screen());
+      player.click("_start");
+      Assert.DoesNotContain("_prefab(Clone)", player.screen());
+      player.click("City");
+      Assert.Contains("[_prefab(Clone)]\n  _boxCount: 1", player.screen());
+      player.click("_prefab(Clone)");
+      player.click("_openButton");
+      Assert.Matches("_prize: (Fire truck|Ambulance)", player.screen());
+      player.click("_openButton");
+      Assert.Contains("_price: 500", player.screen());
+      player.click("_buyButton");
+      Assert.Contains("_price: 500", player.screen());
+      Assert.Contains("_boxCount: 0", player.screen());
+
+      DConsole.instance.show();
+      DConsole.instance.run("FKRsStateModel", "Add Coins currency");
+      player.click("_buyButton");
+      Assert.DoesNotContain("_price: 500", player.screen());
+      player.click("_openButton");
+      player.click("_closeButton");
+      Assert.Equal(3, cars(player));
     }
 
     [Fact]

@@ -74,9 +74,10 @@ namespace Game.Tests {
       AudioSettings.musicEnabled.value = Settings.localNotificationsEnabled.value = true;
       var player = new Player.Session();
       player.start(typeof(Loader));
-      foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_settingsButtonPrefab(Clone)", "music", "notificationToggle" })
+      foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_settingsButtonPrefab(Clone)", "music", "notificationToggle", "tilt", "touch" })
         player.click(tap);
-      Assert.Contains("[music]\n[sound]\n  whenEnabled: on\n[tilt]\n[notificationToggle]\n", player.screen());
+      Assert.Contains("[music]\n[sound]\n  whenEnabled: on\n[tilt]\n[touch]\n  whenEnabled: on\n[notificationToggle]\n", player.screen());
+      Assert.Equal(0, PlayerPrefs.GetInt("accelerometer-controls", 1));
       Assert.Equal(0, PlayerPrefs.GetInt("music-enabled", 1));
       Assert.Equal(0, PlayerPrefs.GetInt("local-notifications-enabled", 1));
     }

@@ -48,8 +48,14 @@ namespace Game.Tests {
       player.touch("_heroCarPrefab(Clone)", "_finish");
       PlayerLoop.runFor(10);
       Assert.Contains("experienceText: 100\ngemsText: 1\n", player.screen());
+      player.click("_next");
+      player.click("backButton(Clone)");
       player.click("_replay");
       Assert.False(player.touch("_heroCarPrefab(Clone)", "_gem"));
+      player.touch("_heroCarPrefab(Clone)", "_finish");
+      PlayerLoop.runFor(10);
+      player.click("_next");
+      Assert.Contains("_name: Space", player.screen());
     }
 
     [Fact]

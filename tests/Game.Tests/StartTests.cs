@@ -77,25 +77,6 @@ namespace Game.Tests {
     }
 
     [Fact]
-    public void theFifthDaysSurpriseBoxOpensForALockedCarAndABoxForCoinsIsRefusedWhenCoinsAreShort() {
-      for (var day = 4; day > 0; day--) new Assets.Code.Models.DailyRewardsModel(() => System.DateTime.Now.AddDays(-day)).claimReward();
-      var player = start();
-      player.click("_checkMark");
-      player.click("_continueButton");
-      player.click("collect");
-      PlayerLoop.runFor(3);
-      Assert.Contains("[_prefab(Clone)]\n  _boxCount: 1", player.screen());
-      player.click("_prefab(Clone)");
-      player.click("_openButton");
-      Assert.Matches("_prize: (Fire truck|Ambulance)", player.screen());
-      player.click("_openButton");
-      Assert.Contains("_price: 500", player.screen());
-      player.click("_buyButton");
-      Assert.Contains("_price: 500", player.screen());
-      Assert.Contains("_boxCount: 0", player.screen());
-    }
-
-    [Fact]
     public void theConsentAndTheDailyRewardAreAskedOnlyOncePerDay() {
       var prefs = Path.GetTempFileName();
       try {

@@ -22,7 +22,12 @@ namespace Game.Tests {
     public void cityCarSelectShowsItsLevelsACarPlaysTheNextOneAndATapPicksOnlyAnUnlockedOne() {
       var player = new Player.Session();
       player.start(typeof(Loader));
-      foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_start", "City" }) player.click(tap);
+      var exceptions = 0;
+      void log(string _, string __, LogType type) { if (type == LogType.Exception) exceptions++; }
+      Application.logMessageReceived += log;
+      try { foreach (var tap in new[] { "_checkMark", "_continueButton", "collect", "_start", "City" }) player.click(tap); }
+      finally { Application.logMessageReceived -= log; }
+      Assert.Equal(0, exceptions);
       int locked() => Regex.Matches(player.screen(), "_locked: locked").Count;
       void win() {
         player.touch("_carPrefab(Clone)", "_finish");
@@ -83,8 +88,7 @@ namespace Game.Tests {
       player.click("buttonPrefab(Clone)");
       Assert.True(player.touch("_carPrefab(Clone)", "_finish"));
       PlayerLoop.runFor(10);
-      player.click("_home");
-      player.click("_start");
+      player.click("_next");
       Assert.Equal("Space", lockedWorlds(player));
       Assert.Equal(1, PlayerPrefs.GetInt("world-unlocked|farm"));
       player.click("Farm");

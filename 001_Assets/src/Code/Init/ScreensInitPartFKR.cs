@@ -1,4 +1,5 @@
 using System.Collections.Immutable;
+using System.Linq;
 using Assets.Code.Configuration;
 using Assets.Code.Currency;
 using Assets.Code.Daily;
@@ -34,7 +35,7 @@ namespace Assets.Code.Init {
   /// button opens the shop on its coins tab, and so does a click on the coins view while its plus is
   /// shown (the gems view opens the gems tab); the shop's close button, or back, returns. The
   /// currency views and the experience view show while the current screen shows them, and hide their button to the shop
-  /// while the shop screen is shown.
+  /// while the shop screen is shown. The surprise boxes' button shows on the screens that the game config names.
   /// </summary>
   public class ScreensInitPartFKR : ScreensInitPart {
     public class ScreensInitPartArgsFKR {
@@ -111,6 +112,11 @@ namespace Assets.Code.Init {
         args.mainArgs.commonArgs.modelsInitPart.wModels, buyBox
       );
       fkr.buyBoxButton.strict.backing.uiClick().subscribe(tracker, _ => lottery.isActive.value = true);
+      // A car won in the boxes joins the cars of the car select that they were opened over.
+      lottery.isActive.subscribe(tracker, open => {
+        foreach (var t in carSelect)
+          if (!open && t._2.gameObject.activeSelf) { t._2.onLeave(); t._2.onEnter(); }
+      });
 
       foreach (var shopButton in startScreen.shopButtonOpt)
         shopButton.uiClick().subscribe(tracker, _ => {
@@ -149,8 +155,8 @@ namespace Assets.Code.Init {
 
     /// <summary>
     /// The level played ended: its world's level finished screen shows the result. Next picks the
-    /// level after it (or opens the screen the finished screen names), replay picks it again and home
-    /// leads to the start screen.
+    /// level after it, else leads to world select (or opens the screen the finished screen names),
+    /// replay picks it again and home leads to the start screen.
     /// </summary>
     void showLevelFinished(System.Action<LevelFinishedScreenRC.Init, Either<ExtraLevelId, LevelId>, global::Code.GamePrefs, RaceEventData> prepare) {
       foreach (var (world, played) in level) {
@@ -185,12 +191,12 @@ namespace Assets.Code.Init {
         if (Log.d.isInfo()) Log.d.info($"{next} of {world} picked");
         next.voidFold(world.pickExtraLevel, l => l.pick());
       }
-      // An extra level has no level after it.
+      // With no level after the one played (a world's last level, an extra level), next leads to world select.
       screen.next.subscribe(screen.gameObject, goTo => {
         if (goTo.contains(ScreensEnum.WeaponsUpgrade)) openWeaponUpgrade();
         else foreach (var t in level)
-          foreach (var played in t._2.rightValue)
-            foreach (var next in world.levels.get(played.id.value + 1)) pick(next);
+          t._2.rightValue.flatMap(played => world.levels.get(played.id.value + 1))
+            .voidFold(() => changeTo(worldSelectScreen), next => pick(next));
       });
       screen.replay.subscribe(screen.gameObject, _ => { foreach (var t in level) pick(t._2); });
       screen.home.subscribe(screen.gameObject, _ => changeTo(startScreen));
@@ -349,6 +355,9 @@ namespace Assets.Code.Init {
       foreach (var premium in fkr.premiumCurrencyModuleOpt)
         viewEnabled(s => s.premiumCurrencyViewEnabled).subscribe(tracker, on => premium.view.strict.isActive.value = on);
       foreach (var levelUp in fkr.levelUpModule) viewEnabled(s => s.expViewEnabled).subscribe(tracker, levelUp.setExpBindingActive);
+      controller.currentScreen.subscribe(tracker, s =>
+        fkr.buyBoxButton.strict.isActive.value = fkr.gameConfig.coins.screensToShowBuyBox.Contains(s.screenType)
+      );
       // On the shop screen the currency views need no button that leads to the shop.
       fkr.disableCurrencyViewPlusIconPromise.complete(controller.currentScreen.map(s => s.screenType == ScreensEnum.Shop));
     }

@@ -346,6 +346,7 @@ namespace Assets.Code.Screens.Forwarded {
 
             public override void onEnter() {
                 base.onEnter();
+                carUnlocksData.refreshOffer();
                 // The next unlockable car's sprite is shown only while this screen is entered.
                 carUnlocksData.carUnlockBinding.nextUnlockableCar.showCarSprite.value = true;
                 initPages();

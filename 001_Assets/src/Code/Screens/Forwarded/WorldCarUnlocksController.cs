@@ -110,7 +110,7 @@ namespace Code.Screens.Forwarded {
     }
 
     /// <summary>The car on offer: the one kept in the preferences while it is locked, else the world's first locked car.</summary>
-    void refreshOffer() {
+    public void refreshOffer() {
       currentUnlockableCar =
         carToUnlock.value.flatMap(id => cars.find(c => c.binding.uniqueIdentifier == id)).filter(c => !c.isUnlocked.value)
         | cars.find(c => !c.isUnlocked.value);
