@@ -154,7 +154,7 @@ namespace UnityEngine {
       }
     }
 
-    /// <summary>Forgets every object, scene, coroutine, preference and the time: a fresh start.</summary>
+    /// <summary>Forgets every object, scene, coroutine, preference and the time, and seeds Random the same each time: a fresh start.</summary>
     public static void reset() {
       foreach (var root in SceneManagement.SceneManager.allRootObjects().ToList()) Object.DestroyImmediate(root);
       behaviours.Clear();
@@ -165,6 +165,7 @@ namespace UnityEngine {
       Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
       Time.frameCount = 0;
       Time.timeScale = 1;
+      Random.InitState(0);
       SceneManagement.SceneManager.reset();
       PlayerPrefs.DeleteAll();
       resetHooks?.Invoke();
