@@ -76,7 +76,9 @@ namespace Game.Tests {
       for (var day = 4; day > 0; day--) new DailyRewardsModel(() => System.DateTime.Now.AddDays(-day)).claimReward();
       var player = new Player.Session();
       player.start(typeof(Loader));
-      foreach (var name in new[] { "_checkMark", "_continueButton", "collect" }) player.click(name);
+      foreach (var name in new[] { "_checkMark", "_continueButton" }) player.click(name);
+      Assert.Contains("_dayText: Day 3\n_dayAmount: 150\n_dayText: Day 4", player.screen());
+      player.click("collect");
       PlayerLoop.runFor(3);
       Assert.Contains("[_start]", player.screen());
       Assert.DoesNotContain("_prefab(Clone)", player.screen());

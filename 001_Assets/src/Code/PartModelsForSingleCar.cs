@@ -88,7 +88,8 @@ namespace Assets.Code {
       var hashCode = body != null ? body.GetHashCode() : 0;
       hashCode = (hashCode*397) ^ rightWheels.GetHashCode();
       hashCode = (hashCode*397) ^ leftWheels.GetHashCode();
-      hashCode = (hashCode*397) ^ (accessories != null ? accessories.GetHashCode() : 0);
+      // Xor of the accessories' hashes, as they are compared as sets.
+      hashCode = (hashCode*397) ^ (accessories != null ? accessories.Aggregate(0, (h, a) => h ^ a.GetHashCode()) : 0);
       return hashCode;
     }}
 

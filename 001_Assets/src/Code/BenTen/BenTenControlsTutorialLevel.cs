@@ -101,9 +101,9 @@ public class BenTenControlsTutorialLevel : Level {
         _state.value = State.DestroyedMeleeEnemy;
       }));
       // Starts counting only after the melee enemy dies. It completes after timesToGetDamaged
-      // matching health changes (3 by default).
+      // health drops (3 by default).
       var damagedByFire = destroyedMelee.flatMap(_ =>
-        healthManager.currentHealth.changes((hpPrev, hpCurr) => hpPrev < hpCurr).toFuture(backing.timesToGetDamaged)
+        healthManager.currentHealth.changes((hpPrev, hpCurr) => hpPrev > hpCurr).toFuture(backing.timesToGetDamaged)
       );
       tracker.track(damagedByFire.onCompleteCancellable(_ => {
         // Invincibility is set before the step switches to back-off, so the player is not hit

@@ -125,8 +125,8 @@ namespace Assets.Code.Cars {
                 anim.state.SetAnimation(trackIndex, idleAnim, loop: true);
             }
 
-            // Recorded on landing only, so fallJumpDelay counts from the last landing.
-            if (landed) lastTimeGrounded = Time.time;
+            // Recorded on every grounded frame, so fallJumpDelay counts from leaving the ground.
+            if (tlpLib_IsGrounded) lastTimeGrounded = Time.time;
             grounded = tlpLib_IsGrounded;
             lastFrameStayedInPlace = stay;
         }
@@ -142,8 +142,8 @@ namespace Assets.Code.Cars {
             body.velocity = body.velocity.withY(0);
             body.AddForce(Vector2.up * jumpForce, ForceMode2D.Impulse);
             switch (jumpState) {
-                // With fallJumpDelay 0.2, pressing 0.3 s after landing while not grounded counts
-                // as the double jump.
+                // With fallJumpDelay 0.2, pressing 0.3 s after leaving the ground without a jump
+                // counts as the double jump.
                 case JumpState.None when !grounded && Time.time - lastTimeGrounded > fallJumpDelay:
                     jumpState = JumpState.Double;
                     break;

@@ -67,13 +67,14 @@ namespace Assets.Code.Configuration {
     }
 
     public bool Equals(FKRsGameCfgData other) =>
-      carSelectCfg.Equals(other.carSelectCfg)
+      !ReferenceEquals(null, other)
+      && carSelectCfg.Equals(other.carSelectCfg)
       && generalKids.Equals(other.generalKids)
       && coins.Equals(other.coins)
       && levelFinishSettings.Equals(other.levelFinishSettings)
-      && miniGamesCfg.Equals(other.miniGamesCfg)
-      && carCustomizationCfg.Equals(other.carCustomizationCfg)
-      && levelCfg.Equals(other.levelCfg);
+      && Equals(miniGamesCfg, other.miniGamesCfg)
+      && Equals(carCustomizationCfg, other.carCustomizationCfg)
+      && Equals(levelCfg, other.levelCfg);
 
     public override bool Equals(object obj) {
       if (obj == null) return false;

@@ -148,10 +148,10 @@ public class DailyRewards : ScreenBehaviour {
             backing.transform.localScale = originalTransformScale;
 
             var streakLength = dailyRewardsModel.streakLength;
-            // When streakLength is zero or more, the first card is the current day, so only i = 0
-            // matches it below and the earlier days are never shown. For example, with
-            // streakLength 3 the cards read Day 4 to Day 8.
-            var startingDay = System.Math.Max((int)streakLength, 0);
+            // The current day stands in the middle card once there are enough earlier days to
+            // fill the cards before it. For example, with streakLength 3 the cards read Day 2 to
+            // Day 6.
+            var startingDay = System.Math.Max((int)streakLength - MID_DAY_INDEX, 0);
 
             var coinOffset = startingDay;
             var boxOffset = 0;
@@ -179,8 +179,8 @@ public class DailyRewards : ScreenBehaviour {
 
                 foreach (var coinReward in reward.reward.leftValue) {
                     // coinOffset starts at startingDay and grows with each coin card, and it is
-                    // clamped to the last tier. For example, with streakLength 3 and 4 tiers,
-                    // every coin card shows tier index 3.
+                    // clamped to the last tier. For example, with streakLength 3 and 4 tiers, the
+                    // first coin card shows tier index 1 and the later ones climb to 3.
                     day.coinRewardTiers[System.Math.Min(coinOffset, day.coinRewardTiers.Count - 1)].SetActive(true);
                     day.dayAmount.text = createCoinDayText(coinReward.amount);
                     coinOffset += 1;
@@ -258,7 +258,7 @@ public class DailyRewards : ScreenBehaviour {
                 onRewardClaim().onComplete(_ => {
                     var coinCount = boxReward.amount;
                     CoinTransferAnimation.spawnNewCoins(coinCount, coinTransferAnimationDuration, coinCollectAudio, currentDay.transform, boxPool, () => buyBoxButton.transform.position)
-                        .subscribeForOneEvent(backing.gameObject.asDisposableTracker(), __ => gameFreeBoxesModel.viewBoxes += 1);
+                        .subscribe(backing.gameObject.asDisposableTracker(), __ => gameFreeBoxesModel.viewBoxes += 1);
                     // This outro runs on a fixed delay of 2.5 s instead of waiting for the boxes
                     // to land.
                     ASync.WithDelay(coinTransferAnimationDuration + 500.millis(), outro);

@@ -93,8 +93,7 @@ namespace Assets.Code.Init {
         var hashCode = 0;
         // A null field contributes 0, so hashing an instance with unset fields still succeeds.
         hashCode = (hashCode * 397) ^ (tracker == null ? 0 : tracker.GetHashCode());
-        // This field is hashed without a null check, unlike the others.
-        hashCode = (hashCode * 397) ^ stageReporting.GetHashCode();
+        hashCode = (hashCode * 397) ^ (stageReporting == null ? 0 : stageReporting.GetHashCode());
         hashCode = (hashCode * 397) ^ (timing == null ? 0 : timing.GetHashCode());
         hashCode = (hashCode * 397) ^ (gameData == null ? 0 : gameData.GetHashCode());
         hashCode = (hashCode * 397) ^ (background == null ? 0 : background.GetHashCode());
@@ -123,7 +122,7 @@ namespace Assets.Code.Init {
     /// </summary>
     public bool Equals(
       MainControllerCommonArgs other
-    ) => tracker.Equals(other.tracker) && stageReporting.Equals(other.stageReporting) && timing.Equals(other.timing) && gameData.Equals(other.gameData) && background.Equals(other.background) && menuTerrain.Equals(other.menuTerrain) && backgroundMusicPlayer.Equals(other.backgroundMusicPlayer) && modelsInitPart.Equals(other.modelsInitPart) && canvasCamera.Equals(other.canvasCamera) && controllerMouseCursor.Equals(other.controllerMouseCursor) && cmcInScreens.Equals(other.cmcInScreens) && gyroBackground.Equals(other.gyroBackground) && mainCamera.Equals(other.mainCamera) && onInitializationFinishedP.Equals(other.onInitializationFinishedP) && screenDataP.Equals(other.screenDataP) && subscriptionActive.Equals(other.subscriptionActive) && carMaterialFactory.Equals(other.carMaterialFactory) && carSkinModelFactory.Equals(other.carSkinModelFactory) && defaultCarDriveAudio.Equals(other.defaultCarDriveAudio) && lawSet.Equals(other.lawSet);
+    ) => !ReferenceEquals(null, other) && Equals(tracker, other.tracker) && Equals(stageReporting, other.stageReporting) && Equals(timing, other.timing) && Equals(gameData, other.gameData) && Equals(background, other.background) && Equals(menuTerrain, other.menuTerrain) && Equals(backgroundMusicPlayer, other.backgroundMusicPlayer) && Equals(modelsInitPart, other.modelsInitPart) && Equals(canvasCamera, other.canvasCamera) && Equals(controllerMouseCursor, other.controllerMouseCursor) && Equals(cmcInScreens, other.cmcInScreens) && Equals(gyroBackground, other.gyroBackground) && Equals(mainCamera, other.mainCamera) && Equals(onInitializationFinishedP, other.onInitializationFinishedP) && Equals(screenDataP, other.screenDataP) && Equals(subscriptionActive, other.subscriptionActive) && Equals(carMaterialFactory, other.carMaterialFactory) && Equals(carSkinModelFactory, other.carSkinModelFactory) && Equals(defaultCarDriveAudio, other.defaultCarDriveAudio) && Equals(lawSet, other.lawSet);
 
     /// <summary>
     /// Identity is checked before the field-by-field comparison, so comparing an instance to itself

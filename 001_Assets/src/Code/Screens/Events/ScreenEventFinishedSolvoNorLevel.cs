@@ -22,7 +22,7 @@ namespace Assets.Code.Screens.Events {
     }
 
     public bool Equals(ScreenEventFinishedSolvoNorLevel other) =>
-      levelData.Equals(other.levelData);
+      !ReferenceEquals(null, other) && Equals(levelData, other.levelData);
 
     public override bool Equals(object obj) {
       if (ReferenceEquals(null, obj)) return false;

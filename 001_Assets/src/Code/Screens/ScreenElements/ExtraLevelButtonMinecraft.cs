@@ -51,10 +51,13 @@ namespace Code.Screens.ScreenElements {
         });
 
         // Visibility follows the unlock flag on every refresh. A level is shown as newly unlocked
-        // only until the next refresh after the first one, which then demotes it to Unvisited.
+        // from the first refresh that finds it unlocked until the next one, which then demotes it
+        // to Unvisited.
+        var shownUnlocked = false;
         panelWasRefreshed.subscribe(tracker, _ => {
           backing.gameObject.SetActive(levelIsUnlocked.value);
-          if (state.value == VisualState.NewUnvisited) state.value = VisualState.Unvisited;
+          if (shownUnlocked && state.value == VisualState.NewUnvisited) state.value = VisualState.Unvisited;
+          shownUnlocked = levelIsUnlocked.value;
         });
 
         // toFuture completes on the first click only, so Visited is written once per Init; later
