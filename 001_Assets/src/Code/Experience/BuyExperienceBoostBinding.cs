@@ -34,6 +34,7 @@ namespace Assets.Code.Experience {
       readonly AnimationCurve appearEase;
 
       readonly IDisposableTracker dt;
+      readonly TweenManager appearTween;
 
       public Init(
         BuyExperienceBoostBinding backing,
@@ -44,6 +45,10 @@ namespace Assets.Code.Experience {
         appearEase = backing._appearEase;
         backing._buyButton.gameObject.SetActive(false);
         dt = backing.gameObject.asDisposableTracker();
+        appearTween = backing.gameObject.transform
+          .tweenScale(Vector3.zero, Vector3.one, new Ease(appearEase.Evaluate), 0.3f)
+          .managed();
+        dt.track(appearTween);
 
         iabF.onComplete(iab => {
           backing._buyButton.gameObject.SetActive(true);
@@ -71,13 +76,9 @@ namespace Assets.Code.Experience {
         backing.gameObject.SetActive(active);
 
         if (active) {
-          // Each activation starts a fresh 0.3 second scale-up from zero, tracked by dt so it
-          // stops with the object.
-          dt.track(
-            backing.gameObject.transform
-            .tweenScale(Vector3.zero, Vector3.one, new Ease(appearEase.Evaluate), 0.3f)
-            .managed().play()
-          );
+          // Each activation plays the one 0.3 second scale-up again from zero; dt stops it with
+          // the object.
+          appearTween.play(reverse: true);
         }
       }
     }

@@ -52,11 +52,13 @@ namespace Assets.Code.Experience {
           expBindingInit.setLevelText(expForNextLevelView.fold(() => "MAX", _ => (lvl + 1).ToString()))
         );
 
-        DConsole.instance.onShow += dc => {
+        DConsole.OnShow onShow = dc => {
           var r = dc.registrarFor("Unlock stuff");
           r.register("Increase Level", () => playerLevelModel.savedValue++);
           r.register("Add 1000 exp", () => addExperience(1000));
         };
+        DConsole.instance.onShow += onShow;
+        dt.track(() => DConsole.instance.onShow -= onShow);
       }
 
       public void setExpBindingActive(bool active) => expBindingInit.setActive(active);
@@ -139,7 +141,10 @@ namespace Assets.Code.Experience {
         }
       }
 
-      public void Dispose() => dt.Dispose();
+      public void Dispose() {
+        dt.Dispose();
+        expBindingInit.Dispose();
+      }
     }
 
   }

@@ -133,8 +133,8 @@ namespace Assets.Code.Weapons {
         );
         timesPlayerEnteredThisScreen.subscribe(dt, times => {
           // Offers gems on every third entry (3, 6, 9…), and only once the tutorial has been
-          // shown. The initial 0 also passes this check.
-          if (times % 3 != 0) return;
+          // shown. The initial 0, before any entry, does not count.
+          if (times == 0 || times % 3 != 0) return;
           if (tutorialWatched.value) offer.tryShow();
         });
 

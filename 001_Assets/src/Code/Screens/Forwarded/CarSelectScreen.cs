@@ -225,16 +225,13 @@ namespace Assets.Code.Screens.Forwarded {
                 if (pagination) {
                     pageCount.subscribe(tracker, count => {
                         // With a single page the arrows are turned off.
-                        if (count < 2) {
-                            backing.leftArrow.enabled = false;
-                            backing.rightArrow.enabled = false;
-                        }
+                        backing.leftArrow.enabled = count >= 2;
+                        backing.rightArrow.enabled = count >= 2;
 
                         pagination.maxActions = (uint) count;
 
                         // Pagination is hidden when there are fewer than 2 pages or more than 10.
-                        if (count > 10 || count < 2)
-                            pagination.gameObject.SetActive(false);
+                        pagination.gameObject.SetActive(count >= 2 && count <= 10);
                     });
                 }
 
