@@ -55,6 +55,19 @@ namespace Game.Tests {
     }
 
     [Fact]
+    public void aPauseDuringTheResumeAnimationStaysPaused() {
+      var player = play();
+      player.click("_pauseButton");
+      Pointer.click(player.find("_resume"));
+      PlayerLoop.runFor(.1f);
+      Pointer.click(player.find("_pauseButton"));
+      PlayerLoop.runFor(1);
+      Assert.Equal(0, Time.timeScale);
+      Assert.Contains("[_resume]", player.screen());
+      player.click("_resume");
+    }
+
+    [Fact]
     public void homeAsksAndNoStaysPaused() {
       var player = play();
       player.click("_pauseButton");

@@ -275,6 +275,7 @@ namespace Assets.Code.MiniGames {
         foreach (var clicked in getClickedShape(unslottedShapes, SQR_TOLERANCE, mousePos)) {
           foreach (var tween in returnTweeners.get(clicked.carTransform)) {
             tween.Kill();
+            onShapeSlottedIntoOriginalOrDestinationPlace(clicked);
           }
           draggedShapeOpt = clicked.some();
           // Removed while dragged so it cannot be picked again and so the completion check only
@@ -335,7 +336,7 @@ namespace Assets.Code.MiniGames {
         }
 
         // When the tween is killed by a new pickup, OnComplete does not run, so the return
-        // callbacks and the sorting order reset for this drop are skipped.
+        // callbacks are skipped; onMouseClick resets the sorting order for this drop.
         var dTween = 
           draggableCar.carTransform
             .DOMove(draggableCar.holeAndShape.shape.transform.position, SNAP_BACK_TIME)

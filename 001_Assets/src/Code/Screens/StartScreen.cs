@@ -363,6 +363,8 @@ namespace Assets.Code.Screens {
                 
                 foreach (var xPromoGame in xPromoGameList) {
                     xPromoGame.gameLogo.textureFtr.onComplete(_ => {
+                        // A texture that loads after the screen was left shows nothing there.
+                        if (!backing.gameObject.activeSelf) return;
                         xPromoGame.gameObject.SetActive(true);
                         scaleAnimationSequence(xPromoGame.transform).Play();
                     });

@@ -25,6 +25,7 @@ namespace Assets.Code.UI {
             private readonly Option<BorderScrolling.Init> borderScrolling;
             private ISubscription subscription;
             private readonly OnTrigger onTrigger;
+            private readonly ISubscription connectedSubscription;
 
             private void subscribe() {
                 // Guard keeps a repeated enable from stacking a second subscription and doubling
@@ -61,9 +62,9 @@ namespace Assets.Code.UI {
 
                 scrollObs = triggers.join(hoverScrolls);
 
-                // Bound to the backing GameObject's lifetime; scrolling and the container are only
-                // live while a controller is connected.
-                ControllerIsConnected.isConnected.subscribe(backing.gameObject, setEnabled);
+                // Bound to the backing GameObject's lifetime and to Dispose; scrolling and the
+                // container are only live while a controller is connected.
+                connectedSubscription = ControllerIsConnected.isConnected.subscribe(backing.gameObject, setEnabled);
             }
 
             /// <summary>
@@ -75,7 +76,10 @@ namespace Assets.Code.UI {
                 backing.container.SetActive(enabled);
             }
 
-            public void Dispose() => unsubscribe();
+            public void Dispose() {
+                connectedSubscription.unsubscribe();
+                unsubscribe();
+            }
         }
     }
 }

@@ -117,10 +117,9 @@ namespace Assets.Code.Screens.Forwarded
                     // The original workflow is captured first, so the new lambda runs it after the
                     // trophy steps instead of calling itself recursively.
                     var baseWorkflow = workflow;
-                    // A won race becomes trophy shown, then trophy hidden, then the base flow. The
-                    // trophy stays on screen for 600 ms beyond its animations.
+                    // A won race becomes trophy shown and hidden, then the base flow. The trophy
+                    // stays on screen for 600 ms beyond its animations.
                     workflow = () => showTrophy(600.millis())
-                        .flatMap(_ => hideTrophy())
                         .flatMap(_ => baseWorkflow());
                 }
                 

@@ -118,7 +118,7 @@ namespace Assets.Code.Screens.LevelFinish {
       Vector3[] pathVectors, int pushVectorBy, CoinToClick coin
     ) {
       var pathCoordinates = shiftVector(pathVectors, pushVectorBy);
-      coin.forMovingLocally.localPosition = pathVectors[0];
+      coin.forMovingLocally.localPosition = pathCoordinates[0];
       var tween = coin.forMovingLocally.DOLocalPath(
         pathCoordinates, 5f, PathType.CatmullRom, PathMode.Full3D
       ).SetLoops(-1, LoopType.Restart)

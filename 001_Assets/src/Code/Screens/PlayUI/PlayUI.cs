@@ -280,6 +280,9 @@ namespace Assets.Code.Screens.PlayUI {
       }
 
       void animatePause(bool animateIn, Option<Action> onAnimationComplete) {
+        // Kills the tweens of the last pause or resume, so their completion cannot undo this one.
+        DOTween.Kill(pausePanel.tint);
+        DOTween.Kill(pausePanel.panel);
         pausePanel.gameObject.SetActive(true);
         var pauseButtonPos = backing._pauseButton.transform.position;
         pausePanel.tint.gameObject.SetActive(true);
