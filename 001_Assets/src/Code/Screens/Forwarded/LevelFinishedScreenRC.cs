@@ -117,9 +117,10 @@ namespace Assets.Code.Screens.Forwarded
                     // The original workflow is captured first, so the new lambda runs it after the
                     // trophy steps instead of calling itself recursively.
                     var baseWorkflow = workflow;
-                    // A won race becomes trophy shown and hidden, then the base flow. The trophy
-                    // stays on screen for 600 ms beyond its animations.
+                    // A won race becomes trophy shown, then trophy hidden, then the base flow. The
+                    // trophy stays on screen for 600 ms beyond its animations.
                     workflow = () => showTrophy(600.millis())
+                        .flatMap(_ => hideTrophy())
                         .flatMap(_ => baseWorkflow());
                 }
                 
@@ -190,6 +191,8 @@ namespace Assets.Code.Screens.Forwarded
             }
 
             Future<Unit> hideTrophy() {
+                // showTrophy's animations have already played it backwards and hidden the box.
+                if (!winningBoxRc.gameObject.activeSelf) return Future.successful(F.unit);
                 winningBoxRc.trophyAnimation.DOPlayBackwards();
                 // The delay matches the reverse animation length, so the next step starts after
                 // the trophy has finished retracting.
