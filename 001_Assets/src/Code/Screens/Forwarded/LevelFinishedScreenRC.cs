@@ -191,6 +191,8 @@ namespace Assets.Code.Screens.Forwarded
             }
 
             Future<Unit> hideTrophy() {
+                // showTrophy's animations have already played it backwards and hidden the box.
+                if (!winningBoxRc.gameObject.activeSelf) return Future.successful(F.unit);
                 winningBoxRc.trophyAnimation.DOPlayBackwards();
                 // The delay matches the reverse animation length, so the next step starts after
                 // the trophy has finished retracting.
