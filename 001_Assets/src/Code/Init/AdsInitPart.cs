@@ -168,9 +168,13 @@ namespace Assets.Code.Init {
       ) => 
         future.value.flatMap(a => a.showRewarded(analyticsScreenName, placement));
 
+      /// <summary>
+      /// NotAvailable until the ad network is up (showRewarded gives None until then); then the
+      /// network's own availability.
+      /// </summary>
       public IRxVal<AdAvailability> rewardedAdAvailable(RewardedPlacement placement) => 
         future.toRxVal().flatMap(opt => opt.fold(
-          RxVal.cached(AdAvailability.Available),
+          RxVal.cached(AdAvailability.NotAvailable),
           ads => ads.rewardedAdAvailable(placement)
         ));
     }
@@ -196,9 +200,13 @@ namespace Assets.Code.Init {
           )
         );
 
+      /// <summary>
+      /// NotAvailable until the mediation is up (showRewarded gives None until then); then whether
+      /// the mediation has a video.
+      /// </summary>
       public IRxVal<AdAvailability> rewardedAdAvailable(RewardedPlacement placement) => 
         future.toRxVal().flatMap(opt => opt.fold(
-          RxVal.cached(AdAvailability.Available),
+          RxVal.cached(AdAvailability.NotAvailable),
           a => a.videoAvailable.map(_ => AdAvailabilityExt.toAvailability(_))
         ));
     }

@@ -35,7 +35,8 @@ namespace Assets.Code.Screens.Shop {
       readonly ShopScreen backing;
       readonly IObservable<Unit> currencyAnimationCompleted;
       readonly ShopDialogBinding.Init shopDialogInit;
-      IDisposable sub = F.emptyDisposable;
+      /// <summary>The completion subscriptions of the animations of this visit, one per animation.</summary>
+      readonly DisposableTracker animationSubs = new DisposableTracker();
 
       public Init(
         ShopScreen backing,
@@ -87,14 +88,12 @@ namespace Assets.Code.Screens.Shop {
         }
 
         // The view value is snapped to the saved value once the transfer finishes, so later deltas
-        // start from the true balance. The completion subscription is kept in sub so that leaving
-        // the screen cancels the callback.
+        // start from the true balance. Every animation's completion subscription is tracked, so
+        // leaving the screen cancels all of them, overlapping ones included.
         void animateCurrency(int amount, CurrencyTransferBinding.Init currencyTransfer, CurrencyModel model) {
           currencyTransfer.animateCurrency(amount).onComplete(f => {
             model.viewValue = model.savedValue;
-            // Only the latest animation's subscription is stored; if two animations overlap, the
-            // earlier one is no longer held here.
-            sub = f.onCompleteCancellable(_ => _currencyAnimationCompleted.push(F.unit));
+            f.onCompleteCancellable(animationSubs, _ => _currencyAnimationCompleted.push(F.unit));
           });
         }
 
@@ -114,7 +113,7 @@ namespace Assets.Code.Screens.Shop {
       /// run after leaving.
       /// </summary>
       public override void onLeave() {
-        sub.Dispose();
+        animationSubs.Dispose();
         base.onLeave();
       }
 

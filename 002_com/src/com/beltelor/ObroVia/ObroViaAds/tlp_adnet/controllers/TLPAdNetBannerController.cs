@@ -47,6 +47,11 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
         }
         
         IDisposable currentlyShownAdDisposable = F.emptyDisposable;
+        /// <summary>
+        /// Counts the load-and-reload chains that show started. A load that completes, or a reload
+        /// that is due, for a chain other than the current one does nothing.
+        /// </summary>
+        uint chain;
         
         public void setAds(Ad.Loader loader) {
             var cfg = new Config(loader);
@@ -68,15 +73,24 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
         void setActive(bool b) => ((Component) view.canvas).gameObject.SetActive(b);
 
         void show() {
+            // A second show replaces the chain of the first, so that one chain cycles the banners.
+            endChain();
             foreach (var cfg in currentConfig) {
-                loadAndShow(cfg);
+                loadAndShow(cfg, chain);
             }
             if (currentConfig.isNone) {
                 Log.d.error($"Trying to show {nameof(TLPAdNetBannerController)}, but configuration was not set for it!");
             }
         }
 
-        void loadAndShow(Config cfg) {
+        /// <summary>Ends the current chain: its pending load is dropped and its reload cancelled.</summary>
+        void endChain() {
+            chain++;
+            currentlyShownAdDisposable.Dispose();
+            currentlyShownAdDisposable = F.emptyDisposable;
+        }
+
+        void loadAndShow(Config cfg, uint forChain) {
             cfg.loader().onComplete(
                 error => Log.d.error(
                     error.withMessage($"Loading texture for {nameof(TLPAdNetBannerController)} failed").withExtras(
@@ -84,6 +98,12 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
                     )
                 ),
                 ad => {
+                    // Loaded after hide or a later show: the banner is not wanted any more, and
+                    // nobody else frees its texture.
+                    if (forChain != chain) {
+                        ad.texture.Dispose();
+                        return;
+                    }
                     // The controller owns the shown texture, so it frees the previous one before
                     // swapping. Otherwise every cycle would keep a texture alive.
                     foreach (var oldAd in currentAd) oldAd.texture.Dispose();
@@ -94,16 +114,21 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
                         setActive(true);
                         popUpAnim.play();
                     }
-                    // Reuses the same cfg, so banners keep cycling until hide disposes this delay.
-                    currentlyShownAdDisposable = ASync.WithDelay(view.showNextBannerAfterXSec, () => loadAndShow(cfg));
+                    // Reuses the same cfg, so banners keep cycling until hide or a later show ends
+                    // this chain.
+                    currentlyShownAdDisposable = ASync.WithDelay(view.showNextBannerAfterXSec, () => {
+                        if (forChain == chain) loadAndShow(cfg, forChain);
+                    });
                 }
             );
         }
 
         /// <summary>
-        /// Stopping the delay keeps a new banner from loading after the view is hidden.
+        /// Ending the chain keeps a new banner from loading, and a load in flight from showing,
+        /// after the view is hidden.
         /// </summary>
         void hide() {
+            endChain();
             setActive(false);
             // Rewinding without the after-play action leaves the tween at zero scale, ready for
             // the next pop-up.
@@ -112,7 +137,6 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
                 ad.texture.Dispose();
                 currentAd = currentAd.none;
             }
-            currentlyShownAdDisposable.Dispose();
         }
 
         /// <summary>
