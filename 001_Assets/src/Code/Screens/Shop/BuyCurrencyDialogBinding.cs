@@ -97,9 +97,6 @@ namespace Assets.Code.Screens.Shop {
           // Just needed for animation.
           element.localScale = Vector3.zero;
         }
-        // A curve with no keys evaluates to 0 everywhere and would keep every element at zero
-        // scale; the elements then scale up linearly.
-        var ease = elementsToAppearEase.length > 0 ? new Ease(elementsToAppearEase.Evaluate) : Eases.linear;
         TweenTimeline.Builder.create()
             .tap(e => {
               for (var i = 0; i < dialogElements.Length; i++) {
@@ -108,14 +105,14 @@ namespace Assets.Code.Screens.Shop {
                     dialogElements[i].transform,
                     Vector3.zero,
                     Vector3.one,
-                    ease,
+                    new Ease(elementsToAppearEase.Evaluate),
                     time: .2f
                 ));
               }
             })
             .build()
           .managed(TweenTime.OnUpdateUnscaled)
-          .play();
+          .play(reverse: true);
       }
       static void setButtonVisual(
         BuyCurrencyButton currentButton,
