@@ -141,8 +141,8 @@ namespace Assets.Code.Experience {
         });
         
         // This runs on every console show, so the command is registered each time the console
-        // opens.
-        DConsole.instance.onShow += dc => {
+        // opens, until the Init is disposed.
+        DConsole.OnShow onShow = dc => {
           var dcReg = dc.registrarFor("Unlock stuff");
           dcReg.register("Unlock all weapons", () => {
             foreach (var weaponReward in backing._weaponRewards) {
@@ -151,6 +151,8 @@ namespace Assets.Code.Experience {
             }
           });
         };
+        DConsole.instance.onShow += onShow;
+        dt.track(() => DConsole.instance.onShow -= onShow);
       }
 
       void animateGem(
