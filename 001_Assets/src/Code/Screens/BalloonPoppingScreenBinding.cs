@@ -109,7 +109,7 @@ namespace Assets.Code.Screens {
                         eventStream.push(ScreenEventBackClicked.default_);
                         sceneRef.load().onComplete(binding => {
                             eventStream.push(new ScreenEventChangeToScreen(new Init(
-                                (BalloonPoppingScreenBinding) binding, eventStream, possibleCars,
+                                binding, eventStream, possibleCars,
                                 sceneRef, 
                                 loading, carMaterialFactory, analytics, maybeCoinsParams
                             )));
@@ -267,37 +267,37 @@ namespace Assets.Code.Screens {
             void createCar(Vector3 position, BalloonCar car) {
                 // Created without a parent, so the car is not cleaned up together with
                 // balloonParent.
-                var retCar = Object.Instantiate(backing.carPrefab);
+                var spawnedCar = Object.Instantiate(backing.carPrefab);
                 // Spawned cars always use the binding's default parts.
-                retCar.init(true, new BaseCar.CarInitData(
+                spawnedCar.init(true, new BaseCar.CarInitData(
                     car.binding.sprites, 
                     car.binding.sprites.defaultCarParts(), 
                     carMaterialFactory, 
                     Option<BaseCar.PlayerCarSpecificInitData>.None
                 ).some());
-                retCar.transform.position = position;
+                spawnedCar.transform.position = position;
 
-                var autoPlay = retCar.gameObject.AddComponent<CarAutoPlay>();
-                autoPlay.car = retCar;
+                var autoPlay = spawnedCar.gameObject.AddComponent<CarAutoPlay>();
+                autoPlay.car = spawnedCar;
 
                 // The car only starts driving after its first contact with the Terrain layer, so
                 // it falls before moving. This fires once per car.
-                retCar.collisionEnters
+                spawnedCar.collisionEnters
                     .filter(collision2D => collision2D.gameObject.layer == (int) unity_setting_handles.Layers.Terrain)
                     .subscribeForOneEvent(
-                        retCar.gameObject.asDisposableTracker(),
-                        opt => {
+                        spawnedCar.gameObject.asDisposableTracker(),
+                        _ => {
                             autoPlay.go = true;
                         }
                     );
                 // The first contact with any configured destruction collider destroys the car.
                 // Both subscriptions are tied to the car's own GameObject.
-                retCar.collisionEnters
+                spawnedCar.collisionEnters
                     .filter(collision2D => backing.carDestructionColliders.anyGCFree(coll => collision2D.collider == coll))
                     .subscribeForOneEvent(
-                        retCar.gameObject.asDisposableTracker(),
+                        spawnedCar.gameObject.asDisposableTracker(),
                         _ => {
-                            Object.Destroy(retCar.gameObject);
+                            Object.Destroy(spawnedCar.gameObject);
                         }
                     );
             }

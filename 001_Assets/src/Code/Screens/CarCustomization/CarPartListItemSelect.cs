@@ -145,18 +145,18 @@ namespace Assets.Code.Screens.CarCustomization {
           this.maybeColorData = maybeColorData;
         }
 
-        public override string ToString() => $"LoaderData(loader: {(object) loader}, maybeColorData: {(object) maybeColorData})";
+        public override string ToString() => $"LoaderData(loader: {loader}, maybeColorData: {maybeColorData})";
 
         public override int GetHashCode() {
           unchecked {
             var hashCode = 0;
-            hashCode = (hashCode*397) ^ ((object) loader == null ? 0 : ((object) loader).GetHashCode());
+            hashCode = (hashCode*397) ^ (loader == null ? 0 : loader.GetHashCode());
             hashCode = (hashCode*397) ^ maybeColorData.GetHashCode();
             return hashCode;
           }
         }
 
-        public bool Equals(LoaderData other) => ((object) loader).Equals((object) other.loader) && maybeColorData.Equals(other.maybeColorData);
+        public bool Equals(LoaderData other) => loader.Equals(other.loader) && maybeColorData.Equals(other.maybeColorData);
         public override bool Equals(object obj) => !ReferenceEquals(null, obj) && obj is LoaderData && Equals((LoaderData) obj);
         public static bool operator ==(LoaderData left, LoaderData right) => left.Equals(right);
         public static bool operator !=(LoaderData left, LoaderData right) => !left.Equals(right);
