@@ -53,7 +53,7 @@ namespace Assets.Code.Screens {
     public IObservable<ButtonAction> setupForModalInputDialog(
       string body, string inputPlaceholder,
       These<ModalInputDialog.ButtonData, ModalInputDialog.ButtonData> buttons, 
-      bool showClose, ButtonAction buttonAction
+      bool showClose, ButtonAction closeAction
     ) {
       _input.placeholder.GetComponent<Text>().text = inputPlaceholder;
       // Cleared on each setup so text from a previous use of the dialog is not returned.
@@ -63,7 +63,7 @@ namespace Assets.Code.Screens {
         body, 
         buttons, 
         showClose,
-        buttonAction,
+        closeAction,
         true,
         b => b.common, 
         b => b.action(_input.text)
@@ -100,22 +100,22 @@ namespace Assets.Code.Screens {
 
       // The first button always exists; the second is optional, so at most two buttons are built.
       var buttonsT = buttons.asTuple();
-      var firstButton_result = setupButton(buttonsT._1);
-      var secondButtonOpt_ = buttonsT._2.map(setupButton);
+      var firstButtonSetup = setupButton(buttonsT._1);
+      var secondButtonSetupOpt = buttonsT._2.map(setupButton);
 
       // Close clicks map to closeAction even when the close button is hidden; the hidden button
       // just cannot be clicked.
       var finalObservable = 
-        _closeButton.uiClick().map(_ => closeAction).join(firstButton_result._2);
+        _closeButton.uiClick().map(_ => closeAction).join(firstButtonSetup._2);
 
-      foreach (var button in secondButtonOpt_) {
+      foreach (var button in secondButtonSetupOpt) {
         finalObservable = finalObservable.join(button._2);
       }
 
       // Updated only after building, so a second call in a row destroys exactly the buttons this
       // call made.
-      firstButtonOpt = firstButton_result._1.some();
-      secondButtonOpt = secondButtonOpt_.map(button => button._1);
+      firstButtonOpt = firstButtonSetup._1.some();
+      secondButtonOpt = secondButtonSetupOpt.map(button => button._1);
       return finalObservable;
     }
 
