@@ -23,8 +23,8 @@ namespace Assets.Code.Screens
     [SerializeField] Transform mascotPosBig;
     [SerializeField] RectTransform dialogPosSmall;
 
-    FloatingWindow mascotInfoWindow;
-    FloatingWindow mascotInfoWindow2;
+    FloatingWindow helloWindow;
+    FloatingWindow doYouLikeWindow;
 
     bool isActive;
     bool inited, cfgLoaded;
@@ -57,8 +57,7 @@ namespace Assets.Code.Screens
       ASync.EveryXSeconds(60, () => {
         // Saved once a minute, so up to 60 seconds of play since the last save are not stored when
         // the app quits.
-        var t = getTotalPlayTime();
-        totalTime.value = t;
+        totalTime.value = getTotalPlayTime();
         return true;
       });
     }
@@ -107,8 +106,8 @@ namespace Assets.Code.Screens
     void onCfgLoad() {
       cfgLoaded = true;
 
-      mascotInfoWindow = makeMascotInfoWindow("Hello");
-      mascotInfoWindow2 = makeMascotInfoWindow("Do you like this game?");
+      helloWindow = makeMascotInfoWindow("Hello");
+      doYouLikeWindow = makeMascotInfoWindow("Do you like this game?");
 
       mascotPosSmall.gameObject.EnsureComponent<InvisibleUIClickEventsReceiver>();
       dialogPosSmall.gameObject.EnsureComponent<InvisibleUIClickEventsReceiver>();
@@ -116,10 +115,10 @@ namespace Assets.Code.Screens
       mascotPosSmall.gameObject.uiClick()
         .join(dialogPosSmall.gameObject.uiClick())
         .subscribe(gameObject, _ => {
-          // moveCarToBig hides dialogPosSmall, so only the first tap while the small bubble is up
+          // moveMascotToBig hides dialogPosSmall, so only the first tap while the small bubble is up
           // opens the question.
           if (dialogPosSmall.gameObject.activeSelf) {
-            moveCarToBig();
+            moveMascotToBig();
             askDoYouLike();
           }
         });
@@ -142,7 +141,7 @@ namespace Assets.Code.Screens
       return window;
     }
 
-    void moveCarToBig() {
+    void moveMascotToBig() {
       dialogPosSmall.gameObject.SetActive(false);
       // Skipped when the mascot is already big, as when sendForm runs after askDoYouLike.
       if (mascot.transform.parent != mascotPosBig) {
@@ -217,7 +216,7 @@ namespace Assets.Code.Screens
     }
 
     void sendForm(string text) {
-      moveCarToBig();
+      moveMascotToBig();
       dialogCompleted();
 
       // Blank or whitespace-only feedback is not sent, but the player is still thanked.
@@ -275,8 +274,8 @@ namespace Assets.Code.Screens
         mascot.transform.SetParent(mascotPosSmall, worldPositionStays: false);
         mascot.setActive(true);
         dialogPosSmall.gameObject.SetActive(true);
-        mascotInfoWindow.gameObject.SetActive(true);
-        mascotInfoWindow2.gameObject.SetActive(false);
+        helloWindow.gameObject.SetActive(true);
+        doYouLikeWindow.gameObject.SetActive(false);
 
         animateIn();
       } catch (Exception e) {
@@ -293,8 +292,8 @@ namespace Assets.Code.Screens
         .Append(dialogPosSmall.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce))
         .AppendInterval(DELAY_BETWEEN_MASCOT_INFOS)
         .AppendCallback(() => {
-          mascotInfoWindow.gameObject.SetActive(false);
-          mascotInfoWindow2.gameObject.SetActive(true);
+          helloWindow.gameObject.SetActive(false);
+          doYouLikeWindow.gameObject.SetActive(true);
           // Scale reset so the second bubble pops in like the first.
           dialogPosSmall.transform.localScale = Vector3.zero;
         })
@@ -313,22 +312,22 @@ namespace Assets.Code.Screens
 
         // A big mascot slides off before it is deactivated; a small one is deactivated at once.
         if (mascot.transform.parent == mascotPosBig) {
-          mascot.transform.DOLocalMoveX(-400, 0.5f).OnComplete(hide2);
+          mascot.transform.DOLocalMoveX(-400, 0.5f).OnComplete(finishHide);
         }
         else {
-          hide2();
+          finishHide();
         }
       } catch (Exception e) {
         Log.d.error(e);
       }
     }
 
-    void hide2() {
+    void finishHide() {
       // isActive clears only here, so show returns early during the slide-out.
       isActive = false;
       mascot.setActive(false);
-      mascotInfoWindow.gameObject.SetActive(false);
-      mascotInfoWindow2.gameObject.SetActive(false);
+      helloWindow.gameObject.SetActive(false);
+      doYouLikeWindow.gameObject.SetActive(false);
       dialogPosSmall.gameObject.SetActive(false);
 
       gameObject.SetActive(false);
