@@ -38,8 +38,8 @@ namespace Code.Screens.MiniGames {
     /// 1.
     /// </summary>
     protected void reportStart(AE_MiniGameStart event_ = null) {
-      var pl = playSessionPref();
-      pl.value += 1;
+      var playCountPref = playSessionPref();
+      playCountPref.value += 1;
       analytics.report(event_ ?? new AE_MiniGameStart(minigamePrefKey, playSessionPref().value));
     }
 

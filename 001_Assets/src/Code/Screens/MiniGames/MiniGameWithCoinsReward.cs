@@ -33,23 +33,23 @@ namespace Code.Screens.MiniGames {
     ) : base(screenType, analytics) {
       // With no coin params, nothing subscribes, so completing the game gives no coins and the
       // coins view stays disabled.
-      foreach (var params_ in maybeCoinsParams) {
+      foreach (var coinsParams in maybeCoinsParams) {
         miniGameCompleted.subscribe(tracker, _ => {
           _coinsViewEnabled.value = true;
-          var gameCoins = params_.gameCoins.model;
+          var gameCoins = coinsParams.gameCoins.model;
           // Saved value is raised and written to disk before the animation, so the reward is kept
           // even if the screen closes mid-animation.
-          gameCoins.savedValue += params_.coinsForWinning;
+          gameCoins.savedValue += coinsParams.coinsForWinning;
           CurrencyModel.saveOnDisk();
 
           analytics.report(new AE_Coins(
-            true, params_.coinsForWinning, AE_Coins.Action.MiniGameReward
+            true, coinsParams.coinsForWinning, AE_Coins.Action.MiniGameReward
           ));
 
           // Animates the difference between saved and shown coins, e.g. shown 100, saved 150 plays
           // a 50-coin transfer after the delay.
           Future.delay(waitBeforeShowingCoins, unit).flatMap(
-            __ => params_.gameCoins.transferBinding.strict.animateCurrency(
+            __ => coinsParams.gameCoins.transferBinding.strict.animateCurrency(
               gameCoins.savedValue - gameCoins.viewValue
             )
           ).onComplete(f => {
