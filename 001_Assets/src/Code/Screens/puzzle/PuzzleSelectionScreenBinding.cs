@@ -39,7 +39,7 @@ namespace Assets.Code.Screens.puzzle {
       [SerializeField, NotNull] private RawImage _image;
       [SerializeField, NotNull] private MiniGameButtonWithPuzzleSolveScreenRef _puzzleSolve;
 
-      public PuzzleBox puzzles => _puzzle;
+      public PuzzleBox puzzle => _puzzle;
       public RawImage image => _image;
       public MiniGameButtonWithPuzzleSolveScreenRef puzzleSolve => _puzzleSolve;
     }
@@ -82,7 +82,7 @@ namespace Assets.Code.Screens.puzzle {
         associatedScene = new ScreenAssociatedScene(sceneRef).some<IScreenAssociatedScene>();
 
         foreach (var puzzleButton in backing._puzzleButtons) {
-          puzzleButton.image.texture = puzzleButton.puzzles.texture;
+          puzzleButton.image.texture = puzzleButton.puzzle.texture;
         }
 
         // Randomization
@@ -115,13 +115,13 @@ namespace Assets.Code.Screens.puzzle {
         }
       }
 
-      private void loadPuzzleSolveScreen(PuzzleSelectionButton scene, int idx, LoadingCoverBinding.Init loading) {
+      private void loadPuzzleSolveScreen(PuzzleSelectionButton button, int idx, LoadingCoverBinding.Init loading) {
         // The loading cover stays up through the async additive load. It is cleared only after the
         // switch to the solve screen has been pushed.
         loading.startedLoading(false, false);
-        scene.puzzleSolve.sceneRef.load(LoadSceneMode.Additive).onComplete(binding => {
+        button.puzzleSolve.sceneRef.load(LoadSceneMode.Additive).onComplete(binding => {
           var init = new PuzzleSolveScreenBinding.Init(
-            binding, scene.puzzles, scene.puzzleSolve.sceneRef, analytics, maybeCoinsParams
+            binding, button.puzzle, button.puzzleSolve.sceneRef, analytics, maybeCoinsParams
           );
           eventStream.push(new ScreenEventChangeToScreen(init));
           loading.finishedLoading();

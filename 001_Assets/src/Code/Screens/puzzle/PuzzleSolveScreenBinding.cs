@@ -48,7 +48,7 @@ namespace Assets.Code.Screens.puzzle {
         reportStart();
         // Only true emissions count. Each one reports completion and signals the coin reward, so a
         // second true emission triggers both again.
-        puzzleSolveBindingInit.puzzleCompletionRx.filter(_ => _).subscribe(tracker, _ => {
+        puzzleSolveBindingInit.puzzleCompletionRx.filter(completed => completed).subscribe(tracker, _ => {
           reportCompletion();
           _miniGameCompleted.push(F.unit);
         });
