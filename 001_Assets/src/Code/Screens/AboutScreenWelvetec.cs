@@ -36,8 +36,8 @@ namespace Assets.Code.Screens {
       /// next back press falls through to the base screen.
       /// </summary>
       public override bool handleBack() {
-        if (backAction.valueOut(out var ba)) {
-          ba();
+        if (backAction.valueOut(out var action)) {
+          action();
           backAction = Option<Action>.None;
           return true;
         }

@@ -17,10 +17,10 @@ namespace Assets.Code.Screens
     /// </summary>
     public ScreenController(
       LORVARELAnalytics analytics, GameUsableScreen initialScreen, Subject<ScreenEvent> eventStream,
-      IgnoreBackClicks ignoreBackPresses = null, ILog _log = null
+      IgnoreBackClicks ignoreBackPresses = null, ILog log = null
     ) : base(
       screen => analytics.report(new AE_ScreenView(screen.analyticsScreenName())),
-      initialScreen, GeneratedBuildInfo.emptyScene, eventStream, ModalDialog.handleBack, ignoreBackPresses, _log
+      initialScreen, GeneratedBuildInfo.emptyScene, eventStream, ModalDialog.handleBack, ignoreBackPresses, log
     ) {}
   }
 }

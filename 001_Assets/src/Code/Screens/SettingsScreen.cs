@@ -54,7 +54,7 @@ namespace Assets.Code.Screens
                 // runs and leaves the button hidden.
                 var supportedF = 
                     iabOpt.filter(_ => AppUtils.targetPlatform == AppTargetPlatform.Android)
-                    .map(_ => _.billingSupported)
+                    .map(iab => iab.billingSupported)
                     .getOrElse(Future.successful(Option<ITLPSupportedIAB>.None));
                 backing.notificationToggle.SetActive(Parts.ut_notifications);
                 supportedF.onComplete(supportedOpt => {

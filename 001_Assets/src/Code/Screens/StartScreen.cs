@@ -191,12 +191,12 @@ namespace Assets.Code.Screens {
 
                 // The promotion's logo is used when present, otherwise logoUiPrefab. The loop body
                 // runs at most once.
-                var unwrappedLogoUi = ggPromotion.map(_ => _.logo) | logoUiPrefab;
-                foreach (var logoUiPrefab0 in unwrappedLogoUi) {
-                    var logoGo = UnityEngine.GameObject.Instantiate(logoUiPrefab0);
+                var unwrappedLogoUi = ggPromotion.map(promotion => promotion.logo) | logoUiPrefab;
+                foreach (var logoPrefab in unwrappedLogoUi) {
+                    var logoGo = UnityEngine.GameObject.Instantiate(logoPrefab);
                     logoGo.transform.SetParent(backing.transform, false);
                     // The play button position comes from the chosen logo prefab.
-                    backing._startButtonOffsetTransform.transform.localPosition = logoUiPrefab0.playButtonOffset;
+                    backing._startButtonOffsetTransform.transform.localPosition = logoPrefab.playButtonOffset;
                     logoUIOpt = logoGo.some();
                 }
                 
@@ -236,8 +236,8 @@ namespace Assets.Code.Screens {
                         _ => {
                             analytics.report(new AE_MainMenu(AE_MainMenu.Button.GPGS));
                             System.Action showLeaderboards = () => {
-                                foreach (var self in leaderboardsAchievementsBindingOpt) {
-                                    self.setActive(true);
+                                foreach (var leaderboardsBinding in leaderboardsAchievementsBindingOpt) {
+                                    leaderboardsBinding.setActive(true);
                                 }
                             };
                             
@@ -271,9 +271,9 @@ namespace Assets.Code.Screens {
             bool IScreen.handleBack() {
                 // Back first closes open leaderboards. Otherwise it emits StartScreenBack. It
                 // always returns true, so the press is always consumed here.
-                foreach (var self in leaderboardsAchievementsBindingOpt) {
-                    if (self.isActive.value) {
-                        self.setActive(false);
+                foreach (var leaderboardsBinding in leaderboardsAchievementsBindingOpt) {
+                    if (leaderboardsBinding.isActive.value) {
+                        leaderboardsBinding.setActive(false);
                         return true;
                     }
                 }
