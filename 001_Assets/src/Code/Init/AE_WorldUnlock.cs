@@ -9,7 +9,7 @@ namespace Assets.Code.Init {
   public class AE_WorldUnlock : IFirebaseEvent {
     readonly string worldName;
     readonly Type unlockedBy;
-    readonly bool succesful;
+    readonly bool successful;
 
     /// <summary>
     /// The event name stays "Mission_Unlock" whatever the class is called, and renaming it changes
@@ -25,16 +25,16 @@ namespace Assets.Code.Init {
       FirebaseEvent.createEmptyParams()
                    .addAnd("Map_Name", worldName.firebaseParam())
                    .addAnd("Unlock_Mode", unlockedBy.ToString().firebaseParam())
-                   .addAnd("Unlock_Status", (succesful ? "Successful" : "Unsuccessful").firebaseParam());
+                   .addAnd("Unlock_Status", (successful ? "Successful" : "Unsuccessful").firebaseParam());
 
     public enum Type {
       Gameplay, WatchAds, PurchasedWithCoins, PurchasedWithMoney, UnlockEverything
     }
 
-    public AE_WorldUnlock(string worldName, Type unlockedBy, bool succesful) {
+    public AE_WorldUnlock(string worldName, Type unlockedBy, bool successful) {
       this.worldName = worldName;
       this.unlockedBy = unlockedBy;
-      this.succesful = succesful;
+      this.successful = successful;
     }
   }
 }
