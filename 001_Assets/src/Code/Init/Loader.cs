@@ -314,7 +314,7 @@ namespace Assets.Code.Init {
                         );
                         init.infoBinding.panelOpened.subscribe(
                           gameObject,
-                          __ => analytics.report(new AE_UserOpenedAgreement(__))
+                          agreementType => analytics.report(new AE_UserOpenedAgreement(agreementType))
                         );
 
                         init.consent.onComplete(__ => {
@@ -458,14 +458,14 @@ namespace Assets.Code.Init {
       };
 
       // ReSharper disable once ImplicitlyCapturedClosure
-      var intrestialAllowed = lawSet.analyticsDataCollectionAllowed
+      var dataCollectionAllowed = lawSet.analyticsDataCollectionAllowed
         .map(allowed => allowed &&
                         // But for ios we also allow users that yet don't have the age
                         // set to true, in order to not break backwards compatibility
                         // for existing (older) users.
-                        playerAge.fold(true, age => age.value >= 13)
+                        playerAge.fold(true, age => age.value >= Age.CONSENT_AGE)
         );
-      intrestialAllowed.subscribe(
+      dataCollectionAllowed.subscribe(
         NeverDisposeDisposableTracker.instance, collectData =>
                                                   FacebookCoreWrapper.instance.setLimitEventAndDataUsage(
                                                     !collectData
@@ -572,12 +572,12 @@ namespace Assets.Code.Init {
 
       progressEvent(0, reportStage());
 
-      var ao = SceneManager.LoadSceneAsync(mainScene.sceneName, LoadSceneMode.Additive);
+      var sceneLoad = SceneManager.LoadSceneAsync(mainScene.sceneName, LoadSceneMode.Additive);
       var progressEventI = 0;
-      while (!ao.isDone) {
+      while (!sceneLoad.isDone) {
         while (
           progressEventI < eventsOnProgress.Length &&
-          ao.progress >= eventsOnProgress[progressEventI]
+          sceneLoad.progress >= eventsOnProgress[progressEventI]
         ) {
           progressEvent(
             Mathf.RoundToInt(eventsOnProgress[progressEventI] * 100f),
@@ -586,7 +586,7 @@ namespace Assets.Code.Init {
           progressEventI++;
         }
 
-        sceneLoadProgress(ao.progress);
+        sceneLoadProgress(sceneLoad.progress);
         yield return null;
       }
 
