@@ -349,12 +349,12 @@ namespace Assets.Code.Init {
         ));
       }
       var lorvarelAds = adsSubsystem.lorvarel;
-      foreach (var ss in lorvarelAds) {
+      foreach (var subsystem in lorvarelAds) {
         // Ads initialise during loading only when the configured level count is 0. Any other value
         // leaves tryInit to a later level load.
         if (parseConfigsStage.immediateConfigs.gameCommon.init.initLORVARELAdsAtNthLevelLoad == 0) {
           if (log.isDebug()) log.debug("Trying to init LORVARELAds at load");
-          ss.tryInit();
+          subsystem.tryInit();
         }
       }
 
@@ -530,9 +530,9 @@ namespace Assets.Code.Init {
       ILog log,
       LazyVal<DialogFactory> dialogFactoryL
     ) {
-      DConsole.OnShow registrar = _ => {
+      DConsole.OnShow onShow = dc => {
         {
-          var dconsoleRegistrar = _.registrarFor("DialogFactory");
+          var dconsoleRegistrar = dc.registrarFor("DialogFactory");
           dconsoleRegistrar.register($"Show {nameof(RateUs)}", () => main.rateUs.show(true));
           dconsoleRegistrar.register("Short info dialog", () => dialogFactoryL.strict.createShortInfo(
             "Works fine!",
@@ -596,7 +596,7 @@ namespace Assets.Code.Init {
           });
         }
       };
-      DConsole.instance.onShow += registrar;
+      DConsole.instance.onShow += onShow;
     }
 
     static com.beltelor.ObroVia.ObroVia initObroVia(
