@@ -27,7 +27,7 @@ namespace Assets.Code.Init {
           args.relianceApi
         ), ImmutableHashSet<ScreensEnum>.Empty),
         (IRxRef<WorldModel> selectedWorld, AdsInitPart adsPart) => {
-          var a = new ScreensInitPartArgs(
+          var screensArgs = new ScreensInitPartArgs(
             args, gameData, selectedWorld, adsPart, 
             NoGameSpecificConfig.instance,
             F.none<LazyVal<global::Code.Screens.Forwarded.CarUnlocksController>>(),
@@ -36,13 +36,13 @@ namespace Assets.Code.Init {
             RxRef.a(F.none<CarsSkinModel>())
           );
           // Clones the prefab so each init gets its own screen instance.
-          var b = new PonyCustomizeScreen.Init(
+          var ponyCustomizeScreen = new PonyCustomizeScreen.Init(
             gameData.ponyScreenPrefab.clone(),
             args.unlockedFeatures.unlockedAllWorlds,
             adsPart.rewardedAds, args.iab, args.analytics, args.dialogFactory
           );
 
-          return new ScreensInitPartPony(a, b);
+          return new ScreensInitPartPony(screensArgs, ponyCustomizeScreen);
         },
         screensPart => new PurchasesInitPartPony(
           new PurchasesInitPartArgs(args, gameData.gameIAPs, screensPart), screensPart
