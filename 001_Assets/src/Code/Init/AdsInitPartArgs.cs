@@ -54,7 +54,7 @@ namespace Assets.Code.Init {
     /// </summary>
     public override int GetHashCode() {
       var hashCode = 0;
-      hashCode = (hashCode * 397) ^ (!(offerwall == null) ? offerwall.GetHashCode() : 0);
+      hashCode = (hashCode * 397) ^ (offerwall != null ? offerwall.GetHashCode() : 0);
       hashCode = (hashCode * 397) ^ (subsystem != null ? subsystem.GetHashCode() : 0);
       hashCode = (hashCode * 397) ^ (analytics != null ? analytics.GetHashCode() : 0);
       hashCode = (hashCode * 397) ^ gameConfig.GetHashCode();
