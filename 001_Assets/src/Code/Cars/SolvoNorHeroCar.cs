@@ -94,7 +94,7 @@ namespace Assets.Code.Cars {
         /// overwritten only at the end.
         /// </summary>
         public override void updatePhysics(DriveMode driveMode, float tilt = 0.0f) {
-            var tlpLib_IsGrounded = groundedTrigger.triggerActive;
+            var isGrounded = groundedTrigger.triggerActive;
             var stay = stayInPlace.value;
             // Only X is forced; Y stays with physics so jumps and falls keep working while the
             // hero is stopped.
@@ -105,29 +105,29 @@ namespace Assets.Code.Cars {
                 ? 1
                 : currentSpeed / 15f;
             // True only on the first frame the trigger turns active, not on every grounded frame.
-            var landed = !grounded && tlpLib_IsGrounded;
+            var landed = !grounded && isGrounded;
             var startedMoving = lastFrameStayedInPlace && !stay;
-            var stopedMoving = !lastFrameStayedInPlace && stay;
+            var stoppedMoving = !lastFrameStayedInPlace && stay;
             if (landed && !dead) {
                 jumpState = JumpState.None;
                 if (getCurrentAnim(out var currAnim)) {
-                    var currAnimation = getAnimationName(stay);
+                    var wantedAnimation = getAnimationName(stay);
                     // A double jump animation is left to finish even after landing, and an
                     // animation that already matches is not restarted.
-                    if (currAnimation != currAnim.name && currAnim.name != doubleJumpAnim) setAnim(currAnimation);
+                    if (wantedAnimation != currAnim.name && currAnim.name != doubleJumpAnim) setAnim(wantedAnimation);
                 }
                 else setAnim(getAnimationName(stay));
             }
 
             if (startedMoving) {
                 anim.state.SetAnimation(trackIndex, runningAnim, loop: true);
-            } else if (stopedMoving) {
+            } else if (stoppedMoving) {
                 anim.state.SetAnimation(trackIndex, idleAnim, loop: true);
             }
 
             // Recorded on every grounded frame, so fallJumpDelay counts from leaving the ground.
-            if (tlpLib_IsGrounded) lastTimeGrounded = Time.time;
-            grounded = tlpLib_IsGrounded;
+            if (isGrounded) lastTimeGrounded = Time.time;
+            grounded = isGrounded;
             lastFrameStayedInPlace = stay;
         }
 
