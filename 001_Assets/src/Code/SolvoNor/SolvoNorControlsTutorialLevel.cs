@@ -64,30 +64,30 @@ namespace Assets.Code.SolvoNor {
 
         // Any change of the weapon selection counts as a switch, in either direction; the
         // half-second delay holds the go prompt back briefly after it.
-        var weaponCompleted = killedFirstEnemy
+        var firstWeaponSwitched = killedFirstEnemy
           .flatMap(_ => isFirstWeapon.changes().discardValue().toFuture())
           .flatMap(_ => Future.delay(Duration.fromSeconds(0.5f), F.unit));
-        tracker.track(weaponCompleted.onCompleteCancellable(_ => _state.value = State.WeaponSwitched));
+        tracker.track(firstWeaponSwitched.onCompleteCancellable(_ => _state.value = State.WeaponSwitched));
 
         // The second trigger is only listened to after the switch, so reaching it early does not
         // advance the tutorial.
-        var switchWeaponCompleted = weaponCompleted
+        var reachedSecondEnemy = firstWeaponSwitched
           .flatMap(_ => backing._reachedSecondEnemy.triggerEnter.filter(
             x => x.gameObject.layer == (int) unity_setting_handles.Layers.Wheel 
             || x.gameObject.layer == (int) unity_setting_handles.Layers.Body
           ).toFuture());
-        tracker.track(switchWeaponCompleted.onCompleteCancellable(_ => {
+        tracker.track(reachedSecondEnemy.onCompleteCancellable(_ => {
           backing._reachedSecondEnemy.gameObject.SetActive(false);
           _state.value = State.ReachedSecondEnemy;
         }));
 
-        var killedSecondEnemy = switchWeaponCompleted.flatMap(_ => backing._secondEnemy.dead);
+        var killedSecondEnemy = reachedSecondEnemy.flatMap(_ => backing._secondEnemy.dead);
         tracker.track(killedSecondEnemy.onCompleteCancellable(_ => _state.value = State.SecondEnemyKilled));
 
         // The final switch completes the tutorial with no delay, unlike the first.
-        var weaponSwitch2Completed = killedSecondEnemy
+        var secondWeaponSwitched = killedSecondEnemy
           .flatMap(_ => isFirstWeapon.changes().discardValue().toFuture());
-        tracker.track(weaponSwitch2Completed.onCompleteCancellable(_ => _state.value = State.Complete));
+        tracker.track(secondWeaponSwitched.onCompleteCancellable(_ => _state.value = State.Complete));
       }
     }
   }
