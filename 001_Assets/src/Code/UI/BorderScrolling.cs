@@ -27,14 +27,14 @@ namespace Assets.Code.UI {
 
                 // Emits every frame the pointer is inside either zone, so hovering keeps producing
                 // scroll steps rather than one step per entry.
-                direction = map(backward.percentageInZone, Direction.Backward).join(map(forward.percentageInZone, Direction.Forward));
+                direction = whileHovered(backward.percentageInZone, Direction.Backward).join(whileHovered(forward.percentageInZone, Direction.Forward));
             }
 
             /// <summary>
             /// Any non-zero hover percentage counts as inside; Approximately avoids float noise
             /// keeping the zone active after the pointer leaves.
             /// </summary>
-            private static IObservable<Direction> map(IRxVal<float> percentage, Direction direction) => 
+            private static IObservable<Direction> whileHovered(IRxVal<float> percentage, Direction direction) => 
                 Observable.everyFrame.filter(_ => !Mathf.Approximately(percentage.value, 0f)).map(_ => direction);
 
             /// <summary>

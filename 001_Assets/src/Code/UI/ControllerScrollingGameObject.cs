@@ -26,12 +26,12 @@ namespace Assets.Code.UI {
 
         public OnTrigger defaultAction(Option<CustomScrollRect> customScrollRect) => (trigger, amount) => {
             // Previous scrolls negatively: a trigger amount of 50 becomes a delta of -50.
-            var amount2 = amount * (trigger == InputController.Trigger.Previous ? -1 : 1);
+            var signedAmount = amount * (trigger == InputController.Trigger.Previous ? -1 : 1);
             
             var pointerEventData = new PointerEventData(EventSystem.current) {
                 scrollDelta = scrollingDirection == ScrollingDirection.LEFT_RIGHT ? 
-                    new Vector2(0, amount2) : 
-                    new Vector2(amount2, 0)
+                    new Vector2(0, signedAmount) : 
+                    new Vector2(signedAmount, 0)
             };
 
             // Used only if a CustomScrollRect is present, in which case it is overwritten before
