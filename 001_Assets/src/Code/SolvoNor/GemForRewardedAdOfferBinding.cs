@@ -104,9 +104,9 @@ namespace Assets.Code.SolvoNor {
 
         _isActive.changes().subscribe(
           tracker,
-          _ => {
+          change => {
             // changes() emits (previous, current) pairs, and only the current value matters here.
-            var (_, active) = _;
+            var (_, active) = change;
             if (active) {
               // The object is activated before playing forwards so the animation is visible from
               // its first frame.

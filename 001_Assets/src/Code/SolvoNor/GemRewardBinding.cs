@@ -62,7 +62,7 @@ namespace Assets.Code.SolvoNor {
     /// <summary>
     /// This stays None until init runs, so collect before init does nothing.
     /// </summary>
-    private Option<CollectData> collectedData = Option<CollectData>.None;
+    private Option<CollectData> collectData = Option<CollectData>.None;
 
     public void OnEnable() => instanceTracker.onEnable(this);
 
@@ -77,13 +77,13 @@ namespace Assets.Code.SolvoNor {
       var pref       = gemWasCollectedInLevel(worldId, levelIdStr, _id);
       // Gems already collected in an earlier session stay hidden.
       gameObject.SetActive(!pref.value);
-      collectedData = new CollectData(pref, onGemCollected).some();
+      collectData = new CollectData(pref, onGemCollected).some();
     }
 
     [PublicAPI]
     public void collect() {
       // Iterating the Option runs the body at most once.
-      foreach (var data in collectedData) {
+      foreach (var data in collectData) {
         var pref = data.pref;
         // The stored flag makes collecting idempotent, so onCollected fires only on the first
         // collection, including across sessions.

@@ -44,9 +44,9 @@ namespace Assets.Code.SolvoNor {
       /// consumed.
       /// </summary>
       public bool tryClose() {
-        var old = active.value;
+        var wasActive = active.value;
         active.value = false;
-        return old;
+        return wasActive;
       }
     }
   }
