@@ -68,15 +68,15 @@ namespace Assets.Code.Cars {
                 setMaterials(wheels, colors.wheels);
                 // Runs only when both the old sprites and the new prefab are set; the old object
                 // is hidden rather than destroyed.
-                foreach (var oldPrefab in firstWagonBodySprites.value)
+                foreach (var oldBodySprites in firstWagonBodySprites.value)
                 foreach (var newPrefab in colors.firstWagonBodySpritesPrefab.value) {
-                    var parent = oldPrefab.transform.parent;
-                    oldPrefab.SetActive(false);
+                    var parent = oldBodySprites.transform.parent;
+                    oldBodySprites.SetActive(false);
                     // Parented under the old object's parent and reset to local zero, so it takes
                     // the old object's place in the hierarchy.
-                    var newFirstPrefab = Instantiate(newPrefab, parent, false);
-                    newFirstPrefab.transform.localPosition = Vector3.zero;
-                    newFirstPrefab.SetActive(true);
+                    var newBodySprites = Instantiate(newPrefab, parent, false);
+                    newBodySprites.transform.localPosition = Vector3.zero;
+                    newBodySprites.SetActive(true);
                 }
             
             } else Log.d.error($"{nameof(TrainColorsBinding)} is not found on {nameof(CarSprites)}");
