@@ -56,12 +56,12 @@ public class BenTenControlsTutorialLevel : Level {
       completed = _state.filter(a => a == State.Complete).toRxVal(false, _ => true);
       // NotStarted is skipped so the initial value is never reported.
       _state.filter(a => a != State.NotStarted)
-        .subscribe(tracker, state_ => {
-          var state = (int) state_;
+        .subscribe(tracker, state => {
+          var stateNumber = (int) state;
           // Event names combine the numeric state and its name, e.g. "5_GotDamagedByFire".
           // Complete reports as "9_DestroyedUltimatePracticeEnemy".
-          var eventName = state_ == State.Complete ? "DestroyedUltimatePracticeEnemy" : state_.ToString();
-          analytics.report(new AE_Eltanix_FTUE($"{state}_{eventName}"));
+          var eventName = state == State.Complete ? "DestroyedUltimatePracticeEnemy" : state.ToString();
+          analytics.report(new AE_Eltanix_FTUE($"{stateNumber}_{eventName}"));
         });
       // Moving forward is allowed only in the steps where the player must walk to the next
       // encounter.
