@@ -3,7 +3,7 @@ using com.beltelor.LORVARELLib.Reactive;
 
 namespace com.beltelor.ObroVia.beltarix
 {
-  public interface IBeltarixApi
+  public interface IBeltarixLegacyApi
   {
     IRxVal<bool> videoAvailable { get; }
     bool isVideoAvailable();
