@@ -276,13 +276,13 @@ namespace com.beltelor.ObroVia.beltarix
   /// </summary>
   internal static class RateUs 
   {
-    static readonly AndroidJavaClass jcNz =
+    static readonly AndroidJavaClass javaClass =
       new AndroidJavaClass ("in.co.cc.nsdk.NAZARASDK$RateUs");
 
     public static bool isEnable ()
     {
-      if (null != jcNz)
-        return jcNz.CallStatic<bool> ("isEnable");
+      if (null != javaClass)
+        return javaClass.CallStatic<bool> ("isEnable");
       else
         return false;
     }
@@ -291,8 +291,8 @@ namespace com.beltelor.ObroVia.beltarix
     public static void showRateUs ()
     {
 #pragma warning restore 436
-      if (null != jcNz)
-        jcNz.CallStatic ("showRateUs");
+      if (null != javaClass)
+        javaClass.CallStatic ("showRateUs");
     }
   }
 }

@@ -50,12 +50,12 @@ namespace com.beltelor.ObroVia.beltarix {
 
     public Option<Future<AdCloseResult>> showInterstitial(string placement) {
       // Index 0 marks an interstitial spot and 1 marks a video spot in the SDK log.
-      MoPubMediation.logSpotIndex(placement, 0);
+      MoPubMediation.logSpotIndex(placement, MoPubMediation.INTERSTITIAL);
       // None when nothing is loaded, so callers can tell "no ad" apart from a shown ad.
       return MoPubMediation.isInterstitialAdAvailable().opt(_showAd);
     }
     public Option<Future<AdCloseResult>> showVideo(string spotName) {
-      MoPubMediation.logSpotIndex(spotName, 1);
+      MoPubMediation.logSpotIndex(spotName, MoPubMediation.VIDEO);
       return MoPubMediation.isVideoAdAvailable().opt(_showVideo);
     }
 

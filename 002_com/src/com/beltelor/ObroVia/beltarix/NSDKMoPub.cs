@@ -26,23 +26,23 @@ namespace com.beltelor.ObroVia.beltarix
 	/// </summary>
 	public static class NSDKMoPub
 	{
-		static readonly AndroidJavaClass jcNz =
+		static readonly AndroidJavaClass javaClass =
 			new AndroidJavaClass ("com.beltarix.mopub.NSDKMoPub");
 	
 #pragma warning disable 436
-		public static void init (AndroidJavaObject c)
+		public static void init (AndroidJavaObject activity)
 		{
 #pragma warning restore 436
-			if(null != jcNz) jcNz.CallStatic ("init", c);
+			if(null != javaClass) javaClass.CallStatic ("init", activity);
 		}
 		
 		/// <summary>
-		/// Nested Java classes are addressed with '$', so this jcNz binds to
+		/// Nested Java classes are addressed with '$', so this javaClass binds to
 		/// NSDKMoPub$MoPubMediation and not to the outer class.
 		/// </summary>
 		public static class MoPubMediation
 		{
-			static readonly AndroidJavaClass jcNz =
+			static readonly AndroidJavaClass javaClass =
 				new AndroidJavaClass ("com.beltarix.mopub.NSDKMoPub$MoPubMediation");
 
 			/// <summary>
@@ -57,57 +57,57 @@ namespace com.beltelor.ObroVia.beltarix
 			/// Both listeners are handed to Java, which later calls their methods when ads load,
 			/// show or close.
 			/// </summary>
-			public static void init (AndroidJavaObject a, VideoCallback vlistener, InterstitialCallback ilistener)
+			public static void init (AndroidJavaObject activity, VideoCallback vlistener, InterstitialCallback ilistener)
 			{
 #pragma warning restore 436
 				Debug.Log("===== NSDKMoPub :: MoPub init");
-				jcNz.CallStatic ("init", a, vlistener, ilistener);
+				javaClass.CallStatic ("init", activity, vlistener, ilistener);
 				Debug.Log("===== NSDKMoPub :: MoPub init 11111");
 			}
 
 			public static bool isMoPubInitialized()
 			{
 				Debug.Log("===== isMoPubInitialized");
-				return jcNz.CallStatic<bool>("isMoPubInitialized");
+				return javaClass.CallStatic<bool>("isMoPubInitialized");
 			}
 
 			public static bool isInterstitialAdAvailable()
 			{
 				Debug.Log("===== isInterstitialAdAvailable");
-				return jcNz.CallStatic<bool>("isInterstitialAdAvailable");
+				return javaClass.CallStatic<bool>("isInterstitialAdAvailable");
 			}
 
 			public static void loadMoPubInterstitial()
 			{
 				Debug.Log("===== NSDKMoPub Load Interstitial");
-				jcNz.CallStatic ("loadMoPubInterstitial");
+				javaClass.CallStatic ("loadMoPubInterstitial");
 				Debug.Log("===== NSDKMoPub Load Interstitial 1111");
 			}
 
 			public static void showMoPubInterstitial()
 			{
 				Debug.Log("===== NSDKMoPub Interstitial Show");
-				jcNz.CallStatic ("showMoPubInterstitial");
+				javaClass.CallStatic ("showMoPubInterstitial");
 				Debug.Log("===== NSDKMoPub Interstitial 1111");
 			}
 
 			public static bool isVideoAdAvailable()
 			{
 				Debug.Log("===== isVideoAdAvailable");
-				return jcNz.CallStatic<bool>("isVideoAdAvailable");
+				return javaClass.CallStatic<bool>("isVideoAdAvailable");
 			}
 
 			public static void loadMoPubRewardedVideo()
 			{
 				Debug.Log("===== NSDKMoPub Load Video");
-				jcNz.CallStatic ("loadMoPubRewardedVideo");
+				javaClass.CallStatic ("loadMoPubRewardedVideo");
 				Debug.Log("===== NSDKMoPub Load Video 1111");
 			}
 
 			public static void showMoPubRewardedVideo()
 			{
 				Debug.Log("===== NSDKMoPub Video Show");
-				jcNz.CallStatic ("showMoPubRewardedVideo");
+				javaClass.CallStatic ("showMoPubRewardedVideo");
 				Debug.Log("===== NSDKMoPub Video 1111");
 			}
 
@@ -116,39 +116,39 @@ namespace com.beltelor.ObroVia.beltarix
 			/// The lifecycle methods below only forward their argument to the Java method of the
 			/// same name.
 			/// </summary>
-			public static void onDestroy (AndroidJavaObject a)
+			public static void onDestroy (AndroidJavaObject activity)
 			{
 #pragma warning restore 436
 				Debug.Log("===== NSDKMoPub onDestroy");
-				jcNz.CallStatic ("onDestroy", a);
+				javaClass.CallStatic ("onDestroy", activity);
 			}
 #pragma warning disable 436
-			public static void onPause (AndroidJavaObject a)
+			public static void onPause (AndroidJavaObject activity)
 			{
 #pragma warning restore 436
 				Debug.Log("===== NSDKMoPub onPause");
-				jcNz.CallStatic ("onPause", a);
+				javaClass.CallStatic ("onPause", activity);
 			}
 #pragma warning disable 436
-			public static void onResume (AndroidJavaObject a)
+			public static void onResume (AndroidJavaObject activity)
 			{
 #pragma warning restore 436
 				Debug.Log("===== NSDKMoPub onResume");
-				jcNz.CallStatic ("onResume", a);
+				javaClass.CallStatic ("onResume", activity);
 			}
 #pragma warning disable 436
-			public static void onStop (AndroidJavaObject a)
+			public static void onStop (AndroidJavaObject activity)
 #pragma warning restore 436
 			{
 				Debug.Log("===== NSDKMoPub onStop");
-				jcNz.CallStatic ("onStop", a);
+				javaClass.CallStatic ("onStop", activity);
 			}
 #pragma warning disable 436
-			public static void onBackPressed (AndroidJavaObject a)
+			public static void onBackPressed (AndroidJavaObject activity)
 			{
 #pragma warning restore 436
 				Debug.Log("===== NSDKMoPub onBackPressed");
-				jcNz.CallStatic ("onBackPressed", a);
+				javaClass.CallStatic ("onBackPressed", activity);
 			}
 #pragma warning disable 436
 			/// <summary>
@@ -158,42 +158,42 @@ namespace com.beltelor.ObroVia.beltarix
 #pragma warning restore 436
 			{
 				Debug.Log($"logSpotIndex name: {spot_name} type {ad_type}");
-				jcNz.CallStatic("logSpotIndex", spot_name, ad_type);
+				javaClass.CallStatic("logSpotIndex", spot_name, ad_type);
 			}
 		}
 
 		public static class Util
 		{
-			static readonly AndroidJavaClass jcNz =
+			static readonly AndroidJavaClass javaClass =
 				new AndroidJavaClass ("com.beltarix.mopub.NSDKMoPub$Util");
 
 			public static int getAndroidAPILevel()
 			{
-				return jcNz.CallStatic<int> ("getAndroidAPILevel");
+				return javaClass.CallStatic<int> ("getAndroidAPILevel");
 			}
 
 			public static void setPermissionDialog(bool state)
 			{
-				jcNz.CallStatic ("setPermissionDialog", state);
+				javaClass.CallStatic ("setPermissionDialog", state);
 			}
 			#pragma warning disable 436
 			/// <summary>
-			/// Returns at once. The outcome arrives later through listner.onAskPermission.
+			/// Returns at once. The outcome arrives later through listener.onAskPermission.
 			/// </summary>
-			public static void askPermission (AndroidJavaObject a, AskPermissionObserver listner)
+			public static void askPermission (AndroidJavaObject activity, AskPermissionObserver listener)
 			{
 				#pragma warning restore 436
-				jcNz.CallStatic ("askPermission", a, listner);
+				javaClass.CallStatic ("askPermission", activity, listener);
 			}
 
 			public static bool hasPermissionGranted (System.String permission)
 			{
-				return jcNz.CallStatic<bool> ("hasPermissionGranted", permission);
+				return javaClass.CallStatic<bool> ("hasPermissionGranted", permission);
 			}
 
 			public static string getUserId ()
 			{
-				return jcNz.CallStatic<string> ("getUserId");
+				return javaClass.CallStatic<string> ("getUserId");
 			}
 		}
 
