@@ -28,7 +28,7 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
             // Pops the image's parent from zero to full scale. hide rewinds it so the next show
             // pops up again.
             popUpAnim =
-                ((Component) view.image).transform.parent.tweenScale(Vector3.zero, Vector3.one,
+                view.image.transform.parent.tweenScale(Vector3.zero, Vector3.one,
                     Eases.elasticOut, 0.9f) 
                 .managed();
             view.downloadGameButton.onClick.subscribe(tracker, _ => {
@@ -68,9 +68,9 @@ namespace com.beltelor.ObroVia.ObroViaAds.tlp_adnet.controllers {
         /// Reads activeSelf, so the canvas counts as active even if a parent is inactive.
         /// </summary>
         bool isActive =>
-            ((Component) view.canvas).gameObject.activeSelf;
+            view.canvas.gameObject.activeSelf;
 
-        void setActive(bool b) => ((Component) view.canvas).gameObject.SetActive(b);
+        void setActive(bool active) => view.canvas.gameObject.SetActive(active);
 
         void show() {
             // A second show replaces the chain of the first, so that one chain cycles the banners.
