@@ -17,9 +17,9 @@ namespace SydaTec{
             Debug.Log("onDownloadCompleted :" + v);
         }
 
-        public void onDownloadFailed(string s)
+        public void onDownloadFailed(string error)
         {
-            Debug.Log("onDownloadFailed :" + s);
+            Debug.Log("onDownloadFailed :" + error);
         }
 
         public void onVideoClosed(bool b)

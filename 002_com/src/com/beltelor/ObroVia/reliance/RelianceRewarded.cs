@@ -30,14 +30,14 @@ using com.beltelor.LORVARELLib.Reactive;
         public Option<RewardedAdResult> showRewarded(string analyticsScreenName, RewardedPlacement placement) {
             var limit = limits.getLimit(placement);
             // Gives Some only when the placement has no limit or its limit is not yet reached.
-            var opt = limit.fold(true, l => ! l.limitReached).opt(
+            var resultOpt = limit.fold(true, l => ! l.limitReached).opt(
                 () => relianceMediation.showRewarded(placement)
             );
-            foreach (var result in opt) {
+            foreach (var result in resultOpt) {
                 // Only limited placements count a completed video against their limit.
                 foreach (var l in limit) result.videoWatched.onComplete(_ => l.videoWatched());
             }
-            return opt;
+            return resultOpt;
         }
     }
 }
