@@ -436,10 +436,10 @@ namespace Assets.Code.Screens.Forwarded {
                     .indexWhere(car => car.binding.uniqueIdentifier == lastUsedCarUniqueId)
                     .fold(ImmutableArrayUnsafe.createByMove(playableCars), idx => {
                         var lastPageIndex = indexToPage(playableCars.Length - 1);
-                        var lastUsedCarIndex = indexToPage(idx);
-                        if (lastUsedCarIndex != lastPageIndex) {
-                            var idxToRemove = playableCars[idx];
-                            playableCars.removeAt(idx, idxToRemove);
+                        var lastUsedCarPage = indexToPage(idx);
+                        if (lastUsedCarPage != lastPageIndex) {
+                            var lastUsedCar = playableCars[idx];
+                            playableCars.removeAt(idx, lastUsedCar);
                         }
 
                         return ImmutableArrayUnsafe.createByMove(playableCars);
@@ -447,7 +447,7 @@ namespace Assets.Code.Screens.Forwarded {
             }
 
             Option<int> carUniqueIdToIndex(string uniqueId)
-                => cars.indexWhere(a => a.binding.uniqueIdentifier == uniqueId);
+                => cars.indexWhere(car => car.binding.uniqueIdentifier == uniqueId);
 
             /// <summary>
             /// itemsPerPage must be at least 1. For example, with 3 per page, index 7 is on page 2.
@@ -603,7 +603,7 @@ namespace Assets.Code.Screens.Forwarded {
             /// </summary>
             public bool Equals(GreedyGameCarSelectData other) =>
                 this.promoCarData.Equals(other.promoCarData) &&
-                object.Equals((object) this.promoOverlayParent, (object) other.promoOverlayParent);
+                object.Equals(this.promoOverlayParent, other.promoOverlayParent);
 
             public override bool Equals(object obj) {
                 if (ReferenceEquals(null, obj)) return false;
