@@ -137,9 +137,9 @@ namespace Assets.Code.Screens.Forwarded
 
             protected override Either<CarWinnings, CurrencyWinnings> getRandomWinnings(
                 uint finishedTimes, LevelFinishRewards rewards, List<CarsSkinModel> eligibleCars,
-                System.Fn<CurrencyWinnings> getCurrencyWinings
+                System.Fn<CurrencyWinnings> getCurrencyWinnings
             ) {
-                var winningsMayBe = base.getRandomWinnings(finishedTimes, rewards, eligibleCars, getCurrencyWinings);
+                var winningsMayBe = base.getRandomWinnings(finishedTimes, rewards, eligibleCars, getCurrencyWinnings);
                 // Only currency winnings are rescaled. Car winnings, or any call made before a
                 // finish place is known, return the base result unchanged.
                 foreach (var currencyWinnings in winningsMayBe.rightValue) {
@@ -160,14 +160,14 @@ namespace Assets.Code.Screens.Forwarded
             Future<Unit> showTrophy(Duration showTrophyTime) {
                 // With no trophy sprite there is nothing to wait for, so the place text animates
                 // together with the box. Otherwise it waits until the trophy animation ends.
-                var showTextAtWithMainAnimation = !winningBoxRc.placeTrophy.enabled;
+                var showTextWithMainAnimation = !winningBoxRc.placeTrophy.enabled;
                 winningBoxRc.gameObject.SetActive(true);
                 winningBoxRc.trophyAnimation.DORestart();
                 // The text is hidden here so that textAnimation can restart it from the beginning.
                 winningBoxRc.placeTextAnimation.gameObject.SetActive(false);
-                if (showTextAtWithMainAnimation) textAnimation();
+                if (showTextWithMainAnimation) textAnimation();
                 
-                return Future.fromCoroutine(showTrophyAnimations(showTrophyTime, showTextAtWithMainAnimation));
+                return Future.fromCoroutine(showTrophyAnimations(showTrophyTime, showTextWithMainAnimation));
             }
 
             /// <summary>
@@ -175,9 +175,9 @@ namespace Assets.Code.Screens.Forwarded
             /// then the trophy plays backwards before the box is deactivated. For example, with a
             /// 0.5 s trophy, a 0.3 s text and 600 ms, that is 0.5 + 0.3 + 0.6 + 0.5 = 1.9 s.
             /// </summary>
-            IEnumerator showTrophyAnimations(Duration showTrophyTime, bool showTextAtWithMainAnimation) {
+            IEnumerator showTrophyAnimations(Duration showTrophyTime, bool showTextWithMainAnimation) {
                 yield return new WaitForSeconds(winningBoxRc.trophyAnimation.duration);
-                if (!showTextAtWithMainAnimation) textAnimation();
+                if (!showTextWithMainAnimation) textAnimation();
                 yield return new WaitForSeconds(winningBoxRc.placeTextAnimation.duration + showTrophyTime.seconds);
 
                 winningBoxRc.trophyAnimation.DOPlayBackwards();

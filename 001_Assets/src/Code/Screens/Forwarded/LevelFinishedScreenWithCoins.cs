@@ -133,11 +133,11 @@ namespace Assets.Code.Screens.Forwarded {
       /// </summary>
       protected virtual Either<CarWinnings, CurrencyWinnings> getRandomWinnings(
         uint finishedTimes, LevelFinishRewards rewards, List<CarsSkinModel> eligibleCars,
-        System.Fn<CurrencyWinnings> getCurrencyWinings
+        System.Fn<CurrencyWinnings> getCurrencyWinnings
       ) =>
         eligibleCars.Count > 0 && (rewards.guaranteedCarWinAfter.Contains(finishedTimes) || Random.value < rewards.baseCarWinChance)
           ? new Either<CarWinnings, CurrencyWinnings>(new CarWinnings(eligibleCars[Random.Range(0, eligibleCars.Count)]))
-          : new Either<CarWinnings, CurrencyWinnings>(getCurrencyWinings());
+          : new Either<CarWinnings, CurrencyWinnings>(getCurrencyWinnings());
 
       protected virtual Future<Unit> coinTimer(int coins) {
         backing.coinAmount.text = coins.ToString();
