@@ -177,13 +177,13 @@ namespace Code.Screens.Forwarded {
                 });
 
 
-                var weasWon = data.rcData.fkrData.levelCompleteData.commonData.state != WeaGameState.Dead;
+                var wasWon = data.rcData.fkrData.levelCompleteData.commonData.state != WeaGameState.Dead;
 
                 backing.gemsView.SetActive(gemsCollected != 0);
                 backing.xpBoostIsBoughtToggle.setEnabled(expBoostIsBought.value);
                 // Lookup is by index into the config tables. A missing entry yields none, which is
                 // logged below and treated as 0. A lost race always gains 0.
-                var expGain = weasWon
+                var expGain = wasWon
                         ? levelId.fold(
                             extraLevel => levelUpModule.expModule.extraLevelExpGain.a.get(world.binding.extraLevels.IndexOf(extraLevel)),
                             level => levelUpModule.expModule.levelExpGain.a.get(level.value)
