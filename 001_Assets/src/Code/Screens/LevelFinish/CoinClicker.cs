@@ -47,17 +47,17 @@ namespace Assets.Code.Screens.LevelFinish {
     readonly Subject<Unit> backClicked = new Subject<Unit>();
     
     /// <summary>
-    /// Spawns count coins and calls onDone once coinsToSpawn are collected, next is clicked or back
+    /// Spawns count coins and calls onDone once coinsToCollect are collected, next is clicked or back
     /// is handled; each path then disposes every subscription and destroys the remaining coins.
     /// </summary>
     public void spawnCoinsToClick(
-      int count, Sprite sprite, int coinsToSpawn, Action onDone
+      int count, Sprite sprite, int coinsToCollect, Action onDone
     ) {
       // The counter is reset before subscribing, so a value left from an earlier run cannot
       // trigger onDone at once.
       _coinsClicked.value = 0;
       coinsClicked.subscribe(tracker, clickedCount => {
-        if (clickedCount >= coinsToSpawn) {
+        if (clickedCount >= coinsToCollect) {
           onDone();
           cleanUpUnclickedCoins();
         }
@@ -72,7 +72,7 @@ namespace Assets.Code.Screens.LevelFinish {
       });
       // The waypoints are copied once so each coin can get its own rotated copy without touching
       // the path component.
-      var vectorsToUpdate = path.wps.ToArray();
+      var waypoints = path.wps.ToArray();
       for (var i = 0; i < count; i++) {
         // Spawn points are reused round-robin when count exceeds them, e.g. 5 coins over 2 points
         // use 0,1,0,1,0.
@@ -109,7 +109,7 @@ namespace Assets.Code.Screens.LevelFinish {
           }, coin);
         });
         // A random starting waypoint spreads coins along the loop instead of moving in lockstep.
-        addPath(vectorsToUpdate, randomNumberGenerator.Next(vectorsToUpdate.Length), coin);
+        addPath(waypoints, randomNumberGenerator.Next(waypoints.Length), coin);
         coinObjects.Add(coin);
       }
     }

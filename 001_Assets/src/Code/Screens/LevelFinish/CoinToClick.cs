@@ -31,17 +31,17 @@ namespace Assets.Code.Screens.LevelFinish {
     /// gives 100 ms each.
     /// </summary>
     private static void pulse(Transform objectTransform, Duration duration) {
-      var halfCycleTime = duration.seconds / 3f;
+      var stepTime = duration.seconds / 3f;
 
-      var pling = objectTransform.DOScale(Vector3.one * 1.3f, halfCycleTime);
+      var pling = objectTransform.DOScale(Vector3.one * 1.3f, stepTime);
       pling.SetEase(Ease.OutQuad);
       
-      var bang = objectTransform.DOScale(Vector3.zero, halfCycleTime);
+      var bang = objectTransform.DOScale(Vector3.zero, stepTime);
       bang.SetEase(Ease.OutQuad);
       
       DOTween.Sequence()
         .Append(pling)
-        .AppendInterval(halfCycleTime)
+        .AppendInterval(stepTime)
         .Append(bang)
         .Play();
     }

@@ -33,9 +33,9 @@ namespace Assets.Code.Screens.LevelFinish {
     /// </summary>
     public Future<PopupResult> show(int coins) {
       var ret = Future<PopupResult>.async(out var promise);
-      var f = coins.ToString();
-      leftPileText.text = f;
-      rightPileText.text = f;
+      var coinsText = coins.ToString();
+      leftPileText.text = coinsText;
+      rightPileText.text = coinsText;
       // The back button reaches this popup through backClicked, pushed by tryClose, so it closes
       // the same way as the close button.
       var closeSub = closeButton.onClick
@@ -76,9 +76,9 @@ namespace Assets.Code.Screens.LevelFinish {
     /// Returns whether the popup was visible before the back press was pushed.
     /// </summary>
     public bool tryClose() {
-      var v = gameObject.activeSelf;
+      var wasActive = gameObject.activeSelf;
       backClicked.push(F.unit);
-      return v;
+      return wasActive;
     }
   }
 }
