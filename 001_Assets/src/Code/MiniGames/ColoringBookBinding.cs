@@ -50,30 +50,30 @@ namespace Assets.Code.MiniGames {
 
         // The random index is only the default for this player preference, so once a value is
         // stored, the same image stays unlocked.
-        var unlockedCounter = PrefVal.player.integer(
+        var unlockedImageIndex = PrefVal.player.integer(
           "mini-games-unlocked-coloring-image-index",
           Rng.now.nextIntInRange(colorableImages.a.indexRange())
         );
 
         for (var i = 0; i < colorableImages.a.Length; i++) {
-          var images = colorableImages.a[i];
+          var image = colorableImages.a[i];
           // Every image except the stored index needs a rewarded video. With 4 images and a stored
           // 2, images 0, 1 and 3 are locked.
           setupButtonFn(
-            images.button, true.constRx(),
-            images.button.gameObject.asDisposableTracker(),
-            unlockedCounter.value != i,
+            image.button, true.constRx(),
+            image.button.gameObject.asDisposableTracker(),
+            unlockedImageIndex.value != i,
             analyticsScreenName: this.analyticsScreenName(),
             run: () => {
               // Blocks a second load from repeated taps before the screen change; onEnter clears
               // it.
               if (coloringScreenActive) return;
               coloringScreenActive = true;
-              var loading = images.sceneRef.load();
+              var loading = image.sceneRef.load();
               loading.onComplete(binding => 
                 eventStream.push(
                   new Screens.Events.ScreenEventChangeToScreen(
-                    new ColoringScreenBinding.Init(binding, images.sceneRef, analytics)
+                    new ColoringScreenBinding.Init(binding, image.sceneRef, analytics)
                   )
                 )
               );
