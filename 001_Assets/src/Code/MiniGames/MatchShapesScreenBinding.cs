@@ -96,8 +96,8 @@ namespace Assets.Code.MiniGames {
         foreach (var meshRenderer in meshRenderers) meshRenderer.sortingOrder += sortingOrder;
       }
       
-      static CarSprites createCarSilhouette(CarSprites car, Transform position, Color silhouetteMainColor, Material silhouetteMaterial) {
-        var carSilhouette = Instantiate(car, position, false);
+      static CarSprites createCarSilhouette(CarSprites car, Transform parent, Color silhouetteMainColor, Material silhouetteMaterial) {
+        var carSilhouette = Instantiate(car, parent, false);
         carSilhouette.transform.localPosition = Vector3.zero;
         var skeletonAnimations = carSilhouette.GetComponentsInChildren<SkeletonAnimation>();
         foreach (var skeletonAnimation in skeletonAnimations) {
@@ -205,13 +205,13 @@ namespace Assets.Code.MiniGames {
         // so every draw advances its state.
         var parts = shuffle(backing._parts.ToImmutableList().toNonEmpty().get.a, ref rng).toNonEmpty().get;
         // With more cars than parts, a random subset the size of the parts list is used.
-        var cars2 = cars.a.Count <= parts.a.Count
+        var roundCars = cars.a.Count <= parts.a.Count
           ? cars
           : cars.a.takeRandomly(parts.a.Count, ref rng).toNonEmpty().get;
 
         // Cars are put in random order and zipped with parts, which stops at the shorter list: 3
         // cars and 5 parts give 3 draggable cars and 2 parts left empty.
-        unslottedShapes = cars2.a.OrderBySafe(_ => rng.nextInt(ref rng)).zip(parts.a)
+        unslottedShapes = roundCars.a.OrderBySafe(_ => rng.nextInt(ref rng)).zip(parts.a)
           .Select(tpl => {
             if (Log.d.isDebug()) Log.d.debug(tpl.ToString());
             var carSprites = Instantiate(tpl._1.sprites, tpl._2.shape.transform, false);
@@ -241,10 +241,10 @@ namespace Assets.Code.MiniGames {
             onMouseClick(mousePos);
           }
           if (draggedShapeOpt.isSome) {
-            var dShape = draggedShapeOpt.__unsafeGetValue;
-            onMouseDrag(mousePos, dShape);
+            var draggedShape = draggedShapeOpt.__unsafeGetValue;
+            onMouseDrag(mousePos, draggedShape);
             if (Input.GetKeyUp(KeyCode.Mouse0)) {
-              onMouseUp(parts, dShape);
+              onMouseUp(parts, draggedShape);
             }
           }
           return true;
@@ -337,14 +337,14 @@ namespace Assets.Code.MiniGames {
 
         // When the tween is killed by a new pickup, OnComplete does not run, so the return
         // callbacks are skipped; onMouseClick resets the sorting order for this drop.
-        var dTween = 
+        var returnTween = 
           draggableCar.carTransform
             .DOMove(draggableCar.holeAndShape.shape.transform.position, SNAP_BACK_TIME)
             .SetEase(Ease.InQuad)
             .OnComplete(() => onReturnToStartPosition(draggableCar))
             .OnKill(() => returnTweeners.Remove(draggableCar.carTransform));
 
-        returnTweeners[draggableCar.carTransform] = dTween;
+        returnTweeners[draggableCar.carTransform] = returnTween;
       }
 
       static void onShapeSlottedIntoOriginalOrDestinationPlace(DraggableCar draggedShape) {
