@@ -18,7 +18,7 @@ namespace Assets.Code {
     }
 
     public void init(GameHandledOfferwallFns gameHandled, Option<Texture2D> replacementTexture, LORVARELAnalytics analytics) {
-      foreach (var r in replacementTexture) image.replaceSpriteTexture(r);
+      foreach (var texture in replacementTexture) image.replaceSpriteTexture(texture);
       
       gameHandled.isReady.subscribe(gameObject, ready => image.enabled = ready);
       button.onClick.subscribe(gameObject, _ => {

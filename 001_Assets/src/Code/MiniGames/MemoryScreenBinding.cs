@@ -83,9 +83,9 @@ namespace Assets.Code.MiniGames {
         instantiateAt(memoryCardPair.secondPart.spawnCarInto, carMaterialFactory);
       }
 
-      void instantiateAt(Transform t, CarMaterialFactory carMaterialFactory) {
+      void instantiateAt(Transform spawnPoint, CarMaterialFactory carMaterialFactory) {
         // worldPositionStays is false so the car takes its placement from the spawn point.
-        var carSprites = UnityEngine.Object.Instantiate(carPrefab, t, worldPositionStays: false);
+        var carSprites = UnityEngine.Object.Instantiate(carPrefab, spawnPoint, worldPositionStays: false);
         carSprites.applyIconOffsetAndScale();
         carSprites.spawnCarParts(new CarSprites.LoaderArgs(carSprites.defaultCarParts(), F.none<UnityLayer>(), carMaterialFactory));
       }

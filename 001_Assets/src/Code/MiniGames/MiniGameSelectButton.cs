@@ -54,9 +54,9 @@ namespace Assets.Code.MiniGames {
                   var adResult = ads.showRewarded(analyticsScreenName, placement);
                   // If showRewarded gives no result, the button unlocks as if the video was
                   // watched.
-                  var res = adResult.map(result => result.videoWatched).getOrElse(true.successfulF());
+                  var watched = adResult.map(result => result.videoWatched).getOrElse(true.successfulF());
                   // The action runs only when the video counts as watched.
-                  res.onComplete(unlocked => {
+                  watched.onComplete(unlocked => {
                     if (unlocked) run();
                   });
                   break;
