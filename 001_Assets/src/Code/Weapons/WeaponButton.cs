@@ -34,8 +34,8 @@ namespace Assets.Code.Weapons {
       public Init(WeaponButton backing, WeaponModel model) {
         this.backing = backing;
         this.model = model;
-        foreach (var c in backing.icons) {
-          c.sprite = model.data.uiIcon;
+        foreach (var icon in backing.icons) {
+          icon.sprite = model.data.uiIcon;
         }
       }
 

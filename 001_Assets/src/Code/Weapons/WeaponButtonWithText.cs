@@ -53,11 +53,11 @@ namespace Assets.Code.Weapons {
           var (lvl, locked) = tpl; 
           // Colour tier: each full bar of elements moves to the next colour, e.g. with 5 elements
           // level 7 is tier 1.
-          var elementsPerColor = (int) lvl / backing.blockBar.elementCount;
+          var colorTier = (int) lvl / backing.blockBar.elementCount;
           return new WeaponUpgradeBlockBar.RefreshData(
             activeElements: locked ? 0 : ((int) lvl % backing.blockBar.elementCount + 1),
-            active: backing.activeColors.get(elementsPerColor).getOrElse(backing.activeColors.Last()),
-            inactive: backing.activeColors.get(elementsPerColor - 1).getOrElse(backing.inactiveColor)
+            active: backing.activeColors.get(colorTier).getOrElse(backing.activeColors.Last()),
+            inactive: backing.activeColors.get(colorTier - 1).getOrElse(backing.inactiveColor)
           );
         });
 

@@ -96,14 +96,14 @@ namespace Assets.Code.Weapons {
       _upgradeLevel = PrefVal.player.uinteger($"weapon-level|{data.sku}", 0);
     }
 
-    public WeaponUpgrade getCurrentLevelUpgrade => getLevelprefab(upgradeLevel.value.toIntClamped());
+    public WeaponUpgrade getCurrentLevelUpgrade => getLevelUpgrade(upgradeLevel.value.toIntClamped());
 
-    public WeaponUpgrade getNextLevelUpgrade => getLevelprefab(upgradeLevel.value.toIntClamped() + 1);
+    public WeaponUpgrade getNextLevelUpgrade => getLevelUpgrade(upgradeLevel.value.toIntClamped() + 1);
 
     /// <summary>
     /// Levels past the fixed list all use the endless upgrade.
     /// </summary>
-    private WeaponUpgrade getLevelprefab(int level) =>
+    private WeaponUpgrade getLevelUpgrade(int level) =>
       data.weaponUpgrades.get(level).getOrElse(data.endlessWeaponUpgrade);
 
     public string getNextLevelDescription => getLevelDescription(upgradeLevel.value.toIntClamped() + 1);
