@@ -178,9 +178,9 @@ namespace Assets.Code.Weapons {
                  );
                });
           model.isLocked.zip(gemsModel.rx, F.t).subscribe(dt, tpl => {
-            var (locked, coins) = tpl;
+            var (locked, gems) = tpl;
             // The outline animates only for unlocked weapons the current balance can pay for.
-            btn.activateOutlineAnimation(!locked && coins >= model.getCurrentGemPrice());
+            btn.activateOutlineAnimation(!locked && gems >= model.getCurrentGemPrice());
           });
           btn.init.onClick.subscribe(dt, _ => {
             // A locked weapon with no matching reward is selected like an unlocked one.
@@ -237,15 +237,15 @@ namespace Assets.Code.Weapons {
           // None when the screen has a single weapon, which rules out the tutorial.
           var secondWeapon = backing.weapons.a.get(1);
           // The balance is read once, when the screen is built, not tracked afterwards.
-          var playerCoins = backing.gemsModel.savedRx.value;
+          var playerGems = backing.gemsModel.savedRx.value;
           binding.tutorial.gameObject.SetActive(false);
           binding._upgradeAnimation.gameObject.SetActive(false);
           // The tutorial needs two weapon buttons, both of the first two weapons affordable, and
           // the tutorial not yet watched. It is marked watched immediately, so it is shown at most
           // once even if the player leaves early.
           if (!backing.tutorialWatched.value && secondWeapon.valueOut(out var secondWeaponModel)
-              && firstWeapon.getCurrentLevelUpgrade.gemPrice <= playerCoins
-              && secondWeaponModel.getCurrentLevelUpgrade.gemPrice <= playerCoins
+              && firstWeapon.getCurrentLevelUpgrade.gemPrice <= playerGems
+              && secondWeaponModel.getCurrentLevelUpgrade.gemPrice <= playerGems
               && backing.weaponButtons.Count > 1) {
             binding.tutorial.gameObject.SetActive(true);
             backing.tutorialWatched.value = true;
@@ -265,24 +265,24 @@ namespace Assets.Code.Weapons {
                       // this weapon.
                       var weaponParent = c.getWeaponPosition(backing.selectedWeapon.value.model.data)
                                           .getOrElse(c.transform);
-                      IRxRef<WeaponUpgradeBinding> rx = RxRef.a(getWeaponPreview(
+                      IRxRef<WeaponUpgradeBinding> weaponPreview = RxRef.a(getWeaponPreview(
                         backing.selectedWeapon.value, binding._title, weaponParent
                       ));
-                      return F.t(c, rx);
+                      return F.t(c, weaponPreview);
                     }).subscribe(dt, tpl => {
-                      var (c, rx) = tpl;
-                      var metricsDt = c.gameObject.asDisposableTracker();
-                      dt.track(metricsDt);
+                      var (c, weaponPreview) = tpl;
+                      var carDt = c.gameObject.asDisposableTracker();
+                      dt.track(carDt);
 
                       // Refresh single preview
-                      backing.refreshWeapon.subscribe(metricsDt, w => {
+                      backing.refreshWeapon.subscribe(carDt, w => {
                         var previewParent = c.getWeaponPosition(w.model.data).getOrElse(c.transform);
-                        rx.value = getWeaponPreview(w, binding._title, previewParent);
+                        weaponPreview.value = getWeaponPreview(w, binding._title, previewParent);
                       });
                       
                       // Upgrade animation
-                      backing.weaponUpgraded.subscribe(metricsDt, model => {
-                        var currentWeapon = rx;
+                      backing.weaponUpgraded.subscribe(carDt, model => {
+                        var currentWeapon = weaponPreview;
                         var animationBinding = binding._upgradeAnimation;
                         var weaponParent = c.getWeaponPosition(model.data).getOrElse(c.transform);
                         Future<Unit> performWeaponUpgradeAnimation() {
@@ -323,7 +323,7 @@ namespace Assets.Code.Weapons {
                             })
                             .flatMap(_ => {
                               // The preview is swapped while the old one is scaled to zero.
-                              // Assigning rx lets the changesOpt subscription below dispose the
+                              // Assigning weaponPreview lets the changesOpt subscription below dispose the
                               // previous instance.
                               currentWeapon.value = getWeaponPreview(backing.selectedWeapon.value, binding._title, weaponParent);
                               before.gameObject.SetActive(false);
@@ -352,8 +352,8 @@ namespace Assets.Code.Weapons {
                         performWeaponUpgradeAnimation();
                       });
 
-                      var weaponInstances = rx.changesOpt();
-                      weaponInstances.subscribe(metricsDt, t => {
+                      var weaponInstances = weaponPreview.changesOpt();
+                      weaponInstances.subscribe(carDt, t => {
                         var (opt, weapon) = t;
                         // Unity's bool conversion skips a previous instance that has already been
                         // destroyed.
