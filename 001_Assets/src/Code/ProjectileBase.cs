@@ -27,7 +27,7 @@ namespace Assets.Code {
     /// <summary>
     /// Starts at the lowest float so the first hit always clears the cooldown.
     /// </summary>
-    float prevHit = float.MinValue;
+    float prevHitTime = float.MinValue;
 
     protected abstract void hit(Enemy enemy);
 
@@ -41,9 +41,9 @@ namespace Assets.Code {
             var time = Time.time;
             // A hit within the cooldown after the previous one is dropped; with no cooldown set
             // every hit passes.
-            if (cooldown.value.exists(cd => (prevHit + cd.seconds) > time)) return;
+            if (cooldown.value.exists(cd => (prevHitTime + cd.seconds) > time)) return;
             // Recorded before the hit so the cooldown counts from this hit.
-            prevHit = time;
+            prevHitTime = time;
             hit(enemy);
             onEnemyHit.invoke();
             onEnemyHitGameObject.invoke(c.gameObject);
