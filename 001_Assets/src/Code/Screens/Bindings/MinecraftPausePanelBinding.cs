@@ -150,9 +150,9 @@ namespace Assets.Code.Screens.Bindings {
         // True when the shop tutorial is finished or is not in its Active state. With no tutorial
         // and the flag unset it stays false. It decides whether the tools and shop headers are
         // visible.
-        var selectedTab = shopTutorialFinished.zip(upgradesAndConsumables.maybeShopTutorialInit.map(_ => _.state).extract(), 
+        var toolsAndShopTabsShown = shopTutorialFinished.zip(upgradesAndConsumables.maybeShopTutorialInit.map(_ => _.state).extract(), 
           (tutorialFinished, maybeShopState) => tutorialFinished || maybeShopState.fold(false, _state => _state != ShopTutorialTrigger.Init.State.Active));
-        selectedTab.subscribe(tracker, active => {
+        toolsAndShopTabsShown.subscribe(tracker, active => {
             backing.shopTab.header.gameObject.SetActive(active);
             backing.toolsTab.header.gameObject.SetActive(active);
           }
@@ -160,10 +160,10 @@ namespace Assets.Code.Screens.Bindings {
 
         // Read once: start on tools when those headers are visible, otherwise on settings, the
         // only header left.
-        var selectedTabRef = RxRef.a(selectedTab.value ? backing.toolsTab : backing.settingsTab);
+        var selectedTabRef = RxRef.a(toolsAndShopTabsShown.value ? backing.toolsTab : backing.settingsTab);
 
-        foreach (var st in upgradesAndConsumables.maybeShopTutorialInit) {
-          st.state.subscribe(tracker, _state => {
+        foreach (var shopTutorial in upgradesAndConsumables.maybeShopTutorialInit) {
+          shopTutorial.state.subscribe(tracker, _state => {
             // The tutorial's select stage needs the tools tab open.
             if (_state == ShopTutorialTrigger.Init.State.SelectStage) selectedTabRef.value = backing.toolsTab;
             });

@@ -72,10 +72,10 @@ namespace Assets.Code.Screens.Bindings {
               }
 
               watchAdSub = backing.watchAdButton.onClick.subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ => {
-                var adAvlbl = ads.showRewarded(ANALYTICS_NAME, revivePlacement);
+                var maybeAdResult = ads.showRewarded(ANALYTICS_NAME, revivePlacement);
                 // Without a shown ad the revive is granted at once. Otherwise the result waits for
                 // the video to finish.
-                adAvlbl.voidFold(
+                maybeAdResult.voidFold(
                   () => complete(true),
                   result => result.videoWatched.onComplete(complete)
                 );
