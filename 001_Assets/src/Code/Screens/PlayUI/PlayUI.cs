@@ -55,14 +55,12 @@ namespace Assets.Code.Screens.PlayUI {
     /// </summary>
     protected static ButtonState decideButtonState(PauseState state, ButtonState fromPlayScreen, ButtonState fromOverride) {
       var fromGame = state == PauseState.PAUSED ? ButtonState.Disabled : ButtonState.Enabled;
-      var result =
+      return
         (fromGame == ButtonState.Disabled || fromPlayScreen == ButtonState.Disabled || fromOverride == ButtonState.Disabled)
           ? ButtonState.Disabled
           : (fromGame == ButtonState.DisabledWithVisuals || fromPlayScreen == ButtonState.DisabledWithVisuals || fromOverride == ButtonState.DisabledWithVisuals)
             ? ButtonState.DisabledWithVisuals
             : ButtonState.Enabled;
-
-      return result;
     }
 
     public abstract class Init: IDisposable {
@@ -209,10 +207,10 @@ namespace Assets.Code.Screens.PlayUI {
         Transform uiPositionTransform
       ) {
         var tiltOpt = tiltPrefab.value.map(module => {
-          var temp = UnityEngine.Object.Instantiate(module, uiPositionTransform);
+          var tilt = UnityEngine.Object.Instantiate(module, uiPositionTransform);
           // As the first sibling, the tilt buttons draw behind the other UI under the same parent.
-          temp.transform.SetAsFirstSibling();
-          return temp;
+          tilt.transform.SetAsFirstSibling();
+          return tilt;
         });
         var maybeInit = tiltOpt.fold(
           () => Option<DualButtonModule.Init>.None,
@@ -349,7 +347,7 @@ namespace Assets.Code.Screens.PlayUI {
         // release is still delivered.
         var downsObservable = downs.joinAll()
           .filter(_ => isActive());
-        var ups = downUpForwarders.Select(go => go.onUp).ToList();
+        var ups = downUpForwarders.Select(forwarder => forwarder.onUp).ToList();
         var upsObservable = ups.joinAll();
         var clicks = objects.Select(go => go.EnsureComponent<UIClickForwarder>().onClick).ToList();
         var clicksObservable = clicks.joinAll()
