@@ -71,7 +71,7 @@ namespace Assets.Code.Screens.PlayUI {
           var (weapon, superWeapon) = selectedWeapons;
           // Both weapon prefabs are cloned onto the car up front; swapping only scales them in and
           // out, it never creates or destroys them.
-          var wDatas = new[] {initWeaponButton(superWeapon), initWeaponButton(weapon)};
+          var wDatas = new[] {initWeapon(superWeapon), initWeapon(weapon)};
           var isFirstWeapon = RxRef.a(true);
           var weaponCooldown = new SimpleCooldownModule(
             backing.weaponButton, actionsActive.isEnabled(), playerActions.x,
@@ -139,12 +139,12 @@ namespace Assets.Code.Screens.PlayUI {
       /// The weapon is parented to the car sprite's mount point for this weapon when one exists,
       /// otherwise to the car body, and is centred on that parent.
       /// </summary>
-      WeaponInitData initWeaponButton(WeaponModel model) {
-        var ws = carSprites.flatMap(cs => cs.getWeaponPosition(model.data));
-        var parent = ws.getOrElse(car.body.transform);
-        var currentWeaponPrefab = model.getCurrentLevelUpgrade.prefab.clone(parent: parent);
-        currentWeaponPrefab.transform.localPosition = Vector3.zero;
-        return new WeaponInitData(currentWeaponPrefab, model.data.uiIcon);
+      WeaponInitData initWeapon(WeaponModel model) {
+        var weaponPosition = carSprites.flatMap(sprites => sprites.getWeaponPosition(model.data));
+        var parent = weaponPosition.getOrElse(car.body.transform);
+        var currentWeapon = model.getCurrentLevelUpgrade.prefab.clone(parent: parent);
+        currentWeapon.transform.localPosition = Vector3.zero;
+        return new WeaponInitData(currentWeapon, model.data.uiIcon);
       }
 
       /// <summary>

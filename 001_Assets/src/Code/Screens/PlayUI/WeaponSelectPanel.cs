@@ -74,12 +74,12 @@ namespace Assets.Code.Screens.PlayUI {
 
           var buttons = weapons
             .Select((weaponModel, index) => {
-              var wb = backing.buttonPrefab.clone(null, null, backing.buttonsParent);
-              var weaponInit = new WeaponButton.Init(wb, weaponModel);
+              var weaponButton = backing.buttonPrefab.clone(null, null, backing.buttonsParent);
+              var weaponInit = new WeaponButton.Init(weaponButton, weaponModel);
               return new ButtonWithNewTag(
                 weaponInit,
-                UnityEngine.Object.Instantiate(backing.newSelected, wb.transform).tap(a => a.SetActive(false)),
-                UnityEngine.Object.Instantiate(backing.newUnlocked, wb.transform).tap(a => a.SetActive(false)),
+                UnityEngine.Object.Instantiate(backing.newSelected, weaponButton.transform).tap(a => a.SetActive(false)),
+                UnityEngine.Object.Instantiate(backing.newUnlocked, weaponButton.transform).tap(a => a.SetActive(false)),
                 unlockedFromStart: index < 2
               );
             })
@@ -147,9 +147,9 @@ namespace Assets.Code.Screens.PlayUI {
                     .Where(
                       b => {
                         // Exclude currently selected ones
-                        var isNotCurrentkey = selectedButtons.All(s => s.weaponButtonInit.model != b.weaponButtonInit.model);
+                        var isNotSelected = selectedButtons.All(s => s.weaponButtonInit.model != b.weaponButtonInit.model);
                         // And exlude locked
-                        return isNotCurrentkey && !b.weaponButtonInit.model.isLocked.value;
+                        return isNotSelected && !b.weaponButtonInit.model.isLocked.value;
                       }
                     ).takeRandomly(remainingCount, ref rng).ToArray();
 

@@ -147,15 +147,15 @@ namespace Assets.Code.Screens.PlayUI.Modules {
                 ASync.StartCoroutine(attackInnerCor(attackData.attackBase));
 
             private IEnumerator attackInnerCor(AttackBaseBinding attack) {
-                Either<BasicAttack, CarSeekingProjectileBinding> childType = attack.asSubType();
+                Either<BasicAttack, CarSeekingProjectileBinding> subType = attack.asSubType();
                 // A BasicAttack acts on its own. Otherwise a seeking projectile fires at the
                 // seeker's current target.
-                if (childType.leftValueOut(out BasicAttack ct)) {
-                    ct.attack(car, enableMovementControlsFn, dashOpt);
+                if (subType.leftValueOut(out BasicAttack basicAttack)) {
+                    basicAttack.attack(car, enableMovementControlsFn, dashOpt);
                 } else {
-                    var cp1 = childType.__unsafeGetRight;
+                    var projectile = subType.__unsafeGetRight;
                     var targetEither = seeker.getTarget();
-                    cp1.fire(targetEither.mapLeft(_ => _.upcast<T, Assets.Code.Transformers.Target>()), enableMovementControlsFn, dashOpt);
+                    projectile.fire(targetEither.mapLeft(_ => _.upcast<T, Assets.Code.Transformers.Target>()), enableMovementControlsFn, dashOpt);
                 }
                 
                 // This is set before the first yield. With Unity starting coroutines synchronously
