@@ -20,11 +20,11 @@ namespace Assets.Code.Screens.ScreenElements {
         // Every block is visited with no break. Ranges include both ends, and when several match,
         // the last one sets the scroll width.
         foreach (var fog in blockDatas) {
-          var difficultyMatch = level >= fog.minLevel && level <= fog.maxLevel;
-          if (fog.go) fog.go.SetActive(difficultyMatch);
+          var levelInRange = level >= fog.minLevel && level <= fog.maxLevel;
+          if (fog.go) fog.go.SetActive(levelInRange);
 
           // When no block matches, the scroll width stays as it was.
-          if (difficultyMatch) {
+          if (levelInRange) {
             scrollContent.sizeDelta = new Vector2(fog.scrollWidth, scrollContent.sizeDelta.y);
           }
         }

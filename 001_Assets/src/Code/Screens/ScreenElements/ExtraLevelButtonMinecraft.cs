@@ -44,10 +44,10 @@ namespace Code.Screens.ScreenElements {
         );
 
         // Exactly one of the three indicators is active for any state.
-        state.subscribe(tracker, a => {
-          backing._newlyUnlocked.gameObject.SetActive(a == VisualState.NewUnvisited);
-          backing._unvisited.gameObject.SetActive(a == VisualState.Unvisited);
-          backing._visited.gameObject.SetActive(a == VisualState.Visited);
+        state.subscribe(tracker, visualState => {
+          backing._newlyUnlocked.gameObject.SetActive(visualState == VisualState.NewUnvisited);
+          backing._unvisited.gameObject.SetActive(visualState == VisualState.Unvisited);
+          backing._visited.gameObject.SetActive(visualState == VisualState.Visited);
         });
 
         // Visibility follows the unlock flag on every refresh. A level is shown as newly unlocked

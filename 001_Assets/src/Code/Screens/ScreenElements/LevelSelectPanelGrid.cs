@@ -36,7 +36,7 @@ namespace Assets.Code.Screens.ScreenElements {
 
         public void init(WorldModel world) {
             base.init(world);
-            int leftTofill = 0;
+            int leftToFill = 0;
             GameObject currentGrid = null;
             // Create a set of grids that will wrap around each other yo.
             carousel.editElements(grids => {
@@ -44,11 +44,11 @@ namespace Assets.Code.Screens.ScreenElements {
                 // full, so 30 levels at 12 per screen give 3 pages of 12, 12 and 6. No levels
                 // means no pages.
                 foreach (var lvl in world.levels) {
-                    if (leftTofill == 0) {
+                    if (leftToFill == 0) {
                         // levelsPerScreen must be above zero, or the count never returns to zero
                         // and every level gets its own page.
                         grids.Add(currentGrid = Instantiate(grid));
-                        leftTofill = levelsPerScreen;
+                        leftToFill = levelsPerScreen;
                     }
                     var instance = Instantiate(button);
                     instance.gameObject.SetActive(true);
@@ -56,7 +56,7 @@ namespace Assets.Code.Screens.ScreenElements {
                     // Passing false keeps the button's local layout, so the grid's layout sizes it
                     // rather than its old world position.
                     instance.transform.SetParent(currentGrid.transform, false);
-                    leftTofill--;
+                    leftToFill--;
                     instance.init(lvl);
                 }
             });
