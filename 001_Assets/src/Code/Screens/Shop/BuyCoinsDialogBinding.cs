@@ -84,8 +84,8 @@ namespace Assets.Code.Screens.Shop {
             if (adAvailable) {
               // The loop body runs only if showRewarded yields a future, so no coins are granted
               // otherwise.
-              foreach (var watchPossibleFuture in ads.showRewarded(screen.baseScreenName, rewardedPlacement).map(result => result.videoWatched)) {
-                watchPossibleFuture.onComplete(fullyWatched => {
+              foreach (var videoWatched in ads.showRewarded(screen.baseScreenName, rewardedPlacement).map(result => result.videoWatched)) {
+                videoWatched.onComplete(fullyWatched => {
                   // The reward is read when the video completes. Order: add coins, persist,
                   // report, then notify subscribers, so listeners see the saved balance.
                   if (fullyWatched) {

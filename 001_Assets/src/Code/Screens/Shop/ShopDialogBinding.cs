@@ -121,30 +121,30 @@ namespace Assets.Code.Screens.Shop {
 
         // Every subscription goes into the tracker, so disposing Init detaches all tab buttons at
         // once; a button whose forwarder is None is skipped.
-        void onButtonClick(
+        void openTabOnClick(
           UnityOptionUIClickForwarder button, ShopScreen.Init.ShopTab tabToOpen
         ) {
           foreach (var forwarder in button.value)
             forwarder.onClick.subscribe(tracker, _ => openedTab.value = tabToOpen);
         }
 
-        onButtonClick(backing._coinsButton, ShopScreen.Init.ShopTab.Coins);
-        onButtonClick(backing._gemsButton, ShopScreen.Init.ShopTab.Gems);
-        onButtonClick(backing._boostsButton, ShopScreen.Init.ShopTab.Boosts);
+        openTabOnClick(backing._coinsButton, ShopScreen.Init.ShopTab.Coins);
+        openTabOnClick(backing._gemsButton, ShopScreen.Init.ShopTab.Gems);
+        openTabOnClick(backing._boostsButton, ShopScreen.Init.ShopTab.Boosts);
 
         // Each change activates exactly one tab and deactivates the rest, so the tabs never show
         // together. The subscription also runs for the initial Coins value, which brings the
         // dialog up with Coins showing.
-        openedTab.subscribe(tracker, _state => {
-          buyCoinsDialogBinding.setDialogActive(_state == ShopScreen.Init.ShopTab.Coins);
-          foreach (var b in buyGemsDialogBindingOpt) b.setDialogActive(_state == ShopScreen.Init.ShopTab.Gems);
-          foreach (var b in buyExpBoostBindingOpt) b.setActive(_state == ShopScreen.Init.ShopTab.Boosts);
+        openedTab.subscribe(tracker, tab => {
+          buyCoinsDialogBinding.setDialogActive(tab == ShopScreen.Init.ShopTab.Coins);
+          foreach (var b in buyGemsDialogBindingOpt) b.setDialogActive(tab == ShopScreen.Init.ShopTab.Gems);
+          foreach (var b in buyExpBoostBindingOpt) b.setActive(tab == ShopScreen.Init.ShopTab.Boosts);
 
           // Selecting a tab that was never built hides every tab and only logs, leaving the dialog
           // blank rather than failing.
-          if (_state == ShopScreen.Init.ShopTab.Gems && buyGemsDialogBindingOpt.isNone)
+          if (tab == ShopScreen.Init.ShopTab.Gems && buyGemsDialogBindingOpt.isNone)
             Log.d.error($"Tried to open gemsDialog, but {nameof(buyGemsDialogBindingOpt)} is None");
-          if (_state == ShopScreen.Init.ShopTab.Boosts && buyExpBoostBindingOpt.isNone)
+          if (tab == ShopScreen.Init.ShopTab.Boosts && buyExpBoostBindingOpt.isNone)
             Log.d.error($"Tried to open experienceBoostBinding, but {nameof(buyExpBoostBindingOpt)} is None");
         }
         );
