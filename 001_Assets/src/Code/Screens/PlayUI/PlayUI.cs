@@ -216,7 +216,7 @@ namespace Assets.Code.Screens.PlayUI {
           () => Option<DualButtonModule.Init>.None,
           module => new DualButtonModule.Init(backing, module, new[] { InputController.playerActions.left }, new[] { InputController.playerActions.right }, tiltActive).some()
         );
-        foreach (var t in maybeInit) ControllerUIHelpers.enableImages(backing.gameObject, tiltEnabled, t.backing.controllerTiltImages);
+        foreach (var tiltInit in maybeInit) ControllerUIHelpers.enableImages(backing.gameObject, tiltEnabled, tiltInit.backing.controllerTiltImages);
           
         foreach (var tiltInit in maybeInit) {
           tiltEnabled.subscribe(backing.gameObject, state => {
