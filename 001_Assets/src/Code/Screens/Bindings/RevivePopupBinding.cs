@@ -29,7 +29,7 @@ namespace Assets.Code.Screens.Bindings {
       readonly RewardedPlacement revivePlacement = RewardedPlacements.REVIVE;
 
       readonly RevivePopupBinding backing;
-      readonly Subject<Unit> handleBackSub = new Subject<Unit>();
+      readonly Subject<Unit> backPressed = new Subject<Unit>();
       readonly TweenManager popupAnimation;
 
       bool isActive;
@@ -81,7 +81,7 @@ namespace Assets.Code.Screens.Bindings {
                 );
               });
               // Decline, close and the back key all resolve the popup as declined.
-              closeSub = backing.declineButton.onClick.join(backing.closeButton.onClick).join((IObservable<Unit>) handleBackSub).subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ =>
+              closeSub = backing.declineButton.onClick.join(backing.closeButton.onClick).join((IObservable<Unit>) backPressed).subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ =>
                   complete(false)
               );
 
@@ -106,7 +106,7 @@ namespace Assets.Code.Screens.Bindings {
       /// </summary>
       public bool handleBack() {
         if (isActive) {
-          handleBackSub.push(F.unit);
+          backPressed.push(F.unit);
           return true;
         }
         else return false;
