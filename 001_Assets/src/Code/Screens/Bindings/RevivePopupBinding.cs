@@ -29,7 +29,7 @@ namespace Assets.Code.Screens.Bindings {
       readonly RewardedPlacement revivePlacement = RewardedPlacements.REVIVE;
 
       readonly RevivePopupBinding backing;
-      readonly Subject<Unit> handleBackSub = new Subject<Unit>();
+      readonly Subject<Unit> backPressed = new Subject<Unit>();
       readonly TweenManager popupAnimation;
 
       bool isActive;
@@ -72,16 +72,16 @@ namespace Assets.Code.Screens.Bindings {
               }
 
               watchAdSub = backing.watchAdButton.onClick.subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ => {
-                var adAvlbl = ads.showRewarded(ANALYTICS_NAME, revivePlacement);
+                var maybeAdResult = ads.showRewarded(ANALYTICS_NAME, revivePlacement);
                 // Without a shown ad the revive is granted at once. Otherwise the result waits for
                 // the video to finish.
-                adAvlbl.voidFold(
+                maybeAdResult.voidFold(
                   () => complete(true),
                   result => result.videoWatched.onComplete(complete)
                 );
               });
               // Decline, close and the back key all resolve the popup as declined.
-              closeSub = backing.declineButton.onClick.join(backing.closeButton.onClick).join((IObservable<Unit>) handleBackSub).subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ =>
+              closeSub = backing.declineButton.onClick.join(backing.closeButton.onClick).join((IObservable<Unit>) backPressed).subscribeForOneEvent(NeverDisposeDisposableTracker.instance, _ =>
                   complete(false)
               );
 
@@ -106,7 +106,7 @@ namespace Assets.Code.Screens.Bindings {
       /// </summary>
       public bool handleBack() {
         if (isActive) {
-          handleBackSub.push(F.unit);
+          backPressed.push(F.unit);
           return true;
         }
         else return false;
