@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Immutable;
 using Code.Screens.PlayUI.BenTen;
-using Code.Screens.PlayUI.BenTen;
-using Code.Screens.PlayUI.BenTen;
-using Code.Screens.PlayUI.BenTen;
-using Code.Screens.PlayUI.BenTen;
-using Code.Screens.PlayUI.BenTen;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
