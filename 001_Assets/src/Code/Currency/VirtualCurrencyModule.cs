@@ -68,13 +68,13 @@ namespace Assets.Code.Currency
                 // Handlers are added on every construction, so two Init instances give two pairs
                 // of console entries.
                 DConsole.instance.onShow += dc => {
-                    var nextLevelRegistrar = dc.registrarFor("FKRsStateModel");
+                    var registrar = dc.registrarFor("FKRsStateModel");
                     // The label holds the currency name so that coin and premium entries stay
                     // apart in the same registrar.
-                    nextLevelRegistrar.register($"Add {currencyName} currency", () => currencyModel.value += 2500);
+                    registrar.register($"Add {currencyName} currency", () => currencyModel.value += 2500);
                     // Nothing here floors the value, so removing 2500 can push the balance below
                     // zero.
-                    nextLevelRegistrar.register($"Remove {currencyName} currency", () => currencyModel.value -= 2500);
+                    registrar.register($"Remove {currencyName} currency", () => currencyModel.value -= 2500);
                 };
 
                 // Lazy, so the view is cloned only when first read and at most once for each Init.

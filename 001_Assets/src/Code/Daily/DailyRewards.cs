@@ -159,23 +159,23 @@ public class DailyRewards : ScreenBehaviour {
                 var day = backing.dayBindingPrefab.clone(parent: backing.horizontalLine);
                 days.Add(day);
 
-                var daysNumber = i + startingDay;
-                var day1 = daysNumber + 1;
+                var dayIndex = i + startingDay;
+                var dayNumber = dayIndex + 1;
 
                 day.gameObject.SetActive(true);
-                day.dayText.text = $"Day {day1}";
-                var reward = DailyRewardsModel.getDailyRewardByDay(day1, worlds, dailyCarRewardEnabled: dailyCarRewardEnabled);
-                day.checkmark.SetActive((daysNumber < streakLength));
+                day.dayText.text = $"Day {dayNumber}";
+                var reward = DailyRewardsModel.getDailyRewardByDay(dayNumber, worlds, dailyCarRewardEnabled: dailyCarRewardEnabled);
+                day.checkmark.SetActive((dayIndex < streakLength));
 
-                if (daysNumber == streakLength) {
+                if (dayIndex == streakLength) {
                     day.activeBackground.SetActive(true);
                     currentDayIndex = i;
                     // Either a collect click or the back button claims the reward. Because this is
                     // a one-event subscription, the reward can be claimed only once per rebuild.
-                    backing.collect.onClick.join(backButtonClicked).subscribeForOneEvent(backing.gameObject.asDisposableTracker(), _ => onCollectClicked(reward, day, day1));
+                    backing.collect.onClick.join(backButtonClicked).subscribeForOneEvent(backing.gameObject.asDisposableTracker(), _ => onCollectClicked(reward, day, dayNumber));
                 }
 
-                day.passiveBackground.SetActive((daysNumber != streakLength));
+                day.passiveBackground.SetActive((dayIndex != streakLength));
 
                 foreach (var coinReward in reward.reward.leftValue) {
                     // coinOffset starts at startingDay and grows with each coin card, and it is
@@ -256,8 +256,8 @@ public class DailyRewards : ScreenBehaviour {
                 // box lands, one flying box per box rewarded.
                 gameFreeBoxesModel.savedBoxes += boxReward.amount;
                 onRewardClaim().onComplete(_ => {
-                    var coinCount = boxReward.amount;
-                    CoinTransferAnimation.spawnNewCoins(coinCount, coinTransferAnimationDuration, coinCollectAudio, currentDay.transform, boxPool, () => buyBoxButton.transform.position)
+                    var boxCount = boxReward.amount;
+                    CoinTransferAnimation.spawnNewCoins(boxCount, coinTransferAnimationDuration, coinCollectAudio, currentDay.transform, boxPool, () => buyBoxButton.transform.position)
                         .subscribe(backing.gameObject.asDisposableTracker(), __ => gameFreeBoxesModel.viewBoxes += 1);
                     // This outro runs on a fixed delay of 2.5 s instead of waiting for the boxes
                     // to land.
