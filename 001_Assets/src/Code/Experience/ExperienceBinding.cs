@@ -26,23 +26,23 @@ namespace Assets.Code.Experience {
       public Transform levelTransform { get { return backing._levelTransform; } }
       public Text number { get { return backing._number; } }
 
-      readonly GradientSimpleBlockBar.Init init;
+      readonly GradientSimpleBlockBar.Init blockBar;
 
       public Init(ExperienceBinding backing) {
         this.backing = backing;
-        this.init = new GradientSimpleBlockBar.Init(backing.experienceBlockBar);
+        this.blockBar = new GradientSimpleBlockBar.Init(backing.experienceBlockBar);
       }
 
       /// <summary>
       /// Progress goes to the block bar as is; its expected range is set by GradientSimpleBlockBar.
       /// </summary>
-      public void refreshExp(float progress) => init.setProgress(progress);
+      public void refreshExp(float progress) => blockBar.setProgress(progress);
 
       public void setLevelText(string levelText) => backing._number.text = levelText;
 
       public void setActive(bool active) => backing.gameObject.SetActive(active);
 
-      public void Dispose() => init.Dispose();
+      public void Dispose() => blockBar.Dispose();
     }
   }
 }

@@ -53,9 +53,9 @@ namespace Assets.Code.Experience {
         );
 
         DConsole.OnShow onShow = dc => {
-          var r = dc.registrarFor("Unlock stuff");
-          r.register("Increase Level", () => playerLevelModel.savedValue++);
-          r.register("Add 1000 exp", () => addExperience(1000));
+          var registrar = dc.registrarFor("Unlock stuff");
+          registrar.register("Increase Level", () => playerLevelModel.savedValue++);
+          registrar.register("Add 1000 exp", () => addExperience(1000));
         };
         DConsole.instance.onShow += onShow;
         dt.track(() => DConsole.instance.onShow -= onShow);
@@ -91,23 +91,23 @@ namespace Assets.Code.Experience {
         var viewExp = experienceModel.savedValue;
         var remExp = experienceModel.savedValue + exp.toIntClamped();
         if (expForNextLevel.isSome) {
-          var b = TweenTimeline.Builder.create();
-          var e = remExp;
+          var timeline = TweenTimeline.Builder.create();
+          var expLeft = remExp;
           // Each pass consumes one level's threshold from the remaining total; the loop ends when
           // the total falls short or the level table has no entry (top level). Example: 300 saved
           // + 1000 added against thresholds 500 then 1000 gives one level-up with 800 left.
           for (var i = 0; expForNextLevel.isSome; i++) {
             var finishedLevelExp = expForNextLevel.__unsafeGetValue.toIntClamped();
-            var finishing = finishedLevelExp <= e;
+            var finishing = finishedLevelExp <= expLeft;
             // Only the first segment starts from the saved amount; every later segment starts from
             // zero because it follows a level-up.
-            b.append(tweenExp(i == 0 ? viewExp : 0, finishing ? finishedLevelExp : e, 1f));
+            timeline.append(tweenExp(i == 0 ? viewExp : 0, finishing ? finishedLevelExp : expLeft, 1f));
             if (finishing) {
               // The saved level moves ahead immediately while the badge view changes only when
               // tweenLevel's callback runs.
               playerLevelModel.savedValue++;
-              b.append(tweenLevel(playerLevelModel.savedValue));
-              e -= finishedLevelExp;
+              timeline.append(tweenLevel(playerLevelModel.savedValue));
+              expLeft -= finishedLevelExp;
             }
             else {
               break;
@@ -115,10 +115,10 @@ namespace Assets.Code.Experience {
           }
           // The remainder is saved before any animation plays, so the saved value is final even if
           // the queued animations never finish.
-          experienceModel.savedValue = e;
+          experienceModel.savedValue = expLeft;
           // fun_tween will clear the listeners after the TM is completed. Means that a new TM needs
           // to be added each time exp is added.
-          animQueue.Enqueue(b.build().managed());
+          animQueue.Enqueue(timeline.build().managed());
         }
 
         // Animations queue rather than overlap, so experience added mid-animation plays after the

@@ -68,11 +68,11 @@ namespace Assets.Code.Experience {
     public WeaponReward[] weaponRewards => _weaponRewards;
 
     public IEnumerable<ErrorMsg> onObjectValidate(UnityEngine.Object containingComponent) {
-      var levelIds = _gemRewards.Select(_ => _.unlockAtPlayerLevel.levelNumber)
+      var levelNumbers = _gemRewards.Select(_ => _.unlockAtPlayerLevel.levelNumber)
                        .Concat(_weaponRewards.Select(_ => _.unlockAtPlayerLevel.levelNumber)).ToArray();
       // Unlock levels are counted from 1, so a reward set to level 0 would have a levelId that
       // wraps around on uint subtraction and could never match.
-      if (levelIds.Any(lvl => lvl < 1)) {
+      if (levelNumbers.Any(lvl => lvl < 1)) {
         yield return new ErrorMsg("Reward unlock levels should start at 1");
       }
     }
@@ -166,8 +166,8 @@ namespace Assets.Code.Experience {
           gemsModel.refreshViewValue();
         }
         else {
-          var inst = gemPrefab.clone(parent: bindingParent);
-          var trk = inst.gameObject.asDisposableTracker();
+          var gem = gemPrefab.clone(parent: bindingParent);
+          var trk = gem.gameObject.asDisposableTracker();
 
           var p1 = expBindingInit.number.transform.position;
           var p3 = gemsCount.transform.position;
@@ -180,9 +180,9 @@ namespace Assets.Code.Experience {
           TweenManager tween = TweenTimeline.Builder.create()
             .append(
               TweenTimeline.parallel(
-                Tweener.tweenPosition(inst, p1, p2, Eases.quadOut, 1f),
+                Tweener.tweenPosition(gem, p1, p2, Eases.quadOut, 1f),
                 Tweener.tweenScale(
-                  inst,
+                  gem,
                   Vector3.one,
                   Vector3.one * 3f,
                   Eases.quadOut,
@@ -193,8 +193,8 @@ namespace Assets.Code.Experience {
             .appendWithDelay(
               0.5f.second(),
               TweenTimeline.parallel(
-                Tweener.tweenPosition(inst, p2, p3, Eases.quadIn, .5f),
-                Tweener.tweenScale(inst, Vector3.one * 3f, Vector3.one, Eases.quadIn, .5f)
+                Tweener.tweenPosition(gem, p2, p3, Eases.quadIn, .5f),
+                Tweener.tweenScale(gem, Vector3.one * 3f, Vector3.one, Eases.quadIn, .5f)
               ).build()
             )
             .appendWithDelay(
@@ -206,16 +206,16 @@ namespace Assets.Code.Experience {
 
           void end() {
             gemsModel.refreshViewValue();
-            Destroy(inst.gameObject);
+            Destroy(gem.gameObject);
           }
 
           tween.onEnd.toFuture().onComplete(_ => end());
           // If the counter hides mid-flight, the tween is stopped and cleanup runs at once. The
-          // inst check skips this when the clone has already been destroyed. The subscription is
+          // gem check skips this when the clone has already been destroyed. The subscription is
           // tied to trk, so it goes away with the clone.
           gemsViewActive.changes()
             .map(tpl => tpl._1 && !tpl._2)  // become inactive
-            .filter(viewBecomeInactive => (viewBecomeInactive && inst))  // if obj still exists
+            .filter(viewBecomeInactive => (viewBecomeInactive && gem))  // if obj still exists
             .discardValue().subscribeForOneEvent(trk, _ => {
               tween.stop();
               end();
