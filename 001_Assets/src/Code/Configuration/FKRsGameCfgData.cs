@@ -110,8 +110,8 @@ namespace Assets.Code.Configuration {
       // local option is empty, it stays empty whatever the remote value.
       var miniGamesUnityOption = optionLoggingError(config.parseUInt("base_minigames_reward")).fold(
         () => miniGamesCfg,
-        (uint coins) => new UnityOptionMiniGamesCfg(miniGamesCfg.value.map(
-          (MiniGamesCfg opt) => new MiniGamesCfg(opt.miniGamesButtonType, opt.rewardedVideoMonetizationEnabled, opt.bannerMonetizationEnabled, coins.toIntClamped())
+        (uint rewardCoins) => new UnityOptionMiniGamesCfg(miniGamesCfg.value.map(
+          (MiniGamesCfg cfg) => new MiniGamesCfg(cfg.miniGamesButtonType, cfg.rewardedVideoMonetizationEnabled, cfg.bannerMonetizationEnabled, rewardCoins.toIntClamped())
         ))
       );
 
@@ -122,7 +122,7 @@ namespace Assets.Code.Configuration {
       ).fold(
         () => carCustomizationCfg,
         (BaseCarPartPrice price) => new UnityOptionCarCustomizationCfg(carCustomizationCfg.value.map(
-          (CarCustomizationCfg opt) => new CarCustomizationCfg(opt.partUnlocksForAllCarsCfg, opt.percentOfCarPartsUnlockedFromGroupByDefault, price, opt.showCustomizationTutorial)
+          (CarCustomizationCfg cfg) => new CarCustomizationCfg(cfg.partUnlocksForAllCarsCfg, cfg.percentOfCarPartsUnlockedFromGroupByDefault, price, cfg.showCustomizationTutorial)
         ))
       );
 

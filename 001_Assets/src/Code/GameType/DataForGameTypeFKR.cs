@@ -156,18 +156,18 @@ namespace Assets.Code.GameType {
           $" but {nameof(currencyModule.shopDialog.prefab.buyExpBoostBindingOpt)} option value"
         );
 
-      foreach (var lum in _levelUpModule.value) {
-        foreach (var w in worlds) {
+      foreach (var levelUpModule in _levelUpModule.value) {
+        foreach (var world in worlds) {
           // Each world needs one exp gain entry per level. For example, a world with 30 levels
           // needs at least 30 entries.
-          if (w.numberOfLevels > lum.experienceModule.levelExpGain.a.Length)
+          if (world.numberOfLevels > levelUpModule.experienceModule.levelExpGain.a.Length)
             yield return new ErrorMsg(
-              $"Not enough level exp gain for {w.name}"
+              $"Not enough level exp gain for {world.name}"
             );
 
-          if (w.extraLevels.Count > lum.experienceModule.extraLevelExpGain.a.Length)
+          if (world.extraLevels.Count > levelUpModule.experienceModule.extraLevelExpGain.a.Length)
             yield return new ErrorMsg(
-              $"Not enough extra level exp gain for {w.name}"
+              $"Not enough extra level exp gain for {world.name}"
             );
         }
       }
