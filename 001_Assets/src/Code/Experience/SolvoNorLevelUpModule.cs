@@ -117,8 +117,8 @@ namespace Assets.Code.Experience {
 
         // _2 is the new level. Rewards fire only for the exact level reached, so if a change skips
         // a level, that level's rewards are not granted here.
-        playerLevelModel.rx.changes().subscribe(dt, level => {
-          foreach (var reward in getRewardForLevel(level._2)) {
+        playerLevelModel.rx.changes().subscribe(dt, change => {
+          foreach (var reward in getRewardForLevel(change._2)) {
             reward.voidFold(
               gemReward => {
                 // Counts above int.MaxValue are clamped rather than overflowing the saved value.
