@@ -1,12 +1,12 @@
 using UnityEngine;
 
 namespace SydaTec{
-    public class GetNotificationObserver : AndroidJavaProxy
+    public class GetNotificaitonObserver : AndroidJavaProxy
     {
         /// <summary>
         /// Keep the interface name spelled exactly as here; it must match the Java type.
         /// </summary>
-        public GetNotificationObserver() : base("in.co.cc.nsdk.network.observers.GetNotificaitonObserver")
+        public GetNotificaitonObserver() : base("in.co.cc.nsdk.network.observers.GetNotificaitonObserver")
         {
             Debug.Log("GetNotificaitonObserver constructor");
         }
