@@ -72,8 +72,8 @@ namespace Assets.Code.Currency
                     // The label holds the currency name so that coin and premium entries stay
                     // apart in the same registrar.
                     registrar.register($"Add {currencyName} currency", () => currencyModel.value += 2500);
-                    // Nothing here floors the value, so removing 2500 can push the balance below
-                    // zero.
+                    // The model's setters clamp at zero, so removing 2500 never leaves the balance
+                    // below zero.
                     registrar.register($"Remove {currencyName} currency", () => currencyModel.value -= 2500);
                 };
 
